@@ -1,0 +1,17 @@
+using System;
+using Prilatix.NorvoLix.Base.Diagnostics;
+
+namespace Prilatix.NorvoLix.Base
+{
+    public static class AppFileSystemData
+    {
+        /// <summary>
+        /// Application name
+        /// </summary>
+        public const String AppName = "BlueEPlusUpdater";
+        /// <summary>
+        /// Application name for folder path
+        /// </summary>
+        public const String AppNameShort = "BepUpdater";
+    }
+}

@@ -1,0 +1,506 @@
+using Prilatix.Base.ExtendedContainer;
+using Prilatix.Cooling.CommisioningProtocol;
+using Prilatix.NorvoLix.Base;
+using Prilatix.NorvoLix.Base.Diagnostics;
+using Prilatix.NorvoLix.Model.Devices;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using System.Xml;
+using System.Xml.Serialization;
+
+namespace Prilatix.SOLLELIN.SC
+{
+    public partial class SollelinDeviceSC : AbstractSOLLELINCoolingDevice
+    {
+        public SollelinDeviceSC(IConnection connection) : this(connection, true)
+        {
+        }
+
+        /// <summary>
+        /// The timeout handler is attached before any opening. With connect false, the caller opens
+        /// the connection later.
+        /// </summary>
+        public SollelinDeviceSC(IConnection connection, bool connect) : this()
+        {
+            Con = connection;
+            Con.ConnectionTimeoutHandler += ConOnConnectionTimeoutHandler;
+            Console.WriteLine($"SOLLELIN is connected on {Con}");
+            if (connect)
+            {
+                OpenConnection();
+            }
+        }
+
+        #region Loading
+
+        /// <summary>
+        /// Timer callback. Only definitions listed in _measuringDefs are read and added to the
+        /// series.
+        /// </summary>
+        public override void Measure(object sender, System.Timers.ElapsedEventArgs e)
+        {
+            DateTime measurestart = base.UpTimeStamp;
+            if (_device is SmallCapacity device)
+            {
+                base.LoadValues(_measuringDefs);
+                DateTime now = DateTime.Now;
+                // Offset of this sample from the device uptime stamp, measured on the device
+                // clock. For example, now 10:00, TimeDifference +5 min and UpTimeStamp 09:00 give
+                // 1:05.
+                TimeSpan diff = now.Add(TimeDifference).Subtract(measurestart);
+
+                // Raw values come in tenths. For example, 235 becomes 23.5.
+                if (_measuringDefs.Contains(ValueDefinition.CONDENSATION_TEMP)) device.CondensatorTemp.AddValue(base.Values[ValueDefinition.CONDENSATION_TEMP].ActualValueAsInt * 0.1, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.CFAN_SPEED)) device.CondensatorFanSpeed.AddValue(base.Values[ValueDefinition.CFAN_SPEED].ActualValueAsInt, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.EV_POSITION)) device.ExpansionValvePosition.AddValue(base.Values[ValueDefinition.EV_POSITION].ActualValueAsInt * 0.1, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.INNER_TEMP)) device.InnerTemp.AddValue(base.Values[ValueDefinition.INNER_TEMP].ActualValueAsInt * 0.1, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.EVAPORATOR_TEMP)) device.EvaporatorTemp.AddValue(base.Values[ValueDefinition.EVAPORATOR_TEMP].ActualValueAsInt * 0.1, now, diff);
+
+                if (_measuringDefs.Contains(ValueDefinition.GAS_TEMP)) device.GasTemp.AddValue(base.Values[ValueDefinition.GAS_TEMP].ActualValueAsInt * 0.1, now, diff);
+
+                if (_measuringDefs.Contains(ValueDefinition.SUPERHEAT)) device.Superheat.AddValue(base.Values[ValueDefinition.SUPERHEAT].ActualValueAsLong * 0.1, now, diff);
+                // Raw hundredths. For example, 1500 becomes 15.00.
+                if (_measuringDefs.Contains((ValueDefinition)34)) device.CompressorRpm.AddValue(base.Values[(ValueDefinition)34].ActualValueAsUnsignedInt * 0.01, now, diff);
+
+                if (_measuringDefs.Contains(ValueDefinition.INPUT_VOLATGE)) device.InputVoltage.AddValue(base.Values[ValueDefinition.INPUT_VOLATGE].ActualValueAsInt, now, diff);
+
+                if (_measuringDefs.Contains(ValueDefinition.AMBIENT_TEMP)) device.AmbientTemp.AddValue(base.Values[ValueDefinition.AMBIENT_TEMP].ActualValueAsInt * 0.1, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.EXTERNAL_SENSOR_TEMP)) device.ExternalSensorTemp.AddValue(base.Values[ValueDefinition.EXTERNAL_SENSOR_TEMP].ActualValueAsInt * 0.1, now, diff);
+                // Raw thousandths. For example, 1250 becomes 1.25.
+                if (_measuringDefs.Contains(ValueDefinition.TOTAL_COOLING_CAP)) device.TotalCoolingCapacity2.AddValue(base.Values[ValueDefinition.TOTAL_COOLING_CAP].ActualValueAsInt * 0.001, now, diff);
+                // This feeds the same series as CFAN_SPEED, so with both in the set each tick adds
+                // two points to it.
+                if (_measuringDefs.Contains((ValueDefinition)46)) device.CondensatorFanSpeed.AddValue(base.Values[(ValueDefinition)46].ActualValueAsInt, now, diff);
+                if (_measuringDefs.Contains((ValueDefinition)13)) device.ExpulsionTemp.AddValue(base.Values[(ValueDefinition)13].ActualValueAsInt * 0.1, now, diff);
+            }
+            // This sits outside the SmallCapacity check, so alarms are loaded for any device type
+            // when (ValueDefinition)12 is in the set.
+            if (_measuringDefs.Contains((ValueDefinition)12)) { _device.Alarms = base.LoadAlarms(); }
+        }
+
+        /// <summary>
+        /// Every configuration value is refreshed over the connection first. The mapping below then
+        /// reads only the cached ActualValue.
+        /// </summary>
+        public override void LoadConfig(CoolingDevice device)
+        {
+            //Load all config values once
+            foreach (var k in Configuration.Values)
+            {
+                k.Refresh(Con);
+            }
+            device.TempUnit = (TemperatureUnit)TempUnit.ActualValueAsInt;
+            // Integer division drops partial hours. For example, 119 minutes gives 1 hour.
+            device.OperatingHours = (UpTimeMinutes.ActualValueAsInt / 60);
+            device.PIN = UserPIN.ActualValueAsInt;
+            device.NFC = NFC.ActualValueAsBool;
+
+            //SmallCapacity specific values
+            if (device is SmallCapacity smallCapacity)
+            {
+                //Load network config once
+                foreach (RdVariableSC k in NetworkConfiguration.Values)
+                {
+                    k.Refresh(Con);
+                }
+
+                smallCapacity.SpecificDisplayLanguage = (BlueEplus_DisplayLanguage)DisplayLanguage.ActualValueAsInt;
+                smallCapacity.Color = (BlueEplus_DisplayColor)0;
+
+                // The raw color code is shifted by 10 into the BlueEplus_DisplayColor range. For
+                // example, raw 2 maps to 12.
+                smallCapacity.LED_Color = (BlueEplus_DisplayColor)(LightBar_colorCode.ActualValueAsInt + 10);
+                smallCapacity.TemperatureSensorExternalStatus = TemperatureSensorExternalStatus.ActualValueAsBool;
+                smallCapacity.RegulationMode = (RegulationMode)RegulationOption.ActualValueAsInt;
+                // Raw tenths are divided as integers, which truncates toward zero. For example,
+                // 235 gives 23 and -15 gives -1.
+                smallCapacity.TemperatureSetpoint = TempSetpoint.ActualValueAsInt / 10;
+                smallCapacity.TempInsideSetpointMaxRel = TempInsideSetpointMaxRel.ActualValueAsInt / 10;
+
+                smallCapacity.TriggerNewFiltermat = TriggerNewFiltermat.ActualValueAsBool;
+                smallCapacity.FiltermatAlarmLevel = (FiltermatAlarmTolerance)FiltermatAlarmLevel.ActualValueAsInt;
+
+                smallCapacity.TemperatureOutletSetpoint = TempOutletSetpoint.ActualValueAsInt / 10;
+                smallCapacity.TemperatureAlarmThresholdRel = TempInsideSetpointMaxRel.ActualValueAsInt / 10;
+
+                smallCapacity.MQTT_Enabel = MQTT_Enabel.ActualValueAsBool;
+                smallCapacity.MQTT_Status = MQTT_Status.ActualValueAsBool;
+                // The cast keeps the low 16 bits, so the raw value must lie between 0 and 65535 to
+                // survive unchanged.
+                smallCapacity.MQTT_Port = (ushort)MQTT_Port.ActualValueAsInt;
+                smallCapacity.MQTT_Protocol = (MQTT_Protocol)MQTT_Protocol.ActualValueAsInt;
+                smallCapacity.MQTT_Hostname = MQTT_Hostname.ActualValueAsString;
+                // GetBytes returns four bytes in machine byte order, which on little-endian hosts
+                // puts the lowest byte first. For example, 0x0A000001 gives 01 00 00 0A.
+                smallCapacity.MQTT_IPv4_Adress = BitConverter.GetBytes(MQTT_IPv4_Adress.ActualValueAsInt);
+                smallCapacity.MQTT_TeneantID = MQTT_TeneantID.ActualValueAsString;
+                smallCapacity.MQTT_UUID = MQTT_UUID.ActualValueAsString;
+                smallCapacity.MQTT_Username = MQTT_Username.ActualValueAsString;
+                smallCapacity.MQTT_Password = MQTT_Password.ActualValueAsString;
+                smallCapacity.MQTT_SendValueIntervalFast = MQTT_SendValueIntervalFast.ActualValueAsUnsignedInt;
+                smallCapacity.MQTT_SendValueIntervalSlow = MQTT_SendValueIntervalSlow.ActualValueAsUnsignedInt;
+                smallCapacity.MQTT_TransferMode = (MQTT_TransferMode)MQTT_TransferMode.ActualValueAsInt;
+                smallCapacity.MQTT_SoftwareUpdateMode = (MQTT_SoftwareUpdateMode)MQTT_SoftwareUpdateMode.ActualValueAsInt;
+                smallCapacity.MQTT_LastWillTimeout = MQTT_LastWillTimeout.ActualValueAsUnsignedInt;
+                smallCapacity.MQTT_SecurityFlags = MQTT_SecurityFlags.ActualValueAsUnsignedInt;
+                // BlockCopy offsets are in bytes. Each of the four values gives only its low 16
+                // bits, in elements 0 to 3, and elements 4 to 7 stay zero.
+                ushort[] v6Addr = new ushort[8];
+                Buffer.BlockCopy(BitConverter.GetBytes(MQTT_IPv6Addr1.ActualValueAsInt), 0, v6Addr, 0, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(MQTT_IPv6Addr2.ActualValueAsInt), 0, v6Addr, 2, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(MQTT_IPv6Addr3.ActualValueAsInt), 0, v6Addr, 4, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(MQTT_IPv6Addr4.ActualValueAsInt), 0, v6Addr, 6, 2);
+                smallCapacity.MQTT_IPv6Addr = v6Addr;
+                smallCapacity.MQTT_SendValueIntervalAll = MQTT_SendValueIntervalAll.ActualValueAsUnsignedInt;
+
+                smallCapacity.network_ipv4DHCP_En = Network_IPv4DHCP_En.ActualValueAsBool;
+                smallCapacity.network_ipv4Address = BitConverter.GetBytes(Network_IPv4Address.ActualValueAsUnsignedInt);
+                smallCapacity.network_ipv4Netmask = BitConverter.GetBytes(Network_IPv4Netmask.ActualValueAsUnsignedInt);
+                smallCapacity.network_ipv4Gateway = BitConverter.GetBytes(Network_IPv4Gateway.ActualValueAsUnsignedInt);
+                smallCapacity.network_ipv4Dns1 = BitConverter.GetBytes(Network_IPv4Dns1.ActualValueAsUnsignedInt);
+                smallCapacity.network_ipv4Dns2 = BitConverter.GetBytes(Network_IPv4Dns2.ActualValueAsUnsignedInt);
+                smallCapacity.network_hostname = Network_Hostname.ActualValueAsString;
+                smallCapacity.network_enable = Network_Enable.ActualValueAsBool;
+                smallCapacity.network_ipv6Mode = (SC_Network_ipv6_Mode)Network_IPv6Mode.ActualValueAsInt;
+                smallCapacity.network_dnsMode = (SC_Network_DNS_Mode)Network_DnsMode.ActualValueAsInt;
+                smallCapacity.network_ntpMode = (SC_Network_NTP_Mode)Network_NtpMode.ActualValueAsInt;
+                smallCapacity.network_ipv4Ntp1 = BitConverter.GetBytes(Network_IPv4Ntp1.ActualValueAsUnsignedInt);
+                smallCapacity.network_ipv4Ntp2 = BitConverter.GetBytes(Network_IPv4Ntp2.ActualValueAsUnsignedInt);
+                ushort[] v6 = new ushort[8];
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Address0.ActualValueAsInt), 0, v6, 0, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Address1.ActualValueAsInt), 0, v6, 2, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Address2.ActualValueAsInt), 0, v6, 4, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Address3.ActualValueAsInt), 0, v6, 6, 2);
+                smallCapacity.network_ipv6Address = v6;
+                // A new array is made for every field. Reusing one array would leave several model
+                // fields pointing at the same buffer.
+                v6 = new ushort[8];
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns10.ActualValueAsInt), 0, v6, 0, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns11.ActualValueAsInt), 0, v6, 2, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns12.ActualValueAsInt), 0, v6, 4, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns13.ActualValueAsInt), 0, v6, 6, 2);
+                smallCapacity.network_ipv6Dns1 = v6;
+                v6 = new ushort[8];
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns20.ActualValueAsInt), 0, v6, 0, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns21.ActualValueAsInt), 0, v6, 2, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns22.ActualValueAsInt), 0, v6, 4, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns23.ActualValueAsInt), 0, v6, 6, 2);
+                smallCapacity.network_ipv6Dns2 = v6;
+                v6 = new ushort[8];
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp10.ActualValueAsInt), 0, v6, 0, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp11.ActualValueAsInt), 0, v6, 2, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp12.ActualValueAsInt), 0, v6, 4, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp13.ActualValueAsInt), 0, v6, 6, 2);
+                smallCapacity.network_ipv6Ntp1 = v6;
+                v6 = new ushort[8];
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp20.ActualValueAsInt), 0, v6, 0, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp21.ActualValueAsInt), 0, v6, 2, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp22.ActualValueAsInt), 0, v6, 4, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp23.ActualValueAsInt), 0, v6, 6, 2);
+                smallCapacity.network_ipv6Ntp2 = v6;
+                smallCapacity.network_DHCP_Status = (SC_Network_DHCP_Bound)Network_DHCP_Status.ActualValueAsInt;
+                smallCapacity.network_current_ipv4Address = BitConverter.GetBytes(Network_Current_IPv4Address.ActualValueAsUnsignedInt);
+                smallCapacity.network_current_ipv4Netmask = BitConverter.GetBytes(Network_Current_IPv4Netmask.ActualValueAsUnsignedInt);
+                smallCapacity.network_current_ipv4Gateway = BitConverter.GetBytes(Network_Current_IPv4Gateway.ActualValueAsUnsignedInt);
+                smallCapacity.network_current_ipv4Dns1 = BitConverter.GetBytes(Network_Current_IPv4Dns1.ActualValueAsUnsignedInt);
+                smallCapacity.network_current_ipv4Dns2 = BitConverter.GetBytes(Network_Current_IPv4Dns2.ActualValueAsUnsignedInt);
+                smallCapacity.network_current_ipv4Ntp1 = BitConverter.GetBytes(Network_Current_IPv4Ntp1.ActualValueAsUnsignedInt);
+                smallCapacity.network_current_ipv4Ntp2 = BitConverter.GetBytes(Network_Current_IPv4Ntp2.ActualValueAsUnsignedInt);
+                v6 = new ushort[8];
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Address0.ActualValueAsInt), 0, v6, 0, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Address1.ActualValueAsInt), 0, v6, 2, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Address2.ActualValueAsInt), 0, v6, 4, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Address3.ActualValueAsInt), 0, v6, 6, 2);
+                smallCapacity.network_current_ipv6Address = v6;
+                v6 = new ushort[8];
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Dns10.ActualValueAsInt), 0, v6, 0, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Dns11.ActualValueAsInt), 0, v6, 2, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Dns12.ActualValueAsInt), 0, v6, 4, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Dns13.ActualValueAsInt), 0, v6, 6, 2);
+                smallCapacity.network_current_ipv6Dns1 = v6;
+                v6 = new ushort[8];
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Dns20.ActualValueAsInt), 0, v6, 0, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Dns21.ActualValueAsInt), 0, v6, 2, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Dns22.ActualValueAsInt), 0, v6, 4, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Dns23.ActualValueAsInt), 0, v6, 6, 2);
+                smallCapacity.network_current_ipv6Dns2 = v6;
+                v6 = new ushort[8];
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Ntp10.ActualValueAsInt), 0, v6, 0, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Ntp11.ActualValueAsInt), 0, v6, 2, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Ntp12.ActualValueAsInt), 0, v6, 4, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Ntp13.ActualValueAsInt), 0, v6, 6, 2);
+                smallCapacity.network_current_ipv6Ntp1 = v6;
+                v6 = new ushort[8];
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Ntp20.ActualValueAsInt), 0, v6, 0, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Ntp21.ActualValueAsInt), 0, v6, 2, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Ntp22.ActualValueAsInt), 0, v6, 4, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Ntp23.ActualValueAsInt), 0, v6, 6, 2);
+                smallCapacity.network_current_ipv6Ntp2 = v6;
+            }
+        }
+
+        /// <summary>
+        /// Unlike Measure, this refreshes every entry in Values. An entry that is not an
+        /// RdVariableSC throws InvalidCastException.
+        /// </summary>
+        public override void LoadValues(CoolingDevice device)
+        {
+            foreach (var k in Values.Values)
+            {
+                ((RdVariableSC)k).Refresh(Con);
+            }
+            var now = DateTime.Now;
+            var diff = now.Add(TimeDifference).Subtract(UpTimeStamp);
+
+            if (device is SmallCapacity smallCapacity)
+            {
+                smallCapacity.AmbientTemp.AddValue(Values[ValueDefinition.AMBIENT_TEMP].ActualValueAsInt * 0.1, now, diff);
+                smallCapacity.EvaporatorTemp.AddValue(Values[ValueDefinition.EVAPORATOR_TEMP].ActualValueAsInt * 0.1, now, diff);
+                smallCapacity.CondensatorTemp.AddValue(Values[ValueDefinition.CONDENSATION_TEMP].ActualValueAsInt * 0.1, now, diff);
+                smallCapacity.ExternalSensorTemp.AddValue(Values[ValueDefinition.EXTERNAL_SENSOR_TEMP].ActualValueAsInt * 0.1, now, diff);
+                smallCapacity.Superheat.AddValue(Values[ValueDefinition.SUPERHEAT].ActualValueAsInt * 0.1, now, diff);
+                // Raw hundredths. For example, 1234 becomes 12.34.
+                smallCapacity.CompressorCurrent.AddValue(Values[ValueDefinition.COMPRESSOR_CURRENT].ActualValueAsUnsignedInt * 0.01, now, diff);
+                smallCapacity.InputVoltage.AddValue(Values[ValueDefinition.INPUT_VOLATGE].ActualValueAsInt, now, diff);
+
+                smallCapacity.CompressorRpm.AddValue(Values[ValueDefinition.COMPRESSOR_RPM].ActualValueAsUnsignedInt, now, diff);
+                // Any positive raw value counts as an alarm. Zero or a negative value does not.
+                smallCapacity.PressureSwitchAlarm = Values[ValueDefinition.PRESSURE_SW_ALARM].ActualValueAsInt > 0;
+                smallCapacity.TotalCoolingCapacity2.AddValue(Values[ValueDefinition.TOTAL_COOLING_CAP].ActualValueAsInt * 0.001, now, diff);
+                smallCapacity.InnerTemp.AddValue(Values[ValueDefinition.INNER_TEMP].ActualValueAsInt * 0.1, now, diff);
+                smallCapacity.GasTemp.AddValue(Values[ValueDefinition.GAS_TEMP].ActualValueAsInt * 0.1, now, diff);
+                smallCapacity.CondensatorFanSpeed.AddValue(Values[ValueDefinition.CFAN_SPEED].ActualValueAsInt, now, diff);
+                smallCapacity.EvaporatorFanSpeed.AddValue(Values[ValueDefinition.EFAN_SPEED].ActualValueAsInt, now, diff);
+                smallCapacity.ExpansionValvePosition.AddValue(Values[ValueDefinition.EV_POSITION].ActualValueAsInt * 0.1, now, diff);
+                smallCapacity.Utiliziation = Values[ValueDefinition.RR_UTILIZATION].ActualValueAsInt;
+            }
+        }
+
+        /// <summary>
+        /// Serialization runs into memory first, so if it throws the file is never opened. A null
+        /// object writes nothing, and every exception is swallowed, so a failed save leaves no
+        /// trace.
+        /// </summary>
+        public void SerializeObject<T>(T serializableObject, string fileName)
+        {
+            if (serializableObject == null) { return; }
+
+            try
+            {
+                var xmlDocument = new XmlDocument();
+                var serializer = new XmlSerializer(serializableObject.GetType());
+                using (MemoryStream stream = new MemoryStream())
+                {
+                    serializer.Serialize(stream, serializableObject);
+                    stream.Position = 0;
+                    xmlDocument.Load(stream);
+                    xmlDocument.Save(fileName);
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Returns default for a null or empty name and for any failure, so callers cannot tell a
+        /// missing file from unreadable content.
+        /// </summary>
+        public T DeSerializeObject<T>(string fileName)
+        {
+            if (string.IsNullOrEmpty(fileName)) { return default; }
+
+            T objectOut = default;
+
+            try
+            {
+                var xmlDocument = new XmlDocument();
+                // With no resolver, external resources referenced by the file are not fetched
+                // while loading.
+                xmlDocument.XmlResolver = null;
+                xmlDocument.Load(fileName);
+                {
+                    // The loaded text is parsed again through a reader that also has no resolver
+                    // before it is deserialized.
+                    using (var reader = new StringReader(xmlDocument.OuterXml))
+                    {
+                        XmlSerializer serializer = new XmlSerializer(typeof(T));
+                        using (XmlReader xreader = new XmlTextReader(reader) { XmlResolver = null })
+                        {
+                            objectOut = (T)serializer.Deserialize(xreader);
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            return objectOut;
+        }
+
+        /// <summary>
+        /// The file content is taken as a culture name, and a missing file means en-US. An empty or
+        /// whitespace file, or an unknown name, leaves the thread culture unchanged; an unknown
+        /// name is also logged.
+        /// </summary>
+        private void SetThreadCulture()
+        {
+            string culture = string.Empty;
+
+            if (File.Exists(FilesAndFolders.LANGUAGE_SELECTION_FILE))
+            {
+                culture = File.ReadAllText(FilesAndFolders.LANGUAGE_SELECTION_FILE);
+            }
+            else
+            {
+                culture = "en-US";
+            }
+
+            if (!string.IsNullOrWhiteSpace(culture))
+            {
+                try
+                {
+                    CultureInfo cui = new CultureInfo(culture);
+                    Thread.CurrentThread.CurrentCulture = cui;
+                    Thread.CurrentThread.CurrentUICulture = cui;
+                }
+                catch (CultureNotFoundException cultureNotFoundException)
+                {
+                    Logger.GetLogger(this, "SollelinDevice").WarnFormat("Tried to set invalid culture: {0},\n{1}", culture, cultureNotFoundException);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Only the first attempt (retry false) selects section i, sends the command and raises the
+        /// expected counter. Retries only re-read the page, so the device answer is fetched again
+        /// without being requested again.
+        /// </summary>
+        public ushort[] ReadEntireHistorySection(int i, SC_LogTypeCMD historicalDataCMD, bool retry)
+        {
+            if (!retry)
+            {
+                SelectHistoricalSection.Commit(Con, i);
+                HistoryCMD.Commit(Con, historicalDataCMD, false);
+                ExpectedHistoricalUpdateCounter++;
+            }
+
+            ushort[] values = new ushort[28];
+            HistoryIR_Page.Refresh(Con);
+            var ir = ((ushort[])HistoryIR_Page.ActualValue);
+            try
+            {
+                // Array.Copy throws when the page has fewer than 31 words. That error is replaced
+                // by a plain Exception, which loses the original exception type.
+                Array.Copy(ir, 3, values, 0, 28);
+            }
+            catch (Exception)
+            {
+                throw new Exception("what?");
+            }
+
+            // Page layout: word 0 is the prefix, word 1 echoes the command, word 2 echoes the
+            // section index, words 3 to 30 are the 28 data words and word 31 is the update
+            // counter. A page shorter than 32 words throws.
+            ushort prefix = ir[0];
+            SC_LogTypeCMD resultHistoricalDataCMD = (SC_LogTypeCMD)ir[1];
+            ushort resultI = ir[2];
+            ushort resultCounter = ir[31];
+            // The checks run in a fixed order, so a zero prefix is reported as ERROR even if the
+            // index or command also differ.
+            if (prefix == 0)
+            {
+                SC_ReadSectionState = SC_ReadSectionState.ERROR;
+            }
+            else if (resultI != i)
+            {
+                SC_ReadSectionState = SC_ReadSectionState.INVALID_INDEX;
+            }
+            else if (resultHistoricalDataCMD != historicalDataCMD)
+            {
+                SC_ReadSectionState = SC_ReadSectionState.INVALID_CMD_RESPONSE;
+            }
+            else if (resultCounter != ExpectedHistoricalUpdateCounter)
+            {
+                // A counter mismatch is overwritten with OK straight away, so only the prefix,
+                // index and command checks can make the caller retry.
+                SC_ReadSectionState = SC_ReadSectionState.COUNTER_INVALID;
+                SC_ReadSectionState = SC_ReadSectionState.OK;
+
+            }
+            else
+            {
+                SC_ReadSectionState = SC_ReadSectionState.OK;
+            }
+
+            // The data words are returned whatever the state is. The caller reads
+            // SC_ReadSectionState to decide whether to retry.
+            return values;
+
+        }
+
+        public List<ushort[]> ReadHistoryFromDevice(SC_LogTypeCMD historicalDataCMD, ProgressStatus progress)
+        {
+            // Any other command leaves this at 0, so the loop is skipped and an empty list is
+            // returned.
+            int maxSections = 0;
+            if (historicalDataCMD == SC_LogTypeCMD.B_LOG_GET_93ON)
+            {
+                maxSections = 736;
+            }
+            if (historicalDataCMD == SC_LogTypeCMD.H_LOG_GET_93ON)
+            {
+                maxSections = 336;
+            }
+
+            List<ushort[]> historyRaw = new List<ushort[]>();
+
+            // Resets the section counter on the device before the first section, to pair with the
+            // local counter reset on the next line.
+            ResetReadHistoricalSectionCounter.Commit(Con, 1);
+            // Starts at -1 so that the first section request raises it to 0.
+            ExpectedHistoricalUpdateCounter = -1;
+            for (int i = 0; i < maxSections; i++)
+            {
+                // Adds 5 every 120 sections. For example, 736 sections add 7 × 5 = 35 and 336
+                // sections add 3 × 5 = 15. A null progress throws on the first section.
+                if ((i % 120) == 0) { progress.Value += 5; };
+                var values = default(ushort[]);
+                // Reset to NONE so the retry loop always runs at least once and sets values.
+                SC_ReadSectionState = SC_ReadSectionState.NONE;
+                // At most three attempts per section. The attempt with retry == 3 is the only one
+                // that sends the request.
+                for (int retry = 3; retry > 0 && SC_ReadSectionState != SC_ReadSectionState.OK; retry--)
+                {
+                    values = ReadEntireHistorySection(i, historicalDataCMD, retry == 3 ? false : true);
+
+                    if (SC_ReadSectionState == SC_ReadSectionState.OK)
+                    {
+                        break;
+                    }
+                }
+
+                // The last values are added even after three failed attempts. The list therefore
+                // always holds maxSections entries, and entry i belongs to section i.
+                historyRaw.Add(values);
+
+            }
+
+            return historyRaw;
+        }
+
+        /// <summary>
+        /// Uses a new ProgressStatus, so progress is not reported to anyone.
+        /// </summary>
+        public override SerializableDictionary<string, SerializableDictionary<DateTime, HistoryPoint>> LoadHistory()
+        {
+            return LoadHistory(new ProgressStatus());
+        }
+
+        #endregion Loading
+    }
+}
