@@ -1,21 +1,10 @@
 using System;
 using System.Windows;
-using System.Timers;
-using System.Windows.Controls;
-using System.Windows.Media.Effects;
 using System.ComponentModel;
 using Prilatix.NorvoLix.Base.Diagnostics;
-using Prilatix.NorvoLix.Base.Diagnostics.ScopedTrace;
-using Prilatix.NorvoLix.Base.Util;
-using Prilatix.NorvoLix.Base.Config.Threads;
-using Prilatix.NorvoLix.Language.Util;
-using Prilatix.NorvoLix.Base.DataModel;
 using Prilatix.NorvoLix.Communication;
 using Prilatix.NorvoLix.GUI.ViewModels;
-using Prilatix.SOLRIBEX;
-using Prilatix.NorvoLix.GUI.UserMessage;
 using Prilatix.NorvoLix.GUI.CommonEventArgs;
-using Prilatix.NorvoLix.Base.GUI;
 
 namespace Prilatix.NorvoLix.GUI
 {

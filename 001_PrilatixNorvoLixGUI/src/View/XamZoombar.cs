@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Infragistics.Controls;
 using Prilatix.NorvoLix.GUI.Base;
 
 namespace Prilatix.NorvoLix.GUI.View

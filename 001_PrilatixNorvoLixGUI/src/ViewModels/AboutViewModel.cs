@@ -4,7 +4,6 @@ using System.IO;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Input;
-using log4net;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.NorvoLix.GUI.Base.Messages;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
@@ -102,7 +101,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 {
                     // Navigation goes through the event aggregator, so this view model needs no
                     // reference to the page that shows updates.
-                    _eventAggregator.PublishEvent(new GotoPage { Page = NorvoLixPage.Updates });
+                    _eventAggregator.PublishEvent(new GotoPage { Page = NorvoLixPage.NorvoLixUpdate });
                 }
                 );
             }

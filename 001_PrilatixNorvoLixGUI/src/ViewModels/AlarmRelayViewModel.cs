@@ -1,10 +1,8 @@
-using Prilatix.NorvoLix.Base;
 using Prilatix.NorvoLix.Base.Diagnostics;
 using Prilatix.NorvoLix.Communication;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.NorvoLix.GUI.Base.Util;
 using Prilatix.NorvoLix.Language;
-using Prilatix.NorvoLix.Model.Devices;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
 using System;
 using System.Collections.Generic;
@@ -38,8 +36,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 {
                     _selectedRelayLogic = SelectedDevice.Device.alarmRelayLogic;
                 }
-                // Falls back to NEGATIVE when the device reports no relay logic.
-                return (Prilatix.NorvoLix.Model.Devices.RelayLogic)(_selectedRelayLogic ?? Prilatix.NorvoLix.Model.Devices.RelayLogic.NEGATIVE);
+                // Falls back to NormallyClosed when the device reports no relay logic.
+                return (Prilatix.NorvoLix.Model.Devices.RelayLogic)(_selectedRelayLogic ?? Prilatix.NorvoLix.Model.Devices.RelayLogic.NormallyClosed);
             }
             set
             {
@@ -146,8 +144,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 return new RelayCommand((o) =>
                 {
-                    Transfer = TransferState.Progress;
-                    OnPropertyChanged();
+                    Transfer = TransferState.Running;
+                    OnPropertyChanged(null);
                     Thread transferEventConfigurationThread = new Thread(new ThreadStart(() =>
                     {
                         bool success = false;
@@ -189,17 +187,17 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         // Rereads the configuration from the device so the page shows what was
                         // actually stored, not the local edits.
                         ResetPage();
-                        OnPropertyChanged();
+                        OnPropertyChanged(null);
                         foreach (var arc in AlarmRelayConfigs)
                         {
-                            arc.OnPropertyChanged();
+                            arc.OnPropertyChanged(null);
                         }
-                        SelectedDevice.OnPropertyChanged();
+                        SelectedDevice.OnPropertyChanged(null);
 
 
                         if (success)
                         {
-                            Transfer = TransferState.Failure;
+                            Transfer = TransferState.Error;
                         }
                         else
                         {
@@ -218,17 +216,17 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
         private void SaveAlarmRelayConfigToDisk()
         {
-            Transfer = TransferState.Progress;
+            Transfer = TransferState.Running;
             IDialogService dialogServ = new DialogService();
             // The suggested file name is article number and device name joined by an underscore.
             string result = dialogServ.GetSaveFileDialog(Resources.alarmRelayPage_saveFileDialogTitle, Resources.fileDialog_saveArcFilterText, NorvoLixViewModelBase._selectedDevice.ArtcileNo + "_" + NorvoLixViewModelBase._selectedDevice.Name);
-            SaveAlarmRelayConfigToArcFile(result);
 
             if (string.IsNullOrEmpty(result))
             {
-                Transfer = TransferState.NONE;
+                Transfer = TransferState.None;
                 return;
             }
+            SaveAlarmRelayConfigToArcFile(result);
 
             try
             {
@@ -250,20 +248,20 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             catch(Exception ex)
             {
                 Logger.GetLogger(this,"AlarmRelayViewModel").Error("Export of alarm relay configs (and parameters) failed.", ex);
-                Transfer = TransferState.Failure;
+                Transfer = TransferState.Error;
             }
         }
 
         private void LoadAlarmRelayConfigsFromDisk()
         {
-            Transfer = TransferState.Progress;
+            Transfer = TransferState.Running;
             IDialogService dialogServ = new DialogService();
             string[] paths = dialogServ.GetOpenFileDialog(Resources.alarmRelayPage_openFileDialogTitle, Resources.fileDialog_saveArcFilterText);
             // Cancelling returns no path; anything other than exactly one path is treated as
             // cancelled.
             if (paths.Length != 1)
             {
-                Transfer = TransferState.NONE;
+                Transfer = TransferState.None;
                 return;
             }
 
@@ -287,7 +285,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     {
                         existing.EnableRelay1 = loadedConfig.EnableRelay1;
                         existing.EnableRelay2 = loadedConfig.EnableRelay2;
-                        existing.OnPropertyChanged();
+                        existing.OnPropertyChanged(null);
                     }
                 }
 
@@ -296,7 +294,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             catch(Exception ex)
             {
                 Logger.GetLogger(this,"AlarmRelayViewModel").Error("Error while loading alarm relay configs from " + paths[0] + ". Error:", ex);
-                Transfer = TransferState.Failure;
+                Transfer = TransferState.Error;
             }
         }
 
@@ -315,12 +313,12 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             // Blocks until the device read returns, so this must not be called on the UI thread.
             NorvoLixCommunicator.Instance.Synchronize(SelectedDevice.Device, DeviceDataType.SetAlarm);
 
-            OnPropertyChanged();
+            OnPropertyChanged(null);
             foreach (var arc in AlarmRelayConfigs)
             {
-                arc.OnPropertyChanged();
+                arc.OnPropertyChanged(null);
             }
-            SelectedDevice.OnPropertyChanged();
+            SelectedDevice.OnPropertyChanged(null);
             Progress = false;
         }
 

@@ -6,7 +6,6 @@ using Prilatix.SOLRIBEX.ContentMenuPanel;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Xps.Packaging;
 
@@ -180,12 +179,12 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
         private void SaveFile()
         {
-            Transfer = TransferState.Progress;
+            Transfer = TransferState.Running;
             IDialogService dialogServ = new DialogService();
             string result = dialogServ.GetSaveFileDialog(Resources.assemblyInstructions_saveFileDialogTitle, Resources.saveFileDialog_savePdfFilterText);
             if (string.IsNullOrEmpty(result))
             {
-                Transfer = TransferState.NONE;
+                Transfer = TransferState.None;
                 return;
             }
 
@@ -207,7 +206,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 Logger.GetLogger(this,"SafeFile").ErrorFormat("Failed to save file to {0}.\n{1}", result, ex);
             }
 
-            Transfer = TransferState.Failure;
+            Transfer = TransferState.Error;
         }
 
         /// <summary>

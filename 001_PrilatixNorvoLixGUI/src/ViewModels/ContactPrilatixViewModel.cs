@@ -1,14 +1,10 @@
 using Prilatix.NorvoLix.Base;
 using Prilatix.NorvoLix.GUI.Base;
-using Prilatix.NorvoLix.GUI.Base.Diagnostics;
-using Prilatix.NorvoLix.GUI.Base.Messages;
 using Prilatix.NorvoLix.Language;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Text;
 using System.Windows.Input;
 using System.Xml.Linq;
 
@@ -69,7 +65,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
         public override void ResetPage()
         {
-            _currentServiceContact = SettingsManager.Instance.LoadSettings().ServiceContact;
+            CurrentServiceContact = SettingsManager.Instance.LoadSettings().ServiceContact;
         }
 
         public ServiceContact CurrentServiceContact

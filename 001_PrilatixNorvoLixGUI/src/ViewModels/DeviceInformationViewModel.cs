@@ -58,11 +58,11 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                string tempUnitString = TemperatureUnit == TemperatureUnit.CELSIUS ? Resources.temperatureUnitString_Celsius : Resources.tempertureUnitString_Fahrenheit;
+                string tempUnitString = TemperatureUnit == TemperatureUnit.Celsius ? Resources.temperatureUnitString_Celsius : Resources.tempertureUnitString_Fahrenheit;
                 // Uses the outlet setpoint in outlet regulation mode and the normal setpoint
                 // otherwise, converted to the display unit and rounded to whole degrees with
                 // halves away from zero, e.g. 22.5 becomes 23.
-                return string.Format("{0} {1}", Math.Round(SelectedDevice.RegulationMode == RegulationMode.OUTLET ?
+                return string.Format("{0} {1}", Math.Round(SelectedDevice.RegulationMode == RegulationMode.ExpulsionTemp ?
                     TemperatureTranslator.TranslateTemperature(TemperatureUnit, SelectedDevice.Device.TemperatureOutletSetpoint, false) : 
                     TemperatureTranslator.TranslateTemperature(TemperatureUnit, SelectedDevice.Device.TemperatureSetpoint, false), 0, MidpointRounding.AwayFromZero), tempUnitString);
             }
@@ -91,9 +91,9 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     {
                         NorvoLixCommunicator.Instance.Synchronize(SelectedDevice.Device, DeviceDataType.DEVICE_INFORMATIONS);
                         Progress = false;
-                        OnPropertyChanged();
+                        OnPropertyChanged(null);
 
-                        SelectedDevice.OnPropertyChanged(); 
+                        SelectedDevice.OnPropertyChanged(null); 
 
                     }));
                     refreshThread.Start();

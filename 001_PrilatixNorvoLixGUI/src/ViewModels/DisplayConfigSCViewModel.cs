@@ -1,4 +1,3 @@
-using Prilatix.NorvoLix.Base;
 using Prilatix.NorvoLix.Communication;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.NorvoLix.GUI.Base.DataItems.Helper;
@@ -41,10 +40,10 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
                 // Deactivate is recalculated on every read: a message counts as deactivated if the
                 // customer turned it off, or if service turned it off and the license level is
-                // Berechtigungsstufe_2.
+                // Customer.
                 foreach (var mc in _msgConfigTmp)
                 {
-                    mc.Deactivate = (mc.DeactivateCustomer || (mc.DeactivateService && LicenseLevel == LicenseLevel.Berechtigungsstufe_2));
+                    mc.Deactivate = (mc.DeactivateCustomer || (mc.DeactivateService && LicenseLevel == LicenseLevel.Customer));
                 }
                 return _msgConfigTmp; 
             }
@@ -156,8 +155,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 {
                     _LEDcolor = ((SmallCapacity)SelectedDevice.Device).LED_Color;
                 }
-                // Falls back to Red if the device reports no LED colour.
-                return _LEDcolor ?? BlueEplus_DisplayColor.Red;
+                // Falls back to SC_Off if the device reports no LED colour.
+                return _LEDcolor ?? BlueEplus_DisplayColor.SC_Off;
             }
             set
             {
@@ -198,9 +197,9 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         // After synchronizing, all caches are cleared so the properties reload the
                         // fresh device values.
                         ResetPage();
-                        OnPropertyChanged();
+                        OnPropertyChanged(null);
 
-                        SelectedDevice.OnPropertyChanged();
+                        SelectedDevice.OnPropertyChanged(null);
 
                     }));
                     refreshThread.Start();
@@ -217,8 +216,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 return new RelayCommand((o) =>
                 {
-                    Transfer = TransferState.Progress;
-                    OnPropertyChanged();
+                    Transfer = TransferState.Running;
+                    OnPropertyChanged(null);
                     Thread transferMessageConfigThread = new Thread(new ThreadStart(() =>
                     {
                         bool success = false;
@@ -238,10 +237,10 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         // Clears the local edits so the page shows device values again after
                         // sending.
                         ResetPage();
-                        OnPropertyChanged();
+                        OnPropertyChanged(null);
                         if (success)
                         {
-                            Transfer = TransferState.Failure;
+                            Transfer = TransferState.Error;
                         }
                         else
                         {

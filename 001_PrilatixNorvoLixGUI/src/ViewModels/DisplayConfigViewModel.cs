@@ -213,8 +213,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                             Progress = false;
 
                             ResetPage();
-                            OnPropertyChanged();
-                            SelectedDevice.OnPropertyChanged();
+                            OnPropertyChanged(null);
+                            SelectedDevice.OnPropertyChanged(null);
                         });
                         t.Start();
                     },
@@ -233,7 +233,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     o =>
                     {
                         Transfer = TransferState.Running;
-                        OnPropertyChanged();
+                        OnPropertyChanged(null);
 
                         Thread t = new Thread(() =>
                         {
@@ -248,7 +248,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                             NorvoLixCommunicator.Instance.SetDisplayConfig(ref error, SelectedDevice.Device, PIN, NFC, Color, (DisplayLanguage)_selectedLanguage);
 
                             ResetPage();
-                            OnPropertyChanged();
+                            OnPropertyChanged(null);
 
                             if (error)
                                 Transfer = TransferState.Error;

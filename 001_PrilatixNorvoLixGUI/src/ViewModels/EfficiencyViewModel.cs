@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Input;
 using Prilatix.NorvoLix.Base.Diagnostics;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.NorvoLix.GUI.Base.DataItems.Charts;
@@ -15,22 +14,22 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 {
     public class EfficiencyViewModel : NorvoLixViewModelBase
     {
-        private DefaultChartAssignment _chartAssignment = DefaultChartAssignment.IT_Power;
+        private DefaultChartAssignment _chartAssignment = DefaultChartAssignment.Efficiency;
         private List<KeyValuePair<bool, DefaultChartAssignment>> _chartAssignmentList;
         private ChartSampleRate _chartSampleRate = ChartSampleRate.Daily;
         private List<ChartSampleRate> _chartSampleRateList;
         private IDictionary<ChartSelectionItem, GraphSeries> _charts;
         private ChartTimeReference _chartTimeReference;
-        private ChartViewSpan _chartViewSpan = ChartViewSpan.LastYear;
+        private ChartViewSpan _chartViewSpan = ChartViewSpan.Year;
         private GraphSeries _currentChart;
 
         public EfficiencyViewModel()
         {
             ChartSelection = new ChartSelectionItem
             {
-                ChartAssignment = DefaultChartAssignment.IT_Power,
+                ChartAssignment = DefaultChartAssignment.Efficiency,
                 ChartSampleRate = ChartSampleRate.Monthly,
-                ChartTimeReference = ChartTimeReference.Actual
+                ChartTimeReference = ChartTimeReference.Absolute
             };
         }
 
@@ -268,7 +267,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
             switch (ChartViewSpan)
             {
-                case ChartViewSpan.LastDay:
+                case ChartViewSpan.Day:
                     // Each span is its length minus one tick so that start and end both fall
                     // inside the window, e.g. a day view runs 00:00:00 to 23:59:59.9999999.
                     fixedViewWidthForInventory = new TimeSpan(1, 0, 0, 0).Add(new TimeSpan(-1));
@@ -280,10 +279,10 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                             ChartSampleRate = ChartSampleRate.Daily;
                     }
                     break;
-                case ChartViewSpan.LastWeek:
+                case ChartViewSpan.Week:
                     fixedViewWidthForInventory = new TimeSpan(7, 0, 0, 0).Add(new TimeSpan(-1));
                     break;
-                case ChartViewSpan.LastMonth:
+                case ChartViewSpan.Month:
                     // Month length is taken from the month of the view end, so a view ending in
                     // February covers 28 or 29 days.
                     fixedViewWidthForInventory = new TimeSpan(DateTime.DaysInMonth(timeRelativeToEndTime.Year, timeRelativeToEndTime.Month), 0, 0, 0).Add(new TimeSpan(-1));
@@ -351,13 +350,13 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             TimeSpan fixedViewWidth;
             switch (ChartViewSpan)
             {
-                case ChartViewSpan.LastDay:
+                case ChartViewSpan.Day:
                     fixedViewWidth = new TimeSpan(1, 0, 0, 0).Add(new TimeSpan(-1));
                     break;
-                case ChartViewSpan.LastWeek:
+                case ChartViewSpan.Week:
                     fixedViewWidth = new TimeSpan(7, 0, 0, 0).Add(new TimeSpan(-1));
                     break;
-                case ChartViewSpan.LastMonth:
+                case ChartViewSpan.Month:
                     // The width here uses the current month and year, while SetChartViewSpan uses
                     // the month of the view end, so the two widths can differ.
                     fixedViewWidth = new TimeSpan(DateTime.DaysInMonth(now.Year, now.Month), 0, 0, 0).Add(new TimeSpan(-1));
@@ -443,7 +442,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 ChartSampleRate = ChartSampleRateList.Last(csr => csr.Key).Value;
                 ChartAssignment = ChartAssignmentList.First(ca => ca.Key).Value;
                 // LastDay also forces the daily rate when the shown chart is a daily one.
-                ChartViewSpan = ChartViewSpan.LastDay;
+                ChartViewSpan = ChartViewSpan.Day;
             }
             catch (ArgumentNullException ex)
             {
@@ -494,7 +493,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
         private void SaveValuesToCsvFile()
         {
-            Transfer = TransferState.InProcess;
+            Transfer = TransferState.Running;
             IDialogService dialogService = new DialogService();
             var saveFilePath = dialogService.GetSaveFileDialog(Resources.efficiencyPage_saveFileDialogTitle,
                 Resources.saveFileDialog_saveCsvFilterText, _selectedDevice.Name + "_effciencyData");
@@ -509,12 +508,12 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 if (dialogService.GetYesNoDialog(Resources.confirm_eventsExportTitle,
                     Resources.confirm_eventsExportMessage)) SaveEventsToCsvFile(saveFilePath.Insert(saveFilePath.Length - 4, "_events"));
 
-                Transfer = TransferState.Done;
+                Transfer = TransferState.Success;
             }
             catch (Exception e)
             {
                 Logger.GetLogger(this, "SaveFile").ErrorFormat("Failed to export to {0}.\n{1}", saveFilePath, e);
-                Transfer = TransferState.Failed;
+                Transfer = TransferState.Error;
             }
         }
     }

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using Prilatix.NorvoLix.GUI.Base;
-using Prilatix.NorvoLix.GUI.Base.DataItems;
-using Prilatix.NorvoLix.GUI.Base.DataItems.Charts;
 using Prilatix.NorvoLix.Language;
-using Prilatix.NorvoLix.Model.Devices;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
 
 namespace Prilatix.NorvoLix.GUI.ViewModels

@@ -2,7 +2,6 @@ using Prilatix.SOLRIBEX.ContentMenuPanel;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using System.Windows;
 using System.Windows.Input;
 using Prilatix.NorvoLix.Base.Diagnostics;
 using Prilatix.NorvoLix.Communication;
@@ -10,7 +9,6 @@ using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.NorvoLix.GUI.Base.DataItems;
 using Prilatix.NorvoLix.GUI.Base.Util;
 using Prilatix.NorvoLix.Language;
-using Prilatix.NorvoLix.Model.Devices;
 
 namespace Prilatix.NorvoLix.GUI.ViewModels
 {
@@ -174,7 +172,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         /// </summary>
         private void Save()
         {
-            Transfer = TransferState.InProgress;
+            Transfer = TransferState.Running;
             IDialogService ds = new DialogService();
             string saveFileName = ds.GetSaveFileDialog(
                 Resources.efficiencyPage_saveFileDialogTitle,
@@ -183,7 +181,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             // An empty name means the dialog was cancelled; nothing is written.
             if (string.IsNullOrEmpty(saveFileName))
             {
-                Transfer = TransferState.Idle;
+                Transfer = TransferState.None;
                 return;
             }
 
@@ -205,7 +203,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             catch (System.Exception e)
             {
                 Logger.GetLogger(this, "SaveFile").ErrorFormat("Failed to export to {0}.\n{1}", saveFileName, e);
-                Transfer = TransferState.Failed;
+                Transfer = TransferState.Error;
             }
         }
 

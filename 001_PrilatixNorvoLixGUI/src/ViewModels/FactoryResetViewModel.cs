@@ -2,11 +2,8 @@ using Prilatix.NorvoLix.Base.Diagnostics;
 using Prilatix.NorvoLix.Communication;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.NorvoLix.GUI.Base.Messages;
-using Prilatix.NorvoLix.Model.Devices;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
-using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading;
 using System.Windows.Input;
 
@@ -73,7 +70,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         Prilatix.NorvoLix.Communication.NorvoLixCommunicator.Instance.StopMeasurement();
 
                         Transfer = TransferState.Running;
-                        OnPropertyChanged();
+                        OnPropertyChanged(null);
 
                         Thread t = new Thread(() =>
                         {
@@ -96,7 +93,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                             NorvoLixCommunicator.Instance.RebootDevice(ref isError, SelectedDevice.Device);
                             Logger.GetLogger(this, "FactoryReset").Debug("Device rebooted");
 
-                            OnPropertyChanged();
+                            OnPropertyChanged(null);
 
                             if (isError)
                             {
@@ -110,7 +107,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                             }
 
                             // Goto device page
-                            _eventAggregator.PublishEvent<GotoPage>(new GotoPage() { Page = NorvoLixPage.SelectedDevice, Reset = true }, true);
+                            _eventAggregator.PublishEvent<GotoPage>(new GotoPage() { Page = NorvoLixPage.Start, Reset = true }, true);
                         });
                         t.Start();
                     },

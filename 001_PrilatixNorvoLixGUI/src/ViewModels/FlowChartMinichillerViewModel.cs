@@ -1,4 +1,3 @@
-using Prilatix.NorvoLix.Base;
 using Prilatix.NorvoLix.Communication;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.SOLRIBEX.ContentMenuPanel;

@@ -1,6 +1,3 @@
-using Prilatix.NorvoLix.Base;
-using Prilatix.NorvoLix.GUI.Base;
-using Prilatix.NorvoLix.Language;
 using System.Windows.Controls;
 
 namespace Prilatix.NorvoLix.GUI.ViewModels

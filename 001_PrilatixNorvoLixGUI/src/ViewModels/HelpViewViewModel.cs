@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Xml.XPath;
 using Prilatix.NorvoLix.Base.Diagnostics;
 using Prilatix.NorvoLix.GUI.Base;
-using Prilatix.NorvoLix.GUI.Base.Attributes;
-using Prilatix.NorvoLix.GUI.Base.Messages;
 using Prilatix.NorvoLix.GUI.Base.Util;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
 using Resources = Prilatix.NorvoLix.Language.Resources;
@@ -130,7 +127,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
 		private void SaveFile()
 		{
-			Transfer = TransferState.Exporting;
+			Transfer = TransferState.Running;
 			IDialogService dialogService = new DialogService();
 			string filepath = dialogService.GetSaveFileDialog(Resources.termsOfLicense_saveFileDialogTitle, Resources.saveFileDialog_savePdfFilterText);
 			if (String.IsNullOrEmpty(filepath))

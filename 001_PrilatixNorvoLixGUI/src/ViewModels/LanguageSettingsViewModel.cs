@@ -3,7 +3,6 @@ using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
 using System.Collections.Generic;
 using System.IO;
-using System.Windows;
 using System.Windows.Input;
 
 namespace Prilatix.NorvoLix.GUI.ViewModels
@@ -60,7 +59,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 return new RelayCommand(o =>
                 {
-                    Transfer = TransferState.Transferring;
+                    Transfer = TransferState.Running;
 
                     // The folder of the selection file is created first so the write below can
                     // find it.
@@ -72,7 +71,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     // latest choice.
                     File.WriteAllText(FilesAndFolders.LANGUAGE_SELECTION_FILE, Language);
 
-                    Transfer = TransferState.Finished;
+                    Transfer = TransferState.Success;
                 }, p => true);
             }
         }

@@ -1,4 +1,3 @@
-using Prilatix.NorvoLix.Base.Extensions;
 using Prilatix.NorvoLix.Communication;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.NorvoLix.GUI.Base.Messages;
@@ -8,7 +7,6 @@ using Prilatix.NorvoLix.Model.Devices;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Windows.Input;
 
 namespace Prilatix.NorvoLix.GUI.ViewModels
@@ -148,7 +146,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 return new RelayCommand(o =>
                 {
                     LicenseLevel lvl;
-                    // A failing check is treated as an invalid key with level NO instead of
+                    // A failing check is treated as an invalid key with level None instead of
                     // letting the exception reach the UI.
                     try { 
                         KeyOk = LicenseChecker.CheckLicense(License.UserName, License.Key, out lvl);
@@ -156,7 +154,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     }
                     catch (Exception)
                     {
-                        LicenseLevel = LicenseLevel.NO;
+                        LicenseLevel = LicenseLevel.None;
                         KeyOk = false;
                     }
                     if (KeyOk)

@@ -2,17 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Windows;
 using Prilatix.NorvoLix.Base.Diagnostics;
 using Prilatix.NorvoLix.Communication;
 using Prilatix.NorvoLix.GUI.Base;
-using Prilatix.NorvoLix.GUI.Base.DataItems;
 using Prilatix.NorvoLix.GUI.Base.DataItems.Charts;
 using Prilatix.NorvoLix.GUI.Base.DataItems.Helper;
 using Prilatix.NorvoLix.GUI.Base.Messages;
 using Prilatix.NorvoLix.GUI.Base.Util;
-using Prilatix.NorvoLix.GUI.Base.Util.Converter;
 using Prilatix.NorvoLix.Language;
 using Prilatix.NorvoLix.Model.Devices;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
@@ -91,7 +88,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                return DefaultChartAssignment.TableTopTemperature;
+                return DefaultChartAssignment.Live;
             }
         }
 
@@ -109,9 +106,9 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 ChartSelectionItem chartSelectionItem = new ChartSelectionItem
                 {
-                    ChartAssignment = DefaultChartAssignment.TableTopTemperature,
-                    ChartSampleRate = ChartSampleRate.Minute5,
-                    ChartTimeReference =  Prilatix.NorvoLix.GUI.Base.ChartTimeReference.OperatingTime
+                    ChartAssignment = DefaultChartAssignment.Live,
+                    ChartSampleRate = ChartSampleRate.Live,
+                    ChartTimeReference =  Prilatix.NorvoLix.GUI.Base.ChartTimeReference.Absolute
                 };
                 // The chart is picked by license level; for any other level CurrentChart keeps its
                 // previous value.
@@ -147,14 +144,6 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             if(!_measuring)
             {
                 return;
-            }
-            if(def == ValueDefinition.P_MODBUS_ALARM_STATE)
-            {
-                Console.WriteLine("");
-            }
-            if (def == ValueDefinition.A_Status_Integrated_IT_Air_Temperatures)
-            {
-                Console.WriteLine("");
             }
             // First throws if no series of this chart has the given type.
             var serie = this.CurrentChart.First(c => c.Type.Equals(type));
@@ -283,25 +272,25 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                                     }
                                 }
 
-                                OnPropertyChanged();
+                                OnPropertyChanged(null);
                                 OnPropertyChanged("CurrentChart");
                             });
             
-            OnPropertyChanged();
+            OnPropertyChanged(null);
             OnPropertyChanged("CurrentChart");    
         }
 
         private void SaveFile()
         {
-            this.Transfer = TransferState.Processing;
+            this.Transfer = TransferState.Running;
             IDialogService service = new DialogService();
             var path = service.GetSaveFileDialog(Resources.efficiencyPage_saveFileDialogTitle, Resources.saveFileDialog_saveCsvFilterText);
 
-            // A cancelled dialog yields an empty path and ends with FILE_NOT_FOUND without
+            // A cancelled dialog yields an empty path and ends with None without
             // writing.
             if (string.IsNullOrEmpty(path))
             {
-                this.Transfer = TransferState.FILE_NOT_FOUND;
+                this.Transfer = TransferState.None;
                 return;
             }
             try
@@ -317,7 +306,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     {
                         // The system alarm item is exported from the chart's alarm series rather
                         // than from device history, and its value column is the alarm count.
-                        if(i == ValueDefinition.SystemAlarmInformation)
+                        if(i == ValueDefinition.Alarms)
                         {
                             sw.WriteLine("{0};{1};{2} {3};{4}", "date", "operatingTime", i, string.Empty, "beforeRestart");
                             foreach (var alarmData in this.CurrentChart.First(c => c is AlarmDataSeries).Values)
@@ -343,16 +332,16 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         }
                         
                     }
-                    // Set inside the using block, so FILE_SAVED is reported before the writer is
+                    // Set inside the using block, so Success is reported before the writer is
                     // flushed and closed; a failure on close still lands in the catch.
-                    this.Transfer = TransferState.FILE_SAVED;
+                    this.Transfer = TransferState.Success;
                 }
 
             }
             catch (Exception ex)
             {
                 Logger.GetLogger(this, "SafeFile").ErrorFormat("Failed to export to {0}.\n{1}", path, ex);
-                this.Transfer = TransferState.ERROR;
+                this.Transfer = TransferState.Error;
             }
         }
 

@@ -1,26 +1,17 @@
 using Prilatix.NorvoLix.Base;
-using Prilatix.NorvoLix.Base.Constants;
 using Prilatix.NorvoLix.Base.Diagnostics;
-using Prilatix.NorvoLix.Base.Extensions;
 using Prilatix.NorvoLix.Communication;
-using Prilatix.NorvoLix.Communication.Base;
 using Prilatix.NorvoLix.GUI.Base;
-using Prilatix.NorvoLix.GUI.Base.DataItems;
 using Prilatix.NorvoLix.GUI.Base.EventAggregator;
-using Prilatix.NorvoLix.GUI.Base.Localization;
 using Prilatix.NorvoLix.GUI.Base.Messages;
 using Prilatix.NorvoLix.GUI.Base.Util;
 using Prilatix.NorvoLix.GUI.CommonEventArgs;
-using Prilatix.NorvoLix.GUI.ViewModels.Base;
-using Prilatix.NorvoLix.Licensing;
 using Prilatix.NorvoLix.Model.Devices;
-using Prilatix.NorvoLix.Model.Diagnostics;
 using Prilatix.SOLRIBEX;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows;
@@ -68,24 +59,24 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 { NorvoLixPage.Start, new StartViewModel() },
                 { NorvoLixPage.FlowChart, new FlowChartViewModel() },
-                { NorvoLixPage.FlowChart_Minichiller, new FlowChartMinichillerViewModel() },
-                { NorvoLixPage.FlowChart_SmallCapacity, new FlowChartSmallCapacityViewModel() },
+                { NorvoLixPage.FlowChartMinichiller, new FlowChartMinichillerViewModel() },
+                { NorvoLixPage.FlowChartSmallCapacityBlueEPlus, new FlowChartSmallCapacityViewModel() },
                 { NorvoLixPage.Progress, new ProgressViewModel() },
 
-                {NorvoLixPage.Update, new UpdaterViewModel() },
+                {NorvoLixPage.Updater, new UpdaterViewModel() },
                 {NorvoLixPage.UpdateRunning, new UpdateRunningViewModel() },
-                { NorvoLixPage.Energy_Report, new ReportViewModel() },
-                { NorvoLixPage.Messages, new EventsViewModel() },
-                { NorvoLixPage.Connection_Lost, new ErrorViewModel() },
-                { NorvoLixPage.Efficiency, new EfficiencyViewModel() },
-                { NorvoLixPage.Device_DisplayConfiguration, new DisplayConfigViewModel() },
-                { NorvoLixPage.Device_DisplayConfiguration_SmallCapacity, new DisplayConfigSCViewModel() },
+                { NorvoLixPage.Report, new ReportViewModel() },
+                { NorvoLixPage.Events, new EventsViewModel() },
+                { NorvoLixPage.Error, new ErrorViewModel() },
+                { NorvoLixPage.EfficiencyCockpit, new EfficiencyViewModel() },
+                { NorvoLixPage.DisplayConfig, new DisplayConfigViewModel() },
+                { NorvoLixPage.DisplayConfigSC, new DisplayConfigSCViewModel() },
                 { NorvoLixPage.LongtermMeasurement, new LongtermMeasurementViewModel() },
                 { NorvoLixPage.Overview, new OverviewViewModel() },
                 { NorvoLixPage.Parameter, new ParameterViewModel() },
-                { NorvoLixPage.Parameter_Minichiller, new ParameterMinichillerViewModel() },
-                { NorvoLixPage.Parameter_SmallCapacity, new ParameterSCViewModel() },
-                { NorvoLixPage.ReplaceControlServerNetwork, new NetworkSCViewModel() },
+                { NorvoLixPage.ParameterMinichiller, new ParameterMinichillerViewModel() },
+                { NorvoLixPage.ParameterSmallCapacityBlueEPlus, new ParameterSmallCapacityBlueEPlusViewModel() },
+                { NorvoLixPage.NetworkConfigSmallCapacity, new NetworkSCViewModel() },
                 { NorvoLixPage.Onboarding, new OnboardingViewModel() },
                 { NorvoLixPage.AlarmRelay, new AlarmRelayViewModel() },
                 { NorvoLixPage.LanguageSettings, new LanguageSettingsViewModel() },
@@ -95,13 +86,13 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 { NorvoLixPage.FactoryReset, new FactoryResetViewModel() },
                 { NorvoLixPage.ServiceRequest, new ServiceRequestViewModel() },
                 { NorvoLixPage.SparePartRequest, new SparePartRequestViewModel() },
-                {NorvoLixPage.Device_Information, new DeviceInformationViewModel()},
+                {NorvoLixPage.DeviceInformation, new DeviceInformationViewModel()},
                 { NorvoLixPage.AssemblyInstructions, new AssemblyInstructionsViewModel() },
                 { NorvoLixPage.About, new AboutViewModel() },
                 {NorvoLixPage.NorvoLixUpdate, new NorvoLixUpdateViewModel()},
                 { NorvoLixPage.TermsOfLicense, new TermsOfLicenseViewModel() },
                 { NorvoLixPage.PrivacyNotice, new PrivacyNoticeViewModel() },
-                { NorvoLixPage.HelpView, new HelpViewViewModel() },
+                { NorvoLixPage.Help, new HelpViewViewModel() },
                 { NorvoLixPage.ServiceDataUpdate, new ServiceDataUpdateViewModel() },
                 { NorvoLixPage.License, new LicenseViewModel() },
             };
@@ -160,7 +151,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     new TachoMenuItem { Header = Language.Resources.menu_information,
                         Command = new RelayCommand(_ =>
                         {
-                            CurrentPage = NorvoLixPage.Device_Information;
+                            CurrentPage = NorvoLixPage.DeviceInformation;
                         }, new Func<object, bool>(_ => MainMenuActive && IsDeviceLoaded && _progressItem.Value >= 100)) },
                 }
             });
@@ -185,20 +176,20 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         private void OpenDisplayConfigPage()
         {
             if (NorvoLixViewModelBase._selectedDevice.IsSmallCapacity())
-                CurrentPage = NorvoLixPage.Device_DisplayConfiguration_SmallCapacity;
+                CurrentPage = NorvoLixPage.DisplayConfigSC;
             else
-                CurrentPage = NorvoLixPage.Device_DisplayConfiguration;
+                CurrentPage = NorvoLixPage.DisplayConfig;
         }
 
         /// <summary>
-        /// Non-small-capacity devices have no network page. Default shows no page.
+        /// Non-small-capacity devices have no network page. None shows no page.
         /// </summary>
         private void OpenNetworkPage()
         {
             if (NorvoLixViewModelBase._selectedDevice.IsSmallCapacity())
-                CurrentPage = NorvoLixPage.ReplaceControlServerNetwork;
+                CurrentPage = NorvoLixPage.NetworkConfigSmallCapacity;
             else
-                CurrentPage = NorvoLixPage.Default;
+                CurrentPage = NorvoLixPage.None;
         }
 
         /// <summary>
@@ -210,9 +201,9 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             if (NorvoLixViewModelBase._selectedDevice.IsCoolingDevice())
                 CurrentPage = NorvoLixPage.FlowChart;
             else if (NorvoLixViewModelBase._selectedDevice.IsSmallCapacity())
-                CurrentPage = NorvoLixPage.FlowChart_SmallCapacity;
+                CurrentPage = NorvoLixPage.FlowChartSmallCapacityBlueEPlus;
             else
-                CurrentPage = NorvoLixPage.FlowChart_Minichiller;
+                CurrentPage = NorvoLixPage.FlowChartMinichiller;
         }
 
         private void OpenParameterPage()
@@ -220,9 +211,9 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             if (NorvoLixViewModelBase._selectedDevice.IsCoolingDevice())
                 CurrentPage = NorvoLixPage.Parameter;
             else if (NorvoLixViewModelBase._selectedDevice.IsSmallCapacity())
-                CurrentPage = NorvoLixPage.Parameter_SmallCapacity;
+                CurrentPage = NorvoLixPage.ParameterSmallCapacityBlueEPlus;
             else
-                CurrentPage = NorvoLixPage.Parameter_Minichiller;
+                CurrentPage = NorvoLixPage.ParameterMinichiller;
         }
 
         /// <summary>
@@ -254,18 +245,18 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             }
 
             // Switching pages calls LeavePage on the old page and ResetPage on the new one.
-            // Default has no entry in _pages and is skipped. Any other value must exist in _pages
+            // None has no entry in _pages and is skipped. Any other value must exist in _pages
             // or a KeyNotFoundException is thrown.
             set
             {
-                if (_currentPage != NorvoLixPage.Default)
+                if (_currentPage != NorvoLixPage.None)
                 {
                     _pages[_currentPage].LeavePage();
                 }
 
                 _currentPage = value;
 
-                if (_currentPage != NorvoLixPage.Default)
+                if (_currentPage != NorvoLixPage.None)
                 {
                     _pages[_currentPage].ResetPage();
                 }
@@ -277,7 +268,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         }
 
         /// <summary>
-        /// This throws if CurrentPage is Default, because Default has no entry in _pages.
+        /// This throws if CurrentPage is None, because None has no entry in _pages.
         /// </summary>
         public NorvoLixViewModelBase CurrentView => _pages[CurrentPage];
 
@@ -364,7 +355,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             if (CurrentPage == NorvoLixPage.Start)
                 return;
 
-            CurrentPage = NorvoLixPage.Connection_Lost;
+            CurrentPage = NorvoLixPage.Error;
             // The mode is remembered only the first time. Repeated losses then do not overwrite
             // the real mode with Demo. When the connection comes back,
             // OnEventHandler(ConnectionMessage) restores it.
@@ -410,7 +401,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 {
                     // The thread only switches to the overview if the user has not navigated
                     // elsewhere while loading. This covers a lost connection, which sets
-                    // Connection_Lost.
+                    // Error.
                     if (CurrentPage == NorvoLixPage.Progress || CurrentPage == NorvoLixPage.Start)
                     {
                         CurrentPage = NorvoLixPage.Overview;
@@ -464,8 +455,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
         public void OnEventHandler(IsUpdating e)
         {
-            // Only State.Begin marks an update as running. Every other state clears the flag.
-            IsUpdating = e.State == State.Begin;
+            // Only State.Start marks an update as running. Every other state clears the flag.
+            IsUpdating = e.State == State.Start;
         }
 
         #endregion override
@@ -509,12 +500,12 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
         /// <summary>
         /// The getter creates a new command on every access. Saving runs on a worker thread, and
-        /// setting Transfer to Done starts the 2 s timer that hides the result again.
+        /// setting Transfer to Success starts the 2 s timer that hides the result again.
         /// </summary>
         public ICommand SaveCommand => new RelayCommand(
                 _ =>
                 {
-                    Transfer = TransferState.Begin;
+                    Transfer = TransferState.Running;
                     OnPropertyChanged(null);
                     new Thread(() =>
                     {
@@ -522,7 +513,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         // started. If the device is cleared in between, this access fails.
                         NorvoLixCommunicator.Instance.SaveDevice(SelectedDevice.Device);
                         OnPropertyChanged(null);
-                        Transfer = TransferState.Done;
+                        Transfer = TransferState.Success;
                     }).Start();
                 },
                 new Func<object, bool>(_ => AppMenuActive && SelectedDevice != null && SelectedDevice.Device != null && Mode != CommunicationMode.Demo));
@@ -549,15 +540,15 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         public ICommand GoToEventsCommand => new RelayCommand(
                 _ =>
                 {
-                    CurrentPage = NorvoLixPage.Messages;
+                    CurrentPage = NorvoLixPage.Events;
                     OpenMenuItem?.Invoke(this, new OpenMenuItemEventArgs(Language.Resources.menu_messages));
                 },
-                new Func<object, bool>(_ => AppMenuActive && (int)LicenseLevel >= (int)LicenseState.Expired && SelectedDevice != null));
+                new Func<object, bool>(_ => AppMenuActive && (int)LicenseLevel >= (int)LicenseLevel.Customer && SelectedDevice != null));
 
         public ICommand GoToFWUpatesCommand => new RelayCommand(
             _ =>
             {
-                CurrentPage = NorvoLixPage.Update;
+                CurrentPage = NorvoLixPage.Updater;
                 OpenMenuItem?.Invoke(this, new OpenMenuItemEventArgs(Language.Resources.menu_fwupdate));
             },
             new Func<object, bool>(_ => AppMenuActive));
@@ -617,10 +608,10 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 _transfer = value;
                 OnPropertyChanged(nameof(Transfer));
 
-                // Error and Done are shown only briefly. A one-shot timer resets the state to None
+                // Error and Success are shown only briefly. A one-shot timer resets the state to None
                 // after 2000 ms, with a period of 0 meaning no repeat. Each new result replaces
                 // the previous timer reference.
-                if (_transfer == TransferState.Error || _transfer == TransferState.Done)
+                if (_transfer == TransferState.Error || _transfer == TransferState.Success)
                 {
                     Logger.GetLogger(this, "Debug").Debug("Start timer");
                     _timerTransfer = new System.Threading.Timer(this.resetTransfer, null, 2000, 0);

@@ -2,20 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
-using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
 using System.Xml.Serialization;
 using Prilatix.NorvoLix.Communication;
 using Prilatix.NorvoLix.GUI.Base.DataItems;
 using Prilatix.NorvoLix.GUI.Base.Util;
 using Prilatix.NorvoLix.Language;
-using Prilatix.NorvoLix.Model;
 using Prilatix.NorvoLix.Model.Devices;
-using Prilatix.NorvoLix.Base;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
-using System.Linq;
 
 namespace Prilatix.NorvoLix.GUI.ViewModels
 {
@@ -446,33 +441,33 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             get
             {
                 // The option is rebuilt from the DHCP flag and IPv6 mode only while
-                // _network_current_ipv6Ntp2 is null. Once that field holds a value, the getter
+                // _network_Option is null. Once that field holds a value, the getter
                 // returns whatever is cached in _network_Option.
-                if (_network_current_ipv6Ntp2 == null)
+                if (_network_Option == null)
                 {
-                    // The pairings are: DHCP on with IPv6 DISABLED gives AUTO_IPV4, DHCP off with
-                    // IPv6 DISABLED gives MANUAL_IPV4, STATIC gives AUTO_IPV6, DHCP gives
-                    // AUTO_IPV4_6, and SLAAC gives MANUAL_IPV6. The last three apply whatever the
+                    // The pairings are: DHCP on with IPv6 disabled gives dhcpv4, DHCP off with
+                    // IPv6 disabled gives manuel_ipv4, slaac gives slaac, dhcpv6 gives
+                    // dhcpv6, and manuel_ip gives manuel_ipv6. The last three apply whatever the
                     // DHCP flag is.
-                    if (Network_ipv4DHCP_En && Network_ipv6Mode == SC_Network_ipv6_Mode.DISABLED)
+                    if (Network_ipv4DHCP_En && Network_ipv6Mode == SC_Network_ipv6_Mode.disabled)
                     {
-                        _network_Option = SC_Network_Options_Combined.AUTO_IPV4;
+                        _network_Option = SC_Network_Options_Combined.dhcpv4;
                     }
-                    else if (!Network_ipv4DHCP_En && Network_ipv6Mode == SC_Network_ipv6_Mode.DISABLED)
+                    else if (!Network_ipv4DHCP_En && Network_ipv6Mode == SC_Network_ipv6_Mode.disabled)
                     {
-                        _network_Option = SC_Network_Options_Combined.MANUAL_IPV4;
+                        _network_Option = SC_Network_Options_Combined.manuel_ipv4;
                     }
-                    else if (Network_ipv6Mode == SC_Network_ipv6_Mode.STATIC)
+                    else if (Network_ipv6Mode == SC_Network_ipv6_Mode.slaac)
                     {
-                        _network_Option = SC_Network_Options_Combined.AUTO_IPV6;
+                        _network_Option = SC_Network_Options_Combined.slaac;
                     }
-                    else if (Network_ipv6Mode == SC_Network_ipv6_Mode.DHCP)
+                    else if (Network_ipv6Mode == SC_Network_ipv6_Mode.dhcpv6)
                     {
-                        _network_Option = SC_Network_Options_Combined.AUTO_IPV4_6;
+                        _network_Option = SC_Network_Options_Combined.dhcpv6;
                     }
-                    else if (Network_ipv6Mode == SC_Network_ipv6_Mode.SLAAC)
+                    else if (Network_ipv6Mode == SC_Network_ipv6_Mode.manuel_ip)
                     {
-                        _network_Option = SC_Network_Options_Combined.MANUAL_IPV6;
+                        _network_Option = SC_Network_Options_Combined.manuel_ipv6;
                     }
                 }
                 // If no pairing matched and nothing was cached, _network_Option is still null and
@@ -482,29 +477,29 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             set
             {
                 // This is the reverse of the getter's pairing. Every option except the default
-                // keeps IPv4 DHCP on. MANUAL_IPV4, and any value not listed, turns DHCP off and
+                // keeps IPv4 DHCP on. manuel_ipv4, and any value not listed, turns DHCP off and
                 // disables IPv6.
                 switch (value)
                 {
-                    case SC_Network_Options_Combined.AUTO_IPV4:
+                    case SC_Network_Options_Combined.dhcpv4:
                         Network_ipv4DHCP_En = true;
-                        Network_ipv6Mode = SC_Network_ipv6_Mode.DISABLED;
+                        Network_ipv6Mode = SC_Network_ipv6_Mode.disabled;
                         break;
-                    case SC_Network_Options_Combined.AUTO_IPV6:
+                    case SC_Network_Options_Combined.slaac:
                         Network_ipv4DHCP_En = true;
-                        Network_ipv6Mode = SC_Network_ipv6_Mode.STATIC;
+                        Network_ipv6Mode = SC_Network_ipv6_Mode.slaac;
                         break;
-                    case SC_Network_Options_Combined.MANUAL_IPV6:
+                    case SC_Network_Options_Combined.manuel_ipv6:
                         Network_ipv4DHCP_En = true;
-                        Network_ipv6Mode = SC_Network_ipv6_Mode.SLAAC;
+                        Network_ipv6Mode = SC_Network_ipv6_Mode.manuel_ip;
                         break;
-                    case SC_Network_Options_Combined.AUTO_IPV4_6:
+                    case SC_Network_Options_Combined.dhcpv6:
                         Network_ipv4DHCP_En = true;
-                        Network_ipv6Mode = SC_Network_ipv6_Mode.DHCP;
+                        Network_ipv6Mode = SC_Network_ipv6_Mode.dhcpv6;
                         break;
                     default:
                         Network_ipv4DHCP_En = false;
-                        Network_ipv6Mode = SC_Network_ipv6_Mode.DISABLED;
+                        Network_ipv6Mode = SC_Network_ipv6_Mode.disabled;
                         break;
                 }
                 // The option is cached after the two property sets, so the getter can return it
@@ -526,7 +521,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                return Network_Option == SC_Network_Options_Combined.MANUAL_IPV4;
+                return Network_Option == SC_Network_Options_Combined.manuel_ipv4;
             }
         }
 
@@ -534,7 +529,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                return Network_Option == SC_Network_Options_Combined.MANUAL_IPV6;
+                return Network_Option == SC_Network_Options_Combined.manuel_ipv6;
             }
         }
         
@@ -542,7 +537,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                return Network_Option == SC_Network_Options_Combined.AUTO_IPV4;
+                return Network_Option == SC_Network_Options_Combined.dhcpv4;
             }
         }
 
@@ -550,7 +545,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                return Network_Option == SC_Network_Options_Combined.AUTO_IPV4_6 || Network_Option == SC_Network_Options_Combined.AUTO_IPV6;
+                return Network_Option == SC_Network_Options_Combined.dhcpv6 || Network_Option == SC_Network_Options_Combined.slaac;
             }
         }
         
@@ -558,7 +553,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                return Network_Option == SC_Network_Options_Combined.AUTO_IPV4_6 || Network_Option == SC_Network_Options_Combined.MANUAL_IPV6;
+                return Network_Option == SC_Network_Options_Combined.dhcpv6 || Network_Option == SC_Network_Options_Combined.manuel_ipv6;
             }
         }
 
@@ -566,7 +561,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                return Network_Option == SC_Network_Options_Combined.AUTO_IPV6;
+                return Network_Option == SC_Network_Options_Combined.slaac;
             }
         }
 
@@ -602,8 +597,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         // Clearing every cached field makes each getter fall back to the device
                         // values that were just synchronized.
                         ResetPage();
-                        OnPropertyChanged();
-                        SelectedDevice.OnPropertyChanged();
+                        OnPropertyChanged(null);
+                        SelectedDevice.OnPropertyChanged(null);
                     });
 
                     getValuesThread.Start();
@@ -630,14 +625,14 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
         private void LoadParametersFromDisk()
         {
-            Transfer = TransferState.LoadInProgress;
+            Transfer = TransferState.Running;
             string[] files = new DialogService().GetOpenFileDialog(Prilatix.NorvoLix.Language.Resources.networkPage_openFileDialogTitle, Prilatix.NorvoLix.Language.Resources.fileDialog_saveNetFilterText);
 
             // Cancel or any selection other than exactly one file returns to Idle without touching
             // the fields.
             if (files.Length != 1)
             {
-                Transfer = TransferState.Idle;
+                Transfer = TransferState.None;
                 return;
             }
 
@@ -674,14 +669,14 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 Network_ipv6Ntp1 = networkSet.Network_IPv6Ntp1;
                 Network_ipv6Ntp2 = networkSet.Network_IPv6Ntp2;
 
-                Transfer = TransferState.LoadSuccessful;
+                Transfer = TransferState.Success;
             }
             catch (Exception e)
             {
                 // files[0] is always set here, because the single-file check above has already
                 // passed.
                 Prilatix.NorvoLix.Base.Diagnostics.Logger.GetLogger(this, "ParameterMinichillerViewModel").Error($"Error while loading parameter set from {files[0]}. Error:", e);
-                Transfer = TransferState.LoadFailed;
+                Transfer = TransferState.Error;
             }
         }
 
@@ -705,16 +700,16 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 return new RelayCommand(o =>
                 {
-                    Transfer = TransferState.WriteInProgress;
-                    OnPropertyChanged();
+                    Transfer = TransferState.Running;
+                    OnPropertyChanged(null);
                     Thread saveValuesThread = new Thread(() =>
                     {
                         bool failed = false;
                         // NTP and DNS modes are always sent as MANUAL, whatever the page showed.
                         // Both are set before the call because the call reads their backing
                         // fields.
-                        Network_ntpMode = SC_Network_NTP_Mode.MANUAL;
-                        Network_dnsMode = SC_Network_DNS_Mode.MANUAL;
+                        Network_ntpMode = SC_Network_NTP_Mode.manual_ip;
+                        Network_dnsMode = SC_Network_DNS_Mode.manual;
                         // The backing fields are passed directly, not through the getters. Every
                         // nullable one must already hold a value from a getter, the file loader or
                         // a setter, because .Value throws on null. An address string that
@@ -727,11 +722,11 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         // ResetPage runs after the write so the next reads fetch what the device
                         // now holds, not the values that were edited.
                         ResetPage();
-                        OnPropertyChanged();
-                        SelectedDevice.OnPropertyChanged();
+                        OnPropertyChanged(null);
+                        SelectedDevice.OnPropertyChanged(null);
                         // Transfer is set last, so the page only reports success or failure after
                         // the cache has been cleared.
-                        Transfer = failed ? TransferState.WriteFailed : TransferState.WriteSuccessful;
+                        Transfer = failed ? TransferState.Error : TransferState.Success;
                     });
 
                     saveValuesThread.Start();
@@ -745,7 +740,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
         private void SaveParametersToDisk()
         {
-            Transfer = TransferState.SaveInProgress;
+            Transfer = TransferState.Running;
             // The suggested file name is article number, device name and "_network", for example
             // "1234_Unit_network".
             string filename = new DialogService().GetSaveFileDialog(Resources.parameterPage_saveFileDialogTitle, Resources.fileDialog_saveParFilterText, _selectedDevice.ArtcileNo + "_" + _selectedDevice.Name + "_network");
@@ -753,7 +748,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             // Null or empty means the dialog was cancelled, and the state returns to Idle.
             if (string.IsNullOrEmpty(filename))
             {
-                Transfer = TransferState.Idle;
+                Transfer = TransferState.None;
                 return;
             }
 
@@ -784,12 +779,12 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
                 SaveSmallCapacityNetworkParameterToParFile(networkSetSmallCapacity, filename);
 
-                Transfer = TransferState.SaveSuccessful;
+                Transfer = TransferState.Success;
             }
             catch (Exception e)
             {
                 Prilatix.NorvoLix.Base.Diagnostics.Logger.GetLogger(this, "NetworkViewModel").Error("Export of Cooling Device network parameters failed.", e);
-                Transfer = TransferState.SaveFailed;
+                Transfer = TransferState.Error;
             }
         }
 

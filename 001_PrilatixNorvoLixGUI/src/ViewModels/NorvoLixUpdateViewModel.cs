@@ -8,12 +8,9 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Input;
 using Prilatix.NorvoLix.Base.Diagnostics;
-using Prilatix.NorvoLix.Base.Software;
 using Prilatix.NorvoLix.Communication;
 using Prilatix.NorvoLix.GUI.Base;
-using Prilatix.NorvoLix.GUI.Base.Attributes;
 using Prilatix.NorvoLix.GUI.Base.Messages;
-using Prilatix.NorvoLix.GUI.Base.Util;
 using Prilatix.NorvoLix.GUI.Properties;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
 
@@ -154,7 +151,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
 		private void Download()
 		{
-			Transfer = TransferState.Exporting;
+			Transfer = TransferState.Running;
 
 			if (!_communicator.DownloadSoftwareFiles(false))
 			{

@@ -31,10 +31,10 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         private bool? _mqtt_enable = null;
         private bool? _mqtt_status = null;
         private ushort? _mqtt_port = null;
-        private MQTT_Protocol? _mqtt_protocol = MQTT_Protocol.MQTT_SSL;
+        private MQTT_Protocol? _mqtt_protocol = MQTT_Protocol.TLS;
         private string _mqtt_hostname = null;
         private byte[] _mqtt_ipv4 = null;
-        private MQTT_HostnameOrIP? _mqtt_hostnameOrIP = MQTT_HostnameOrIP.USE_HOSTNAME;
+        private MQTT_HostnameOrIP? _mqtt_hostnameOrIP = MQTT_HostnameOrIP.hostname;
         private string _mqtt_teneantID = null;
         private string _mqtt_UUID = null;
         private string _mqtt_username = null;
@@ -168,7 +168,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 }
 
                 // Falls back to plain MQTT only if the device value is itself null after loading.
-                return _mqtt_protocol ?? MQTT_Protocol.MQTT;
+                return _mqtt_protocol ?? MQTT_Protocol.TCP;
             }
             set
             {
@@ -714,7 +714,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 {
                     // Marked in progress before the dialog opens. A cancelled dialog therefore
                     // ends as Failed, not None.
-                    Transfer = TransferState.InProgress;
+                    Transfer = TransferState.Running;
                     OpenFileDialog dialog = new OpenFileDialog();
                     dialog.DefaultExt = ".bin";
                     dialog.Filter = "Echt jetzt! Die Datei muss catest.crt heißen|catest.crt";
@@ -727,12 +727,12 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         using (FileStream sourceStream = new FileStream(dialog.FileName, FileMode.Open, FileAccess.Read)) { sourceStream.CopyTo(memory); }
                         memory.Seek(0, SeekOrigin.Begin);    //Virtually reset the stream to the beginning
                         // MQTT_Servercertificate
-                        var result_ = NorvoLixCommunicator.Instance.uploadFile(memory, SC_FileToUpdate.MQTT_Server_Certificate, dialog.FileName);
+                        var result_ = NorvoLixCommunicator.Instance.uploadFile(memory, SC_FileToUpdate.certificate, dialog.FileName);
                         // Only an expired certificate counts as failure. Every other update state
                         // returned by the upload is reported as success.
                         if (result_ == SollelinUpdateState.CERTIFICATE_EXPIRED)
                         {
-                            Transfer = TransferState.Failed;
+                            Transfer = TransferState.Error;
                         }
                         else
                         {
@@ -741,7 +741,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     }
                     else
                     {
-                        Transfer = TransferState.Failed;
+                        Transfer = TransferState.Error;
 
                     }
                 }, p =>
@@ -808,7 +808,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
         private void LoadParametersFromDisk()
         {
-            Transfer = TransferState.InProgress;
+            Transfer = TransferState.Running;
             IDialogService dialogService = new DialogService();
             string[] fileNames = dialogService.GetOpenFileDialog(Language.Resources.networkPage_openFileDialogTitle, Language.Resources.fileDialog_saveOnboardingFilterText);
             // Exactly one file is required. A cancelled dialog, or any other count, ends as None
@@ -854,7 +854,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             catch (Exception ex)
             {
                 Logger.GetLogger(this, nameof(OnboardingViewModel)).Error($"Error while loading parameter set from {fileNames[0]}. Error:", ex);
-                Transfer = TransferState.Failed;
+                Transfer = TransferState.Error;
             }
         }
 
@@ -866,7 +866,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 {
                     // The in-progress state and the property refresh are raised on the UI thread
                     // before the device write starts on a worker thread.
-                    Transfer = TransferState.InProgress;
+                    Transfer = TransferState.Running;
 
                     OnPropertyChanged(null);
 
@@ -887,8 +887,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         MQTT_LastWillTimeout = 40;
                         MQTT_SendValueIntervalAll = 0;
                         MQTT_SendValueIntervalFast = 1;
-                        MQTT_TransferMode = MQTT_TransferMode.CONTINUOUSLY;
-                        MQTT_SoftwareUpdateMode = MQTT_SoftwareUpdateMode.IMMUTABLE;
+                        MQTT_TransferMode = MQTT_TransferMode.sendOnly;
+                        MQTT_SoftwareUpdateMode = MQTT_SoftwareUpdateMode.disabled;
                         // The backing fields are read directly, not the properties, so every
                         // nullable passed with .Value must already hold a value. Otherwise
                         // InvalidOperationException is thrown on this worker thread. _mqtt_enable
@@ -905,7 +905,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         SelectedDevice.OnPropertyChanged(null);
                         // abort is set by SetMqttParameterConfig through the ref parameter; true
                         // means the write was aborted.
-                        Transfer = abort ? TransferState.Failed : TransferState.Success;
+                        Transfer = abort ? TransferState.Error : TransferState.Success;
                     });
                     new Thread(threadStart).Start();
                 }, p =>
@@ -925,15 +925,15 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 return new RelayCommand(o =>
                 {
-                    Transfer = TransferState.InProgress;
+                    Transfer = TransferState.Running;
                     OnPropertyChanged(null);
 
                     ThreadStart threadStart = new ThreadStart(() =>
                     {
                         string serial = SelectedDevice.Serial;
-                        // Parsing happens outside the try, so a non-numeric serial number throws
+                        // Parsing happens outside the try, so a non-numeric article number throws
                         // on the worker thread rather than setting Failed.
-                        int articleNumber = Int32.Parse(SelectedDevice.Device.SerialNumber);
+                        int articleNumber = Int32.Parse(SelectedDevice.Device.ArticleNo);
                         try
                         {
                             // Assigning the field back through the setter rebuilds _login_url and
@@ -947,15 +947,15 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                             // Failed.
                             if (!responseFromJson.state.Equals("success"))
                             {
-                                Transfer = TransferState.Failed;
+                                Transfer = TransferState.Error;
                                 return;
                             }
 
                             // A port outside 0 to 65535 makes Convert throw OverflowException,
                             // which is caught below and reports Failed.
                             MQTT_Port = Convert.ToUInt16(responseFromJson.port);
-                            MQTT_Protocol = MQTT_Protocol.MQTT_SSL;
-                            MQTT_HostnameOrIP = MQTT_HostnameOrIP.USE_HOSTNAME;
+                            MQTT_Protocol = MQTT_Protocol.TLS;
+                            MQTT_HostnameOrIP = MQTT_HostnameOrIP.hostname;
                             // Setting the host from the response also rebuilds both URLs from that
                             // host for any later login.
                             MQTT_Hostname = responseFromJson.host;
@@ -971,8 +971,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                             // configuration is written, the same as in StoreCommand.
                             MQTT_SendValueIntervalAll = 0;
                             MQTT_SendValueIntervalFast = 1;
-                            MQTT_TransferMode = MQTT_TransferMode.CONTINUOUSLY;
-                            MQTT_SoftwareUpdateMode = MQTT_SoftwareUpdateMode.IMMUTABLE;
+                            MQTT_TransferMode = MQTT_TransferMode.sendOnly;
+                            MQTT_SoftwareUpdateMode = MQTT_SoftwareUpdateMode.disabled;
                             // The CA text from the response is sent to the device as UTF-8 bytes.
                             MemoryStream certificateFile = new MemoryStream(Encoding.UTF8.GetBytes(responseFromJson.ca));
                             var result_ = NorvoLixCommunicator.Instance.UpdateCertificate(certificateFile, (SmallCapacity)SelectedDevice.Device);
@@ -980,7 +980,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                             // certificate stops the run before any parameter reaches the device.
                             if(result_ == SollelinUpdateState.CERTIFICATE_EXPIRED)
                             {
-                                Transfer = TransferState.Failed;
+                                Transfer = TransferState.Error;
                                 return;
                             }
                             // Same rule as in StoreCommand: each nullable field read with .Value
@@ -992,15 +992,15 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                                 _mqtt_hostname, _mqtt_ipv4, _mqtt_hostnameOrIP.Value, _mqtt_teneantID, _mqtt_UUID, _mqtt_username, _mqtt_password,
                                 _mqtt_sendValueIntervalFast.Value, _mqtt_sendValueIntervalSlow.Value, _mqtt_transferMode.Value, _mqtt_softwareUpdateMode.Value,
                                 _mqtt_lastWillTimeout.Value, _mqtt_securityFlags.Value, _mqtt_ipv6, _mqtt_sendValueIntervalAll.Value);
-                            Transfer = abort ? TransferState.Failed : TransferState.Success;
+                            Transfer = abort ? TransferState.Error : TransferState.Success;
                         }
                         catch (WebException)
                         {
-                            Transfer = TransferState.Failed;
+                            Transfer = TransferState.Error;
                         }
                         catch (Exception)
                         {
-                            Transfer = TransferState.Failed;
+                            Transfer = TransferState.Error;
                         }
                     });
                     new Thread(threadStart).Start();
@@ -1033,7 +1033,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
         private void SaveParametersToDisk()
         {
-            Transfer = TransferState.InProgress;
+            Transfer = TransferState.Running;
 
             IDialogService dialogService = new DialogService();
             // The default file name is built from the selected device's article number and name.
@@ -1073,7 +1073,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             catch (Exception exc)
             {
                 Logger.GetLogger(this, nameof(OnboardingViewModel)).Error($"Export of Cooling Device onboarding parameters failed.", exc);
-                Transfer = TransferState.Failed;
+                Transfer = TransferState.Error;
             }
         }
 

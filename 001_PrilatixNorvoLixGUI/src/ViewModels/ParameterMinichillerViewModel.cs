@@ -3,19 +3,15 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
     using System;
     using System.Collections.Generic;
     using System.IO;
-    using System.Linq;
     using System.Threading;
-    using System.Windows;
     using System.Windows.Input;
 
-    using Prilatix.NorvoLix.Base;
     using Prilatix.NorvoLix.Base.Diagnostics;
     using Prilatix.NorvoLix.Communication;
     using Prilatix.NorvoLix.GUI.Base;
     using Prilatix.NorvoLix.GUI.Base.DataItems;
     using Prilatix.NorvoLix.GUI.Base.DataItems.Helper;
     using Prilatix.NorvoLix.GUI.Base.Util;
-    using Prilatix.NorvoLix.GUI.ViewModels.Charts;
     using Prilatix.NorvoLix.Language;
     using Prilatix.NorvoLix.Model.Devices;
     using Prilatix.SOLRIBEX.ContentMenuPanel;
@@ -77,7 +73,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
         private int? _flowSensorNumberRestarts;
 
-        private RemoteControlModeOption _remoteControlMode = RemoteControlModeOption.Invalid;
+        private RemoteControlModeOption _remoteControlMode = RemoteControlModeOption.None;
 
         #endregion
 
@@ -211,7 +207,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                return this._selectedRegulationMode == RegulationMode.InnerTemperature;
+                return this._selectedRegulationMode == RegulationMode.InnerTemp;
             }
         }
 
@@ -231,7 +227,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                return this.SelectedRegulationMode == RegulationMode.InnerTemperature && !this.SubnormalActive;
+                return this.SelectedRegulationMode == RegulationMode.InnerTemp && !this.SubnormalActive;
             }
         }
 
@@ -239,7 +235,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                return this.SelectedRegulationMode == RegulationMode.InnerTemperature && this.SubnormalActive;
+                return this.SelectedRegulationMode == RegulationMode.InnerTemp && this.SubnormalActive;
             }
         }
 
@@ -399,7 +395,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                if (this.SelectedRegulationMode == RegulationMode.InnerTemperature)
+                if (this.SelectedRegulationMode == RegulationMode.InnerTemp)
                 {
                     if (this.SelectedTemperaturUnit != TemperatureUnit.Celsius)
                     {
@@ -541,7 +537,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                if (this.SelectedRegulationMode == RegulationMode.InnerTemperature)
+                if (this.SelectedRegulationMode == RegulationMode.InnerTemp)
                 {
                     if (this.SelectedTemperaturUnit != TemperatureUnit.Celsius)
                     {
@@ -616,7 +612,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 // Invalid plays the role that null plays for the other fields: it means "read from
                 // device".
-                if (this._remoteControlMode == RemoteControlModeOption.Invalid)
+                if (this._remoteControlMode == RemoteControlModeOption.None)
                 {
                     this._remoteControlMode = ((Minichiller)SelectedDevice.Device).RemoteControlMode;
                 }
@@ -707,7 +703,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
         private void WriteToDevice()
         {
-            this.Transfer = TransferState.InProgress;
+            this.Transfer = TransferState.Running;
             // A null name re-evaluates all bindings, so the command states and progress show the
             // running transfer.
             this.OnPropertyChanged(null);
@@ -722,8 +718,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     this._selectedRegulationMode.Value,
                     this._temperatureSetpoint,
                     this._subnormalActive.Value,
-                    this._tempInsideSetpointMaxRel.Value + (this.SelectedRegulationMode == RegulationMode.InnerTemperature ? this._temperatureSetpoint : this._tempMaxExt.Value),
-                    this._subnormalSetpointMinRel.Value + (this.SelectedRegulationMode == RegulationMode.InnerTemperature ? this._temperatureSetpoint : this._tempMinExt.Value),
+                    this._tempInsideSetpointMaxRel.Value + (this.SelectedRegulationMode == RegulationMode.InnerTemp ? this._temperatureSetpoint : this._tempMaxExt.Value),
+                    this._subnormalSetpointMinRel.Value + (this.SelectedRegulationMode == RegulationMode.InnerTemp ? this._temperatureSetpoint : this._tempMinExt.Value),
                     this._diffToExternalTemp.Value,
                     this._tempMinExt.Value,
                     this._tempMaxExt.Value,
@@ -739,7 +735,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 // The communicator reports failure through the ref flag rather than an exception.
                 if (failed)
                 {
-                    this.Transfer = TransferState.Failed;
+                    this.Transfer = TransferState.Error;
                     return;
                 }
                 this.Transfer = TransferState.Success;
@@ -748,7 +744,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
         private void SaveParametersToDisk()
         {
-            this.Transfer = TransferState.InProgress;
+            this.Transfer = TransferState.Running;
             IDialogService dialogService = new DialogService();
             string fileName = dialogService.GetSaveFileDialog(
                 Resources.parameterPage_saveFileDialogTitle,
@@ -795,13 +791,13 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             catch (Exception ex)
             {
                 Logger.GetLogger(this, "ParameterMinichillerViewModel").Error("Export of Minichiller parameters (and alarm relay configs) failed.", ex);
-                this.Transfer = TransferState.Failed;
+                this.Transfer = TransferState.Error;
             }
         }
 
         private void LoadParametersFromDisk()
         {
-            this.Transfer = TransferState.InProgress;
+            this.Transfer = TransferState.Running;
             IDialogService dialogService = new DialogService();
             string[] fileNames = dialogService.GetOpenFileDialog(Resources.parameterPage_openFileDialogTitle, Resources.fileDialog_saveParFilterText);
             // Exactly one file must be chosen; a cancelled dialog or several files leave the page
@@ -844,7 +840,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             catch (Exception ex)
             {
                 Logger.GetLogger(this, "ParameterMinichillerViewModel").Error("Error while loading parameter set from " + fileNames[0] + ". Error:", ex);
-                this.Transfer = TransferState.Failed;
+                this.Transfer = TransferState.Error;
             }
         }
 
@@ -880,7 +876,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             this._waterflowAlarmThreshold = null;
             this._flowSensorForceManual = null;
             this._flowSensorNumberRestarts = null;
-            this._remoteControlMode = RemoteControlModeOption.Invalid;
+            this._remoteControlMode = RemoteControlModeOption.None;
             NorvoLixCommunicator.Instance.Synchronize(SelectedDevice.Device, DeviceDataType.DeviceInfo);
         }
     }

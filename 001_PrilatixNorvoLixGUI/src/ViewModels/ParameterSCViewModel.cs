@@ -1,23 +1,16 @@
-using Microsoft.Win32;
 using Prilatix.NorvoLix.Base.Diagnostics;
 using Prilatix.NorvoLix.Communication;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.NorvoLix.GUI.Base.DataItems;
 using Prilatix.NorvoLix.GUI.Base.DataItems.Helper;
 using Prilatix.NorvoLix.GUI.Base.Util;
-using Prilatix.NorvoLix.GUI.Base.Util.Conversion;
 using Prilatix.NorvoLix.Language;
 using Prilatix.NorvoLix.Model.Devices;
-using Prilatix.NorvoLix.Model.ViewModel;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Ports;
-using System.Linq;
 using System.Threading;
-using System.Timers;
-using System.Windows;
 using System.Windows.Input;
 using System.Xml.Serialization;
 
@@ -164,10 +157,10 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 // is still null, the comparison is false and the non-outlet value is shown.
                 return (int)
                     Math.Round(
-                        _selectedRegulationMode == RegulationMode.OutletTemperature
-                            ? Util.TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit,
+                        _selectedRegulationMode == RegulationMode.ExpulsionTemp
+                            ? TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit,
                                 _temperatureSetpointExp)
-                            : Util.TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit,
+                            : TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit,
                                 _temperatureSetpoint), MidpointRounding.AwayFromZero);
             }
 
@@ -180,18 +173,18 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     throw new ArgumentOutOfRangeException("value", "The value for TemperatureSetpoint must equal to or greater than zero.");
                 }
 
-                if (_selectedRegulationMode == RegulationMode.OutletTemperature)
+                if (_selectedRegulationMode == RegulationMode.ExpulsionTemp)
                 {
                     // The setter passes true to TranslateTemperature, unlike the getter, and
                     // rounds the result to a whole number before caching it.
                     _temperatureSetpointExp = Math.Round(
-                        Util.TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, value, true),
+                        TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, value, true),
                         MidpointRounding.AwayFromZero);
                 }
                 else
                 {
                     _temperatureSetpoint = Math.Round(
-                        Util.TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, value, true),
+                        TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, value, true),
                         0, MidpointRounding.AwayFromZero);
                 }
 
@@ -219,23 +212,23 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
                 return (int)
                     Math.Round(
-                        _selectedRegulationMode == RegulationMode.OutletTemperature
-                            ? Util.TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit,
+                        _selectedRegulationMode == RegulationMode.ExpulsionTemp
+                            ? TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit,
                                 _temperatureAlarmThresholdAbsExp)
-                            : Util.TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit,
+                            : TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit,
                                 _temperatureAlarmThresholdAbs), MidpointRounding.AwayFromZero);
             }
 
             set
             {
-                if (_selectedRegulationMode == RegulationMode.OutletTemperature)
+                if (_selectedRegulationMode == RegulationMode.ExpulsionTemp)
                 {
                     if (value < 0)
                     {
                         throw new ArgumentOutOfRangeException("Error");
                     }
                     _temperatureAlarmThresholdAbsExp = Math.Round(
-                        Util.TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, value, true),
+                        TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, value, true),
                         MidpointRounding.AwayFromZero);
                 }
                 else
@@ -245,7 +238,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         throw new ArgumentOutOfRangeException("Error");
                     }
                     _temperatureAlarmThresholdAbs = Math.Round(
-                        Util.TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, value, true),
+                        TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, value, true),
                         MidpointRounding.AwayFromZero);
                 }
 
@@ -262,8 +255,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     _selectedFiltermatAlarmTolerance = SelectedDevice.Device.FiltermatAlarmLevel;
                 }
 
-                // The fallback to Standard applies only if the device reports no alarm level.
-                return _selectedFiltermatAlarmTolerance ?? FiltermatAlarmTolerance.Standard;
+                // The fallback to FilterAlarmToleranceMiddle applies only if the device reports no alarm level.
+                return _selectedFiltermatAlarmTolerance ?? FiltermatAlarmTolerance.FilterAlarmToleranceMiddle;
             }
 
             set
@@ -348,8 +341,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                             ResetPage();
                             // With no property name, this tells bindings to re-read every property
                             // of the page.
-                            OnPropertyChanged();
-                            SelectedDevice.OnPropertyChanged();
+                            OnPropertyChanged(null);
+                            SelectedDevice.OnPropertyChanged(null);
                         }).Start();
                     },
                     p => (SelectedDevice?.Device != null) && Connected && !IsSynchronizing);
@@ -372,7 +365,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
         private void LoadParametersFromDisk()
         {
-            Transfer = TransferState.InProgress;
+            Transfer = TransferState.Running;
 
             IDialogService dlgService = new DialogService();
 
@@ -382,7 +375,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             // state Ready.
             if (parameterFiles.Length != 1)
             {
-                Transfer = TransferState.Ready;
+                Transfer = TransferState.None;
                 return;
             }
 
@@ -407,13 +400,13 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 TemperaturAlarmThresholdAbs = parameterSetCoolingDevice.TemperatureAlarmThresholdAbs;
                 SelectedFiltermatAlarmTolerance = parameterSetCoolingDevice.FiltermatAlarmTolerance;
 
-                Transfer = TransferState.Done;
+                Transfer = TransferState.Success;
             }
             catch (Exception ex)
             {
                 Logger.GetLogger(this, "ParameterMinichillerViewModel")
                     .Error("Error while loading parameter set from " + parameterFiles[0] + ". Error:", ex);
-                Transfer = TransferState.Failed;
+                Transfer = TransferState.Error;
             }
         }
 
@@ -437,9 +430,9 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 return new RelayCommand(p =>
                     {
-                        Transfer = TransferState.InProgress;
+                        Transfer = TransferState.Running;
                         // Raised with no property name so that CanExecute and bound views refresh.
-                        OnPropertyChanged();
+                        OnPropertyChanged(null);
 
                         new Thread(() =>
                         {
@@ -450,7 +443,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
                             // The upload uses the cached fields, not the properties, so it sends
                             // exactly what the page holds.
-                            if (_selectedRegulationMode == RegulationMode.OutletTemperature)
+                            if (_selectedRegulationMode == RegulationMode.ExpulsionTemp)
                             {
                                 // This undoes the +9 offset added when the outlet threshold was
                                 // loaded.
@@ -472,10 +465,10 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                             // After upload the caches are cleared so the page shows what the
                             // device now reports.
                             ResetPage();
-                            OnPropertyChanged();
-                            SelectedDevice.OnPropertyChanged();
+                            OnPropertyChanged(null);
+                            SelectedDevice.OnPropertyChanged(null);
 
-                            Transfer = configSuccessfullyReceived ? TransferState.Failed : TransferState.Done;
+                            Transfer = configSuccessfullyReceived ? TransferState.Error : TransferState.Success;
                         }).Start();
                     },
                     p => (SelectedDevice != null) && (SelectedDevice.Device != null) && Connected);
@@ -484,7 +477,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
         private void SaveParametersToDisk()
         {
-            Transfer = TransferState.InProgress;
+            Transfer = TransferState.Running;
 
             IDialogService dlgService = new DialogService();
 
@@ -496,7 +489,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             // state Ready and writes nothing.
             if (String.IsNullOrEmpty(filename))
             {
-                Transfer = TransferState.Ready;
+                Transfer = TransferState.None;
                 return;
             }
 
@@ -522,13 +515,13 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     SaveAlarmRelayConfigToArcFile(filename.Replace(".par",".arc"));
                 }
 
-                Transfer = TransferState.Done;
+                Transfer = TransferState.Success;
             }
             catch (Exception ex)
             {
                 Logger.GetLogger(this, "ParameterViewModel")
                     .Error("Export of Cooling Device parameters (and alarm relay configs) failed.", ex);
-                Transfer = TransferState.Failed;
+                Transfer = TransferState.Error;
             }
         }
 

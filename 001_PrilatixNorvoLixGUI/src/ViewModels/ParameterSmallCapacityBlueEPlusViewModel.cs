@@ -10,7 +10,6 @@ using Prilatix.SOLRIBEX.ContentMenuPanel;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Threading;
 using System.Windows.Input;
 using System.Xml.Serialization;
@@ -255,7 +254,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                return _selectedRegulationMode == RegulationMode.InsideTemperature;
+                return _selectedRegulationMode == RegulationMode.InnerTemp;
             }
         }
         /// <summary>
@@ -265,7 +264,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                return _selectedRegulationMode == RegulationMode.ExternalTemperature;
+                return _selectedRegulationMode == RegulationMode.ExternalSensor;
             }
         }
 
@@ -279,7 +278,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 // The overtemperature and subnormal boxes are exclusive. Exactly one of the four
                 // Show flags is true when the mode is inside or external temperature, and none is
                 // true in other modes.
-                return SelectedRegulationMode == RegulationMode.InsideTemperature && SubnormalActive == false;
+                return SelectedRegulationMode == RegulationMode.InnerTemp && SubnormalActive == false;
             }
         }
 
@@ -290,7 +289,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                return SelectedRegulationMode == RegulationMode.InsideTemperature && SubnormalActive == true;
+                return SelectedRegulationMode == RegulationMode.InnerTemp && SubnormalActive == true;
             }
         }
 
@@ -301,7 +300,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                return SelectedRegulationMode == RegulationMode.ExternalTemperature && SubnormalActive == false;
+                return SelectedRegulationMode == RegulationMode.ExternalSensor && SubnormalActive == false;
             }
         }
 
@@ -312,7 +311,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                return SelectedRegulationMode == RegulationMode.ExternalTemperature && SubnormalActive == true;
+                return SelectedRegulationMode == RegulationMode.ExternalSensor && SubnormalActive == true;
             }
         }
 
@@ -341,7 +340,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 }
                 // This reads the field, not SelectedRegulationMode. If the mode has not been
                 // loaded yet, the comparison is false and the internal setpoint is used.
-                if (_selectedRegulationMode == RegulationMode.OutletTemperature)
+                if (_selectedRegulationMode == RegulationMode.ExpulsionTemp)
                 {
                     return (int)Math.Round(TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, _temperatureSetpointExp), 0, MidpointRounding.AwayFromZero);
                 }
@@ -361,7 +360,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 }
 
                 // convert from temperature unit to internal stored unit celsius
-                if (_selectedRegulationMode == RegulationMode.OutletTemperature)
+                if (_selectedRegulationMode == RegulationMode.ExpulsionTemp)
                 {
                     _temperatureSetpointExp = (int)Math.Round(TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, value, true), 0, MidpointRounding.AwayFromZero);
                 }
@@ -498,7 +497,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                if(SelectedRegulationMode == RegulationMode.InsideTemperature)
+                if(SelectedRegulationMode == RegulationMode.InnerTemp)
                 {
                     if (SelectedTemperaturUnit != TemperatureUnit.Celsius) return "[" + (TemperatureSetpoint + DeltaMinTempInF) + " - " + (TemperatureSetpoint + DeltaMaxTempInF) + "]";
                     else return "[" + (TemperatureSetpoint + DeltaMinTempInC) + " - " + (TemperatureSetpoint + DeltaMaxTempInC) + "]";
@@ -631,7 +630,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                if (SelectedRegulationMode == RegulationMode.InsideTemperature)
+                if (SelectedRegulationMode == RegulationMode.InnerTemp)
                 {
                     if (SelectedTemperaturUnit != TemperatureUnit.Celsius) return "[" + (TemperatureSetpoint - DeltaMaxTempInF) + " - " + (TemperatureSetpoint - DeltaMinTempInF) + "]";
                     else return "[" + (TemperatureSetpoint - DeltaMaxTempInC) + " - " + (TemperatureSetpoint - DeltaMinTempInC) + "]";
@@ -669,7 +668,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     _temperatureAlarmThresholdAbs = _selectedDevice.Device.TemperatureSetpoint + _selectedDevice.Device.TemperatureAlarmThresholdRel;
                 }
                 // in GUI always show the value, so convert from cache
-                if (_selectedRegulationMode == RegulationMode.OutletTemperature)
+                if (_selectedRegulationMode == RegulationMode.ExpulsionTemp)
                 {
                     return (int)Math.Round(TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, _temperatureAlarmThresholdAbsExp), 0, MidpointRounding.AwayFromZero);
 
@@ -683,7 +682,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             set
             {
                 // convert from temperature unit to internal stored unit celsius (which will be used to compare alarm threshold with measured sensor extern)
-                if (_selectedRegulationMode == RegulationMode.OutletTemperature)
+                if (_selectedRegulationMode == RegulationMode.ExpulsionTemp)
                 {
                     // The check runs on the value in the selected unit, before conversion to
                     // Celsius.
@@ -706,8 +705,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             get
             {
                 if (_selectedFiltermatAlarmTolerance == null) _selectedFiltermatAlarmTolerance = ((CoolingDevice)((SmallCapacity)SelectedDevice.Device)).FiltermatAlarmLevel;
-                // If the device gives no level, Two_Days is shown and will be written back.
-                return _selectedFiltermatAlarmTolerance ?? FiltermatAlarmTolerance.Two_Days;
+                // If the device gives no level, FilterAlarmToleranceMiddle is shown and will be written back.
+                return _selectedFiltermatAlarmTolerance ?? FiltermatAlarmTolerance.FilterAlarmToleranceMiddle;
             }
             set
             {
@@ -832,7 +831,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             // The transfer state is set on the calling thread before the background write starts,
             // so the page shows activity at once.
-            Transfer = TransferState.Active;
+            Transfer = TransferState.Running;
             OnPropertyChanged(null);
             (new Thread(() =>
             {
@@ -840,7 +839,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 int alarmThresholdOffset;
                 int maxTemp;
 
-                if (_selectedRegulationMode == RegulationMode.OutletTemperature) {
+                if (_selectedRegulationMode == RegulationMode.ExpulsionTemp) {
                     // This reverses the +9 applied when the cache was filled, so an unchanged
                     // value writes back the device's own offset. Example: outlet setpoint 20 and
                     // relative threshold 5 give a cached 34, and 34 - (20 + 9) = 5.
@@ -877,7 +876,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 ResetPage(); // read back from device
                 OnPropertyChanged(null);
                 SelectedDevice.OnPropertyChanged(null);
-                Transfer = success ? TransferState.Failed : TransferState.Successful;
+                Transfer = success ? TransferState.Error : TransferState.Success;
             })).Start();
 
         }
@@ -887,14 +886,14 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         /// </summary>
         private void SaveParametersToDisk()
         {
-            Transfer = TransferState.Active;
+            Transfer = TransferState.Running;
             IDialogService dialogService = new DialogService();
             // The default file name is the article number and the device name joined by an
             // underscore.
             string path = dialogService.GetSaveFileDialog(Resources.parameterPage_saveFileDialogTitle, Resources.fileDialog_saveParFilterText, _selectedDevice.ArtcileNo + "_" + _selectedDevice.Name);
             if (string.IsNullOrEmpty(path))
             {
-                Transfer = TransferState.Inactive;
+                Transfer = TransferState.None;
                 return;
             }
             try
@@ -922,12 +921,12 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 {
                     SaveAlarmRelayConfigToArcFile(path.Replace(".par", ".arc"));
                 }
-                Transfer = TransferState.Successful;
+                Transfer = TransferState.Success;
             }
             catch (Exception ex)
             {
                 Logger.GetLogger(this, "ParameterSmallCapacityViewModel").Error("Export of SmallCapacity parameters (and alarm relay configs) failed.", ex);
-                Transfer = TransferState.Failed;
+                Transfer = TransferState.Error;
             }
         }
 
@@ -936,7 +935,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         /// </summary>
         private void LoadParametersFromDisk()
         {
-            Transfer = TransferState.Active;
+            Transfer = TransferState.Running;
 
             // Ask to pick a path.
             IDialogService dialogService = new DialogService();
@@ -945,7 +944,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             // changing any value.
             if (paths.Length != 1)
             {
-                Transfer = TransferState.Inactive;
+                Transfer = TransferState.None;
                 return;
             }
             // Read config from file
@@ -977,12 +976,12 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 TemperaturAlarmThresholdAbs = deserializedParameterSetSmallCapacity.TemperatureAlarmThresholdAbs;
                 SelectedFiltermatAlarmTolerance = deserializedParameterSetSmallCapacity.FiltermatAlarmTolerance;
                 SelectedNewFiltermatState = deserializedParameterSetSmallCapacity.NewFiltermatState;
-                Transfer = TransferState.Successful;
+                Transfer = TransferState.Success;
             }
             catch (Exception ex)
             {
                 Logger.GetLogger(this, "ParameterSmallCapacityViewModel").Error("Error while loading parameter set from " + paths[0] + ". Error:", ex);
-                Transfer = TransferState.Failed;
+                Transfer = TransferState.Error;
             }
         }
 

@@ -175,7 +175,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     _temperatureSetpoint = _selectedDevice.Device.TemperatureSetpoint;
                 }
                 // alwyas convert on read to the desired unit
-                return (int)Math.Round(this._selectedRegulationMode == RegulationMode.Exhaust ? 
+                return (int)Math.Round(this._selectedRegulationMode == RegulationMode.ExpulsionTemp ? 
                     TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, _temperatureSetpointExp, false) :
                     TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, _temperatureSetpoint, false), MidpointRounding.AwayFromZero);
             }
@@ -187,7 +187,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     throw new ArgumentOutOfRangeException("value",
                         "The value for TemperatureSetpoint must equal to or greater than zero.");
                 // on write always store value in celcius 
-                if (this._selectedRegulationMode == RegulationMode.Exhaust)
+                if (this._selectedRegulationMode == RegulationMode.ExpulsionTemp)
                     _temperatureSetpointExp = Math.Round(TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, (double)value, true), MidpointRounding.AwayFromZero);
                 else
                      _temperatureSetpoint = Math.Round(TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, (double)value, true), MidpointRounding.AwayFromZero);
@@ -214,14 +214,14 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     _temperatureAlarmThresholdAbs = (_selectedDevice.Device.TemperatureSetpoint + _selectedDevice.Device.TemperatureAlarmThresholdRel);
                 }
                 // always convert on read to the desired unit
-                return (int)Math.Round(this._selectedRegulationMode == RegulationMode.Exhaust ?
+                return (int)Math.Round(this._selectedRegulationMode == RegulationMode.ExpulsionTemp ?
                     TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, _temperatureAlarmThresholdAbsExp, false):
                     TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, _temperatureAlarmThresholdAbs, false), MidpointRounding.AwayFromZero);
             }
             set
             {
                 // on write always store value in celcius
-                if (this._selectedRegulationMode == RegulationMode.Exhaust) 
+                if (this._selectedRegulationMode == RegulationMode.ExpulsionTemp) 
                     {
                     if (value < 0)
                         throw new ArgumentOutOfRangeException("Error");
@@ -251,9 +251,9 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 }
                 // Once HasValue has been filled in, this null check can only be false unless the
                 // device value itself is null. In that case the value falls back to
-                // CustomerControlled, and the null stays cached, so the device is asked again on
+                // FilterAlarmDisabled, and the null stays cached, so the device is asked again on
                 // each read.
-                return this._selectedFiltermatAlarmTolerance == null ? FiltermatAlarmTolerance.CustomerControlled : this._selectedFiltermatAlarmTolerance.Value;
+                return this._selectedFiltermatAlarmTolerance == null ? FiltermatAlarmTolerance.FilterAlarmDisabled : this._selectedFiltermatAlarmTolerance.Value;
             }
 
             set
@@ -359,7 +359,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         /// </summary>
         private void LoadParametersFromDisk()
         {
-            Transfer = TransferState.Transfering;
+            Transfer = TransferState.Running;
 
             var filename = ((IDialogService)new DialogService()).GetOpenFileDialog(Resources.parameterPage_openFileDialogTitle,
                 Resources.fileDialog_saveParFilterText);
@@ -368,7 +368,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             // cancelled dialog, is treated as "nothing loaded".
             if (filename.Length != 1)
             {
-                Transfer = TransferState.NotTransfered;
+                Transfer = TransferState.None;
 
                 return;
             }
@@ -400,7 +400,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 // leaves the values assigned up to that point in place.
                 Logger.GetLogger(this, "ParameterMinichillerViewModel").Error("Error while loading parameter set from " + filename[0] + ". Error:", e);
 
-                Transfer = TransferState.Failed;
+                Transfer = TransferState.Error;
             }
         }
         /// <summary>
@@ -432,7 +432,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 return new RelayCommand(
                     o =>
                     {
-                        Transfer = TransferState.Transfering;
+                        Transfer = TransferState.Running;
                         // Raised before the worker starts, which also fills every lazy cache. The
                         // worker then reads the backing fields directly and calls .Value on them.
                         OnPropertyChanged(null);
@@ -449,7 +449,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                             // Both numbers are whole Celsius values. In the default branch the
                             // first is the threshold relative to the setpoint, for example 35 − 25
                             // = 10, sent as the cooling-stop offset with 25 as the setpoint.
-                            if (this._selectedRegulationMode == RegulationMode.Exhaust)
+                            if (this._selectedRegulationMode == RegulationMode.ExpulsionTemp)
                             {
                                 // exhaust controller treats offsets as absolute values 
                                 coolingStop = (int)(_temperatureAlarmThresholdAbsExp - (_temperatureSetpointExp + 9));
@@ -479,7 +479,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                             SelectedDevice.OnPropertyChanged(null);
 
 
-                            Transfer = hasErrors ? TransferState.Failed : TransferState.Success;
+                            Transfer = hasErrors ? TransferState.Error : TransferState.Success;
                         });
                         t.Start();
                     },
@@ -495,7 +495,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         /// </summary>
         private void SaveParametersToDisk()
         {
-            Transfer = TransferState.Transfering;
+            Transfer = TransferState.Running;
 
             IDialogService dialogService = new DialogService();
 
@@ -505,7 +505,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
             if (string.IsNullOrEmpty(filename))
             {
-                Transfer = TransferState.NotTransfered;
+                Transfer = TransferState.None;
 
                 return;
             }
@@ -538,7 +538,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 Logger.GetLogger(this, "ParameterViewModel").Error(
                     "Export of Cooling Device parameters (and alarm relay configs) failed.", e);
 
-                Transfer = TransferState.Failed;
+                Transfer = TransferState.Error;
             }
         }
 

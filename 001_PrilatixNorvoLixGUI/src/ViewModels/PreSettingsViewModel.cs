@@ -1,9 +1,7 @@
 using Prilatix.NorvoLix.Base;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
-using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Input;
 
 namespace Prilatix.NorvoLix.GUI.ViewModels

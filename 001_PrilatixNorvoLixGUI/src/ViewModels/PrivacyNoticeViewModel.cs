@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Xml.XPath;
 using Prilatix.NorvoLix.Base.Diagnostics;
 using Prilatix.NorvoLix.GUI.Base;
-using Prilatix.NorvoLix.GUI.Base.Attributes;
-using Prilatix.NorvoLix.GUI.Base.Messages;
 using Prilatix.NorvoLix.GUI.Base.Util;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
 using Help = Prilatix.NorvoLix.Language.Resources;
@@ -24,7 +21,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 		{
 			get
 			{
-				_filePathWithoutExtension = (LicenseLevel.Free == LicenseLevel) ? 
+				_filePathWithoutExtension = (LicenseLevel.None == LicenseLevel) ? 
 					String.Format("{0}{1}", InstructionsBaseDir, Help.privacyNotice_free_fileNameWithoutExtension) :
 					String.Format("{0}{1}", InstructionsBaseDir, Help.privacyNote_fileNameWithoutExtension);
 				if (File.Exists(String.Format("{0}.xps", _filePathWithoutExtension)))
@@ -132,7 +129,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
 		private void SaveFile()
 		{
-			Transfer = TransferState.Exporting;
+			Transfer = TransferState.Running;
 			IDialogService dialogService = new DialogService();
 			string filepath = dialogService.GetSaveFileDialog(Help.termsOfLicense_saveFileDialogTitle, Help.saveFileDialog_savePdfFilterText);
 			if (string.IsNullOrEmpty(filepath))

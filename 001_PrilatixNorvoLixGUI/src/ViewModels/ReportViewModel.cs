@@ -1,16 +1,11 @@
-using Prilatix.NorvoLix.Base;
-using Prilatix.NorvoLix.Base.Monitoring;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.NorvoLix.GUI.Base.Messages;
-using System.Windows;
 using System.Windows.Input;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using log4net;
 using Prilatix.NorvoLix.GUI.ViewModels.SubViewModels;
-using System.Windows.Controls;
 using Prilatix.NorvoLix.Base.Firmware;
 
 namespace Prilatix.NorvoLix.GUI.ViewModels
@@ -105,7 +100,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 {
                     Command = new RelayCommand(o =>
                     {
-                      _eventAggregator.PublishEvent<GotoPage>(new GotoPage() { Page = NorvoLixPage.UpdateStatus });
+                      _eventAggregator.PublishEvent<GotoPage>(new GotoPage() { Page = NorvoLixPage.Updater });
 
                     }),
                     Content = "Finished",

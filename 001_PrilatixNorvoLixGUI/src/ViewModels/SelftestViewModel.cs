@@ -1,6 +1,5 @@
 using Prilatix.NorvoLix.Communication;
 using Prilatix.NorvoLix.GUI.Base;
-using Prilatix.NorvoLix.Model.Devices;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Input;
-using Prilatix.NorvoLix.Base;
 using Prilatix.NorvoLix.Communication;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.NorvoLix.GUI.Base.Messages;
@@ -249,7 +248,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
         public override void ResetPage()
         {
-            Transfer = TransferState.NotTransfered;
+            Transfer = TransferState.None;
 
             ArticleNumber = SelectedDevice.ArtcileNo;
             ArticleNumberConfirmation = SelectedDevice.ArtcileNo;
@@ -259,8 +258,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             if (ArticleNumber != null && !ArticleNumber.Equals(EmptyArticleNumber))
             {
                 TransferResult = Resources.DisplayDataNotEmpty;
-                Transfer = TransferState.Failed;
-                _eventAggregator.PublishEvent(new GotoPage {Page = NorvoLixPage.FlashCooling});
+                Transfer = TransferState.Error;
+                _eventAggregator.PublishEvent(new GotoPage {Page = NorvoLixPage.Updater});
             }
 
             SerialNumber = SelectedDevice.Device.SerialNumberDeviceId;

@@ -169,7 +169,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     o =>
                     {
                         Transfer = TransferState.Running;
-                        OnPropertyChanged();
+                        OnPropertyChanged(null);
 
 
                         Thread t = new Thread(() =>

@@ -4,8 +4,6 @@ using System.IO;
 using System.Xml.Serialization;
 using Prilatix.NorvoLix.Base;
 using Prilatix.NorvoLix.Base.Diagnostics;
-using Prilatix.NorvoLix.GUI.Base.Attributes;
-using System.Windows;
 using System.Windows.Input;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.NorvoLix.GUI.Base.Messages;
@@ -85,7 +83,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 return new RelayCommand(
                     o =>
                         {
-                            _eventAggregator.PublishEvent(new GotoPage {Page = NorvoLixPage.SommachtgeldOverview}, true);
+                            _eventAggregator.PublishEvent(new GotoPage {Page = NorvoLixPage.ServiceRequest}, true);
                             _eventAggregator.PublishEvent(new RequestSparePartList {SpareParts = _spareParts}, true);
                         },
                     p => null != SelectedDevice && null != SelectedDevice.Device);

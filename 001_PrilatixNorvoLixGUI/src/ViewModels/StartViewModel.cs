@@ -1,6 +1,3 @@
-using Prilatix.NorvoLix.Base;
-using Prilatix.NorvoLix.Base.Diagnostics;
-using Prilatix.NorvoLix.Base.StaticDeviceData;
 using Prilatix.NorvoLix.Communication;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.NorvoLix.GUI.Base.DataItems;
@@ -8,8 +5,6 @@ using Prilatix.NorvoLix.GUI.Base.Messages;
 using Prilatix.NorvoLix.Model.Devices;
 using Prilatix.SOLRIBEX;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
-using Prilatix.SOLRIBEX.SimpleTile;
-using Prilatix.SOLRIBEX.TrendChart;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -19,7 +14,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
-using System.Windows.Media.Effects;
 using System.Windows.Media.Imaging;
 
 namespace Prilatix.NorvoLix.GUI.ViewModels

@@ -1,17 +1,10 @@
-using System;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Prilatix.SOLRIBEX;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.NorvoLix.GUI.Base.Messages;
-using GUI = Prilatix.NorvoLix.GUI.Base;
-using Prilatix.NorvoLix.GUI.Events;
-using Prilatix.NorvoLix.GUI.Handlers;
 using Prilatix.NorvoLix.Base;
-using Prilatix.NorvoLix.GUI.Properties;
-using Prilatix.NorvoLix.Language;
-using Prilatix.NorvoLix.GUI.ViewModels.SubViewModels;
 using System.Collections.Generic;
 
 namespace Prilatix.NorvoLix.GUI.ViewModels
@@ -311,7 +304,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             // Announces that the update has ended, then clears _isUpdating so that the Finished
             // and Reports commands can execute.
-            _eventAggregator.PublishEvent(new IsUpdating { State = GUI.Base.Messages.State.DeActive });
+            _eventAggregator.PublishEvent(new IsUpdating { State = GUI.Base.Messages.State.Stop });
             _isUpdating = false;
         }
 
@@ -367,7 +360,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 return _gotoRelayCommand ?? (_gotoRelayCommand = new RelayCommand((o) =>
                 {
-                    _eventAggregator.PublishEvent(new GotoPage { Page = NorvoLixPage.UpdateReports });
+                    _eventAggregator.PublishEvent(new GotoPage { Page = NorvoLixPage.Report });
                 },
                     (p) => { return (!_isUpdating); }));
             }

@@ -1,24 +1,16 @@
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.IO;
 using System.Linq;
 using System.Windows.Input;
 using Prilatix.NorvoLix.Communication;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.NorvoLix.GUI.Base.Messages;
-using Prilatix.NorvoLix.GUI.Events;
-using Prilatix.NorvoLix.GUI.Handlers;
 using Prilatix.NorvoLix.GUI.ViewModels.SubViewModels;
-using Prilatix.SOLRIBEX;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
-using UI = Prilatix.NorvoLix.GUI.Base.Utility;
 
 using System.Globalization;
-using log4net;
 using Microsoft.Win32;
 using Prilatix.NorvoLix.Base.Firmware;
-using Prilatix.NorvoLix.GUI.Properties;
 using Prilatix.NorvoLix.Language;
 using System.Threading;
 
@@ -194,7 +186,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 return _reportsCommand ?? (_reportsCommand = new RelayCommand(o =>
                     {
-                        _eventAggregator.PublishEvent(new GotoPage { Page = NorvoLixPage.UpdateReports });
+                        _eventAggregator.PublishEvent(new GotoPage { Page = NorvoLixPage.Report });
                     }, o => !IsDownloadInProgress));
             }
         }
@@ -210,9 +202,9 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     // arriving.
                     _eventAggregator.PublishEvent(new GotoPage
                     {
-                        Page = NorvoLixPage.InUpdate
+                        Page = NorvoLixPage.UpdateRunning
                     });
-                    _eventAggregator.PublishEvent(new IsUpdating { State = Base.Messages.State.Active });
+                    _eventAggregator.PublishEvent(new IsUpdating { State = Base.Messages.State.Start });
 
                     var thread = new Thread(() =>
                     {
