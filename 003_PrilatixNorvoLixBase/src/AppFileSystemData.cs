@@ -1,5 +1,4 @@
 using System;
-using Prilatix.NorvoLix.Base.Diagnostics;
 
 namespace Prilatix.NorvoLix.Base
 {

@@ -24,16 +24,19 @@ namespace Prilatix.NorvoLix.Base.Diagnostics
             this._file = new System.IO.StreamWriter(name, false);
 
             // Add security rule to file
-            var fs = System.IO.File.GetAccessControl(name);
-            fs.AddAccessRule(new System.Security.AccessControl.FileSystemAccessRule(
-                new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null),
-                System.Security.AccessControl.FileSystemRights.WriteData |
-                System.Security.AccessControl.FileSystemRights.AppendData |
-                System.Security.AccessControl.FileSystemRights.WriteExtendedAttributes |
-                System.Security.AccessControl.FileSystemRights.WriteAttributes |
-                System.Security.AccessControl.FileSystemRights.ChangePermissions,
-                System.Security.AccessControl.AccessControlType.Allow));
-            System.IO.File.SetAccessControl(name, fs);
+            if (System.Environment.OSVersion.Platform == System.PlatformID.Win32NT)
+            {
+                var fs = System.IO.File.GetAccessControl(name);
+                fs.AddAccessRule(new System.Security.AccessControl.FileSystemAccessRule(
+                    new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null),
+                    System.Security.AccessControl.FileSystemRights.WriteData |
+                    System.Security.AccessControl.FileSystemRights.AppendData |
+                    System.Security.AccessControl.FileSystemRights.WriteExtendedAttributes |
+                    System.Security.AccessControl.FileSystemRights.WriteAttributes |
+                    System.Security.AccessControl.FileSystemRights.ChangePermissions,
+                    System.Security.AccessControl.AccessControlType.Allow));
+                System.IO.File.SetAccessControl(name, fs);
+            }
 
         }
 

@@ -4,11 +4,6 @@ namespace Prilatix.NorvoLix.Base.Diagnostics
 
     using log4net;
     using log4net.Config;
-    using System.Collections.Generic;
-    using log4net.Layout;
-    using log4net.Repository;
-    using log4net.Appender;
-    using log4net.Core;
 
     public static class Logger
     {

@@ -174,12 +174,15 @@ namespace Prilatix.NorvoLix.Base.Firmware
             stream.Close();
 
             // Add security rule to file 
-            var fs = File.GetAccessControl(FirmwareFileName);
-            fs.AddAccessRule(new FileSystemAccessRule(
-               new SecurityIdentifier(WellKnownSidType.WorldSid, null),
-               FileSystemRights.Write | FileSystemRights.ChangePermissions,
-               AccessControlType.Allow));
-            File.SetAccessControl(FirmwareFileName, fs);
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                var fs = File.GetAccessControl(FirmwareFileName);
+                fs.AddAccessRule(new FileSystemAccessRule(
+                   new SecurityIdentifier(WellKnownSidType.WorldSid, null),
+                   FileSystemRights.Write | FileSystemRights.ChangePermissions,
+                   AccessControlType.Allow));
+                File.SetAccessControl(FirmwareFileName, fs);
+            }
 
             return true;
         }
@@ -211,12 +214,15 @@ namespace Prilatix.NorvoLix.Base.Firmware
                
             }
             // Add security rule to file
-            FileSecurity fs = File.GetAccessControl(FirmwareFileName);
-            fs.AddAccessRule(new FileSystemAccessRule(
-                new SecurityIdentifier(WellKnownSidType.WorldSid, null),
-                FileSystemRights.Write | FileSystemRights.ChangePermissions,
-                AccessControlType.Allow));
-            File.SetAccessControl(FirmwareFileName, fs);
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                FileSecurity fs = File.GetAccessControl(FirmwareFileName);
+                fs.AddAccessRule(new FileSystemAccessRule(
+                    new SecurityIdentifier(WellKnownSidType.WorldSid, null),
+                    FileSystemRights.Write | FileSystemRights.ChangePermissions,
+                    AccessControlType.Allow));
+                File.SetAccessControl(FirmwareFileName, fs);
+            }
 
             return true;
         }

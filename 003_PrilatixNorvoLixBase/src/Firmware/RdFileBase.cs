@@ -483,14 +483,14 @@ namespace Prilatix.NorvoLix.Base.Firmware
 
             if (language != null)
             {
-                MemoryStream notes = GetTarFile(notesFile, true);
+                MemoryStream notes = GetTarFile(notesFile, true, false);
                 if (notes != null)
                 {
                     return new StreamReader(notes).ReadToEnd();
                 }
             }
             // if no release note for the given language could be found, use default release notes
-            MemoryStream notesDefault = GetTarFile("notes.txt", true);
+            MemoryStream notesDefault = GetTarFile("notes.txt", true, false);
             if (notesDefault != null)
             {
                 return new StreamReader(notesDefault).ReadToEnd();

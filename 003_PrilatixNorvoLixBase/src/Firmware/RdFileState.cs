@@ -1,6 +1,5 @@
 namespace Prilatix.NorvoLix.Base.Firmware
 {
-    using System;
 
     /// <summary>Enum represents the status of *.tar-File (Firmware file)</summary>
     public enum RdFileState
@@ -10,6 +9,8 @@ namespace Prilatix.NorvoLix.Base.Firmware
         /// <summary> Firmware file is corrupt</summary>
         Corrupted,
         /// <summary> Firmware file was not created for the used unit</summary>
-        Incompatible
+        Incompatible,
+        /// <summary> Firmware file could not be read or checked</summary>
+        OtherError
     }
 }

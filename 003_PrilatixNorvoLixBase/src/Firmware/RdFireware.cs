@@ -1,8 +1,6 @@
 namespace Prilatix.NorvoLix.Base.Firmware
 {
     using System;
-    using ICSharpCode.SharpZipLib.Zip;
-    using Diagnostics;
 
     public partial class RdFireware
     {

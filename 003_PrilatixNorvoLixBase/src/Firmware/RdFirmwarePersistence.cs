@@ -37,12 +37,15 @@ namespace Prilatix.NorvoLix.Base.Firmware
             writer.Close();
 
             // Add security to file
-            FileSecurity fs = File.GetAccessControl(filepath);
-            fs.AddAccessRule(new FileSystemAccessRule(
-                new SecurityIdentifier(WellKnownSidType.WorldSid, null),
-                FileSystemRights.Write | FileSystemRights.ChangePermissions,
-                AccessControlType.Allow));
-            File.SetAccessControl(filepath, fs);
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                FileSecurity fs = File.GetAccessControl(filepath);
+                fs.AddAccessRule(new FileSystemAccessRule(
+                    new SecurityIdentifier(WellKnownSidType.WorldSid, null),
+                    FileSystemRights.Write | FileSystemRights.ChangePermissions,
+                    AccessControlType.Allow));
+                File.SetAccessControl(filepath, fs);
+            }
         }
 
         public bool Load()

@@ -4,7 +4,6 @@ namespace Prilatix.NorvoLix.Base.Firmware
     using System.Collections.Generic;
     using System.IO;
     using System.Text;
-    using Diagnostics;
 
     /// <summary>Class represents a rdFirmwarUpdate file (*.tar)</summary>
     public class RdPatchFile : RdFileBase

@@ -1,6 +1,5 @@
 namespace Prilatix.NorvoLix.Base.Firmware
 {
-    using System;
 
     /// <summary>Enum represents the release type of RdFireware</summary>
     public enum RdReleaseType

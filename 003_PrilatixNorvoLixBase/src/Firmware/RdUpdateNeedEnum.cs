@@ -1,6 +1,5 @@
 namespace Prilatix.NorvoLix.Base.Firmware
 {
-    using System;
 
     /// <summary>Version status/state for an firmware file</summary>
     public enum RdUpdateNeedEnum
