@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Media;
-using System.Windows.Controls;
 using System;
 
 namespace Prilatix.SOLRIBEX

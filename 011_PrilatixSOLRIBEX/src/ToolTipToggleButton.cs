@@ -4,8 +4,6 @@ namespace Prilatix.SOLRIBEX
     using System.Windows.Controls.Primitives;
     using System.Windows.Media;
 
-    using Prilatix.SOLRIBEX.Adorners;
-
     /// <summary>
     /// Toggle button that shows or hides an overlay with its own text, colours, margin and size.
     /// </summary>
