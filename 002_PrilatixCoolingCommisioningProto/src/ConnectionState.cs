@@ -10,6 +10,7 @@ namespace Prilatix.Cooling.CommisioningProtocol
         Receive,
         Timeout,
         Expect,
-        WaitForReconnect
+        WaitForReconnect,
+        Closed
     }
 }

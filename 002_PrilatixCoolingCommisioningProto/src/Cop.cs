@@ -145,19 +145,18 @@ namespace Prilatix.Cooling.CommisioningProtocol
             {
                 State = CopPState.protocolError;
             }
-            // An empty data part overrides a protocolError found above.
-            if (DataLength == 0)
+            else if (DataLength == 0)
             {
                 State = CopPState.noData;
             }
 
-            // The final if/else always runs. It replaces protocolError and noData with ok and
-            // Success, so only returnError survives as a distinct outcome.
+            // A protocolError stays, with RetState undefined. Otherwise noData becomes ok and
+            // Success, so returnError is the only other outcome.
             if(State != CopPState.protocolError && State != CopPState.noData && CMD == CopCommand.RetState && DataArray[0] != (byte)0)
             {
                 State = CopPState.returnError;
                 RetState = (CopReturnCode)DataArray[0];
-            } else
+            } else if (State != CopPState.protocolError)
             {
                 State = CopPState.ok;
                 RetState = CopReturnCode.Success;

@@ -7,6 +7,7 @@ namespace Prilatix.Cooling.CommisioningProtocol
     {
         stop = 0x01,
         start = 0x02,
-        wipeRetwin = 0x03
+        wipeRetwin = 0x03,
+        Restart = 0x04
     }
 }

@@ -288,14 +288,19 @@ namespace Prilatix.Cooling.CommisioningProtocol
         }
 
         /// <summary>
-        /// Returns 2 registers for the 32-bit types and 1 register for every other type.
+        /// Returns 2 registers for the 32-bit types, 3 for a MAC address and 1 register for every
+        /// other type.
         /// </summary>
         public static byte DataTypeToNumberOfRegisters(MopDataType dataTYpe)
         {
             byte val = 0x01;
-            if(dataTYpe == MopDataType.int32 || dataTYpe == MopDataType.uint32 || dataTYpe == MopDataType.int32_t || dataTYpe == MopDataType.uint32_t)
+            if(dataTYpe == MopDataType.int32 || dataTYpe == MopDataType.uint32 || dataTYpe == MopDataType.int32_t || dataTYpe == MopDataType.uint32_t || dataTYpe == MopDataType.float32)
             {
                 val = 0x02;
+            }
+            else if (dataTYpe == MopDataType.mac48)
+            {
+                val = 0x03;
             }
             return val;
         }

@@ -20,5 +20,7 @@ namespace Prilatix.Cooling.CommisioningProtocol
         int16_t = 0x0c,
         int32_t = 0x0d,
         chararray = 0x0e,
+        float32 = 0x0f,
+        mac48 = 0x10,
     }
 }

@@ -9,6 +9,7 @@ namespace Prilatix.Cooling.CommisioningProtocol
         protocolError = 1,
         returnError = 2,
         timeout = 3,
+        SupressLocal = 4,
         undefined = 254,
         noData = 255,
     }

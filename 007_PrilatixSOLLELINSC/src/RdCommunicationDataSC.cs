@@ -29,13 +29,13 @@ namespace Prilatix.SOLLELIN.SC
         /// </summary>
         public RdCommunicationDataSC(ushort varAddress, MopDataType dataType, MopRegisterType registerType, int maxlength)
         {
-            if (dataType != MopDataType.CHARARRAY && dataType != MopDataType.UINT16 && maxlength != 0)
+            if (dataType != MopDataType.chararray && dataType != MopDataType.uint16_t && maxlength != 0)
             {
-                throw new ProtocollException(ProtocollExcetionState.Not_Possible, "maxLength is only meant for chararrays and uint16_t to retrieve raw data sections");
+                throw new ProtocollException(ProtocollExcetionState.specificationFailures, "maxLength is only meant for chararrays and uint16_t to retrieve raw data sections");
             }
-            if (dataType == MopDataType.CHARARRAY && maxlength == 0)
+            if (dataType == MopDataType.chararray && maxlength == 0)
             {
-                throw new ProtocollException(ProtocollExcetionState.Not_Possible, "CHARARRAY must initialized with maxLength");
+                throw new ProtocollException(ProtocollExcetionState.specificationFailures, "CHARARRAY must initialized with maxLength");
             }
             this.VarAddress = varAddress;
             this.RegisterType = registerType;
@@ -46,7 +46,7 @@ namespace Prilatix.SOLLELIN.SC
         public override object Refresh(IConnection connection)
         {
             object result;
-            if (this.ControllerDataType == MopDataType.CHARARRAY)
+            if (this.ControllerDataType == MopDataType.chararray)
             {
                 var retVal = new System.Text.StringBuilder();
 
@@ -83,7 +83,7 @@ namespace Prilatix.SOLLELIN.SC
                 }
                 result = retVal.ToString();
             }
-            else if (this.ControllerDataType == MopDataType.UINT16 && this.MaxDataLength != 0)
+            else if (this.ControllerDataType == MopDataType.uint16_t && this.MaxDataLength != 0)
             {
                 // UINT16 with a maxlength reads that many registers in one request, as raw data.
                 result = new ReqReadRegisterSC(this.VarAddress, this.RegisterType, this.ControllerDataType, (byte)this.MaxDataLength).Send<ReqReadRegisterSC>(connection).Value;
@@ -103,11 +103,11 @@ namespace Prilatix.SOLLELIN.SC
         public override void Commit(IConnection connection, object value, bool retry)
         {
             // Input registers cannot be written, whatever the data type.
-            if (this.RegisterType == MopRegisterType.INPUT)
+            if (this.RegisterType == MopRegisterType.InputRegister)
             {
-                throw new ProtocollException(ProtocollExcetionState.Not_Possible, "InputRegisters are read only");
+                throw new ProtocollException(ProtocollExcetionState.specificationFailures, "InputRegisters are read only");
             }
-            if (this.ControllerDataType == MopDataType.CHARARRAY)
+            if (this.ControllerDataType == MopDataType.chararray)
             {
                 // The string is ASCII-encoded and zero-padded to MaxDataLength. A string longer
                 // than MaxDataLength makes Array.Copy throw an ArgumentException before anything
@@ -117,13 +117,13 @@ namespace Prilatix.SOLLELIN.SC
                 Array.Copy(bytes, array, bytes.Length);
                 new ReqPresetMultipleRegisterSC(array, this.VarAddress).Send<ReqPresetMultipleRegisterSC>(connection, retry);
             }
-            else if (this.RegisterType != MopRegisterType.INPUT && value.GetType().IsArray && this.ControllerDataType == MopDataType.FLOAT_32)
+            else if (this.RegisterType != MopRegisterType.InputRegister && value.GetType().IsArray && this.ControllerDataType == MopDataType.float32)
             {
                 // An array given for a FLOAT_32 register is sent as the raw bytes of each uint, in
                 // BitConverter byte order.
                 new ReqPresetMultipleRegisterSC(((uint[])value).SelectMany((uint i) => { return BitConverter.GetBytes(i); }).ToArray(), this.VarAddress).Send<ReqPresetMultipleRegisterSC>(connection, retry);
             }
-            else if (this.RegisterType != MopRegisterType.INPUT && (this.ControllerDataType == MopDataType.FLOAT_32 || this.ControllerDataType == MopDataType.INT_32 || this.ControllerDataType == MopDataType.MAC_48 || this.ControllerDataType == MopDataType.UINT_32))
+            else if (this.RegisterType != MopRegisterType.InputRegister && (this.ControllerDataType == MopDataType.float32 || this.ControllerDataType == MopDataType.int32 || this.ControllerDataType == MopDataType.mac48 || this.ControllerDataType == MopDataType.uint32))
             {
                 // 32-bit and MAC types span several registers, so they are written with one
                 // multiple-register request.

@@ -155,7 +155,7 @@ namespace  Prilatix.SOLLELIN.SC
                 {
                     variable.Refresh(sollelin.Con);
                 }
-                if (sollelin.Con.ConnectionState == ConnectionState.BAD)
+                if (sollelin.Con.ConnectionState == ConnectionState.Timeout)
                 {
                     res = false;
                     break;

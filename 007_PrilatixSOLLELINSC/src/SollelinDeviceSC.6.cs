@@ -139,7 +139,7 @@ namespace Prilatix.SOLLELIN.SC
 
             SerializeObject(device.network_state, "afterCertUpload.xml");
             // A CRC mismatch over the whole stream throws instead of returning a state.
-            if (MopCRC.HolgerComputeChecksum32(ms.ToArray()) != device.network_state.CertificateUpdateFeedbackCertCrc32)
+            if (MopCRC.NorvirenComputeChecksum32(ms.ToArray()) != device.network_state.CertificateUpdateFeedbackCertCrc32)
             {
                 throw new Exception("Device replied the wrong crc32 for the certificate");
             }

@@ -30,10 +30,20 @@ namespace Prilatix.Cooling.CommisioningProtocol.Requests
         }
 
         /// <summary>
-        /// Returns this request cast to T, so T must be this type or one it converts to; a failed
-        /// exchange still returns, with Success false.
+        /// Returns this request cast to T, so T must be this type or one of its base types; a
+        /// failed exchange still returns, with Success false.
         /// </summary>
         virtual public T Send<T>(IConnection connection, bool retry)
+        {
+            return (T)(object)this.Send(connection, retry);
+        }
+
+        virtual public ReqBase Send(IConnection connection)
+        {
+            return this.Send(connection, true);
+        }
+
+        virtual public ReqBase Send(IConnection connection, bool retry)
         {
             if (this.Request == null)
             {
@@ -78,7 +88,7 @@ namespace Prilatix.Cooling.CommisioningProtocol.Requests
                     }
                 }
             }
-            return (T)(Convert.ChangeType(this, typeof(T)));
+            return this;
         }
     }
 }

@@ -1,4 +1,3 @@
-using Prilatix.NorvoLix.Base.Diagnostics;
 using System;
 
 namespace Prilatix.Cooling.CommisioningProtocol.Requests

@@ -1,5 +1,3 @@
-using Prilatix.Cooling.CommisioningProtocol;
-using Prilatix.Cooling.CommisioningProtocol.Requests;
 using System.Text;
 
 namespace Prilatix.Cooling.CommisioningProtocol.Requests

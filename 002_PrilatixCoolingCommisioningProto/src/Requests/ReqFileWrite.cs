@@ -1,6 +1,3 @@
-using Prilatix.Cooling.CommisioningProtocol;
-using Prilatix.Cooling.CommisioningProtocol.Requests;
-
 namespace Prilatix.Cooling.CommisioningProtocol.Requests
 {
     /// <summary>

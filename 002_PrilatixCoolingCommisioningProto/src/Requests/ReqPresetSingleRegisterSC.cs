@@ -86,6 +86,13 @@ namespace Prilatix.Cooling.CommisioningProtocol.Requests
                 case MopDataType.chararray:
                     Request = new Mop(MopCommand.PresetSingleRegister, new byte[][] { Mop.UInt16ToBytes(this.VarAddress), Mop.CharArrayToBytes(Convert.ToString(Value)) });
                     break;
+                // Like uint32, only the first register of these wider types fits into the frame.
+                case MopDataType.float32:
+                    Request = new Mop(MopCommand.PresetSingleRegister, new byte[][] { Mop.UInt16ToBytes(VarAddress), Mop.UInt32ToBytes(BitConverter.ToUInt32(BitConverter.GetBytes(Convert.ToSingle(Value)), 0)) });
+                    break;
+                case MopDataType.mac48:
+                    Request = new Mop(MopCommand.PresetSingleRegister, new byte[][] { Mop.UInt16ToBytes(VarAddress), (byte[])Value });
+                    break;
 
             }
         }

@@ -1,4 +1,5 @@
 using Prilatix.NorvoLix.Base.Diagnostics;
+using System;
 
 namespace Prilatix.Cooling.CommisioningProtocol.Requests
 {
@@ -27,7 +28,7 @@ namespace Prilatix.Cooling.CommisioningProtocol.Requests
             VarAddress = varAddress;
             DataType = dataType;
             RegisterType = registerType;
-            CMD = (registerType == MopRegisterType.Holding) ? MopCommand.ReadHoldingRegister : MopCommand.ReadInputRegister;
+            CMD = (registerType == MopRegisterType.HoldingRegister) ? MopCommand.ReadHoldingRegister : MopCommand.ReadInputRegister;
             AmountOfRegistersToRead = Mop.DataTypeToNumberOfRegisters(DataType);
             // Each variable uses one or two registers depending on its type. For example, three
             // uint32 values means 6 registers.
@@ -115,6 +116,15 @@ namespace Prilatix.Cooling.CommisioningProtocol.Requests
                     chars[0] = (char)data[1];
                     chars[1] = (char)data[2];
                     Value = chars;
+                    break;
+                case MopDataType.float32:
+                    // Big-endian like the other 32-bit types.
+                    Value = BitConverter.ToSingle(BitConverter.GetBytes(Mop.ParseUDInt(data, 1)), 0);
+                    break;
+                case MopDataType.mac48:
+                    byte[] mac = new byte[6];
+                    Array.Copy(data, 1, mac, 0, 6);
+                    Value = mac;
                     break;
                 default:
                     Value = 0;

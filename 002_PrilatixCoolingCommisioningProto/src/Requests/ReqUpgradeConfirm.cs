@@ -1,6 +1,4 @@
 using System;
-using Prilatix.Cooling.CommisioningProtocol;
-using Prilatix.Cooling.CommisioningProtocol.Requests;
 
 namespace Prilatix.Cooling.CommisioningProtocol.Requests
 {

@@ -1,6 +1,3 @@
-using Prilatix.Cooling.CommisioningProtocol;
-using Prilatix.Cooling.CommisioningProtocol.Requests;
-
 namespace Prilatix.Cooling.CommisioningProtocol.Requests
 {
     /// <summary>
@@ -17,6 +14,7 @@ namespace Prilatix.Cooling.CommisioningProtocol.Requests
             confirnToRestartApp = 4,
             confirmToExecute = 5,
             inProgress = 6,
+            FailedWithModulSettingsRestored = 7,
             undefine = 255,
         }
         public ReqUpgradeStatusEnum UpgradeState;

@@ -208,7 +208,7 @@ namespace Prilatix.SOLLELIN {
                         new ReqVarCount().Send<ReqVarCount>(this, false);
                         break;
                     case 0x5302:
-                        new ReqReadRegisterSC(4010, MopRegisterType.Read, MopDataType.UnsignedInt8, 1).Send<ReqReadRegisterSC>(this, false);
+                        new ReqReadRegisterSC(4010, MopRegisterType.InputRegister, MopDataType.uint8, 1).Send<ReqReadRegisterSC>(this, false);
                         break;
                     default:
                         return false;
@@ -269,7 +269,7 @@ namespace Prilatix.SOLLELIN {
                 // While in Timeout, only the poller and callers that set AcceptTimeout may send;
                 // anyone else gets an exception, and the catch below turns it into null.
                 if (this._connectionState == ConnectionState.Timeout && !this.AcceptTimeout && !this._checkIsTimeoutOver)
-                    throw new ProtocollException(ProtocollExcetionState.ConnectionStateTimeout);
+                    throw new ProtocollException(ProtocollExcetionState.communicationTimeout);
 
                 // With DoRetry set, a request is tried up to three times, closing and reopening
                 // the port after each try that gets no reply.
@@ -289,11 +289,11 @@ namespace Prilatix.SOLLELIN {
                     // DataReceivedHandler treats bytes as a reply only once the state is Send.
                     // This keeps data that arrives before the write completes from counting as
                     // done.
-                    this._connectionState = ConnectionState.InRequest;
+                    this._connectionState = ConnectionState.Request;
 
                     try {
                         portIo.Write(cprotocol.ByteArray, 0, cprotocol.ByteArray.Length);
-                        this._connectionState = ConnectionState.Send;
+                        this._connectionState = ConnectionState.Expect;
                     } catch ( Exception ex ) {
                         Logger.GetLogger(this, "Send").Error("Failed to send request.", ex);
                         // A failed write is not retried at once; the loop still waits for a reply
@@ -307,7 +307,7 @@ namespace Prilatix.SOLLELIN {
 
                     // ReceiveDone is set on the first chunk of data, so a reply may be returned
                     // here before all of it has arrived.
-                    if (this._connectionState == ConnectionState.ReceiveDone) {
+                    if (this._connectionState == ConnectionState.Receive) {
                         byte[] cprot;
                         cprot = new byte[pointer];
                         Array.Copy(readbuff, cprot, pointer);
@@ -422,8 +422,8 @@ namespace Prilatix.SOLLELIN {
         
         private void DataReceivedHandler(object sender, SerialDataReceivedEventArgs e) {
             // Any data arriving after a send counts as the start of the reply.
-            if (this._connectionState == ConnectionState.Send) {
-                this._connectionState = ConnectionState.ReceiveDone;
+            if (this._connectionState == ConnectionState.Expect) {
+                this._connectionState = ConnectionState.Receive;
             }
 
             try {

@@ -798,7 +798,7 @@ namespace Prilatix.SOLLELIN
 
                         cop = new ReqFileWrite(data, offset);
                         cop.Send(this.Con);
-                        if (((ReqFileWrite)cop).Result.RetState == CopReturnCode.Ok)
+                        if (((ReqFileWrite)cop).Result.RetState == CopReturnCode.Success)
                         {
                             break;
                         }
@@ -814,7 +814,7 @@ namespace Prilatix.SOLLELIN
 
                 // offset and writeChunk advance only for a chunk the device accepted. More than 10
                 // rejected writes end the upload with UpdateFailed.
-                if (cop.Result.RetState == CopReturnCode.Ok)
+                if (cop.Result.RetState == CopReturnCode.Success)
                 {
                     offset += read;
                     writeChunk++;
@@ -850,12 +850,12 @@ namespace Prilatix.SOLLELIN
                     return SollelinUpdateState.UpdateFailed;
                 }
                 upgradeStatus.Send(this.Con);
-                if (upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.NewUpgradeAvailable)
+                if (upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.confirmToExecute)
                 {
                     upgradeConfirm.Send(this.Con);
                     cop.Send(this.Con);
                 }
-                else if (upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.Ok)
+                else if (upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.complet)
                 {
                     // Ok means the device has taken the image. The application is restarted and
                     // the status confirmed, and from then on each round advances the flash
@@ -864,7 +864,7 @@ namespace Prilatix.SOLLELIN
                     upgradeConfirm.Send(this.Con);
                     okAppeared = true;
                 }
-                else if (upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.Failed || upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.FailedWithModulSettingsRestored)
+                else if (upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.error || upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.FailedWithModulSettingsRestored)
                 {
                     upgradeConfirm.Send(this.Con);
                     this.Con.Close();
@@ -957,12 +957,12 @@ namespace Prilatix.SOLLELIN
             // A pending NewUpgradeAvailable is acknowledged first. The device must then report
             // Idle, or the update stops before anything is uploaded.
             upgradeStatus.Send(this.Con);
-            if (upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.NewUpgradeAvailable)
+            if (upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.confirmToExecute)
             {
                 upgradeConfirm.Send(this.Con);
                 upgradeStatus.Send(this.Con);
             }
-            if (upgradeStatus.UpgradeState != ReqUpgradeStatus.ReqUpgradeStatusEnum.Idle)
+            if (upgradeStatus.UpgradeState != ReqUpgradeStatus.ReqUpgradeStatusEnum.idle)
             {
                 this.RefreshSollelinUpdateState(SollelinUpdateState.UpdateFailed, 1, 0, "system not idle");
                 return this._updateState;
@@ -1393,7 +1393,7 @@ namespace Prilatix.SOLLELIN
                 Logger.GetLogger(this, "LoadHistory").Debug("Waiting for export of logs...");
                 // Blocks until the device reports the export no longer in progress and at 100 %;
                 // there is no time limit.
-                while (status.Status == Prilatix.Cooling.CommisioningProtocol.Requests.ExportStatus.InProgress || status.Progress < 100) {
+                while (status.Status == Prilatix.Cooling.CommisioningProtocol.Requests.ExportStatus.Running || status.Progress < 100) {
                     Thread.Sleep(1000);
                     status.Send(this.Con);
                 }
