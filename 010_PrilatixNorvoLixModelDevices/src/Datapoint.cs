@@ -23,5 +23,20 @@ namespace Prilatix.NorvoLix.Model.Devices
         public Unit Unit { get; set; }
         public T Value { get; set; }
         public SerializableDictionary<DateTime, HistoryPoint> HistoricalValues { get; set; }
+
+        /// <summary>
+        /// Takes a new reading as the current value, keeps it in the history under its time and
+        /// tells the subscribers which value changed.
+        /// </summary>
+        public void AddValue(T value, DateTime time, TimeSpan upTime)
+        {
+            Value = value;
+            Timestamp = time;
+            HistoricalValues[time] = new HistoryPoint { Value = Convert.ToDouble(value), Date = time, OperatingTime = upTime };
+            if (ValueChanged != null)
+            {
+                ValueChanged.Invoke(Definition);
+            }
+        }
     }
 }
