@@ -7,7 +7,6 @@ namespace Prilatix.Cooling.CommisioningProtocol
     {
         stop = 0x01,
         start = 0x02,
-        wipeRetwin = 0x03,
-        Restart = 0x04
+        wipeRetwin = 0x03
     }
 }

@@ -860,7 +860,7 @@ namespace Prilatix.SOLLELIN
                     // Ok means the device has taken the image. The application is restarted and
                     // the status confirmed, and from then on each round advances the flash
                     // progress.
-                    new ReqApplicationManagement(CopApplicationCmd.Restart).Send(this.Con);
+                    new ReqApplicationManagement(CopApplicationCmd.start).Send(this.Con);
                     upgradeConfirm.Send(this.Con);
                     okAppeared = true;
                 }
