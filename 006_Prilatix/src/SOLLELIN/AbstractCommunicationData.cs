@@ -1,5 +1,4 @@
 using Prilatix.Cooling.CommisioningProtocol;
-using Prilatix.NorvoLix.Base.Diagnostics;
 
 namespace Prilatix.SOLLELIN {
     /// <summary>

@@ -23,7 +23,7 @@ namespace Prilatix.SOLLELIN {
         /// <summary>
         /// Each read sends a request to the device, so avoid reading this in a tight loop.
         /// </summary>
-        public int MessageCount {
+        public virtual int MessageCount {
             get {
                 this.SystemMessageNumber.Refresh(this.Con);
                 return this.SystemMessageNumber.ActualValueAsInt;
@@ -46,11 +46,11 @@ namespace Prilatix.SOLLELIN {
             }
         }
 
-        public SollelinDeviceStateEnum DeviceState { get; set; }
+        public virtual SollelinDeviceStateEnum DeviceState { get; set; }
 
-        public RdUpdateReport Report { get; set; }
+        public virtual RdUpdateReport Report { get; set; }
 
-        public event EventHandler<SollelinDeviceStateEventArgs> DeviceStateHandler;
+        public virtual event EventHandler<SollelinDeviceStateEventArgs> DeviceStateHandler;
 
         public event Action ConnectionLost;
         /// <summary>

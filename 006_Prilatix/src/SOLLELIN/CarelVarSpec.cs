@@ -1,10 +1,6 @@
 using Prilatix.Cooling.CommisioningProtocol;
-using Prilatix.Cooling.CommisioningProtocol.Communication.Icp;
-using Prilatix.Cooling.NorvoLixNG.Enums;
-using Prilatix.Cooling.NorvoLixNG.FunBlocks;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Prilatix.SOLLELIN
 {

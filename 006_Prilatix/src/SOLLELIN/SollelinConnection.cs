@@ -204,7 +204,7 @@ namespace Prilatix.SOLLELIN {
                 // Sends a short probe suited to the device type, without retry. Unknown device ids
                 // always count as offline.
                 switch ((int)Device.UsbDeviceId) {
-                    case 0x520a:
+                    case 0x5202:
                         new ReqVarCount().Send<ReqVarCount>(this, false);
                         break;
                     case 0x5302:
@@ -261,6 +261,7 @@ namespace Prilatix.SOLLELIN {
         /// </summary>
         public IProtocol Send( IProtocol cprotocol ) {
             if (this._forcedClose) {
+                if (cprotocol is Mop) return new Mop { State = MopPState.SupressLocal };
                 return new Cop { State = CopPState.SupressLocal };
             }
 
@@ -323,6 +324,7 @@ namespace Prilatix.SOLLELIN {
                     var cp = new Cop();
                     cp.State = CopPState.SupressLocal;
                     this.Close();
+                    if (cprotocol is Mop) return new Mop { State = MopPState.SupressLocal };
                     return cp;
                 }
 
@@ -442,9 +444,9 @@ namespace Prilatix.SOLLELIN {
 
                 if (pointer <= 0) return;
 
-                // For device 0x520a, the wait ends once the last byte is 0x09 and the length field
+                // For device 0x5202, the wait ends once the last byte is 0x09 and the length field
                 // at offset 2 equals the byte count so far. For 0x5302 it ends on any data.
-                if (readbuff[pointer - 1] == 0x09 && Cop.ParseInt(readbuff, 2) == pointer && (int)this.Device.UsbDeviceId == 0x520a) {
+                if (readbuff[pointer - 1] == 0x09 && Cop.ParseInt(readbuff, 2) == pointer && (int)this.Device.UsbDeviceId == 0x5202) {
                     mre.Set();
                 } else if ((int)this.Device.UsbDeviceId == 0x5302) {
                     mre.Set();

@@ -1,6 +1,4 @@
 using Prilatix.NorvoLix.Base.Diagnostics;
-using Prilatix.NorvoLix.GAtom;
-using Prilatix.NorvoLix.GAtom.GElement;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -8,7 +6,6 @@ using System.Threading;
 
 using Prilatix.USB;
 using Prilatix.Cooling.CommisioningProtocol;
-using Prilatix.SOLLELIN;
 
 namespace Prilatix.SOLLELIN
 {
@@ -86,13 +83,13 @@ namespace Prilatix.SOLLELIN
 		{
 			// Only these two device IDs of this vendor are supported; any other device is logged
 			// and skipped.
-			if (usbPort.UsbVendorId == 0x1F8B && usbPort.UsbDeviceId == 0x5202)
+			if (usbPort.UsbVendorId == PrilatixVendorID.ID && usbPort.UsbDeviceId == PrilatixDeviceID.BlueEPlus_Minichiller)
 			{
 				SollelinConnection rc = SollelinConnection.GetSollelinConnection(usbPort);
 				Connections.Add(rc);
 				Console.WriteLine("New Connection: {0}", usbPort.PortDescription);
 			}
-			else if (usbPort.UsbVendorId == 0x1F8B && usbPort.UsbDeviceId == 0x5302)
+			else if (usbPort.UsbVendorId == PrilatixVendorID.ID && usbPort.UsbDeviceId == PrilatixDeviceID.SmallCapacity)
 			{
 				Console.WriteLine(usbPort.GetHashCode());
 				SollelinConnection rc = SollelinConnection.GetSollelinConnection(usbPort);

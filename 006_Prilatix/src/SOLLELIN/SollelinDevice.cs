@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Globalization;
 using System.Timers;
 using Prilatix.NorvoLix.Model.Devices;
@@ -11,18 +10,9 @@ using System.IO;
 using Prilatix.NorvoLix.Base.Firmware;
 using Prilatix.NorvoLix.Base.Diagnostics;
 using Prilatix.NorvoLix.Base;
-using System.Text;
-using Prilatix.NorvoLix.Base.Tasks.Files;
-using Prilatix.NorvoLix.Base.Tasks.Files.Data;
-using Prilatix.NorvoLix.Base.ExportImport;
-using Prilatix.Base;
 using System.Linq;
-using System.Resources;
 using Prilatix.SOLLELIN.Properties;
 using Prilatix.Base.ExtendedContainer;
-using Prilatix.NorvoLix.Base.Tasks;
-using Prilatix.NorvoLix.Base.UIUpdater.BlueE;
-using Prilatix.NorvoLix.Base.UIUpdater;
 using System.Collections;
 
 namespace Prilatix.SOLLELIN
@@ -41,8 +31,7 @@ namespace Prilatix.SOLLELIN
         {
             this.DeviceInfo = new SollelinDeviceInfo(this);
             // Measure and LoadValues look entries up by key, so any definition they read must be
-            // present here. The ExpulsionValvePosition key is served by the ExpansionValvePosition
-            // variable.
+            // present here.
             this.Values = new Dictionary<ValueDefinition, AbstractSOLLELINVariable>()
             {
                 {ValueDefinition.InnerTemp, this.InnerTemp},
@@ -54,15 +43,15 @@ namespace Prilatix.SOLLELIN
                 {ValueDefinition.CompressorSpeed,this.CompressorSpeed},
                 {ValueDefinition.CondensatorFanSpeed,this.CondensatorFanSpeed},
                 {ValueDefinition.EvaporatorFanSpeed,this.EvaporatorFanSpeed},
-                {ValueDefinition.ExpulsionValvePosition,this.ExpansionValvePosition},
+                {ValueDefinition.ExpansionValvePosition,this.ExpansionValvePosition},
                 {ValueDefinition.GasTemp, this.GasTemp},
                 {ValueDefinition.AmbientTemp, this.AmbientTemp},
                 {ValueDefinition.PressurSwitch, this.PressurSwitch},
-                {ValueDefinition.Utiliziation, this.DeviceUtilization},
+                {ValueDefinition.DeviceUtilization, this.DeviceUtilization},
 
                 {ValueDefinition.WaterInletTemp, this.WaterInletTemp},
                 {ValueDefinition.WaterflowActual, this.WaterflowActual},
-                {ValueDefinition.SuperHeat, this.Superheat},
+                {ValueDefinition.Superheat, this.Superheat},
                 {ValueDefinition.CompressorRpm, this.CompressorRpm},
                 {ValueDefinition.InputPower, this.InputPower},
                 {ValueDefinition.CurrentCoolingPower, this.CurrentCoolingPower},
@@ -72,19 +61,20 @@ namespace Prilatix.SOLLELIN
                 {ValueDefinition.CompressorPower, this.CompressorPower},
                 {ValueDefinition.FanCondensationRpm, this.FanCondensationRpm},
                 {ValueDefinition.InputVoltage, this.InputVoltage},
+                {ValueDefinition.ExternalTemp2, this.ExternalTemp2},
 
             };
 
             Configuration = new Dictionary<ValueDefinition, AbstractSOLLELINVariable>()
             {
-                {ValueDefinition.RegulationMode, this.RegulationOption},
-                {ValueDefinition.TemperatureUnit, this.TempUnit},
-                {ValueDefinition.Uptime,this.UpTimeMinutes},
+                {ValueDefinition.RegulationOption, this.RegulationOption},
+                {ValueDefinition.TempUnit, this.TempUnit},
+                {ValueDefinition.UpTime,this.UpTimeMinutes},
                 {ValueDefinition.DisplayLanguage,this.DisplayLanguage},
                 {ValueDefinition.PIN,this.UserPIN},
                 {ValueDefinition.NFC,this.NFC},
                 {ValueDefinition.DisplayColor, this.DisplayColor},
-                {ValueDefinition.TemperatureSetpoint, this.TempSetpoint},
+                {ValueDefinition.TempSetpoint, this.TempSetpoint},
                 {ValueDefinition.TempInsideSetpointMaxRel, this.TempInsideSetpointMaxRel},
 
                 {ValueDefinition.TriggerNewFiltermat, this.TriggerNewFiltermat},
@@ -95,7 +85,7 @@ namespace Prilatix.SOLLELIN
                 {ValueDefinition.TempMinExt, this.TempMinExt},
                 {ValueDefinition.TempMaxExt, this.TempMaxExt},
                 {ValueDefinition.SubnormalActive, this.SubnormalActive},
-                {ValueDefinition.SubnormalSetpointMinRel, this.SubnormalSetpointMinRel},
+                {ValueDefinition.SubnormalSetpoint, this.SubnormalSetpointMinRel},
                 {ValueDefinition.WaterflowAlarmThreshold, this.WaterflowAlarmThreshold},
                 {ValueDefinition.FlowSensorForceManual, this.FlowSensorForceManual},
                 {ValueDefinition.FlowSensorNumberRestarts, this.FlowSensorNumberRestarts},
@@ -171,7 +161,7 @@ namespace Prilatix.SOLLELIN
         /// Created on first access from the DeviceInfo values read at that moment; later reloads of
         /// DeviceInfo do not change it. Setting null makes the next read create a fresh report.
         /// </summary>
-        public RdUpdateReport Report {
+        public override RdUpdateReport Report {
             get
             {
                 if (this._report == null) {
@@ -301,7 +291,7 @@ namespace Prilatix.SOLLELIN
         /// Raises DeviceStateHandler only on a real change, and before the new value is stored. A
         /// handler reading DeviceState therefore still sees the old state.
         /// </summary>
-        public SollelinDeviceStateEnum DeviceState
+        public override SollelinDeviceStateEnum DeviceState
         {
             get { return this._deviceState; }
             set
@@ -315,7 +305,7 @@ namespace Prilatix.SOLLELIN
         }
         #endregion
 
-        public event EventHandler<SollelinDeviceStateEventArgs> DeviceStateHandler;
+        public override event EventHandler<SollelinDeviceStateEventArgs> DeviceStateHandler;
 
 
         /// <summary>
@@ -331,7 +321,7 @@ namespace Prilatix.SOLLELIN
         /// Starting value for the state comparison in WriteUpdateLog. The first entry is logged
         /// once a state other than UpdateSuccessful arrives.
         /// </summary>
-        private SollelinUpdateState _lastState = SollelinUpdateState.UpdateSuccessful;
+        private SollelinUpdateState _lastState = SollelinUpdateState.finished;
         public bool IsUpdateRunning = false;
         private int _updateProgress = 0, _updateSubProgress = 0;
         private SollelinUpdateState _updateState;
@@ -402,7 +392,7 @@ namespace Prilatix.SOLLELIN
                 this.Con.DoRetry = true;
                 if (this.DataInitialized.ActualValueAsBool || this.DataValid.ActualValueAsBool)
                 {
-                    this.DeviceState = SollelinDeviceStateEnum.RebootWaiting;
+                    this.DeviceState = SollelinDeviceStateEnum.WaitForReboot;
                     this.DeviceInfo.Reload();
                     // The serial number is latched on the first successful contact only; -1 means
                     // not yet known. DeviceCheck later compares the device against it.
@@ -414,13 +404,13 @@ namespace Prilatix.SOLLELIN
 
 
 
-                    this.DeviceState = SollelinDeviceStateEnum.DeviceAvailable;
+                    this.DeviceState = SollelinDeviceStateEnum.Online;
                     return true;
                 }
                 else
                 {
                     // Each failed round sets DeviceNotAvailable and waits 1 s before reopening.
-                    this.DeviceState = SollelinDeviceStateEnum.DeviceNotAvailable;
+                    this.DeviceState = SollelinDeviceStateEnum.Offline;
                     Thread.Sleep(1000);
                 }
             }
@@ -482,8 +472,8 @@ namespace Prilatix.SOLLELIN
                     minichiller.CondensatorTemp.AddValue(this.Values[ValueDefinition.CondensatorTemp].ActualValueAsInt * 0.1, now, operatingTime);
                 if (this._measuringDefs.Contains(ValueDefinition.CondensatorFanSpeed))
                     minichiller.CondensatorFanSpeed.AddValue(this.Values[ValueDefinition.CondensatorFanSpeed].ActualValueAsInt, now, operatingTime);
-                if (this._measuringDefs.Contains(ValueDefinition.ExpulsionValvePosition))
-                    minichiller.ExpansionValvePosition.AddValue(this.Values[ValueDefinition.ExpulsionValvePosition].ActualValueAsInt * 0.1, now, operatingTime);
+                if (this._measuringDefs.Contains(ValueDefinition.ExpansionValvePosition))
+                    minichiller.ExpansionValvePosition.AddValue(this.Values[ValueDefinition.ExpansionValvePosition].ActualValueAsInt * 0.1, now, operatingTime);
                 if (this._measuringDefs.Contains(ValueDefinition.PumpStatus))
                     minichiller.PumpStatus.AddValue(this.Values[ValueDefinition.PumpStatus].ActualValueAsBool, now, operatingTime);
                 if (this._measuringDefs.Contains(ValueDefinition.InnerTemp))
@@ -496,8 +486,8 @@ namespace Prilatix.SOLLELIN
                     minichiller.EvaporatorTemp.AddValue(this.Values[ValueDefinition.EvaporatorTemp].ActualValueAsInt * 0.1, now, operatingTime);
                 if (this._measuringDefs.Contains(ValueDefinition.GasTemp))
                     minichiller.GasTemp.AddValue(this.Values[ValueDefinition.GasTemp].ActualValueAsInt * 0.1, now, operatingTime);
-                if (this._measuringDefs.Contains(ValueDefinition.SuperHeat))
-                    minichiller.Superheat.AddValue(this.Values[ValueDefinition.SuperHeat].ActualValueAsLong * 0.1, now, operatingTime);
+                if (this._measuringDefs.Contains(ValueDefinition.Superheat))
+                    minichiller.Superheat.AddValue(this.Values[ValueDefinition.Superheat].ActualValueAsLong * 0.1, now, operatingTime);
                 if (this._measuringDefs.Contains(ValueDefinition.CompressorRpm))
                     minichiller.CompressorRpm.AddValue(this.Values[ValueDefinition.CompressorRpm].ActualValueAsUnsignedInt * 0.01, now, operatingTime);
                 if (this._measuringDefs.Contains(ValueDefinition.CompressorSpeed))
@@ -608,9 +598,9 @@ namespace Prilatix.SOLLELIN
                 blueEPlus.CondensatorFanSpeed.AddValue(this.Values[ValueDefinition.CondensatorFanSpeed].ActualValueAsInt, now, operatingTime);
                 blueEPlus.CompressorSpeed.AddValue(this.Values[ValueDefinition.CompressorSpeed].ActualValueAsInt, now, operatingTime);
                 blueEPlus.EvaporatorFanSpeed.AddValue(this.Values[ValueDefinition.EvaporatorFanSpeed].ActualValueAsInt, now, operatingTime);
-                blueEPlus.ExpansionValvePosition.AddValue(this.Values[ValueDefinition.ExpulsionValvePosition].ActualValueAsInt * 0.1, now, operatingTime);
+                blueEPlus.ExpansionValvePosition.AddValue(this.Values[ValueDefinition.ExpansionValvePosition].ActualValueAsInt * 0.1, now, operatingTime);
                 blueEPlus.PressureSwitchAlarm = this.Values[ValueDefinition.PressurSwitch].ActualValueAsInt > 0;
-                device.Utiliziation = this.Values[ValueDefinition.Utiliziation].ActualValueAsInt * 0.1;
+                device.Utiliziation = this.Values[ValueDefinition.DeviceUtilization].ActualValueAsInt * 0.1;
                 return;
             }
 
@@ -619,7 +609,7 @@ namespace Prilatix.SOLLELIN
             {
                 minichiller.CondensatorTemp.AddValue(this.Values[ValueDefinition.CondensatorTemp].ActualValueAsInt * 0.1, now, operatingTime);
                 minichiller.CondensatorFanSpeed.AddValue(this.Values[ValueDefinition.CondensatorFanSpeed].ActualValueAsInt, now, operatingTime);
-                minichiller.ExpansionValvePosition.AddValue(this.Values[ValueDefinition.ExpulsionValvePosition].ActualValueAsInt * 0.1, now, operatingTime);
+                minichiller.ExpansionValvePosition.AddValue(this.Values[ValueDefinition.ExpansionValvePosition].ActualValueAsInt * 0.1, now, operatingTime);
                 minichiller.PumpStatus.AddValue(this.Values[ValueDefinition.PumpStatus].ActualValueAsBool, now, operatingTime);
                 // The Minichiller outlet temperature is read from the InnerTemp variable.
                 minichiller.MediumOutletTemp.AddValue(this.Values[ValueDefinition.InnerTemp].ActualValueAsInt * 0.1, now, operatingTime);
@@ -627,7 +617,7 @@ namespace Prilatix.SOLLELIN
                 minichiller.WaterflowActual.AddValue(this.Values[ValueDefinition.WaterflowActual].ActualValueAsInt * 0.1, now, operatingTime);
                 minichiller.EvaporatorTemp.AddValue(this.Values[ValueDefinition.EvaporatorTemp].ActualValueAsInt * 0.1, now, operatingTime);
                 minichiller.GasTemp.AddValue(this.Values[ValueDefinition.GasTemp].ActualValueAsInt * 0.1, now, operatingTime);
-                minichiller.Superheat.AddValue(this.Values[ValueDefinition.SuperHeat].ActualValueAsInt * 0.1, now, operatingTime);
+                minichiller.Superheat.AddValue(this.Values[ValueDefinition.Superheat].ActualValueAsInt * 0.1, now, operatingTime);
                 minichiller.CompressorRpm.AddValue(this.Values[ValueDefinition.CompressorRpm].ActualValueAsUnsignedInt * 0.01, now, operatingTime);
                 minichiller.InputPower.AddValue(this.Values[ValueDefinition.InputPower].ActualValueAsInt * 0.001, now, operatingTime);
                 minichiller.CurrentCoolingPower.AddValue(this.Values[ValueDefinition.CurrentCoolingPower].ActualValueAsInt * 0.001, now, operatingTime);
@@ -673,7 +663,7 @@ namespace Prilatix.SOLLELIN
             // Idle, Unknown and UpdateSuccessful end a run. Every other state, UpdateFailed
             // included, sets IsUpdateRunning here; WriteUpdateLog clears it again for UpdateFailed
             // when the call changed anything.
-            if (state == SollelinUpdateState.Idle || state == SollelinUpdateState.Unknown || state == SollelinUpdateState.UpdateSuccessful)
+            if (state == SollelinUpdateState.idle || state == SollelinUpdateState.ok || state == SollelinUpdateState.finished)
             {
                 this.IsUpdateRunning = false;
             }
@@ -705,17 +695,17 @@ namespace Prilatix.SOLLELIN
                 this._lastState = e.State;
 
             }
-            if (e.State == SollelinUpdateState.UpdateFailed)
+            if (e.State == SollelinUpdateState.aborted)
             {
                 this.IsUpdateRunning = false;
                 this.Report.Success = false;
             }
-            if (e.State == SollelinUpdateState.UpdateSuccessful)
+            if (e.State == SollelinUpdateState.finished)
             {
                 this.IsUpdateRunning = false;
                 this.Report.Success = true;
             }
-            if (e.State == SollelinUpdateState.StateReloadDeviceInfo)
+            if (e.State == SollelinUpdateState.date)
             {
                 this.Report.AfterFirmwareVersion = this.DeviceInfo.FirmwareVersion;
                 this.Report.AfterSoftwareVersion = this.DeviceInfo.ApplicationVersion;
@@ -727,8 +717,8 @@ namespace Prilatix.SOLLELIN
         #region update
         private SollelinUpdateState uploadUpdateFile(RdFirmware firmware, string filename, bool isFirmware, int progressOffset, int progressScale, bool ignoreDeviceStates) {
             var name = isFirmware ? "firmware" : "software";
-            var stateUpload = isFirmware ? SollelinUpdateState.UploadFirmware : SollelinUpdateState.UploadSoftware;
-            var stateFlash = isFirmware ? SollelinUpdateState.FlashFirmware : SollelinUpdateState.FlashSoftware;
+            var stateUpload = isFirmware ? SollelinUpdateState.upload_fw : SollelinUpdateState.upload_sw;
+            var stateFlash = isFirmware ? SollelinUpdateState.flash_fw : SollelinUpdateState.flash_sw;
             // Flash polling runs flashTimeout * 5 rounds of about one second each. That is roughly
             // 150 s for firmware and 700 s for software before the flash is reported as failed.
             var flashTimeout = isFirmware ? 30 : 140;
@@ -822,10 +812,10 @@ namespace Prilatix.SOLLELIN
                 else
                 {
                     failureCount++;
-                    this.RefreshSollelinUpdateState(SollelinUpdateState.UpdateFailed, 100, 0, "File upload failed");
+                    this.RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "File upload failed");
                     if (failureCount > 10)
                     {
-                        return SollelinUpdateState.UpdateFailed;
+                        return SollelinUpdateState.aborted;
                     }
                 }
             }
@@ -847,7 +837,7 @@ namespace Prilatix.SOLLELIN
                 if (progress == (flashTimeout * 5))
                 {
                     this.RefreshSollelinUpdateState(stateFlash, 100, 100, string.Format("flash {0} failed", name));
-                    return SollelinUpdateState.UpdateFailed;
+                    return SollelinUpdateState.aborted;
                 }
                 upgradeStatus.Send(this.Con);
                 if (upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.confirmToExecute)
@@ -890,7 +880,7 @@ namespace Prilatix.SOLLELIN
 
             this.RefreshSollelinUpdateState(stateFlash, -1, 100, string.Format("flash {0}", name));
 
-            return SollelinUpdateState.Idle;
+            return SollelinUpdateState.idle;
         }
 
         public override SollelinUpdateState RunUpdate(RdFileBase upgradeFile, bool flashFirmware, bool flashSoftware, bool flashSoftwareDisplay)
@@ -910,16 +900,16 @@ namespace Prilatix.SOLLELIN
         {
             if (!(upgradeFile is RdFirmware) || upgradeFile == null)
             {
-                this.RefreshSollelinUpdateState(SollelinUpdateState.UpdateFailed, 100, 0, "input file failed");
-                return SollelinUpdateState.UpdateFailed;
+                this.RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "input file failed");
+                return SollelinUpdateState.aborted;
             }
             if (!ignoreDeviceStates && !this.DeviceCheck())
             {
-                this.RefreshSollelinUpdateState(SollelinUpdateState.UpdateFailed, 100, 0, "deviceCheck failed");
-                return SollelinUpdateState.UpdateFailed;
+                this.RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "deviceCheck failed");
+                return SollelinUpdateState.aborted;
             }
 
-            this.DeviceState = SollelinDeviceStateEnum.Busy;
+            this.DeviceState = SollelinDeviceStateEnum.Update;
             int scale = 1;
             if (flashFirmware & flashSoftware)
             {
@@ -934,8 +924,8 @@ namespace Prilatix.SOLLELIN
             //Upgrade the device
 
             var upgradeFirmware = upgradeFile as RdFirmware;
-            if (upgradeFirmware == null) return SollelinUpdateState.UpdateFailed;
-            this.RefreshSollelinUpdateState(SollelinUpdateState.StateWaitDevicePrepared, 1, 0, "check device");
+            if (upgradeFirmware == null) return SollelinUpdateState.aborted;
+            this.RefreshSollelinUpdateState(SollelinUpdateState.check_device, 1, 0, "check device");
             if (!ignoreDeviceStates)
                 WaitForReboot(30);
 
@@ -964,16 +954,16 @@ namespace Prilatix.SOLLELIN
             }
             if (upgradeStatus.UpgradeState != ReqUpgradeStatus.ReqUpgradeStatusEnum.idle)
             {
-                this.RefreshSollelinUpdateState(SollelinUpdateState.UpdateFailed, 1, 0, "system not idle");
+                this.RefreshSollelinUpdateState(SollelinUpdateState.aborted, 1, 0, "system not idle");
                 return this._updateState;
             }
             if (flashFirmware)
             {
                 //v1.0 update starten (slow down update timer)
                 this.UpdateCounter.Commit(this.Con, 200);
-                if (this.uploadUpdateFile(upgradeFirmware, upgradeFirmware.InfoDataFirmwareFile, true, 0, scale, ignoreDeviceStates) == SollelinUpdateState.UpdateFailed)
+                if (this.uploadUpdateFile(upgradeFirmware, upgradeFirmware.InfoDataFirmwareFile, true, 0, scale, ignoreDeviceStates) == SollelinUpdateState.aborted)
                 {
-                    return SollelinUpdateState.UpdateFailed;
+                    return SollelinUpdateState.aborted;
                 }
                 try
                 {
@@ -986,7 +976,7 @@ namespace Prilatix.SOLLELIN
                     {
                         for (int step = 0; step <= 10; step++) //Wait 4 seconds for each retry
                         {
-                            this.RefreshSollelinUpdateState(SollelinUpdateState.RebootFirmware, ((scale == 1) ? 40 : 80) + (step * scale), step * 10, "reboot");
+                            this.RefreshSollelinUpdateState(SollelinUpdateState.reboot_fw, ((scale == 1) ? 40 : 80) + (step * scale), step * 10, "reboot");
                             Thread.Sleep(4000);
                         }
                     });
@@ -994,7 +984,7 @@ namespace Prilatix.SOLLELIN
                     WaitForReboot(60);
                     // Because overall progress never falls, this raises the value only if the
                     // ticker had not already reached it.
-                    this.RefreshSollelinUpdateState(SollelinUpdateState.RebootFirmware, (scale == 1) ? 50 : 100, 100, "reboot");
+                    this.RefreshSollelinUpdateState(SollelinUpdateState.reboot_fw, (scale == 1) ? 50 : 100, 100, "reboot");
                     thread.Abort();
                 }
                 catch { }
@@ -1003,9 +993,9 @@ namespace Prilatix.SOLLELIN
             {
                 //v1.0 update starten (slow down update timer)
                 this.UpdateCounter.Commit(this.Con, 200);
-                if (this.uploadUpdateFile(upgradeFirmware, upgradeFirmware.InfoDataSoftwareFile, false, (scale == 1) ? 50 : 0, scale, ignoreDeviceStates) == SollelinUpdateState.UpdateFailed)
+                if (this.uploadUpdateFile(upgradeFirmware, upgradeFirmware.InfoDataSoftwareFile, false, (scale == 1) ? 50 : 0, scale, ignoreDeviceStates) == SollelinUpdateState.aborted)
                 {
-                    return SollelinUpdateState.UpdateFailed;
+                    return SollelinUpdateState.aborted;
                 }
                 try
                 {
@@ -1013,7 +1003,7 @@ namespace Prilatix.SOLLELIN
                     {
                         for (int step = 0; step <= 10; step++) //Wait 4 seconds for each retry
                         {
-                            this.RefreshSollelinUpdateState(SollelinUpdateState.RebootSoftware, ((scale == 1) ? 90 : 80) + (step * scale), step * 10, "reboot");
+                            this.RefreshSollelinUpdateState(SollelinUpdateState.reboot_sw, ((scale == 1) ? 90 : 80) + (step * scale), step * 10, "reboot");
                             Thread.Sleep(4000);
                         }
                     });
@@ -1021,7 +1011,7 @@ namespace Prilatix.SOLLELIN
                     WaitForReboot(60);
                     // As with firmware, this value may be below what the ticker already reported;
                     // the displayed progress does not go back.
-                    this.RefreshSollelinUpdateState(SollelinUpdateState.RebootSoftware, (scale == 1) ? 90 : 80, 100, "reboot");
+                    this.RefreshSollelinUpdateState(SollelinUpdateState.reboot_sw, (scale == 1) ? 90 : 80, 100, "reboot");
                     thread.Abort();
                 }
                 catch { }
@@ -1030,7 +1020,7 @@ namespace Prilatix.SOLLELIN
             #region set version / counter / date
             // This state makes WriteUpdateLog record the versions that DeviceInfo read during the
             // last WaitForReboot.
-            this.RefreshSollelinUpdateState(SollelinUpdateState.StateReloadDeviceInfo, 100, 0, "set date");
+            this.RefreshSollelinUpdateState(SollelinUpdateState.date, 100, 0, "set date");
             this.SetUpdateDate(DateTime.Today.Day, DateTime.Today.Month, DateTime.Today.Year);
 
             // Writes the saved logs back under .bak names, replacing any older backups.
@@ -1039,10 +1029,10 @@ namespace Prilatix.SOLLELIN
 
             this.IsUpdateRunning = false;
             // UpdateSuccessful sets Report.Success; Idle then ends the run.
-            this.RefreshSollelinUpdateState(SollelinUpdateState.UpdateSuccessful, 100, 0, "update successful");
-            this.RefreshSollelinUpdateState(SollelinUpdateState.Idle, 100, 0, "update finished");
+            this.RefreshSollelinUpdateState(SollelinUpdateState.finished, 100, 0, "update successful");
+            this.RefreshSollelinUpdateState(SollelinUpdateState.idle, 100, 0, "update finished");
 
-            this.DeviceState = SollelinDeviceStateEnum.DeviceAvailable;
+            this.DeviceState = SollelinDeviceStateEnum.Online;
             #endregion
             return this._updateState;
         }
@@ -1073,7 +1063,7 @@ namespace Prilatix.SOLLELIN
                 c++;
                 p = ((100 * c) / lines.Count);
                 if (p >= 100) p = 99;
-                this.RefreshSollelinUpdateState(SollelinUpdateState.Patch, p, 0, "execute patch");
+                this.RefreshSollelinUpdateState(SollelinUpdateState.execute_patch, p, 0, "execute patch");
 
                 try
                 {
@@ -1108,22 +1098,22 @@ namespace Prilatix.SOLLELIN
                     {
                         if (cmd.ToLower().Equals("on"))
                         {
-                            log.Mode = LogFileMode.WriteNormal;
+                            log.Mode = LogFileMode.On;
                         }
                         else if (cmd.ToLower().Equals("off"))
                         {
-                            log.Mode = LogFileMode.NoWriteStop;
+                            log.Mode = LogFileMode.Off;
                         }
                         else if (cmd.ToLower().Equals("encrypt"))
                         {
-                            log.Mode = LogFileMode.WriteEncrypted;
+                            log.Mode = LogFileMode.Encryted;
                         }
                         log.WriteLine("Logfile mode changed to {0}", log.Mode);
                     }
                     else if (name.Equals("REBOOT"))
                     {
                         bool err = false;
-                        this.RefreshSollelinUpdateState(SollelinUpdateState.Patch, p, 0, "reboot");
+                        this.RefreshSollelinUpdateState(SollelinUpdateState.execute_patch, p, 0, "reboot");
                         // REBOOT waits up to 30 s for the device to come back before the next line
                         // runs.
                         this.RebootDev(ref err, this._device);
@@ -1150,14 +1140,14 @@ namespace Prilatix.SOLLELIN
                 }
                 catch (Exception)
                 {
-                    this.RefreshSollelinUpdateState(SollelinUpdateState.UpdateFailed, 100, 0, "patch failed");
-                    return SollelinUpdateState.UpdateFailed;
+                    this.RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "patch failed");
+                    return SollelinUpdateState.aborted;
                 }
             }
 
-            this.RefreshSollelinUpdateState(SollelinUpdateState.UpdateSuccessful, 100, 0, "patch successful");
-            this.RefreshSollelinUpdateState(SollelinUpdateState.Idle, 100, 0, "");
-            return SollelinUpdateState.Idle;
+            this.RefreshSollelinUpdateState(SollelinUpdateState.finished, 100, 0, "patch successful");
+            this.RefreshSollelinUpdateState(SollelinUpdateState.idle, 100, 0, "");
+            return SollelinUpdateState.idle;
         }
 
         /// <summary>
@@ -1574,7 +1564,7 @@ namespace Prilatix.SOLLELIN
             this.DeviceInfo.SerialNumber.Refresh(this.Con);
             if (this.DeviceInfo.SerialNumber.ActualValueAsInt != this.SerialNumber)
             {
-                this.DeviceState = SollelinDeviceStateEnum.DeviceWrongDevice;
+                this.DeviceState = SollelinDeviceStateEnum.Error;
                 return false;
             }
 
@@ -1589,7 +1579,7 @@ namespace Prilatix.SOLLELIN
         /// <summary>
         /// Every read queries the device.
         /// </summary>
-        public int MessageCount
+        public override int MessageCount
         {
             get
             {
@@ -1780,6 +1770,15 @@ namespace Prilatix.SOLLELIN
             return this.SelftestFinished.ActualValueAsBool;
         }
 
+        /// <summary>
+        /// The setpoint is held in tenths; integer division gives whole degrees, as LoadConfig does.
+        /// </summary>
+        public override int GetTemperatureSetPoint()
+        {
+            this.TempSetpoint.Refresh(this.Con);
+            return this.TempSetpoint.ActualValueAsInt / 10;
+        }
+
         #endregion
         public override int GetSystemMessageNumber()
         {
@@ -1938,7 +1937,7 @@ namespace Prilatix.SOLLELIN
                                 loggedEvent.BeforeReboot = true;
                             }
 
-                            if (loggedEvent.Code == EventCode.RebootReasonHwReset)
+                            if (loggedEvent.Code == EventCode.system_reboot)
                             {
                                 beforeReboot = true;
                             }
@@ -2040,7 +2039,7 @@ namespace Prilatix.SOLLELIN
             this.CommitAndValidate<int>(this.Con, this.TempInsideSetpointMaxRel, ref err, alarmTempRel * 10);
             device.TemperatureAlarmThresholdRel = this.TempInsideSetpointMaxRel.ActualValueAsInt / 10;
 
-            if (mode == RegulationMode.OutletTemperature) {
+            if (mode == RegulationMode.ExpulsionTemp) {
                 this.CommitAndValidate<int>(this.Con, this.TempOutletSetpoint, ref err, setpoint * 10);
                 device.TemperatureSetpoint = this.TempOutletSetpoint.ActualValueAsInt / 10;
             }
@@ -2062,11 +2061,11 @@ namespace Prilatix.SOLLELIN
             device.RegulationMode = (RegulationMode)this.RegulationOption.ActualValueAsInt;
 
 
-            if (mode == RegulationMode.AmbientTemperature) {
+            if (mode == RegulationMode.InnerTemp) {
                 this.CommitAndValidate<int>(this.Con, this.TempSetpoint, ref err, setpoint * 10);
                 device.TemperatureSetpoint = this.TempSetpoint.ActualValueAsInt / 10;
             }
-            else if (mode == RegulationMode.ExternalTemperature) {
+            else if (mode == RegulationMode.ExternalSensor) {
                 this.CommitAndValidate<int>(this.Con, this.DiffToExternalTemp, ref err, diffExternalTemp * 10);
                 device.DiffToExternalTemp = this.DiffToExternalTemp.ActualValueAsInt / 10;
 
@@ -2205,7 +2204,7 @@ namespace Prilatix.SOLLELIN
         /// device answers within 30 s after the reboot.
         /// </summary>
         public override void UpdateServiceData(ref bool err, CoolingDevice deviceToUpdate, BlueEPlus serviceDataContainer) {
-            RefreshSollelinUpdateState(SollelinUpdateState.FlashFirmware, 0, 0, "service data update");
+            RefreshSollelinUpdateState(SollelinUpdateState.flash_fw, 0, 0, "service data update");
             this.IsUpdateRunning = true;
             // unlock pin to make writing to eeprom possible
             this.eeprom_unlock();
@@ -2235,24 +2234,24 @@ namespace Prilatix.SOLLELIN
             // When any write set err, nothing is saved and no reboot happens.
             if (!err)
             {
-                this.RefreshSollelinUpdateState(SollelinUpdateState.FlashFirmware, 50, 0, "data updated");
+                this.RefreshSollelinUpdateState(SollelinUpdateState.flash_fw, 50, 0, "data updated");
 
-                this.RefreshSollelinUpdateState(SollelinUpdateState.FlashFirmware, 50, 0, "save eeprom");
+                this.RefreshSollelinUpdateState(SollelinUpdateState.flash_fw, 50, 0, "save eeprom");
                 this.eeprom_save();
-                this.RefreshSollelinUpdateState(SollelinUpdateState.FlashFirmware, 75, 0, "eeprom saved");
+                this.RefreshSollelinUpdateState(SollelinUpdateState.flash_fw, 75, 0, "eeprom saved");
 
                 // Reboot Device
-                this.RefreshSollelinUpdateState(SollelinUpdateState.FlashFirmware, 75, 0, "reboot");
+                this.RefreshSollelinUpdateState(SollelinUpdateState.flash_fw, 75, 0, "reboot");
                 this.RebootDev(ref err, this._device);
                 if (this.WaitForReboot(30)) {
                     this.Report.Success = true;
-                    this.RefreshSollelinUpdateState(SollelinUpdateState.UpdateSuccessful, 100, 0, "service data updated");
+                    this.RefreshSollelinUpdateState(SollelinUpdateState.finished, 100, 0, "service data updated");
                 }
                 else {
                     this.Report.Success = false;
-                    this.RefreshSollelinUpdateState(SollelinUpdateState.UpdateFailed, 100, 0, "service data updated");
+                    this.RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "service data updated");
                 }
-                this.RefreshSollelinUpdateState(SollelinUpdateState.Idle, 100, 0, "");
+                this.RefreshSollelinUpdateState(SollelinUpdateState.idle, 100, 0, "");
                 this.IsUpdateRunning = false;
             }
         }
