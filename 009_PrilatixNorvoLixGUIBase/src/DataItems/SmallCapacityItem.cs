@@ -1,17 +1,12 @@
 using Prilatix.NorvoLix.GUI.Base.DataItems.Charts;
 using Prilatix.NorvoLix.GUI.Base.DataItems.Helper;
 using Prilatix.NorvoLix.GUI.Base.Util;
-using Prilatix.NorvoLix.GUI.Base.Util.Adapters;
-using Prilatix.NorvoLix.GUI.Base.Util.Alarms;
-using Prilatix.NorvoLix.GUI.Base.ViewModel;
-using Prilatix.NorvoLix.GUI.Base.XmlDataAccess;
 using Prilatix.NorvoLix.Model.Devices;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Globalization;
 using Prilatix.NorvoLix.Communication;
-using Prilatix.NorvoLix.Communication.UpdateApi;
 using Prilatix.NorvoLix.Language;
 
 
