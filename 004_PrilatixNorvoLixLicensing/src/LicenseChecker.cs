@@ -4,7 +4,7 @@ namespace Prilatix.NorvoLix.Licensing
 {
     /// <summary>
     /// Resolves a user's licence key to a feature level; returns true only when validation
-    /// succeeds, and every other path leaves the level at License0.
+    /// succeeds, and every other path leaves the level at None.
     /// </summary>
     public class LicenseChecker
     {
@@ -14,9 +14,9 @@ namespace Prilatix.NorvoLix.Licensing
         {
             log4net.ILog logger = log4net.LogManager.GetLogger("LicenseCheck");
             logger.DebugFormat("Checking license key for user {0}", user);
-            // Set before any check so the out value is License0 on null input, failed validation
+            // Set before any check so the out value is None on null input, failed validation
             // or a cryptographic error.
-            liclevel = LicenseLevel.License0;
+            liclevel = LicenseLevel.None;
             int[] intArray;
             if (user != null && licensekey != null)
             {

@@ -335,7 +335,7 @@ namespace Prilatix.NorvoLix.GUI.Base
         protected void SaveAllDataPointsToCsvFile(string fileName)
         {
             List<string> values = new List<string>();
-            string temperatureUnit = "[" + (SelectedDevice.Device.TempUnit.Equals(TemperatureUnit.CELCIUS) ? Resources.temperatureUnitString_Celsius : Resources.tempertureUnitString_Fahrenheit) + "]";
+            string temperatureUnit = "[" + (SelectedDevice.Device.TempUnit.Equals(TemperatureUnit.Celsius) ? Resources.temperatureUnitString_Celsius : Resources.tempertureUnitString_Fahrenheit) + "]";
             var valueToUnit = new Dictionary<string, string>
             {
                 { "temperature", temperatureUnit },
@@ -417,7 +417,7 @@ namespace Prilatix.NorvoLix.GUI.Base
             // then goes back with false and is rounded again. Midpoints round away from zero: 2.5
             // gives 3 and -2.5 gives -3, not 2 and -2.
             var setPoint = Math.Round(TemperatureTranslator.TranslateTemperature(temperatureUnit,
-                    regulationMode == RegulationMode.OUTLET_SETPOINT
+                    regulationMode == RegulationMode.ExpulsionTemp
                         ? SelectedDevice.Device.TemperatureOutletSetpoint
                         : SelectedDevice.Device.TemperatureSetpoint, true), 0,
                 MidpointRounding.AwayFromZero);
@@ -428,7 +428,7 @@ namespace Prilatix.NorvoLix.GUI.Base
             // translation. In the other mode it is the setpoint plus the relative threshold. Both
             // are rounded in the same two steps as the setpoint.
             var alarmThreshold = Math.Round(TemperatureTranslator.TranslateTemperature(temperatureUnit,
-                    regulationMode == RegulationMode.OUTLET_SETPOINT
+                    regulationMode == RegulationMode.ExpulsionTemp
                         ? SelectedDevice.Device.TemperatureOutletSetpoint + SelectedDevice.Device.TemperatureAlarmThresholdRel + 9
                         : SelectedDevice.Device.TemperatureSetpoint + _selectedDevice.Device.TemperatureAlarmThresholdRel, true),
                 0,
@@ -469,7 +469,7 @@ namespace Prilatix.NorvoLix.GUI.Base
             var temperatureUnit = ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TempUnit;
             var setPoint = Math.Round(
                 TemperatureTranslator.TranslateTemperature(temperatureUnit,
-                    regulationMode == RegulationMode.OUTLET_SETPOINT
+                    regulationMode == RegulationMode.ExpulsionTemp
                         ? ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TemperatureOutletSetpoint
                         : ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TemperatureSetpoint, true), 0,
                 MidpointRounding.AwayFromZero);
@@ -477,7 +477,7 @@ namespace Prilatix.NorvoLix.GUI.Base
                 (int)Math.Round(TemperatureTranslator.TranslateTemperature(temperatureUnit, setPoint, false), 0,
                     MidpointRounding.AwayFromZero);
             var alarmThreshold = Math.Round(TemperatureTranslator.TranslateTemperature(temperatureUnit,
-                    regulationMode == RegulationMode.OUTLET_SETPOINT
+                    regulationMode == RegulationMode.ExpulsionTemp
                         ? ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TemperatureOutletSetpoint +
                           ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TemperatureAlarmThresholdRel + 9
                         : ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TemperatureSetpoint +
@@ -572,9 +572,9 @@ namespace Prilatix.NorvoLix.GUI.Base
             var rawValue = historyPoint.Value.Value;
             // Only Fahrenheit devices are translated, with false. Celsius values are returned as
             // stored.
-            if (SelectedDevice.Device.TempUnit.Equals(TemperatureUnit.FAHRENHEIT))
+            if (SelectedDevice.Device.TempUnit.Equals(TemperatureUnit.Fahrenheit))
             {
-                return TemperatureTranslator.TranslateTemperature(TemperatureUnit.FAHRENHEIT, rawValue, false);
+                return TemperatureTranslator.TranslateTemperature(TemperatureUnit.Fahrenheit, rawValue, false);
             }
 
             return rawValue;

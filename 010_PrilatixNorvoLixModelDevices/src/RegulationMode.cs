@@ -10,6 +10,7 @@ namespace Prilatix.NorvoLix.Model.Devices
     {
         InnerTemp,
         ExternalSensor,
-        ExpulsionTemp
+        ExpulsionTemp,
+        FanSpeed
     }
 }

@@ -33,10 +33,18 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             License = NorvoLixCommunicator.Instance.LoadLicense();
             LicenseLevel lvl;
-            // A null licence from loading throws here; unlike the validate command, this check is
-            // not guarded by a try block.
-            KeyOk = LicenseChecker.CheckLicense(License.UserName, License.Key, out lvl);
-            LicenseLevel = lvl;
+            // As in the validate command, a licence that cannot be checked counts as an invalid
+            // key with no level instead of letting the exception escape the constructor.
+            try
+            {
+                KeyOk = LicenseChecker.CheckLicense(License.UserName, License.Key, out lvl);
+                LicenseLevel = lvl;
+            }
+            catch (Exception)
+            {
+                LicenseLevel = LicenseLevel.None;
+                KeyOk = false;
+            }
         }
 
         #endregion

@@ -149,18 +149,18 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 {
                     new ToggleItem<RegulationMode>()
                     {
-                        Key = RegulationMode.Cooling,
-                        IsSelected = BlueEPlus.RegulationMode.Equals(RegulationMode.Cooling)
+                        Key = RegulationMode.InnerTemp,
+                        IsSelected = BlueEPlus.RegulationMode.Equals(RegulationMode.InnerTemp)
                     },
                     new ToggleItem<RegulationMode>()
                     {
-                        Key = RegulationMode.Free,
-                        IsSelected = BlueEPlus.RegulationMode.Equals(RegulationMode.Free)
+                        Key = RegulationMode.ExpulsionTemp,
+                        IsSelected = BlueEPlus.RegulationMode.Equals(RegulationMode.ExpulsionTemp)
                     },
                     new ToggleItem<RegulationMode>()
                     {
-                        Key = RegulationMode.Warming,
-                        IsSelected = BlueEPlus.RegulationMode.Equals(RegulationMode.Warming)
+                        Key = RegulationMode.ExternalSensor,
+                        IsSelected = BlueEPlus.RegulationMode.Equals(RegulationMode.ExternalSensor)
                     }
                 };
                 return result;
@@ -325,7 +325,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = (Device.TempUnit == TemperatureUnit.Celsius ? val : TemperatureTranslator.TranslateTemperature(Device.TempUnit, val, false)).ToString(System.Globalization.CultureInfo.CurrentUICulture),
-                    Alarm = BlueEPlus.HasAlarm((EventCode)31) || (BlueEPlus.HasAlarm((EventCode)2) && (BlueEPlus.RegulationMode == RegulationMode.Free || BlueEPlus.RegulationMode == RegulationMode.Warming))
+                    Alarm = BlueEPlus.HasAlarm((EventCode)31) || (BlueEPlus.HasAlarm((EventCode)2) && (BlueEPlus.RegulationMode == RegulationMode.ExpulsionTemp || BlueEPlus.RegulationMode == RegulationMode.ExternalSensor))
                 };
             }
         }
@@ -595,7 +595,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                         var translationItem = ChartItemTranslation[val.Key];
                         foreach (var chartAssignment in ChartItemTranslation[val.Key].ChartDefaultAssignment)
                         {
-                            if (!lastAssignment.Equals(translationItem.ChartDefaultAssignment))
+                            if (!lastAssignment.Equals(chartAssignment))
                             {
                                 seriesIndex++;
                                 lastAssignment = chartAssignment;
@@ -690,7 +690,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
 
                     // The alarm text series has no numeric datapoint, so it must not reach
                     // GetDatapoint, which throws for definitions it does not list.
-                    if (ed.Equals(ValueDefinition.AlarmTextMessages))
+                    if (ed.Equals(ValueDefinition.Alarms))
                     {
                         var val2 = new AlarmDataSeries(val.Value.ChartType, val.Value.ValueUnit, val.Value.IsSelected, seriesIndex++);
                         _device.ValueChanged += val2.ValueChangedHandler;
@@ -735,7 +735,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     var ed = (ValueDefinition)Enum.Parse(typeof(ValueDefinition), val.Key);
                     LiveMeasurementItems.Add(ed);
 
-                    if (ed.Equals(ValueDefinition.AlarmTextMessages))
+                    if (ed.Equals(ValueDefinition.Alarms))
                     {
                         var val2 = new AlarmDataSeries(val.Value.ChartType, val.Value.ValueUnit, val.Value.IsSelected, seriesIndex++);
                         _device.ValueChanged += val2.ValueChangedHandler;
@@ -764,14 +764,14 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     { ValueDefinition.AmbientTemp.ToString(), new ChartTranslationItem { ChartType = ChartType.AmbientTempLive, ChartSampleRate = ChartSampleRate.Live, ChartDefaultAssignment=new [] {DefaultChartAssignment.Live}, IsSelected = true, ValueUnit="CurrentSelectedTempUnit"} },
                     { ValueDefinition.InnerTemp.ToString(), new ChartTranslationItem { ChartType = ChartType.InnerTempLive, ChartSampleRate = ChartSampleRate.Live, ChartDefaultAssignment=new [] {DefaultChartAssignment.Live}, IsSelected = true, ValueUnit="CurrentSelectedTempUnit"} },
                     {
-                        (_device as BlueEPlus).RegulationMode != RegulationMode.Free
+                        (_device as BlueEPlus).RegulationMode != RegulationMode.ExpulsionTemp
                             ? ValueDefinition.ExternalTemp.ToString()
                             : ValueDefinition.ExpulsionTemp.ToString(),
-                        (_device as BlueEPlus).RegulationMode != RegulationMode.Free
+                        (_device as BlueEPlus).RegulationMode != RegulationMode.ExpulsionTemp
                             ? new ChartTranslationItem { ChartType = ChartType.ExternalTempLive, ChartSampleRate = ChartSampleRate.Live, ChartDefaultAssignment=new [] {DefaultChartAssignment.Live}, IsSelected = true, ValueUnit="CurrentSelectedTempUnit"}
                             : new ChartTranslationItem { ChartType = ChartType.ExpulsionTempLive, ChartSampleRate = ChartSampleRate.Live, ChartDefaultAssignment=new [] {DefaultChartAssignment.Live}, IsSelected = true, ValueUnit="CurrentSelectedTempUnit"}
                     },
-                    { ValueDefinition.AlarmTextMessages.ToString(), new ChartTranslationItem { ChartType = ChartType.DisplayAlarmsLive, ChartSampleRate = ChartSampleRate.Live, ChartDefaultAssignment=new [] {DefaultChartAssignment.Live}, IsSelected = true, ValueUnit=""} },
+                    { ValueDefinition.Alarms.ToString(), new ChartTranslationItem { ChartType = ChartType.DisplayAlarmsLive, ChartSampleRate = ChartSampleRate.Live, ChartDefaultAssignment=new [] {DefaultChartAssignment.Live}, IsSelected = true, ValueUnit=""} },
                 };
                 return liveChartItemTranslation;
             }

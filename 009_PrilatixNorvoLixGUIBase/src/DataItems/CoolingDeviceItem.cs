@@ -163,7 +163,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
     /// <summary>
     /// Counts only Maintenance entries; a null alarm list counts as zero.
     /// </summary>
-    public int MaintenanceCount => _device.Alarms == null ? 0 : _device.Alarms.Count(a => a.Type == EventType.Maintenance);
+    public int MaintenanceCount => _device.Alarms == null ? 0 : _device.Alarms.Count(a => a.Type == EventType.Service);
 
     public int AlarmCount => _device.Alarms == null ? 0 : _device.Alarms.Count(a => a.Type == EventType.Alarm);
 

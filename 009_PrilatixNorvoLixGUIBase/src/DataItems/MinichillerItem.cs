@@ -82,7 +82,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
             get
             {
                 return new List<ToggleItem<RegulationMode>> {
-                    new ToggleItem<RegulationMode> { Key = RegulationMode.Temperature, IsSelected = this.BlueEPlusMiniChiller.RegulationMode.Equals(RegulationMode.Temperature)},
+                    new ToggleItem<RegulationMode> { Key = RegulationMode.InnerTemp, IsSelected = this.BlueEPlusMiniChiller.RegulationMode.Equals(RegulationMode.InnerTemp)},
                     new ToggleItem<RegulationMode> { Key = RegulationMode.FanSpeed, IsSelected = this.BlueEPlusMiniChiller.RegulationMode.Equals(RegulationMode.FanSpeed)}
                 };
             }
@@ -111,12 +111,12 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         public bool Alarm2 => CondensatorTemp.Alarm;
         public bool Alarm3 => false;
         public bool Alarm4 => ExpansionValvePosition.Alarm;
-        public bool Alarm5 => BlueEPlusMiniChiller.HasAlarm(EventCode.FiltermatWeekNote) || BlueEPlusMiniChiller.HasAlarm(EventCode.FilterMatWeekNote);
+        public bool Alarm5 => BlueEPlusMiniChiller.HasAlarm(EventCode.dirty_filter_warning);
         public bool Alarm6 => false;
         public bool Alarm7 => false;
         public bool Alarm8 => false;
         public bool Alarm9 => PumpStatus.Alarm;
-        public bool Alarm10 => BlueEPlusMiniChiller.HasAlarm(EventCode.FiltermatWeekNote) || BlueEPlusMiniChiller.HasAlarm(EventCode.FilterMatWeekNote);
+        public bool Alarm10 => BlueEPlusMiniChiller.HasAlarm(EventCode.dirty_filter_warning);
         public bool Alarm11 => WaterflowActual.Alarm;
         public bool Alarm12 => EvaporatorTemp.Alarm;
         /// <summary>
@@ -136,12 +136,12 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 double value = (double)BlueEPlusMiniChiller.CondensatorTemp.Value;
                 return new ValueItem
                 {
-                    Value = (Device.TempUnit.Equals(TemperatureUnit.Celcius)
+                    Value = (Device.TempUnit.Equals(TemperatureUnit.Celsius)
                         ? value
                         : TemperatureTranslator.TranslateTemperature(Device.TempUnit, value)).ToString(CultureInfo.CurrentUICulture),
                     Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.ExternalTemperatureCondensation)
-                        || BlueEPlusMiniChiller.HasAlarm(EventCode.HighPressureCondensation)
-                        || BlueEPlusMiniChiller.HasAlarm(EventCode.HighTemperatureCondensation)
+                        || BlueEPlusMiniChiller.HasAlarm(EventCode.highpressureswitch_alarm)
+                        || BlueEPlusMiniChiller.HasAlarm(EventCode.condensation_temp_tooHigh)
                 };
             }
         }
@@ -153,8 +153,8 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 {
                     Value = BlueEPlusMiniChiller.CondensatorFanSpeed.Value.ToString(),
                     Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.RotationspeedCondensationFan)
-                        || BlueEPlusMiniChiller.HasAlarm(EventCode.FrontpanelFilterBlocked)
-                        || BlueEPlusMiniChiller.HasAlarm(EventCode.HighPressureCompressor)
+                        || BlueEPlusMiniChiller.HasAlarm(EventCode.dirty_condensator_warning)
+                        || BlueEPlusMiniChiller.HasAlarm(EventCode.highpressureswitch_alarm)
                 };
             }
         }
@@ -178,12 +178,12 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
             {
                 return new ValueItem()
                 {
-                    Value = this.TemperatureSetpoint.ToString(),
-                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.ParameterizationTemperatureOutlet)
+                    Value = BlueEPlusMiniChiller.TemperatureOutletSetpoint.ToString(),
+                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.operating_parameter_error)
                         || BlueEPlusMiniChiller.HasAlarm(EventCode.SetpointExceedsMaximumExternalTemp)
-                        || BlueEPlusMiniChiller.HasAlarm(EventCode.FilterMatWeekNote)
+                        || BlueEPlusMiniChiller.HasAlarm(EventCode.dirty_filter_warning)
                         || BlueEPlusMiniChiller.HasAlarm(EventCode.TemperatureOutletSetpointLimit)
-                        || BlueEPlusMiniChiller.HasAlarm(EventCode.FloatSwitch)
+                        || BlueEPlusMiniChiller.HasAlarm(EventCode.medium_level_warning)
                 };
             }
         }
@@ -199,7 +199,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = stateValue,
-                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.NoFlowAlarm) //pump failure
+                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.pump_error) //pump failure
                 };
             }
         }
@@ -213,7 +213,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = BlueEPlusMiniChiller.MediumOutletTemp.Value.ToString(),
-                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.TemperatureInside)
+                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.temp_in_too_high)
                 };
             }
         }
@@ -224,7 +224,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = BlueEPlusMiniChiller.MediumOutletTemp.Value.ToString(),
-                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.TemperatureInside)
+                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.temp_in_too_high)
                 };
             }
         }
@@ -246,10 +246,10 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = BlueEPlusMiniChiller.WaterflowActual.Value.ToString(),
-                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.WaterFlow)
-                        || BlueEPlusMiniChiller.HasAlarm(EventCode.NoFlow)
-                        || BlueEPlusMiniChiller.HasAlarm(EventCode.MinimumFlowRateExceeded)
-                        || BlueEPlusMiniChiller.HasAlarm(EventCode.MaximumFlowRateExceeded)
+                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.sensor_flow_error)
+                        || BlueEPlusMiniChiller.HasAlarm(EventCode.flow_below_limit)
+                        || BlueEPlusMiniChiller.HasAlarm(EventCode.flow_below_pump_characteristic)
+                        || BlueEPlusMiniChiller.HasAlarm(EventCode.flow_above_characteristic)
                 };
             }
         }
@@ -263,13 +263,13 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 double value = (double)BlueEPlusMiniChiller.EvaporatorTemp.Value;
                 return new ValueItem
                 {
-                    Value = (Device.TempUnit.Equals(TemperatureUnit.Celcius)
+                    Value = (Device.TempUnit.Equals(TemperatureUnit.Celsius)
                         ? value
                         : TemperatureTranslator.TranslateTemperature(Device.TempUnit, value)).ToString(CultureInfo.CurrentUICulture),
                     Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.TemperatureEvaporator)
                          || BlueEPlusMiniChiller.HasAlarm(EventCode.SuctiontemperatureTooLow)
                          || BlueEPlusMiniChiller.HasAlarm(EventCode.LowPressureEvaporation)
-                         || BlueEPlusMiniChiller.HasAlarm(EventCode.LowTemperatureEvaporation)
+                         || BlueEPlusMiniChiller.HasAlarm(EventCode.evaporation_tooLow)
                 };
             }
         }
@@ -283,8 +283,8 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 double value = (double)BlueEPlusMiniChiller.GasTemp.Value;
                 return new ValueItem
                 {
-                    Value = (Device.TempUnit.Equals(TemperatureUnit.Celcius) ? value : TemperatureTranslator.TranslateTemperature(Device.TempUnit, value)).ToString(CultureInfo.CurrentUICulture),
-                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.TemperatureOutsideOperatingRange)
+                    Value = (Device.TempUnit.Equals(TemperatureUnit.Celsius) ? value : TemperatureTranslator.TranslateTemperature(Device.TempUnit, value)).ToString(CultureInfo.CurrentUICulture),
+                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.envelope_leave_alarm)
                 };
             }
         }
@@ -309,8 +309,8 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = BlueEPlusMiniChiller.CompressorSpeed.Value.ToString(),
-                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.InverterCommunication)
-                        || BlueEPlusMiniChiller.HasAlarm(EventCode.InverterAlarm)
+                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.inverter_communication_error)
+                        || BlueEPlusMiniChiller.HasAlarm(EventCode.inverter_error)
                         || BlueEPlusMiniChiller.HasAlarm(EventCode.MaximumCompressorSpeedReached)
                         || BlueEPlusMiniChiller.HasAlarm(EventCode.MinimumCompressorSpeedReached)
                         || BlueEPlusMiniChiller.HasAlarm(EventCode.MinimumCompressorDifference)
@@ -318,7 +318,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                         || BlueEPlusMiniChiller.HasAlarm(EventCode.OperationCompletelyCeased2)
                         || BlueEPlusMiniChiller.HasAlarm(EventCode.OperationCompletelyCeased3)
                         || BlueEPlusMiniChiller.HasAlarm(EventCode.OperationCompletelyCeased4)
-                        || BlueEPlusMiniChiller.HasAlarm(EventCode.CompressorCurrentMaximum)
+                        || BlueEPlusMiniChiller.HasAlarm(EventCode.compressor_overload)
                 };
             }
         }
@@ -356,10 +356,10 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 double value = (double)BlueEPlusMiniChiller.AmbientTemp.Value;
                 return new ValueItem
                 {
-                    Value = (Device.TempUnit.Equals(TemperatureUnit.Celcius)
+                    Value = (Device.TempUnit.Equals(TemperatureUnit.Celsius)
                         ? value
                         : TemperatureTranslator.TranslateTemperature(Device.TempUnit, value)).ToString(CultureInfo.CurrentUICulture),
-                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.ExternalTemperature)
+                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.environment_temp_tooHighLow)
                          || BlueEPlusMiniChiller.HasAlarm(EventCode.InternalTemperature)
 
                 };
@@ -375,7 +375,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = BlueEPlusMiniChiller.ExternalTemp.Value.ToString(),
-                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.ExternalTemperature)
+                    Alarm = BlueEPlusMiniChiller.HasAlarm(EventCode.environment_temp_tooHighLow)
                          || BlueEPlusMiniChiller.HasAlarm(EventCode.TemperatureFiltermatMax)
                 };
             }
@@ -413,7 +413,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                         // entries, add no series.
                         foreach (DefaultChartAssignment chartCategory in ChartItemTranslation[ma.Key].ChartDefaultAssignment)
                         {
-                            if (!lastChartAssigned.Equals(translationItem.ChartDefaultAssignment))
+                            if (!lastChartAssigned.Equals(chartCategory))
                             {
                                 imageIndex++;
                                 lastChartAssigned = chartCategory;
@@ -456,7 +456,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                             // The placeholder "CurrentSelectedTempUnit" becomes the Celsius or
                             // Fahrenheit resource string for the device's unit. Any other
                             // ValueUnit text is shown as it stands.
-                            string counterUnit = translationItem.ValueUnit.Equals("CurrentSelectedTempUnit") ? this.Device.TempUnit.Equals(TemperatureUnit.Celcius) ? Language.Resources.temperatureUnitString_Celsius : Language.Resources.tempertureUnitString_Fahrenheit : translationItem.ValueUnit;
+                            string counterUnit = translationItem.ValueUnit.Equals("CurrentSelectedTempUnit") ? this.Device.TempUnit.Equals(TemperatureUnit.Celsius) ? Language.Resources.temperatureUnitString_Celsius : Language.Resources.tempertureUnitString_Fahrenheit : translationItem.ValueUnit;
                             theSeries[counterItem].Add(new NumericDataSeries(translationItem.ChartType, timeHistoryPoints, counterUnit, translationItem.IsSelected, imageIndex));
                             // Both series of a pair share the same imageIndex. The post-increment
                             // gives the next pair a new index.
@@ -587,7 +587,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     LiveMeasurementItems.Add(definition);
                     // DisplayAlarms has no numeric datapoint, so it gets an AlarmDataSeries fed
                     // only by ValueChanged.
-                    if (definition.Equals(ValueDefinition.DisplayAlarms))
+                    if (definition.Equals(ValueDefinition.Alarms))
                     {
                         AlarmDataSeries alarmSeries = new AlarmDataSeries(ma.Value.ChartType, ma.Value.ValueUnit, ma.Value.IsSelected, index++);
                         // Every read subscribes the new series to the device. No earlier
@@ -635,7 +635,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 {
                     ValueDefinition definition = (ValueDefinition)Enum.Parse(typeof(ValueDefinition), ma.Key);
                     LiveMeasurementItems.Add(definition);
-                    if (definition.Equals(ValueDefinition.DisplayAlarms))
+                    if (definition.Equals(ValueDefinition.Alarms))
                     {
                         AlarmDataSeries alarmSeries = new AlarmDataSeries(ma.Value.ChartType, ma.Value.ValueUnit, ma.Value.IsSelected, index++);
                         _device.ValueChanged += alarmSeries.ValueChangedHandler;
@@ -679,7 +679,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     return this.BlueEPlusMiniChiller.AmbientTemp;
                 case ValueDefinition.ExternalTemp:
                     return this.BlueEPlusMiniChiller.ExternalTemp;
-                case ValueDefinition.RPMCondensationFan:
+                case ValueDefinition.CondensatorFanSpeed:
                     return new Datapoint<double>()
                     {
                         Definition = def,
@@ -690,7 +690,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                         Unit = this.BlueEPlusMiniChiller.CondensatorFanSpeed.Unit,
                         Value = this.BlueEPlusMiniChiller.CondensatorFanSpeed.Value
                     };
-                case ValueDefinition.WaterOutlet:
+                case ValueDefinition.WaterOutletTemp:
                     return new Datapoint<double>()
                     {
                         Definition = def,
@@ -767,7 +767,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                         Unit = this.BlueEPlusMiniChiller.CurrentCoolingPower.Unit,
                         Value = this.BlueEPlusMiniChiller.CurrentCoolingPower.Value
                     };
-                case ValueDefinition.PowerConsumption:
+                case ValueDefinition.CompressorPower:
                     // The source value is cast to double for the Datapoint<double> result.
                     return new Datapoint<double>()
                     {
@@ -801,7 +801,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                         Unit = this.BlueEPlusMiniChiller.InputVoltage.Unit,
                         Value = (double)this.BlueEPlusMiniChiller.InputVoltage.Value
                     };
-                case ValueDefinition.OperatingHours2:
+                case ValueDefinition.UpTime:
                     return this.BlueEPlusMiniChiller.ExternalTemp2;
                 case ValueDefinition.TotalCoolingCapacity:
                     return new Datapoint<double>()
@@ -846,25 +846,25 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         /// </summary>
         private readonly MsgConfig[] _msgConfiguration = new MsgConfig[]
           {
-            new MsgConfig(AlarmCode.PumpAlarm, true, true, true),
-            new MsgConfig(AlarmCode.CondensationFanA1, true, true, true),
-            new MsgConfig(AlarmCode.External24VDC, true, false, false),
+            new MsgConfig(AlarmCode.mc_pump_error, true, true, true),
+            new MsgConfig(AlarmCode.mc_exfan_alarm1, true, true, true),
+            new MsgConfig(AlarmCode.mc_check_voltage, true, false, false),
             new MsgConfig(AlarmCode.FilterWashingPosition, true, false, false),
             new MsgConfig(AlarmCode.FiltermatOff, true, false, false),
             new MsgConfig(AlarmCode.FiltermatWeekNote, true, false, true),
-            new MsgConfig(AlarmCode.FloatSwitchCalibración, true, false, false),
-            new MsgConfig(AlarmCode.Frontpanelfilterblocked, true, false, false),
+            new MsgConfig(AlarmCode.mc_medium_level_warning, true, false, false),
+            new MsgConfig(AlarmCode.mc_change_filter, true, false, false),
             new MsgConfig(AlarmCode.HighPressureCompressor, true, false, false),
             new MsgConfig(AlarmCode.HotGasAlarm, true, false, false),
             new MsgConfig(AlarmCode.HotGasCommunicationError, true, false, false),
-            new MsgConfig(AlarmCode.InverterAlarm, true, false, false),
+            new MsgConfig(AlarmCode.mc_inverter_error, true, false, false),
             new MsgConfig(AlarmCode.InverterCommunication, true, false, false),
             new MsgConfig(AlarmCode.LowPressureEvaporation, true, false, false),
             new MsgConfig(AlarmCode.LowTemperatureEvaporation, true, false, false),
             new MsgConfig(AlarmCode.MaximumCompressor, true, false, false),
             new MsgConfig(AlarmCode.MinimumCompressor, true, false, false),
-            new MsgConfig(AlarmCode.NoFlow, true, false, false),
-            new MsgConfig(AlarmCode.NoFlowAlarm, true, false, false),
+            new MsgConfig(AlarmCode.mc_flow_warning, true, false, false),
+            new MsgConfig(AlarmCode.mc_flow_alarm, true, false, false),
             new MsgConfig(AlarmCode.OperationCompletelyCeased, true, false, false),
             new MsgConfig(AlarmCode.OperationCompletelyCeased2, true, false, false),
             new MsgConfig(AlarmCode.OperationCompletelyCeased3, true, false, false),
@@ -877,17 +877,17 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
             new MsgConfig(AlarmCode.FanCondensationTemperature, true, false, false),
             new MsgConfig(AlarmCode.HighPressureCondensation, true, false, false),
             new MsgConfig(AlarmCode.HighTemperatureCondensation, true, false, false),
-            new MsgConfig(AlarmCode.CompressorCurrentMaximum, true, false, false),
+            new MsgConfig(AlarmCode.mc_overload, true, false, false),
             new MsgConfig(AlarmCode.InternalTemperature, true, true, true),
             new MsgConfig(AlarmCode.TemperatureEvaporator, true, false, false),
-            new MsgConfig(AlarmCode.TemperatureInside, true, false, false),
+            new MsgConfig(AlarmCode.mc_medium_temp_too_high, true, false, false),
             new MsgConfig(AlarmCode.TemperatureOutsideOperatingRange, true, false, false),
             new MsgConfig(AlarmCode.TemperatureWaterInlet, true, false, false),
             new MsgConfig(AlarmCode.ModbusTimeoutMasterMissing, true, false, false),
             new MsgConfig(AlarmCode.RotationspeedCondensationFan, true, false, false),
             new MsgConfig(AlarmCode.Note, true, false, false),
             new MsgConfig(AlarmCode.DewPoint, true, false, false),
-            new MsgConfig(AlarmCode.ExternalTemperature, true, false, false),
+            new MsgConfig(AlarmCode.mc_external_temp_tooHigh, true, false, false),
             new MsgConfig(AlarmCode.MaximumInverterPower, true, false, false),
           };
         public override MsgConfig[] MessageConfig
@@ -915,25 +915,25 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         /// </summary>
         private readonly AlarmRelayConfig[] _relaisConfiguration = new AlarmRelayConfig[]
           {
-            new AlarmRelayConfig(AlarmCode.PumpAlarm, 0, new int[]{2}),
-            new AlarmRelayConfig(AlarmCode.CondensationFanA1, 1, new int[]{3}),
-            new AlarmRelayConfig(AlarmCode.External24VDC, 2, new int[]{74}),
+            new AlarmRelayConfig(AlarmCode.mc_pump_error, 0, new int[]{2}),
+            new AlarmRelayConfig(AlarmCode.mc_exfan_alarm1, 1, new int[]{3}),
+            new AlarmRelayConfig(AlarmCode.mc_check_voltage, 2, new int[]{74}),
             new AlarmRelayConfig(AlarmCode.FilterWashingPosition, 3, new int[]{6, 37}),
             new AlarmRelayConfig(AlarmCode.FiltermatOff, 4, new int[]{45}),
             new AlarmRelayConfig(AlarmCode.FiltermatWeekNote, 5, new int[]{4}),
-            new AlarmRelayConfig(AlarmCode.FloatSwitchCalibración, 6, new int[]{7}),
-            new AlarmRelayConfig(AlarmCode.Frontpanelfilterblocked, 7, new int[]{39}),
+            new AlarmRelayConfig(AlarmCode.mc_medium_level_warning, 6, new int[]{7}),
+            new AlarmRelayConfig(AlarmCode.mc_change_filter, 7, new int[]{39}),
             new AlarmRelayConfig(AlarmCode.HighPressureCompressor, 8, new int[]{9, 41}),
             new AlarmRelayConfig(AlarmCode.HotGasAlarm, 9, new int[]{68}),
             new AlarmRelayConfig(AlarmCode.HotGasCommunicationError, 10, new int[]{48,49,62,63,64,67}),
-            new AlarmRelayConfig(AlarmCode.InverterAlarm, 11, new int[]{75}),
+            new AlarmRelayConfig(AlarmCode.mc_inverter_error, 11, new int[]{75}),
             new AlarmRelayConfig(AlarmCode.InverterCommunication, 12, new int[]{76}),
             new AlarmRelayConfig(AlarmCode.LowPressureEvaporation, 13, new int[]{77}),
             new AlarmRelayConfig(AlarmCode.LowTemperatureEvaporation, 14, new int[]{78}),
             new AlarmRelayConfig(AlarmCode.MaximumCompressor, 15, new int[]{79}),
             new AlarmRelayConfig(AlarmCode.MinimumCompressor, 16, new int[]{80}),
-            new AlarmRelayConfig(AlarmCode.NoFlow, 17, new int[]{81}),
-            new AlarmRelayConfig(AlarmCode.NoFlowAlarm, 18, new int[]{82}),
+            new AlarmRelayConfig(AlarmCode.mc_flow_warning, 17, new int[]{81}),
+            new AlarmRelayConfig(AlarmCode.mc_flow_alarm, 18, new int[]{82}),
             new AlarmRelayConfig(AlarmCode.OperationCompletelyCeased, 19, new int[]{83}),
             new AlarmRelayConfig(AlarmCode.OperationCompletelyCeased2, 20, new int[]{17,60}),
             new AlarmRelayConfig(AlarmCode.OperationCompletelyCeased3, 21, new int[]{32,33,54,66,73}),
@@ -946,17 +946,17 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
             new AlarmRelayConfig(AlarmCode.FanCondensationTemperature, 28, new int[]{84}),
             new AlarmRelayConfig(AlarmCode.HighPressureCondensation, 29, new int[]{85}),
             new AlarmRelayConfig(AlarmCode.HighTemperatureCondensation, 30, new int[]{86}),
-            new AlarmRelayConfig(AlarmCode.CompressorCurrentMaximum, 31, new int[]{87}),
+            new AlarmRelayConfig(AlarmCode.mc_overload, 31, new int[]{87}),
             new AlarmRelayConfig(AlarmCode.InternalTemperature, 32, new int[]{88}),
             new AlarmRelayConfig(AlarmCode.TemperatureEvaporator, 33, new int[]{89}),
-            new AlarmRelayConfig(AlarmCode.TemperatureInside, 34, new int[]{90}),
+            new AlarmRelayConfig(AlarmCode.mc_medium_temp_too_high, 34, new int[]{90}),
             new AlarmRelayConfig(AlarmCode.TemperatureOutsideOperatingRange, 35, new int[]{91}),
             new AlarmRelayConfig(AlarmCode.TemperatureWaterInlet, 36, new int[]{92}),
             new AlarmRelayConfig(AlarmCode.ModbusTimeoutMasterMissing, 37, new int[]{93, 94}),
             new AlarmRelayConfig(AlarmCode.RotationspeedCondensationFan, 38, new int[]{97}),
             new AlarmRelayConfig(AlarmCode.Note, 39, new int[]{98}),
             new AlarmRelayConfig(AlarmCode.DewPoint, 40, new int[]{99}),
-            new AlarmRelayConfig(AlarmCode.ExternalTemperature, 41, new int[]{100}),
+            new AlarmRelayConfig(AlarmCode.mc_external_temp_tooHigh, 41, new int[]{100}),
             new AlarmRelayConfig(AlarmCode.MaximumInverterPower, 42, new int[]{101}),
           };
         public override AlarmRelayConfig[] RelayConfig
@@ -1040,10 +1040,10 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     }
                 },
                 {
-                    ((BlueEPlusMiniChiller as Minichiller).RegulationMode == RegulationMode.ReturnTemperature ? ValueDefinition.ReturnTemp.ToString() : ValueDefinition.ExternalTemp.ToString()),
+                    ((BlueEPlusMiniChiller as Minichiller).RegulationMode == RegulationMode.ExpulsionTemp ? ValueDefinition.ExpulsionTemp.ToString() : ValueDefinition.ExternalTemp.ToString()),
                     new ChartTranslationItem()
                     {
-                        ChartType = ((BlueEPlusMiniChiller as Minichiller).RegulationMode != RegulationMode.ReturnTemperature ? ChartType.ExternalTempLive : ChartType.ExpulsionTempLive),
+                        ChartType = ((BlueEPlusMiniChiller as Minichiller).RegulationMode != RegulationMode.ExpulsionTemp ? ChartType.ExternalTempLive : ChartType.ExpulsionTempLive),
                         ChartSampleRate = ChartSampleRate.Live,
                         ChartDefaultAssignment = new []{ DefaultChartAssignment.Live },
                         IsSelected = true,
@@ -1084,7 +1084,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     }
                 },
                 {
-                    ValueDefinition.DisplayAlarms.ToString(),
+                    ValueDefinition.Alarms.ToString(),
                     new ChartTranslationItem()
                     {
                         ChartType = ChartType.DisplayAlarmsLive,

@@ -246,7 +246,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     {ValueDefinition.InnerTemp.ToString(), new ChartTranslationItem() {ChartType = ChartType.InnerTempLive, ChartSampleRate = ChartSampleRate.Live, ChartDefaultAssignment = new[] {DefaultChartAssignment.Live}, IsSelected=true, ValueUnit = CommonConstants.CurrentSelectedTempUnit } },
                     {ValueDefinition.ExternalTemp.ToString(), new ChartTranslationItem() {ChartType = ChartType.ExternalTempLive, ChartSampleRate = ChartSampleRate.Live, ChartDefaultAssignment = new[] {DefaultChartAssignment.Live}, IsSelected=true, ValueUnit = CommonConstants.CurrentSelectedTempUnit } },
                     {ValueDefinition.ExpulsionTemp.ToString(), new ChartTranslationItem() {ChartType = ChartType.ExpulsionTempLive, ChartSampleRate = ChartSampleRate.Live, ChartDefaultAssignment = new[] {DefaultChartAssignment.Live}, IsSelected=true, ValueUnit = CommonConstants.CurrentSelectedTempUnit } },
-                    {ValueDefinition.AlarmCompressHistory.ToString(), new ChartTranslationItem() {ChartType = ChartType.DisplayAlarmsLive, ChartSampleRate = ChartSampleRate.Live, ChartDefaultAssignment = new[] {DefaultChartAssignment.Live}, IsSelected=true, ValueUnit = "" } }
+                    {ValueDefinition.Alarms.ToString(), new ChartTranslationItem() {ChartType = ChartType.DisplayAlarmsLive, ChartSampleRate = ChartSampleRate.Live, ChartDefaultAssignment = new[] {DefaultChartAssignment.Live}, IsSelected=true, ValueUnit = "" } }
                 };
 
                 return translation;
@@ -351,7 +351,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return SmallCapacity.HasAlarm(EventCode._09_DefectiveCondenserFan)
+                return SmallCapacity.HasAlarm(EventCode.condenser_fan_error)
                     || SmallCapacity.HasAlarm(EventCode._39_DefectiveCondenserFanSpeed)
                     || SmallCapacity.HasAlarm(EventCode._41_TempCondenserError);
             }
@@ -361,7 +361,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return SmallCapacity.HasAlarm(EventCode._10_DefectiveEvaporatorFan) || 
+                return SmallCapacity.HasAlarm(EventCode.evaporation_fan_error) || 
                     SmallCapacity.HasAlarm(EventCode._40_DefectiveEvaporatorFanSpeed) || 
                     SmallCapacity.HasAlarm(EventCode._42_TempEvaporatorError);
             }
@@ -383,7 +383,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
 
         public bool ElectronicChartAlarmY1
         {
-            get { return SmallCapacity.HasAlarm(EventCode._45_DefectiveExpansionValveSignal); }
+            get { return SmallCapacity.HasAlarm(EventCode.expansion_valve_error); }
         }
 
         public bool ElectronicChartAlarmInverter
@@ -436,7 +436,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
 
                     // The alarm history has no numeric datapoint. Sending it to GetDatapoint would
                     // throw NotImplementedException, so it gets an AlarmDataSeries instead.
-                    if (val.Equals(ValueDefinition.AlarmCompressHistory))
+                    if (val.Equals(ValueDefinition.Alarms))
                     {
                         var datapointSeries = new AlarmDataSeries(e.Value.ChartType, e.Value.ValueUnit, e.Value.IsSelected, index++);
                         _device.ValueChanged += datapointSeries.ValueChangedHandler;
@@ -474,7 +474,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     var val = (ValueDefinition)Enum.Parse(typeof(ValueDefinition), e.Key);
                     LiveMeasurementItems.Add(val);
 
-                    if (val.Equals(ValueDefinition.AlarmCompressHistory))
+                    if (val.Equals(ValueDefinition.Alarms))
                     {
                         var datapointSeries = new AlarmDataSeries(e.Value.ChartType, e.Value.ValueUnit, e.Value.IsSelected, index++);
                         _device.ValueChanged += datapointSeries.ValueChangedHandler;
@@ -517,7 +517,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     Value = (this.Device.TempUnit.Equals(TemperatureUnit.Celsius)
                         ? result
                         : TemperatureTranslator.TranslateTemperature(this.Device.TempUnit, result, false)).ToString(CultureInfo.CurrentUICulture),
-                        Alarm =  SmallCapacity.HasAlarm(EventCode._31_TempSupplyFault) ||(SmallCapacity.HasAlarm(EventCode._02_CheckPower) && (SmallCapacity.RegulationMode == RegulationMode.MeasureSupplyAir || SmallCapacity.RegulationMode == RegulationMode.MeasureReturnAir)) // TempSensorError or InjuryDanger with RegulationMode.MeasureSupplyAir or RegulationMode.MeasureReturnAir
+                        Alarm =  SmallCapacity.HasAlarm(EventCode._31_TempSupplyFault) ||(SmallCapacity.HasAlarm(EventCode._02_CheckPower) && (SmallCapacity.RegulationMode == RegulationMode.ExpulsionTemp || SmallCapacity.RegulationMode == RegulationMode.ExternalSensor)) // TempSensorError or InjuryDanger with RegulationMode.ExpulsionTemp or RegulationMode.ExternalSensor
                     
                 };
             }
@@ -601,7 +601,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     Value = SmallCapacity.EvaporatorFanSpeed.Value.ToString(),
                     Alarm = (SmallCapacity.HasAlarm(EventCode._40_DefectiveEvaporatorFanSpeed) || // Error from FanControl
                              SmallCapacity.HasAlarm(EventCode._42_TempEvaporatorError) || // Error from reading the Temperature Sensor
-                             SmallCapacity.HasAlarm(EventCode._10_DefectiveEvaporatorFan) // Motor hard error
+                             SmallCapacity.HasAlarm(EventCode.evaporation_fan_error) // Motor hard error
                              )
                 };
             }
@@ -615,7 +615,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     Value = SmallCapacity.CondensatorFanSpeed.Value.ToString(),
                     Alarm = (SmallCapacity.HasAlarm(EventCode._41_TempCondenserError) || // Error from reading Temperature Sensor
                              SmallCapacity.HasAlarm(EventCode._39_DefectiveCondenserFanSpeed) || // Error from FanControl
-                             SmallCapacity.HasAlarm(EventCode._09_DefectiveCondenserFan) // Motor hard error
+                             SmallCapacity.HasAlarm(EventCode.condenser_fan_error) // Motor hard error
                              )
                 };
             }
@@ -627,7 +627,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = SmallCapacity.ExpansionValvePosition.Value.ToString(),
-                    Alarm = (SmallCapacity.HasAlarm(EventCode._45_DefectiveExpansionValveSignal) || // Signal to low or high
+                    Alarm = (SmallCapacity.HasAlarm(EventCode.expansion_valve_error) || // Signal to low or high
                              SmallCapacity.HasAlarm(EventCode._59_DefectiveExpansionValveStep) // Compare Steps to current position!
                              )
                 };
@@ -679,7 +679,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                         {
                             // index controls series identity and colour order, and it is also
                             // incremented after every absolute series.
-                            if (!lastChartAssignment.Equals(datapointTranslationItem.ChartDefaultAssignment))
+                            if (!lastChartAssignment.Equals(chartAssignment))
                             {
                                 index++;
                                 lastChartAssignment = chartAssignment;
@@ -779,18 +779,18 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 {
                     new ToggleItem<RegulationMode>()
                     {
-                        Key = RegulationMode.MeasureInside,
-                        IsSelected = SmallCapacity.RegulationMode.Equals(RegulationMode.MeasureInside)
+                        Key = RegulationMode.InnerTemp,
+                        IsSelected = SmallCapacity.RegulationMode.Equals(RegulationMode.InnerTemp)
                     },
                     new ToggleItem<RegulationMode>()
                     {
-                        Key = RegulationMode.MeasureSupplyAir,
-                        IsSelected = SmallCapacity.RegulationMode.Equals(RegulationMode.MeasureSupplyAir)
+                        Key = RegulationMode.ExpulsionTemp,
+                        IsSelected = SmallCapacity.RegulationMode.Equals(RegulationMode.ExpulsionTemp)
                     },
                     new ToggleItem<RegulationMode>()
                     {
-                        Key = RegulationMode.MeasureReturnAir,
-                        IsSelected = SmallCapacity.RegulationMode.Equals(RegulationMode.MeasureReturnAir)
+                        Key = RegulationMode.ExternalSensor,
+                        IsSelected = SmallCapacity.RegulationMode.Equals(RegulationMode.ExternalSensor)
                     },
                 };
             }
@@ -851,7 +851,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return this.SmallCapacity.HasAlarm(EventCode._45_DefectiveExpansionValveSignal)
+                return this.SmallCapacity.HasAlarm(EventCode.expansion_valve_error)
                     || this.SmallCapacity.HasAlarm(EventCode._59_DefectiveExpansionValveStep);
             }
         }
@@ -916,7 +916,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
             // EvaporatorFanSpeed.
             get
             {
-                return this.SmallCapacity.HasAlarm(EventCode._10_DefectiveEvaporatorFan)
+                return this.SmallCapacity.HasAlarm(EventCode.evaporation_fan_error)
                     || this.SmallCapacity.HasAlarm(EventCode._40_DefectiveEvaporatorFanSpeed)
                     || this.SmallCapacity.HasAlarm(EventCode._42_TempEvaporatorError)
                     || this.SmallCapacity.HasAlarm(EventCode._44_EvaporatorFanSpeedToLow);
@@ -929,7 +929,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
             // CondensatorFanSpeed.
             get
             {
-                return this.SmallCapacity.HasAlarm(EventCode._09_DefectiveCondenserFan)
+                return this.SmallCapacity.HasAlarm(EventCode.condenser_fan_error)
                     || this.SmallCapacity.HasAlarm(EventCode._39_DefectiveCondenserFanSpeed)
                     || this.SmallCapacity.HasAlarm(EventCode._41_TempCondenserError)
                     || this.SmallCapacity.HasAlarm(EventCode._43_CondenserFanSpeedToLow);

@@ -32,7 +32,7 @@ namespace Prilatix.NorvoLix.GUI.Base.Util
 
         public bool Deactivate { get; set; }
 
-        public MsgConfig(AlarmCode code, bool isActive, bool deactivateCustomer, bool deactivateService)
+        public MsgConfig(AlarmCode code, bool isActive, bool deactivateCustomer = false, bool deactivateService = false)
         {
             Code = code;
             IsActive = isActive;

@@ -10,9 +10,9 @@ namespace Prilatix.NorvoLix.GUI.Base.Util
             {
                 if (unit == TemperatureUnit.Fahrenheit)
                 {
-                    // Works in tenths of a degree. Example: 212 °F gives (2120 - 320) * 5 / 9 + 2
-                    // = 1002, and 1002 / 10 = 100.2.
-                    temp = (temp * 10 - 320) * 5 / 9 + 2;
+                    // Works in tenths of a degree. Example: 212 °F gives (2120 - 320) * 5 / 9
+                    // = 1000, and 1000 / 10 = 100.
+                    temp = (temp * 10 - 320) * 5 / 9;
                     temp /= 10;
                 }
                 return temp;

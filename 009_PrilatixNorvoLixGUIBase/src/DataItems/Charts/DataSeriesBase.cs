@@ -55,7 +55,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems.Charts
         /// </summary>
         public void ValueChangedHandler(ValueDefinition def)
         {
-            if (ValueDefinition.LiveData == def && ChartType.MediumOutletTempLive == Type)
+            if (ValueDefinition.InnerTemp == def && ChartType.MediumOutletTempLive == Type)
                 ValueChanged?.Invoke(Type, def);
             if (Type.ToString().StartsWith(def.ToString()))
                 if (ValueChanged != null)

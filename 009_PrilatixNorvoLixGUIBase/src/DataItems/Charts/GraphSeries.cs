@@ -9,10 +9,10 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems.Charts
 {
     /// <summary>
     /// Collection of chart series plus the shared time, operating-hour and value ranges that the
-    /// chart axes bind to. The public PropertyChanged below carries the notifications for these
-    /// range properties.
+    /// chart axes bind to. The collection's own PropertyChanged carries the notifications for these
+    /// range properties too.
     /// </summary>
-    public class GraphSeries : ObservableCollection<DataSeriesBase>, INotifyPropertyChanged
+    public class GraphSeries : ObservableCollection<DataSeriesBase>
     {
         private bool _isAbsolute;
         private SeriesTemplateSelector _seriesTemplateSelector;
@@ -22,9 +22,9 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems.Charts
         private double _otStart;
         private double _otEnd;
 
-        public GraphSeries(bool isAbsolute)
+        public GraphSeries(bool isLive)
         {
-            IsAbsolute = isAbsolute;
+            IsAbsolute = !isLive;
             
         }
 
@@ -237,13 +237,9 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems.Charts
 
         #region INotifyPropertyChanged
 
-        public event PropertyChangedEventHandler PropertyChanged;
         public void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = "")
         {
-            if (PropertyChanged != null)
-            {
-                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
-            }
+            OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
         }
 
         #endregion

@@ -54,10 +54,10 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems.Helper
            get
            {
                var tempUnit = SelectedDevice.Device.TempUnit;
-               var tempUnitString = tempUnit == TemperatureUnit.C ? Resources.temperatureUnitString_Celsius : Resources.tempertureUnitString_Fahrenheit;
+               var tempUnitString = tempUnit == TemperatureUnit.Celsius ? Resources.temperatureUnitString_Celsius : Resources.tempertureUnitString_Fahrenheit;
                // In chiller regulation mode the outlet setpoint is shown instead of the room
                // setpoint.
-               var temp = SelectedDevice.RegulationMode == RegulationMode.CHILLER
+               var temp = SelectedDevice.RegulationMode == RegulationMode.ExpulsionTemp
                    ? TemperatureTranslator.TranslateTemperature(tempUnit, SelectedDevice.Device.TemperatureOutletSetpoint)
                    : TemperatureTranslator.TranslateTemperature(tempUnit, SelectedDevice.Device.TemperatureSetpoint);
                 // Rounds half away from zero, so 21.5 prints as 22 and -0.5 as -1, instead of the

@@ -48,10 +48,10 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems.Helper
         {
             get
             {
-                var tempUnitString = TemperatureUnit == TemperatureUnit.C ? Resources.temperatureUnitString_Celsius : Resources.tempertureUnitString_Fahrenheit;
+                var tempUnitString = TemperatureUnit == TemperatureUnit.Celsius ? Resources.temperatureUnitString_Celsius : Resources.tempertureUnitString_Fahrenheit;
                 // Chiller regulation reports the outlet setpoint; other modes use the normal
                 // temperature setpoint.
-                var temp = SelectedDevice.RegulationMode == RegulationMode.CHILLER
+                var temp = SelectedDevice.RegulationMode == RegulationMode.ExpulsionTemp
                     ? TemperatureTranslator.TranslateTemperature(TemperatureUnit, SelectedDevice.Device.TemperatureOutletSetpoint)
                     : TemperatureTranslator.TranslateTemperature(TemperatureUnit, SelectedDevice.Device.TemperatureSetpoint);
                 // Midpoint values round away from zero, e.g. 22.5 becomes 23.
@@ -63,7 +63,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems.Helper
         {
             get
             {
-                var tempUnitString = TemperatureUnit == TemperatureUnit.C ? Resources.temperatureUnitString_Celsius : Resources.tempertureUnitString_Fahrenheit;
+                var tempUnitString = TemperatureUnit == TemperatureUnit.Celsius ? Resources.temperatureUnitString_Celsius : Resources.tempertureUnitString_Fahrenheit;
                 var temp = TemperatureTranslator.TranslateTemperature(TemperatureUnit, SelectedDevice.Device.Temperature);
                 // Same conversion and rounding as the setpoint, so both print in one consistent
                 // format.
