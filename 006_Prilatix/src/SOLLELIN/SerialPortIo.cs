@@ -101,7 +101,9 @@ namespace Prilatix.SOLLELIN {
         }
 
         private void ReadLoop() {
-            var chunk = new byte[4096];
+            // One chunk is at most 2048 bytes, the step by which SollelinConnection grows its
+            // receive buffer.
+            var chunk = new byte[2048];
             // SerialDataReceivedEventArgs has no public constructor.
             var args = (SerialDataReceivedEventArgs)Activator.CreateInstance(typeof(SerialDataReceivedEventArgs),
                 BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { SerialData.Chars }, null);

@@ -1502,7 +1502,7 @@ namespace Prilatix.SOLLELIN
                     TimeSpan operatingTime = timestamp.Subtract(operatingTimeReference);
 
                     int columnIndex = 0;
-                    for (int i = 2; i < row.Length && columnIndex < entryDictionaries.Length; i++)
+                    for (int i = 2; i < row.Length && columnIndex < entryDictionaries.Length; i++, columnIndex++)
                     {
                         double value;
                         // Cells are parsed with the invariant culture, so '.' is the decimal
@@ -1530,7 +1530,7 @@ namespace Prilatix.SOLLELIN
                             else
                             {
 
-                                entryDictionaries[columnIndex++].Value.Add(timestamp, point);
+                                entryDictionaries[columnIndex].Value.Add(timestamp, point);
                             }
 
 
