@@ -2,14 +2,12 @@ namespace Prilatix.NorvoLix.Communication
 {
     using System;
     using System.Collections.Generic;
+    using System.Configuration;
     using System.IO;
     using System.Linq;
     using System.Runtime.Serialization.Formatters.Binary;
-    using System.Security.AccessControl;
-    using System.Security.Principal;
     using System.Threading;
     using System.Xml.Serialization;
-    using Prilatix.Cooling.CommisioningProtocol;
     using Prilatix.SOLLELIN;
     using Prilatix.NorvoLix.Base;
     using Prilatix.NorvoLix.Base.Diagnostics;
@@ -37,38 +35,41 @@ namespace Prilatix.NorvoLix.Communication
         private const string NorvolixSoftware = "NorvolixSoftware";
         private const string NorvolixReleaseNotes = "NorvolixReleaseNotes";
 
+        // Address of the download portal; the program's App.config can point it at another server.
+        private static readonly string DownloadPortal = ConfigurationManager.AppSettings["DownloadPortalAddress"] ?? "http://downloads.example";
+
         private readonly Dictionary<System.Type, Dictionary<string, string>> _firmwareReleaseNotesDownloadUri = new Dictionary<System.Type, Dictionary<string, string>>
         {
             {
                 typeof(BlueEPlus),
                 new Dictionary<string, string>
                 {
-                    {Firmware, "http://downloads.example/CIP/metadata/search/electronic-media/fields?querystring=({9a82b761-d5a0-11d4-b4e4-0050baeba6c7}: ? blueeplus_firmware)&debug=1"},
-                    {ReleaseNotes, "http://downloads.example/CIP/metadata/search/electronic-media/fields?querystring=({9a82b761-d5a0-11d4-b4e4-0050baeba6c7}: ? blueeplus_releasenotes)&debug=1"},
+                    {Firmware, DownloadPortal + "/CIP/metadata/search/electronic-media/fields?querystring=({9a82b761-d5a0-11d4-b4e4-0050baeba6c7}: ? blueeplus_firmware)&debug=1"},
+                    {ReleaseNotes, DownloadPortal + "/CIP/metadata/search/electronic-media/fields?querystring=({9a82b761-d5a0-11d4-b4e4-0050baeba6c7}: ? blueeplus_releasenotes)&debug=1"},
                 }
             },
             {
                 typeof(Minichiller),
                 new Dictionary<string, string>
                 {
-                    {Firmware, "http://downloads.example/CIP/metadata/search/electronic-media/fields?querystring=({9a82b761-d5a0-11d4-b4e4-0050baeba6c7}: ? blueeplus_firmware)&debug=1"},
-                    {ReleaseNotes, "http://downloads.example/CIP/metadata/search/electronic-media/fields?querystring=({9a82b761-d5a0-11d4-b4e4-0050baeba6c7}: ? blueeplus_releasenotes)&debug=1"},
+                    {Firmware, DownloadPortal + "/CIP/metadata/search/electronic-media/fields?querystring=({9a82b761-d5a0-11d4-b4e4-0050baeba6c7}: ? blueeplus_firmware)&debug=1"},
+                    {ReleaseNotes, DownloadPortal + "/CIP/metadata/search/electronic-media/fields?querystring=({9a82b761-d5a0-11d4-b4e4-0050baeba6c7}: ? blueeplus_releasenotes)&debug=1"},
                 }
             },
             {
                 typeof(SmallCapacity),
                 new Dictionary<string, string>
                 {
-                    {Firmware, "http://downloads.example/CIP/metadata/search/electronic-media/fields?querystring=({9a82b761-d5a0-11d4-b4e4-0050baeba6c7}: ? blueeplus_firmware)&debug=1"},
-                    {ReleaseNotes, "http://downloads.example/CIP/metadata/search/electronic-media/fields?querystring=({9a82b761-d5a0-11d4-b4e4-0050baeba6c7}: ? blueeplus_releasenotes)&debug=1"},
+                    {Firmware, DownloadPortal + "/CIP/metadata/search/electronic-media/fields?querystring=({9a82b761-d5a0-11d4-b4e4-0050baeba6c7}: ? blueeplus_firmware)&debug=1"},
+                    {ReleaseNotes, DownloadPortal + "/CIP/metadata/search/electronic-media/fields?querystring=({9a82b761-d5a0-11d4-b4e4-0050baeba6c7}: ? blueeplus_releasenotes)&debug=1"},
                 }
             }
         };
 
         private readonly Dictionary<string, string> _norvolixReleaseNotesDownloadUri = new Dictionary<string, string>()
         {
-            {NorvolixSoftware, "http://downloads.example/CIP/metadata/search/cms-download/norvolix?querystring=(norvolix_update * )&debug=1"},
-            {NorvolixReleaseNotes, "http://downloads.example/CIP/metadata/search/cms-download/norvolix?querystring=(norvolix_releasenotes * )&debug=1"},
+            {NorvolixSoftware, DownloadPortal + "/CIP/metadata/search/cms-download/norvolix?querystring=(norvolix_update * )&debug=1"},
+            {NorvolixReleaseNotes, DownloadPortal + "/CIP/metadata/search/cms-download/norvolix?querystring=(norvolix_releasenotes * )&debug=1"},
         };
 
         private readonly System.Timers.Timer _connectionChecker;
@@ -132,7 +133,7 @@ namespace Prilatix.NorvoLix.Communication
 
             switch (mode)
             {
-                case CommunicationMode.SingleUsb:
+                case CommunicationMode.USB:
                 {
                     // refresh Sollelin Connection
                     var connection = this._sollelinConnectionDetector.Discover();
@@ -147,7 +148,7 @@ namespace Prilatix.NorvoLix.Communication
                     }
 
                     AbstractSOLLELINCoolingDevice sollelinDevice;
-                    if (connection.Device.UsbDeviceId == 0x5302)
+                    if (connection.Device.UsbDeviceId == Prilatix.USB.PrilatixDeviceID.SmallCapacity)
                     {
                         sollelinDevice = new Prilatix.SOLLELIN.SC.SollelinDeviceSC(connection, false);
                     }
@@ -187,7 +188,7 @@ namespace Prilatix.NorvoLix.Communication
                 }
 
 
-                case CommunicationMode.MultiUsb:
+                case CommunicationMode.Network:
                     return foundDevices;
 
                 default:
@@ -655,7 +656,7 @@ namespace Prilatix.NorvoLix.Communication
 
         public void SetDisplayLanguage(ref bool err, CoolingDevice device, DisplayLanguage lang)
         {
-            if (this.Mode == CommunicationMode.SingleUsb && this._selectedSollelinDevice != null)
+            if (this.Mode == CommunicationMode.USB && this._selectedSollelinDevice != null)
             {
                 this._selectedSollelinDevice.SetDisplayLanguage(ref err, device, lang);
             }
@@ -697,7 +698,7 @@ namespace Prilatix.NorvoLix.Communication
             int relValValue = loadHistory ? 5 : 35;
             int relHistValue = loadHistory ? 5 : 35;
 
-            if (this.Mode == CommunicationMode.SingleUsb && this._selectedSollelinDevice != null && !this.IsSynchronizing)
+            if (this.Mode == CommunicationMode.USB && this._selectedSollelinDevice != null && !this.IsSynchronizing)
             {
                 watch.Start();
                 this.IsSynchronizing = true;
@@ -771,7 +772,7 @@ namespace Prilatix.NorvoLix.Communication
 
         public void StartMeasurement(List<ValueDefinition> defs, int interval)
         {
-            if (this.Mode == CommunicationMode.SingleUsb && this._selectedSollelinDevice != null)
+            if (this.Mode == CommunicationMode.USB && this._selectedSollelinDevice != null)
             {
                 this._selectedSollelinDevice.StartMeasurement(this._coolingDevice, interval, defs);
             }
@@ -779,7 +780,7 @@ namespace Prilatix.NorvoLix.Communication
 
         public void StopMeasurement()
         {
-            if (this.Mode == CommunicationMode.SingleUsb && this._selectedSollelinDevice != null)
+            if (this.Mode == CommunicationMode.USB && this._selectedSollelinDevice != null)
             {
                 this._selectedSollelinDevice.StopMeasurement();
             }
@@ -787,7 +788,7 @@ namespace Prilatix.NorvoLix.Communication
 
         public bool ResetAlarm(int index, AlarmCode code)
         {
-            return this.Mode == CommunicationMode.SingleUsb && this._selectedSollelinDevice != null && this._selectedSollelinDevice.ResetEvent(index, (int)code);
+            return this.Mode == CommunicationMode.USB && this._selectedSollelinDevice != null && this._selectedSollelinDevice.ResetEvent(index, (int)code);
         }
 
         public bool VerifyUserPin(string serial, int pin)
@@ -832,10 +833,16 @@ namespace Prilatix.NorvoLix.Communication
 
         private void GetFirmwareUpdateCount(object o)
         {
+            var device = o as CoolingDevice;
             while (!this._stopGetFirmwareUpdateCountThread)
             {
                 try
                 {
+                    if (device != null)
+                    {
+                        this._firmwareUpdateCount = this._firmwareArchiv.CheckUpdates(true, this._firmwareReleaseNotesDownloadUri[device.GetType()][Firmware]);
+                    }
+
                     Thread.Sleep(20000);
                 }
                 catch (ThreadAbortException)
@@ -906,16 +913,16 @@ namespace Prilatix.NorvoLix.Communication
 
         public void SetDisplayConfig(ref bool err, CoolingDevice device, string pin, bool nfc, BlueEplus_DisplayColor color, DisplayLanguage lang)
         {
-            if (this.Mode == CommunicationMode.SingleUsb && this._selectedSollelinDevice != null)
+            if (this.Mode == CommunicationMode.USB && this._selectedSollelinDevice != null)
             {
                 this._selectedSollelinDevice.SetDisplayConfig(ref err, device, pin, nfc, color);
                 this._selectedSollelinDevice.SetDisplayLanguage(ref err, device, lang);
             }
         }
 
-        public void SetLightbarConfig(ref bool err, CoolingDevice device, string pin, BlueEplus_DisplayColor color, bool debug = false, SmallCapacity_LED_forceMode mode = SmallCapacity_LED_forceMode.TemperatureMode)
+        public void SetLightbarConfig(ref bool err, CoolingDevice device, string pin, BlueEplus_DisplayColor color, bool debug = false, SmallCapacity_LED_forceMode mode = SmallCapacity_LED_forceMode.Auto)
         {
-            if (this.Mode == CommunicationMode.SingleUsb && this._selectedSollelinDevice != null)
+            if (this.Mode == CommunicationMode.USB && this._selectedSollelinDevice != null)
             {
                 (this._selectedSollelinDevice as Prilatix.SOLLELIN.SC.SollelinDeviceSC).SetLightbarConfig(ref err, device, pin, color, debug, mode);
             }
@@ -923,7 +930,7 @@ namespace Prilatix.NorvoLix.Communication
 
         public void SetParameterConfig(ref bool err, CoolingDevice device, TemperatureUnit temperatureUnit, RegulationMode mode, int setpoint, int alarmTempRel, string name)
         {
-            if (this.Mode == CommunicationMode.SingleUsb && this._selectedSollelinDevice != null)
+            if (this.Mode == CommunicationMode.USB && this._selectedSollelinDevice != null)
             {
                 this._selectedSollelinDevice.SetRegulationMode(ref err, device, temperatureUnit, mode, setpoint, alarmTempRel);
                 this._selectedSollelinDevice.SetDeviceName(ref err, device, name);
@@ -932,7 +939,7 @@ namespace Prilatix.NorvoLix.Communication
 
         public void SetNetworkParameterConfig(ref bool err, SmallCapacity device, bool network_ipv4DHCP_En, byte[] network_ipv4Address, byte[] network_ipv4Netmask, byte[] network_ipv4Gateway, byte[] network_ipv4Dns1, byte[] network_ipv4Dns2, string network_hostname, bool network_enable, SC_Network_ipv6_Mode network_ipv6Mode, SC_Network_DNS_Mode network_dnsMode, SC_Network_NTP_Mode network_ntpMode, byte[] network_ipv4Ntp1, byte[] network_ipv4Ntp2, ushort[] network_ipv6Address, ushort[] network_ipv6Dns1, ushort[] network_ipv6Dns2, ushort[] network_ipv6Ntp1, ushort[] network_ipv6Ntp2)
         {
-            if (this.Mode == CommunicationMode.SingleUsb && this._selectedSollelinDevice != null && device!=null)
+            if (this.Mode == CommunicationMode.USB && this._selectedSollelinDevice != null && device!=null)
             {
                 (this._selectedSollelinDevice as Prilatix.SOLLELIN.SC.SollelinDeviceSC).SetNetworkConfig(ref err, device, network_ipv4DHCP_En, network_ipv4Address, network_ipv4Netmask, network_ipv4Gateway, network_ipv4Dns1, network_ipv4Dns2, network_hostname, network_enable, network_ipv6Mode, network_dnsMode, network_ntpMode, network_ipv4Ntp1, network_ipv4Ntp2, network_ipv6Address, network_ipv6Dns1, network_ipv6Dns2, network_ipv6Ntp1, network_ipv6Ntp2);
             }
@@ -965,7 +972,7 @@ namespace Prilatix.NorvoLix.Communication
 
         public void SetMqttParameterConfig(ref bool err, SmallCapacity device, bool mqttEnabled, UInt16 mqttPort, MQTT_Protocol mqttProtocol, string mqttHostname, byte[] mqttIPv4, MQTT_HostnameOrIP useIpOrHostname, string mqttTeneantID, string mqttUUID, string mqttUsername, string mqttPassword, UInt32 mqttSendValueIntervalFast, UInt32 mqttSendValueIntervalSlow, MQTT_TransferMode mqttTransferMode, MQTT_SoftwareUpdateMode mqttSoftwareUpdateMode, UInt32 mqttLastWillTimeout, UInt32 mqttSecurityFlags, UInt16[] mqttIPv6, UInt32 mqttSendValueIntervalAll)
         {
-            if (this.Mode == CommunicationMode.SingleUsb && this._selectedSollelinDevice != null && device != null)
+            if (this.Mode == CommunicationMode.USB && this._selectedSollelinDevice != null && device != null)
             {
                 (this._selectedSollelinDevice as Prilatix.SOLLELIN.SC.SollelinDeviceSC).SetMQTTConfig(ref err, device, mqttEnabled, mqttPort, mqttProtocol, mqttHostname, mqttIPv4, useIpOrHostname, mqttTeneantID, mqttUUID, mqttUsername, mqttPassword, mqttSendValueIntervalFast, mqttSendValueIntervalSlow, mqttTransferMode, mqttSoftwareUpdateMode, mqttLastWillTimeout, mqttSecurityFlags, mqttIPv6, mqttSendValueIntervalAll);
             }
@@ -973,7 +980,7 @@ namespace Prilatix.NorvoLix.Communication
 
         public void SetParameterConfig(ref bool err, CoolingDevice device, string name, TemperatureUnit temperatureUnit, RegulationMode mode, int setpoint, bool subnormalTempActive, int tempInsideSetpointMaxRel, int subnormalSetpoint, int diffExternalTemp, int tempMinExt, int tempMaxExt, int waterflowAlarmMinThreshold, bool ResetFlowSensorManual, int ResetFlowSensorNumberRestarts, RemoteControlModeOption remoteControlModeOption)
         {
-            if (this.Mode == CommunicationMode.SingleUsb && this._selectedSollelinDevice != null)
+            if (this.Mode == CommunicationMode.USB && this._selectedSollelinDevice != null)
             {
                 this._selectedSollelinDevice.SetDeviceName(ref err, device, name);
                 this._selectedSollelinDevice.SetRegulationMode(ref err, device, temperatureUnit, mode, setpoint, subnormalTempActive, tempInsideSetpointMaxRel, subnormalSetpoint, diffExternalTemp, tempMinExt, tempMaxExt);
@@ -985,7 +992,7 @@ namespace Prilatix.NorvoLix.Communication
         
         public void SetFiltermatConfig(ref bool err, CoolingDevice device, FiltermatAlarmTolerance alarmTolerance, bool newMatInserted)
         {
-            if (this.Mode == CommunicationMode.SingleUsb && this._selectedSollelinDevice != null)
+            if (this.Mode == CommunicationMode.USB && this._selectedSollelinDevice != null)
             {
                 this._selectedSollelinDevice.SetFiltermatConfig(ref err, device, alarmTolerance, newMatInserted);
             }

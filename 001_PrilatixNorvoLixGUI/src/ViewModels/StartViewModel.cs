@@ -165,7 +165,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             var selDevice = this._deviceList.First(d => d.IsSelected);
             // This runs synchronously in the setter, so typing the second digit waits on the
             // network call.
-            var verified = NorvoLixCommunicator.Instance.VerifyUserPin(selDevice.Serial, pin);
+            var verified = NorvoLixCommunicator.Instance.VerifyUserPin(selDevice.Device.SerialNumber, pin);
             this.PinState = verified ? ErrorStates.Ok : ErrorStates.Failure;
           }
           else
