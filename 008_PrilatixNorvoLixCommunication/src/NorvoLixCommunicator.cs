@@ -957,7 +957,7 @@ namespace Prilatix.NorvoLix.Communication
 
         public Prilatix.NorvoLix.Base.SollelinUpdateState uploadFile(MemoryStream ms, SC_FileToUpdate device, String filename)
         {
-            return (this._selectedSollelinDevice as Prilatix.SOLLELIN.SC.SollelinDeviceSC).uploadFile(ms, device, false, "", SollelinUpdateState.Ready_To_Flash, SollelinUpdateState.Ready_To_Flash,0,0, filename);
+            return (this._selectedSollelinDevice as Prilatix.SOLLELIN.SC.SollelinDeviceSC).uploadFile(ms, device, false, "", SollelinUpdateState.finished, SollelinUpdateState.finished,0,0, filename);
         }
 
         public void ApplyNewCertificate()
