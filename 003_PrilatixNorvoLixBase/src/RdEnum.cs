@@ -108,6 +108,10 @@ namespace Prilatix.NorvoLix.Base
         /// Sollelin software flash is started
         /// </summary>
         flash_sw_controller,
+        /// <summary>
+        /// An uploaded certificate was refused
+        /// </summary>
+        CERTIFICATE_INVALID,
     }
 
     /// <summary>Definition of RdFile Files</summary>

@@ -1,7 +1,3 @@
-using Prilatix.Base.ExtendedContainer;
-using Prilatix.NorvoLix.Model.Devices;
-using System;
-
 namespace Prilatix.SOLLELIN.SC
 {
     /// <summary>

@@ -1,6 +1,5 @@
 using Prilatix.Cooling.CommisioningProtocol;
 using Prilatix.Cooling.CommisioningProtocol.Requests;
-using Prilatix.Cooling.CommisioningProtocol.Responses;
 using System;
 using System.Linq;
 using System.Text;
@@ -117,10 +116,10 @@ namespace Prilatix.SOLLELIN.SC
                 Array.Copy(bytes, array, bytes.Length);
                 new ReqPresetMultipleRegisterSC(array, this.VarAddress).Send<ReqPresetMultipleRegisterSC>(connection, retry);
             }
-            else if (this.RegisterType != MopRegisterType.INPUT && value.GetType().IsArray && this.ControllerDataType == MopDataType.FLOAT_32)
+            else if (this.RegisterType != MopRegisterType.INPUT && value.GetType().IsArray && (this.ControllerDataType == MopDataType.FLOAT_32 || this.ControllerDataType == MopDataType.UINT_32))
             {
-                // An array given for a FLOAT_32 register is sent as the raw bytes of each uint, in
-                // BitConverter byte order.
+                // An array given for a FLOAT_32 or UINT_32 register is sent as the raw bytes of
+                // each uint, in BitConverter byte order.
                 new ReqPresetMultipleRegisterSC(((uint[])value).SelectMany((uint i) => { return BitConverter.GetBytes(i); }).ToArray(), this.VarAddress).Send<ReqPresetMultipleRegisterSC>(connection, retry);
             }
             else if (this.RegisterType != MopRegisterType.INPUT && (this.ControllerDataType == MopDataType.FLOAT_32 || this.ControllerDataType == MopDataType.INT_32 || this.ControllerDataType == MopDataType.MAC_48 || this.ControllerDataType == MopDataType.UINT_32))

@@ -5,13 +5,10 @@ using Prilatix.NorvoLix.Model.Devices;
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Prilatix.SOLLELIN.SC.Properties;
+using Prilatix.SOLLELIN.Properties;
 
-using CommisioningProtocol.SC;
-using CPConnectionModel = Prilatix.NorvoLix.Model.Devices.Connection;
 using SC_Vars = Prilatix.NorvoLix.Model.Devices.PrilatixLogs.SC_Vars;
 
-using Prilatix.SOLLELIN;
 
 namespace Prilatix.SOLLELIN.SC
 {
@@ -36,8 +33,8 @@ namespace Prilatix.SOLLELIN.SC
 
                 // Both logs are read before anything is decoded, so a failed read aborts before
                 // any history is built.
-                List<UInt16[]> rcvdHourlyValues  = this.ReadHistoryFromDevice(SC_LogTypeCMD.Hourly,  progress);
-                List<UInt16[]> rcvdDailyValues   = this.ReadHistoryFromDevice(SC_LogTypeCMD.Daily,   progress);
+                List<UInt16[]> rcvdHourlyValues  = this.ReadHistoryFromDevice(SC_LogTypeCMD.HourlyHistory,  progress);
+                List<UInt16[]> rcvdDailyValues   = this.ReadHistoryFromDevice(SC_LogTypeCMD.DailyHistory,   progress);
 
                 // The raw word lists are saved before decoding, so the dumps exist even when
                 // decoding later drops records.
@@ -46,8 +43,8 @@ namespace Prilatix.SOLLELIN.SC
 
                 // Daily is decoded first and is the base. For a timestamp present in both logs,
                 // the daily value is kept and the hourly one is discarded.
-                SerializableDictionary<string, SerializableDictionary<DateTime, HistoryPoint>> history = this.ReadLog(rcvdDailyValues, SC_LogType.Daily);
-                SerializableDictionary<string, SerializableDictionary<DateTime, HistoryPoint>> rcvHourlyHistory = this.ReadLog(rcvdHourlyValues, SC_LogType.Hourly);
+                SerializableDictionary<string, SerializableDictionary<DateTime, HistoryPoint>> history = this.ReadLog(rcvdDailyValues, SC_LogType.dailyHistory);
+                SerializableDictionary<string, SerializableDictionary<DateTime, HistoryPoint>> rcvHourlyHistory = this.ReadLog(rcvdHourlyValues, SC_LogType.hourlyHistory);
 
                 // Erst alle Daily Logs, dann HourlyLogs anhängen
 
@@ -113,9 +110,9 @@ namespace Prilatix.SOLLELIN.SC
 
             switch (historyKind)
             {
-                case SC_LogType.Daily: variablesList = varsDailyHistorySorted;
+                case SC_LogType.dailyHistory: variablesList = varsDailyHistorySorted;
                     break;
-                case SC_LogType.Hourly: variablesList = varsHourlyHistorySorted;
+                case SC_LogType.hourlyHistory: variablesList = varsHourlyHistorySorted;
                     break;
                 default:
                     break;
@@ -207,25 +204,25 @@ namespace Prilatix.SOLLELIN.SC
                             int iTmp = singleLog[3] << 16 | singleLog[2];
 
                             // Temperatur T2
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.T2][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.EfficiencyMin][(int)historyKind];
                             // Byte 2 is scaled by 0.01. For example, 0x64 = 100 gives 1.00.
                             value = (UInt16)((iTmp & 0x00FF0000) >> 0x10) * 0.01;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.T3][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.EfficiencyMax][(int)historyKind];
                             // Byte 1 is masked before the cast to short, so the result is always 0
                             // to 25.5. For example, 0xFA = 250 gives 25.0.
                             value = (short)((iTmp & 0x0000FF00) >> 0x08) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.T1][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.EfficiencyAvg][(int)historyKind];
                             value = (short)(iTmp & 0x000000FF) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
                             iTmp = (singleLog[5] << 16) + singleLog[4];
 
                             // Status W2
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_W2][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.TempInsideMin][(int)historyKind];
                             // Three values are packed as base-1624 digits: first*1624² +
                             // second*1624 + third. The largest packed value, 1624³ − 1 =
                             // 4,283,098,623, fits in uint but not int. That is why the division
@@ -235,13 +232,13 @@ namespace Prilatix.SOLLELIN.SC
                             value = ((short)((uint)iTmp / (1624u * 1624u)) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_W3][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.TempInsideMax][(int)historyKind];
                             // Modulo 1624² strips the top digit, and dividing by 1624 isolates the
                             // middle digit.
                             value = ((short)((uint)iTmp % (1624u * 1624u) / 1624u) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_W1][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.TempInsideAvg][(int)historyKind];
                             value = ((short)((uint)iTmp % 1624u) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
@@ -250,17 +247,17 @@ namespace Prilatix.SOLLELIN.SC
                             iTmp = (singleLog[7] << 16) + singleLog[6];
 
                             // Status V2
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_V2][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.TempAmbientMin][(int)historyKind];
                             // Same base-1624 packing and offset as words 4 and 5. The same layout
                             // repeats for words 8 to 15.
                             value = ((short)((uint)iTmp / (1624u * 1624u)) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_V3][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.TempAmbientMax][(int)historyKind];
                             value = ((short)((uint)iTmp % (1624u * 1624u) / 1624u) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_V1][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.TempAmbientAvg][(int)historyKind];
                             value = ((short)((uint)iTmp % 1624u) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
@@ -269,15 +266,15 @@ namespace Prilatix.SOLLELIN.SC
                             iTmp = (singleLog[9] << 16) + singleLog[8];
 
                             // Status D2
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_D2][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.TempEvaporationMin][(int)historyKind];
                             value = ((short)((uint)iTmp / (1624u * 1624u)) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_D3][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.TempEvaporationMax][(int)historyKind];
                             value = ((short)((uint)iTmp % (1624u * 1624u) / 1624u) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_D1][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.TempEvaporationAvg][(int)historyKind];
                             value = ((short)((uint)iTmp % 1624u) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
@@ -286,15 +283,15 @@ namespace Prilatix.SOLLELIN.SC
                             iTmp = (singleLog[0xB] << 16) + singleLog[10];
 
                             // Status D4
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_D4][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.TempCondensationMin][(int)historyKind];
                             value = ((short)((uint)iTmp / (1624u * 1624u)) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_D5][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.TempCondensationMax][(int)historyKind];
                             value = ((short)((uint)iTmp % (1624u * 1624u) / 1624u) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_D6][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.TempCondensationAvg][(int)historyKind];
                             value = ((short)((uint)iTmp % 1624u) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
@@ -303,15 +300,15 @@ namespace Prilatix.SOLLELIN.SC
                             iTmp = (singleLog[0xD] << 16) + singleLog[12];
 
                             // Status W4
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_W4][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.TemperatureExternalMin][(int)historyKind];
                             value = ((short)((uint)iTmp / (1624u * 1624u)) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_W5][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.TemperatureExternalMax][(int)historyKind];
                             value = ((short)((uint)iTmp % (1624u * 1624u) / 1624u) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_W6][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.TemperatureExternalAvg][(int)historyKind];
                             value = ((short)((uint)iTmp % 1624u) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
@@ -320,15 +317,15 @@ namespace Prilatix.SOLLELIN.SC
                             iTmp = (singleLog[0xF] << 16) + singleLog[14];
 
                             // Status V4
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_V4][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.SuperHeatMin][(int)historyKind];
                             value = ((short)((uint)iTmp / (1624u * 1624u)) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_V5][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.SuperHeatMax][(int)historyKind];
                             value = ((short)((uint)iTmp % (1624u * 1624u) / 1624u) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_V6][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.SuperHeatAvg][(int)historyKind];
                             value = ((short)((uint)iTmp % 1624u) - 360) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
@@ -336,17 +333,17 @@ namespace Prilatix.SOLLELIN.SC
 
                             iTmp = (singleLog[0x11] << 16) + singleLog[16];
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_D7][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.MotorCurrentMin][(int)historyKind];
                             // Same base-1624 split, but these three values are stored raw, without
                             // the −360 offset or the 0.1 scale.
                             value = (short)((uint)iTmp / (1624u * 1624u));
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.State_D8][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.MotorCurrentMax][(int)historyKind];
                             value = (short)((uint)iTmp % (1624u * 1624u) / 1624u);
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.TParam][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.MotorCurrentAvg][(int)historyKind];
                             value = (short)((uint)iTmp % 1624u);
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
@@ -354,49 +351,49 @@ namespace Prilatix.SOLLELIN.SC
 
                             iTmp = (singleLog[0x13] << 16) + singleLog[18];
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.PW1][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.InputVoltageMin][(int)historyKind];
                             // Three 10-bit fields sit in bits 20 to 29, 10 to 19 and 0 to 9, so
                             // each value lies in 0 to 1023. Bits 30 and 31 are ignored.
                             value = (UInt32)((iTmp & 0x3FF00000) >> 0x14);
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.PW2][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.InputVoltageMax][(int)historyKind];
                             value = (UInt32)((iTmp & 0x000FFC00) >> 0x0a);
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.PW3][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.InputVoltageAvg][(int)historyKind];
                             value = (UInt32)(iTmp & 0x000003FF);
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
                             iTmp = (singleLog[0x15] << 16) + singleLog[20];
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.E2][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.UtilizationMin][(int)historyKind];
                             // Four 8-bit values, highest byte first. Combining the int with the
                             // uint mask widens both to long, so a negative iTmp still yields 0 to
                             // 255 after the shift.
                             value = (UInt32)((iTmp & 0xFF000000) >> 0x18);
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.E3][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.UtilizationMax][(int)historyKind];
                             value = (UInt32)((iTmp & 0x00FF0000) >> 0x10);
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.E1][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.UtilizationAvg][(int)historyKind];
                             value = (UInt32)((iTmp & 0x0000FF00) >> 0x08);
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.setE][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.RPMCompressorMin][(int)historyKind];
                             value = (UInt32)(iTmp & 0x000000FF);
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
                             iTmp = (singleLog[0x17] << 16) + singleLog[22];
 
                             // Only the upper two bytes of words 22 and 23 are decoded.
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.E4][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.RPMCompressorMax][(int)historyKind];
                             value = (UInt32)((iTmp & 0xFF000000) >> 0x18);
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
-                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.E5][(int)historyKind];
+                            variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.RPMCompressorAvg][(int)historyKind];
                             value = (UInt32)((iTmp & 0x00FF0000) >> 0x10);
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
                         }

@@ -349,6 +349,7 @@ namespace Prilatix.SOLLELIN.SC
     public static Dictionary<SmallCapacityVariablesAll, Tuple<ushort, MopDataType, MopRegisterType>> BlueECDataIndex = new Dictionary<SmallCapacityVariablesAll, Tuple<ushort, MopDataType, MopRegisterType>>
     {
       { SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_systemMessageId,                                               new Tuple<ushort, MopDataType, MopRegisterType>(4093, MopDataType.UInt16, MopRegisterType.Input) },
+      { SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_systemMessageResetCmd,                                     new Tuple<ushort, MopDataType, MopRegisterType>(5126, MopDataType.UInt16, MopRegisterType.Holding) },
       { SmallCapacityVariablesAll.Read_Eventlog_Timestamp1,                                                               new Tuple<ushort, MopDataType, MopRegisterType>(473, MopDataType.UInt64, MopRegisterType.Input) },
       { SmallCapacityVariablesAll.Read_Eventlog_Code1,                                                                    new Tuple<ushort, MopDataType, MopRegisterType>(489, MopDataType.Uint24, MopRegisterType.Input) },
       { SmallCapacityVariablesAll.Read_History_Data1,                                                                     new Tuple<ushort, MopDataType, MopRegisterType>(604, MopDataType.Uint24, MopRegisterType.Input) },

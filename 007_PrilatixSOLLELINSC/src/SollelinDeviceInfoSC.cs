@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Prilatix.Cooling.CommisioningProtocol;
-using Prilatix.NorvoLix.Base;
-using Prilatix.Base;
 
 namespace  Prilatix.SOLLELIN.SC
 {
@@ -237,7 +235,7 @@ namespace  Prilatix.SOLLELIN.SC
                 }
                 catch (Exception exp)
                 {
-                    Diagnostics.Logger.GetLogger(this, "ProductionDate").ErrorFormat("Invalid value for DateTime. Year: {0} Month: {1} Day: {2}\n{3}", this.ProductionYear.ActualValueAsInt, this.ProductionMonth.ActualValueAsInt, this.ProductionDay.ActualValueAsInt, exp);
+                    NorvoLix.Base.Diagnostics.Logger.GetLogger(this, "ProductionDate").ErrorFormat("Invalid value for DateTime. Year: {0} Month: {1} Day: {2}\n{3}", this.ProductionYear.ActualValueAsInt, this.ProductionMonth.ActualValueAsInt, this.ProductionDay.ActualValueAsInt, exp);
                     result = new DateTime();
                 }
                 return result;

@@ -1,8 +1,6 @@
-using Prilatix.SOLLELIN.SC;
 using System.Collections.Generic;
 using Prilatix.NorvoLix.Base;
 using Prilatix.NorvoLix.Model.Devices;
-using log4net;
 
 namespace Prilatix.SOLLELIN.SC
 {
@@ -39,6 +37,7 @@ namespace Prilatix.SOLLELIN.SC
         private readonly RdVariableSC FanCondensationRpm = SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_fanCondensationRpm);
         private readonly RdVariableSC InputVoltage = SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_inputVoltage);
         private readonly RdVariableSC ExternalTemp2 = SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_temperatureExternal2);
+        private readonly RdVariableSC RefrigerantTemp = SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_temperatureRefrigerant);
         private readonly RdVariableSC DisplayLanguage = SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_displayLanguageId);
         private readonly RdVariableSC ActiveEvents0 = SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_activeEvents_0);
         private readonly RdVariableSC ActiveEvents1 = SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_activeEvents_1);
@@ -400,8 +399,8 @@ namespace Prilatix.SOLLELIN.SC
         /// History and event log readouts each have their own state. Both start at STATE_NONE, so
         /// one readout never blocks or resets the other.
         /// </summary>
-        SC_ReadSectionState SC_ReadSectionState = SC_ReadSectionState.STATE_NONE;
-        SC_ReadSectionState SC_ReadEventlogSectionState = SC_ReadSectionState.STATE_NONE;
+        SC_ReadSectionState SC_ReadSectionState = SC_ReadSectionState.notYetValidated;
+        SC_ReadSectionState SC_ReadEventlogSectionState = SC_ReadSectionState.notYetValidated;
 
         /// <summary>
         /// Starts empty, so the first status message is not null.
@@ -411,7 +410,7 @@ namespace Prilatix.SOLLELIN.SC
         /// Starts at idle, so the first state read from the device counts as a change unless it is
         /// idle too.
         /// </summary>
-        private SollelinUpdateState _lastState = SollelinUpdateState.SOLLELIN_UPDATE_REQUEST_IDLE;
+        private SollelinUpdateState _lastState = SollelinUpdateState.idle;
         /// <summary>
         /// Held as AbstractSOLLELINVariable, unlike the RdVariableSC fields above, though
         /// SmallCapacityVarSpec creates them the same way.
@@ -440,26 +439,29 @@ namespace Prilatix.SOLLELIN.SC
             // every such key reads.
             this.Values = new Dictionary<ValueDefinition, AbstractSOLLELINVariable>
             {
-                {ValueDefinition.ValueInnerTemperature, this.InnerTemp },
-                {ValueDefinition.ValueExternalTemp, this.ExternalTemp },
-                {ValueDefinition.ValueEvaporatorTemperature, this.EvaporatorTemp },
-                {ValueDefinition.ValueCondensatorTemperature, this.CondensatorTemp },
-                {ValueDefinition.ValueCompressorSpeed, this.CompressorSpeed },
-                {ValueDefinition.ValueEvaporatorFanSpeed, this.CondensatorFanSpeed },
-                {ValueDefinition.ValueCondensatorFanSpeed, this.EvaporatorFanSpeed },
-                {ValueDefinition.ValueExpansionValvePosition, this.ExpansionValvePosition },
-                {ValueDefinition.ValueGasTemperature, this.GasTemp },
-                {ValueDefinition.ValueAmbientTemperature, this.AmbientTemp },
-                {ValueDefinition.ValuePressureSwitch, this.PressurSwitch },
-                {ValueDefinition.ValueUtilization, this.DeviceUtilization },
-                {ValueDefinition.ValueInletTemperature, this.WaterInletTemp },
-                {ValueDefinition.ValueSuperheat, this.Superheat },
-                {ValueDefinition.ValueOutletTemperature, this.TempOutletSetpoint },
-                {ValueDefinition.ValueTotalCoolingCapacity, this.TotalCoolingCapacity },
-                {ValueDefinition.ValueCompressorPower, this.CompressorPower },
-                {ValueDefinition.ValueCondensatorFanRpm, this.FanCondensationRpm },
-                {ValueDefinition.ValueInputVoltage, this.InputVoltage },
-                {ValueDefinition.ValueExternalTemp2, this.ExternalTemp },
+                {ValueDefinition.InnerTemp, this.InnerTemp },
+                {ValueDefinition.ExternalTemp, this.ExternalTemp },
+                {ValueDefinition.EvaporatorTemp, this.EvaporatorTemp },
+                {ValueDefinition.CondensatorTemp, this.CondensatorTemp },
+                {ValueDefinition.CompressorSpeed, this.CompressorSpeed },
+                {ValueDefinition.EvaporatorFanSpeed, this.EvaporatorFanSpeed },
+                {ValueDefinition.CondensatorFanSpeed, this.CondensatorFanSpeed },
+                {ValueDefinition.ExpansionValvePosition, this.ExpansionValvePosition },
+                {ValueDefinition.GasTemp, this.GasTemp },
+                {ValueDefinition.AmbientTemp, this.AmbientTemp },
+                {ValueDefinition.PressurSwitch, this.PressurSwitch },
+                {ValueDefinition.DeviceUtilization, this.DeviceUtilization },
+                {ValueDefinition.WaterInletTemp, this.WaterInletTemp },
+                {ValueDefinition.Superheat, this.Superheat },
+                {ValueDefinition.TempOutletSetpoint, this.TempOutletSetpoint },
+                {ValueDefinition.TotalCoolingCapacity, this.TotalCoolingCapacity },
+                {ValueDefinition.CompressorPower, this.CompressorPower },
+                {ValueDefinition.FanCondensationRpm, this.FanCondensationRpm },
+                {ValueDefinition.InputVoltage, this.InputVoltage },
+                {ValueDefinition.ExternalTemp2, this.ExternalTemp2 },
+                {ValueDefinition.CompressorRpm, this.CompressorRpm },
+                {ValueDefinition.CompressorCurrent, this.InputPower },
+                {ValueDefinition.ExpulsionTemp, this.RefrigerantTemp },
             };
 
             // User settings the UI lists by ValueDefinition. UpTimeMinutes, UserPIN and
@@ -467,19 +469,19 @@ namespace Prilatix.SOLLELIN.SC
             // decides the entry. A duplicate key throws during construction, as in Values.
             this.Configuration = new Dictionary<ValueDefinition, AbstractSOLLELINVariable>
             {
-                {ValueDefinition.ControlOptions, this.RegulationOption },
-                { ValueDefinition.SollelinUI_temperatureUnit, this.TempUnit },
-                {ValueDefinition.ValueOperationHours, this.UpTimeMinutes },
-                {ValueDefinition.LanguageSelection, this.DisplayLanguage },
-                {ValueDefinition.SollelinUI_pinUser, this.UserPIN },
-                {ValueDefinition.HWSelection, this.NFC },
-                {ValueDefinition.DeviceColor, this.DisplayColor },
-                {ValueDefinition.LightBarColorCode, this.LightBar_colorCode },
-                { ValueDefinition.SollelinUI_referenceValue_prilatixAmbientAir, this.TempSetpoint },
-                { ValueDefinition.SollelinUI_referenceValue_prilatixInsideAir, this.TempInsideSetpointMaxRel },
-                { ValueDefinition.ChangeFiltermat, this.TriggerNewFiltermat },
-                { ValueDefinition.ConfigureFiltermatAlarm, this.FiltermatAlarmLevel },
-                { ValueDefinition.SollelinUI_RebootDevice, this.RemoteControlMode },
+                {ValueDefinition.RegulationOption, this.RegulationOption },
+                { ValueDefinition.TempUnit, this.TempUnit },
+                {ValueDefinition.UpTime, this.UpTimeMinutes },
+                {ValueDefinition.DisplayLanguage, this.DisplayLanguage },
+                {ValueDefinition.PIN, this.UserPIN },
+                {ValueDefinition.NFC, this.NFC },
+                {ValueDefinition.DisplayColor, this.DisplayColor },
+                {ValueDefinition.LightBar_colorCode, this.LightBar_colorCode },
+                { ValueDefinition.TempSetpoint, this.TempSetpoint },
+                { ValueDefinition.TempInsideSetpointMaxRel, this.TempInsideSetpointMaxRel },
+                { ValueDefinition.TriggerNewFiltermat, this.TriggerNewFiltermat },
+                { ValueDefinition.FiltermatAlarmLevel, this.FiltermatAlarmLevel },
+                { ValueDefinition.RemoteControlMode, this.RemoteControlMode },
             };
 
             // Typed to RdVariableSC, not AbstractSOLLELINVariable, so only variables made by
@@ -489,92 +491,92 @@ namespace Prilatix.SOLLELIN.SC
             this.NetworkConfiguration = new Dictionary<ValueDefinition, RdVariableSC>
             {
                 //MQTT
-                {ValueDefinition.NetworkMQTT_Enable , this.MQTT_Enabel},
-                {ValueDefinition.NetworkMQTT_Status , this.MQTT_Status},
-                {ValueDefinition.NetworkMQTT_Port , this.MQTT_Port},
-                {ValueDefinition.NetworkMQTT_Protocol , this.MQTT_Protocol},
-                {ValueDefinition.NetworkMQTT_Hostname , this.MQTT_Hostname},
-                {ValueDefinition.NetworkMQTT_IPv4Address , this.MQTT_IPv4_Adress},
-                {ValueDefinition.NetworkMQTT_UseIpOrHostname , this.MQTT_UseIpOrHostname},
-                {ValueDefinition.NetworkMQTT_TeneantID , this.MQTT_TeneantID},
-                {ValueDefinition.NetworkMQTT_UUID , this.MQTT_UUID},
-                {ValueDefinition.NetworkMQTT_Username , this.MQTT_Username},
-                {ValueDefinition.NetworkMQTT_Password , this.MQTT_Password},
-                {ValueDefinition.NetworkMQTT_SendValueIntervalFast , this.MQTT_SendValueIntervalFast},
-                {ValueDefinition.NetworkMQTT_SendValueIntervalSlow , this.MQTT_SendValueIntervalSlow},
-                {ValueDefinition.NetworkMQTT_TransferMode , this.MQTT_TransferMode},
-                {ValueDefinition.NetworkMQTT_SoftwareUpdateMode , this.MQTT_SoftwareUpdateMode},
-                {ValueDefinition.NetworkMQTT_LastWillTimeout , this.MQTT_LastWillTimeout},
-                {ValueDefinition.NetworkMQTT_SecurityFlags , this.MQTT_SecurityFlags},
-                {ValueDefinition.NetworkMQTT_IPv6Address1 , this.MQTT_IPv6Addr1},
-                {ValueDefinition.NetworkMQTT_IPv6Address2 , this.MQTT_IPv6Addr2},
-                {ValueDefinition.NetworkMQTT_IPv6Address3 , this.MQTT_IPv6Addr3},
-                {ValueDefinition.NetworkMQTT_IPv6Address4, this.MQTT_IPv6Addr4},
-                {ValueDefinition.NetworkMQTT_SendValueIntervalAll, this.MQTT_SendValueIntervalAll },
+                {ValueDefinition.MQTT_Enabel , this.MQTT_Enabel},
+                {ValueDefinition.MQTT_Status , this.MQTT_Status},
+                {ValueDefinition.MQTT_Port , this.MQTT_Port},
+                {ValueDefinition.MQTT_Protocol , this.MQTT_Protocol},
+                {ValueDefinition.MQTT_Hostname , this.MQTT_Hostname},
+                {ValueDefinition.MQTT_IPv4_Adress , this.MQTT_IPv4_Adress},
+                {ValueDefinition.MQTT_UseIpOrHostname , this.MQTT_UseIpOrHostname},
+                {ValueDefinition.MQTT_TeneantID , this.MQTT_TeneantID},
+                {ValueDefinition.MQTT_UUID , this.MQTT_UUID},
+                {ValueDefinition.MQTT_Username , this.MQTT_Username},
+                {ValueDefinition.MQTT_Password , this.MQTT_Password},
+                {ValueDefinition.MQTT_SendValueIntervalFast , this.MQTT_SendValueIntervalFast},
+                {ValueDefinition.MQTT_SendValueIntervalSlow , this.MQTT_SendValueIntervalSlow},
+                {ValueDefinition.MQTT_TransferMode , this.MQTT_TransferMode},
+                {ValueDefinition.MQTT_SoftwareUpdateMode , this.MQTT_SoftwareUpdateMode},
+                {ValueDefinition.MQTT_LastWillTimeout , this.MQTT_LastWillTimeout},
+                {ValueDefinition.MQTT_SecurityFlags , this.MQTT_SecurityFlags},
+                {ValueDefinition.MQTT_IPv6Addr1 , this.MQTT_IPv6Addr1},
+                {ValueDefinition.MQTT_IPv6Addr2 , this.MQTT_IPv6Addr2},
+                {ValueDefinition.MQTT_IPv6Addr3 , this.MQTT_IPv6Addr3},
+                {ValueDefinition.MQTT_IPv6Addr4, this.MQTT_IPv6Addr4},
+                {ValueDefinition.MQTT_SendValueIntervalAll, this.MQTT_SendValueIntervalAll },
 
                 //Network
-                {ValueDefinition.Network_Save , this.Network_Save},
-                {ValueDefinition.Network_IPv4DHCP_En , this.Network_IPv4DHCP_En},
-                {ValueDefinition.Network_IPv4Address , this.Network_IPv4Address},
-                {ValueDefinition.Network_IPv4Netmask , this.Network_IPv4Netmask},
-                {ValueDefinition.Network_IPv4Gateway , this.Network_IPv4Gateway},
-                {ValueDefinition.Network_IPv4Dns1 , this.Network_IPv4Dns1},
-                {ValueDefinition.Network_IPv4Dns2 , this.Network_IPv4Dns2},
-                {ValueDefinition.Network_Hostname , this.Network_Hostname},
-                {ValueDefinition.Network_Enable , this.Network_Enable},
-                {ValueDefinition.Network_IPv6Mode , this.Network_IPv6Mode},
-                {ValueDefinition.Network_DnsMode , this.Network_DnsMode},
-                {ValueDefinition.Network_NtpMode , this.Network_NtpMode},
-                {ValueDefinition.Network_IPv4Ntp1 , this.Network_IPv4Ntp1},
-                {ValueDefinition.Network_IPv4Ntp2 , this.Network_IPv4Ntp2},
-                {ValueDefinition.Network_IPv6Address0 , this.Network_IPv6Address0},
-                {ValueDefinition.Network_IPv6Address1 , this.Network_IPv6Address1},
-                {ValueDefinition.Network_IPv6Address2 , this.Network_IPv6Address2},
-                {ValueDefinition.Network_IPv6Address3 , this.Network_IPv6Address3},
-                {ValueDefinition.Network_IPv6Dns10 , this.Network_IPv6Dns10},
-                {ValueDefinition.Network_IPv6Dns11 , this.Network_IPv6Dns11},
-                {ValueDefinition.Network_IPv6Dns12 , this.Network_IPv6Dns12},
-                {ValueDefinition.Network_IPv6Dns13 , this.Network_IPv6Dns13},
-                {ValueDefinition.Network_IPv6Dns20 , this.Network_IPv6Dns20},
-                {ValueDefinition.Network_IPv6Dns21 , this.Network_IPv6Dns21},
-                {ValueDefinition.Network_IPv6Dns22 , this.Network_IPv6Dns22},
-                {ValueDefinition.Network_IPv6Dns23 , this.Network_IPv6Dns23},
-                {ValueDefinition.Network_IPv6Ntp10 , this.Network_IPv6Ntp10},
-                {ValueDefinition.Network_IPv6Ntp11 , this.Network_IPv6Ntp11},
-                {ValueDefinition.Network_IPv6Ntp12 , this.Network_IPv6Ntp12},
-                {ValueDefinition.Network_IPv6Ntp13 , this.Network_IPv6Ntp13},
-                {ValueDefinition.Network_IPv6Ntp20 , this.Network_IPv6Ntp20},
-                {ValueDefinition.Network_IPv6Ntp21 , this.Network_IPv6Ntp21},
-                {ValueDefinition.Network_IPv6Ntp22 , this.Network_IPv6Ntp22},
-                {ValueDefinition.Network_IPv6Ntp23 , this.Network_IPv6Ntp23},
-                {ValueDefinition.Network_DHCP_Status , this.Network_DHCP_Status},
-                {ValueDefinition.Network_Current_IPv4Address , this.Network_Current_IPv4Address},
-                {ValueDefinition.Network_Current_IPv4Netmask , this.Network_Current_IPv4Netmask},
-                {ValueDefinition.Network_Current_IPv4Gateway , this.Network_Current_IPv4Gateway},
-                {ValueDefinition.Network_Current_IPv4Dns1 , this.Network_Current_IPv4Dns1},
-                {ValueDefinition.Network_Current_IPv4Dns2 , this.Network_Current_IPv4Dns2},
-                {ValueDefinition.Network_Current_IPv4Ntp1 , this.Network_Current_IPv4Ntp1},
-                {ValueDefinition.Network_Current_IPv4Ntp2 , this.Network_Current_IPv4Ntp2},
-                {ValueDefinition.Network_Current_IPv6Address0 , this.Network_Current_IPv6Address0},
-                {ValueDefinition.Network_Current_IPv6Address1 , this.Network_Current_IPv6Address1},
-                {ValueDefinition.Network_Current_IPv6Address2 , this.Network_Current_IPv6Address2},
-                {ValueDefinition.Network_Current_IPv6Address3 , this.Network_Current_IPv6Address3},
-                {ValueDefinition.Network_Current_IPv6Dns10 , this.Network_Current_IPv6Dns10},
-                {ValueDefinition.Network_Current_IPv6Dns11 , this.Network_Current_IPv6Dns11},
-                {ValueDefinition.Network_Current_IPv6Dns12 , this.Network_Current_IPv6Dns12},
-                {ValueDefinition.Network_Current_IPv6Dns13 , this.Network_Current_IPv6Dns13},
-                {ValueDefinition.Network_Current_IPv6Dns20 , this.Network_Current_IPv6Dns20},
-                {ValueDefinition.Network_Current_IPv6Dns21 , this.Network_Current_IPv6Dns21},
-                {ValueDefinition.Network_Current_IPv6Dns22 , this.Network_Current_IPv6Dns22},
-                {ValueDefinition.Network_Current_IPv6Dns23 , this.Network_Current_IPv6Dns23},
-                {ValueDefinition.Network_Current_IPv6Ntp10 , this.Network_Current_IPv6Ntp10},
-                {ValueDefinition.Network_Current_IPv6Ntp11 , this.Network_Current_IPv6Ntp11},
-                {ValueDefinition.Network_Current_IPv6Ntp12 , this.Network_Current_IPv6Ntp12},
-                {ValueDefinition.Network_Current_IPv6Ntp13 , this.Network_Current_IPv6Ntp13},
-                {ValueDefinition.Network_Current_IPv6Ntp20 , this.Network_Current_IPv6Ntp20},
-                {ValueDefinition.Network_Current_IPv6Ntp21 , this.Network_Current_IPv6Ntp21},
-                {ValueDefinition.Network_Current_IPv6Ntp22 , this.Network_Current_IPv6Ntp22},
-                {ValueDefinition.Network_Current_IPv6Ntp23 , this.Network_Current_IPv6Ntp23},
+                {ValueDefinition.network_save , this.Network_Save},
+                {ValueDefinition.network_ipv4DHCP_En , this.Network_IPv4DHCP_En},
+                {ValueDefinition.network_ipv4Address , this.Network_IPv4Address},
+                {ValueDefinition.network_ipv4Netmask , this.Network_IPv4Netmask},
+                {ValueDefinition.network_ipv4Gateway , this.Network_IPv4Gateway},
+                {ValueDefinition.network_ipv4Dns1 , this.Network_IPv4Dns1},
+                {ValueDefinition.network_ipv4Dns2 , this.Network_IPv4Dns2},
+                {ValueDefinition.network_hostname , this.Network_Hostname},
+                {ValueDefinition.network_enable , this.Network_Enable},
+                {ValueDefinition.network_ipv6Mode , this.Network_IPv6Mode},
+                {ValueDefinition.network_dnsMode , this.Network_DnsMode},
+                {ValueDefinition.network_ntpMode , this.Network_NtpMode},
+                {ValueDefinition.network_ipv4Ntp1 , this.Network_IPv4Ntp1},
+                {ValueDefinition.network_ipv4Ntp2 , this.Network_IPv4Ntp2},
+                {ValueDefinition.network_ipv6Address0 , this.Network_IPv6Address0},
+                {ValueDefinition.network_ipv6Address1 , this.Network_IPv6Address1},
+                {ValueDefinition.network_ipv6Address2 , this.Network_IPv6Address2},
+                {ValueDefinition.network_ipv6Address3 , this.Network_IPv6Address3},
+                {ValueDefinition.network_ipv6Dns10 , this.Network_IPv6Dns10},
+                {ValueDefinition.network_ipv6Dns11 , this.Network_IPv6Dns11},
+                {ValueDefinition.network_ipv6Dns12 , this.Network_IPv6Dns12},
+                {ValueDefinition.network_ipv6Dns13 , this.Network_IPv6Dns13},
+                {ValueDefinition.network_ipv6Dns20 , this.Network_IPv6Dns20},
+                {ValueDefinition.network_ipv6Dns21 , this.Network_IPv6Dns21},
+                {ValueDefinition.network_ipv6Dns22 , this.Network_IPv6Dns22},
+                {ValueDefinition.network_ipv6Dns23 , this.Network_IPv6Dns23},
+                {ValueDefinition.network_ipv6Ntp10 , this.Network_IPv6Ntp10},
+                {ValueDefinition.network_ipv6Ntp11 , this.Network_IPv6Ntp11},
+                {ValueDefinition.network_ipv6Ntp12 , this.Network_IPv6Ntp12},
+                {ValueDefinition.network_ipv6Ntp13 , this.Network_IPv6Ntp13},
+                {ValueDefinition.network_ipv6Ntp20 , this.Network_IPv6Ntp20},
+                {ValueDefinition.network_ipv6Ntp21 , this.Network_IPv6Ntp21},
+                {ValueDefinition.network_ipv6Ntp22 , this.Network_IPv6Ntp22},
+                {ValueDefinition.network_ipv6Ntp23 , this.Network_IPv6Ntp23},
+                {ValueDefinition.network_DHCP_Status , this.Network_DHCP_Status},
+                {ValueDefinition.network_current_ipv4Address , this.Network_Current_IPv4Address},
+                {ValueDefinition.network_current_ipv4Netmask , this.Network_Current_IPv4Netmask},
+                {ValueDefinition.network_current_ipv4Gateway , this.Network_Current_IPv4Gateway},
+                {ValueDefinition.network_current_ipv4Dns1 , this.Network_Current_IPv4Dns1},
+                {ValueDefinition.network_current_ipv4Dns2 , this.Network_Current_IPv4Dns2},
+                {ValueDefinition.network_current_ipv4Ntp1 , this.Network_Current_IPv4Ntp1},
+                {ValueDefinition.network_current_ipv4Ntp2 , this.Network_Current_IPv4Ntp2},
+                {ValueDefinition.network_current_ipv6Address0 , this.Network_Current_IPv6Address0},
+                {ValueDefinition.network_current_ipv6Address1 , this.Network_Current_IPv6Address1},
+                {ValueDefinition.network_current_ipv6Address2 , this.Network_Current_IPv6Address2},
+                {ValueDefinition.network_current_ipv6Address3 , this.Network_Current_IPv6Address3},
+                {ValueDefinition.network_current_ipv6Dns10 , this.Network_Current_IPv6Dns10},
+                {ValueDefinition.network_current_ipv6Dns11 , this.Network_Current_IPv6Dns11},
+                {ValueDefinition.network_current_ipv6Dns12 , this.Network_Current_IPv6Dns12},
+                {ValueDefinition.network_current_ipv6Dns13 , this.Network_Current_IPv6Dns13},
+                {ValueDefinition.network_current_ipv6Dns20 , this.Network_Current_IPv6Dns20},
+                {ValueDefinition.network_current_ipv6Dns21 , this.Network_Current_IPv6Dns21},
+                {ValueDefinition.network_current_ipv6Dns22 , this.Network_Current_IPv6Dns22},
+                {ValueDefinition.network_current_ipv6Dns23 , this.Network_Current_IPv6Dns23},
+                {ValueDefinition.network_current_ipv6Ntp10 , this.Network_Current_IPv6Ntp10},
+                {ValueDefinition.network_current_ipv6Ntp11 , this.Network_Current_IPv6Ntp11},
+                {ValueDefinition.network_current_ipv6Ntp12 , this.Network_Current_IPv6Ntp12},
+                {ValueDefinition.network_current_ipv6Ntp13 , this.Network_Current_IPv6Ntp13},
+                {ValueDefinition.network_current_ipv6Ntp20 , this.Network_Current_IPv6Ntp20},
+                {ValueDefinition.network_current_ipv6Ntp21 , this.Network_Current_IPv6Ntp21},
+                {ValueDefinition.network_current_ipv6Ntp22 , this.Network_Current_IPv6Ntp22},
+                {ValueDefinition.network_current_ipv6Ntp23 , this.Network_Current_IPv6Ntp23},
             };
         }
     }

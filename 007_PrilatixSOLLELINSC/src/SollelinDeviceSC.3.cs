@@ -53,24 +53,24 @@ namespace Prilatix.SOLLELIN.SC
                 TimeSpan diff = now.Add(TimeDifference).Subtract(measurestart);
 
                 // Raw values come in tenths. For example, 235 becomes 23.5.
-                if (_measuringDefs.Contains(ValueDefinition.CONDENSATION_TEMP)) device.CondensatorTemp.AddValue(base.Values[ValueDefinition.CONDENSATION_TEMP].ActualValueAsInt * 0.1, now, diff);
-                if (_measuringDefs.Contains(ValueDefinition.CFAN_SPEED)) device.CondensatorFanSpeed.AddValue(base.Values[ValueDefinition.CFAN_SPEED].ActualValueAsInt, now, diff);
-                if (_measuringDefs.Contains(ValueDefinition.EV_POSITION)) device.ExpansionValvePosition.AddValue(base.Values[ValueDefinition.EV_POSITION].ActualValueAsInt * 0.1, now, diff);
-                if (_measuringDefs.Contains(ValueDefinition.INNER_TEMP)) device.InnerTemp.AddValue(base.Values[ValueDefinition.INNER_TEMP].ActualValueAsInt * 0.1, now, diff);
-                if (_measuringDefs.Contains(ValueDefinition.EVAPORATOR_TEMP)) device.EvaporatorTemp.AddValue(base.Values[ValueDefinition.EVAPORATOR_TEMP].ActualValueAsInt * 0.1, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.CondensatorTemp)) device.CondensatorTemp.AddValue(base.Values[ValueDefinition.CondensatorTemp].ActualValueAsInt * 0.1, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.CondensatorFanSpeed)) device.CondensatorFanSpeed.AddValue(base.Values[ValueDefinition.CondensatorFanSpeed].ActualValueAsInt, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.ExpansionValvePosition)) device.ExpansionValvePosition.AddValue(base.Values[ValueDefinition.ExpansionValvePosition].ActualValueAsInt * 0.1, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.InnerTemp)) device.InnerTemp.AddValue(base.Values[ValueDefinition.InnerTemp].ActualValueAsInt * 0.1, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.EvaporatorTemp)) device.EvaporatorTemp.AddValue(base.Values[ValueDefinition.EvaporatorTemp].ActualValueAsInt * 0.1, now, diff);
 
-                if (_measuringDefs.Contains(ValueDefinition.GAS_TEMP)) device.GasTemp.AddValue(base.Values[ValueDefinition.GAS_TEMP].ActualValueAsInt * 0.1, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.GasTemp)) device.GasTemp.AddValue(base.Values[ValueDefinition.GasTemp].ActualValueAsInt * 0.1, now, diff);
 
-                if (_measuringDefs.Contains(ValueDefinition.SUPERHEAT)) device.Superheat.AddValue(base.Values[ValueDefinition.SUPERHEAT].ActualValueAsLong * 0.1, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.Superheat)) device.Superheat.AddValue(base.Values[ValueDefinition.Superheat].ActualValueAsLong * 0.1, now, diff);
                 // Raw hundredths. For example, 1500 becomes 15.00.
                 if (_measuringDefs.Contains((ValueDefinition)34)) device.CompressorRpm.AddValue(base.Values[(ValueDefinition)34].ActualValueAsUnsignedInt * 0.01, now, diff);
 
-                if (_measuringDefs.Contains(ValueDefinition.INPUT_VOLATGE)) device.InputVoltage.AddValue(base.Values[ValueDefinition.INPUT_VOLATGE].ActualValueAsInt, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.InputVoltage)) device.InputVoltage.AddValue(base.Values[ValueDefinition.InputVoltage].ActualValueAsInt, now, diff);
 
-                if (_measuringDefs.Contains(ValueDefinition.AMBIENT_TEMP)) device.AmbientTemp.AddValue(base.Values[ValueDefinition.AMBIENT_TEMP].ActualValueAsInt * 0.1, now, diff);
-                if (_measuringDefs.Contains(ValueDefinition.EXTERNAL_SENSOR_TEMP)) device.ExternalSensorTemp.AddValue(base.Values[ValueDefinition.EXTERNAL_SENSOR_TEMP].ActualValueAsInt * 0.1, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.AmbientTemp)) device.AmbientTemp.AddValue(base.Values[ValueDefinition.AmbientTemp].ActualValueAsInt * 0.1, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.ExternalTemp)) device.ExternalSensorTemp.AddValue(base.Values[ValueDefinition.ExternalTemp].ActualValueAsInt * 0.1, now, diff);
                 // Raw thousandths. For example, 1250 becomes 1.25.
-                if (_measuringDefs.Contains(ValueDefinition.TOTAL_COOLING_CAP)) device.TotalCoolingCapacity2.AddValue(base.Values[ValueDefinition.TOTAL_COOLING_CAP].ActualValueAsInt * 0.001, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.TotalCoolingCapacity)) device.TotalCoolingCapacity2.AddValue(base.Values[ValueDefinition.TotalCoolingCapacity].ActualValueAsInt * 0.001, now, diff);
                 // This feeds the same series as CFAN_SPEED, so with both in the set each tick adds
                 // two points to it.
                 if (_measuringDefs.Contains((ValueDefinition)46)) device.CondensatorFanSpeed.AddValue(base.Values[(ValueDefinition)46].ActualValueAsInt, now, diff);
@@ -78,7 +78,7 @@ namespace Prilatix.SOLLELIN.SC
             }
             // This sits outside the SmallCapacity check, so alarms are loaded for any device type
             // when (ValueDefinition)12 is in the set.
-            if (_measuringDefs.Contains((ValueDefinition)12)) { _device.Alarms = base.LoadAlarms(); }
+            if (_measuringDefs.Contains((ValueDefinition)12)) { _device.Alarms = LoadAlarms(); }
         }
 
         /// <summary>
@@ -257,25 +257,25 @@ namespace Prilatix.SOLLELIN.SC
 
             if (device is SmallCapacity smallCapacity)
             {
-                smallCapacity.AmbientTemp.AddValue(Values[ValueDefinition.AMBIENT_TEMP].ActualValueAsInt * 0.1, now, diff);
-                smallCapacity.EvaporatorTemp.AddValue(Values[ValueDefinition.EVAPORATOR_TEMP].ActualValueAsInt * 0.1, now, diff);
-                smallCapacity.CondensatorTemp.AddValue(Values[ValueDefinition.CONDENSATION_TEMP].ActualValueAsInt * 0.1, now, diff);
-                smallCapacity.ExternalSensorTemp.AddValue(Values[ValueDefinition.EXTERNAL_SENSOR_TEMP].ActualValueAsInt * 0.1, now, diff);
-                smallCapacity.Superheat.AddValue(Values[ValueDefinition.SUPERHEAT].ActualValueAsInt * 0.1, now, diff);
+                smallCapacity.AmbientTemp.AddValue(Values[ValueDefinition.AmbientTemp].ActualValueAsInt * 0.1, now, diff);
+                smallCapacity.EvaporatorTemp.AddValue(Values[ValueDefinition.EvaporatorTemp].ActualValueAsInt * 0.1, now, diff);
+                smallCapacity.CondensatorTemp.AddValue(Values[ValueDefinition.CondensatorTemp].ActualValueAsInt * 0.1, now, diff);
+                smallCapacity.ExternalSensorTemp.AddValue(Values[ValueDefinition.ExternalTemp].ActualValueAsInt * 0.1, now, diff);
+                smallCapacity.Superheat.AddValue(Values[ValueDefinition.Superheat].ActualValueAsInt * 0.1, now, diff);
                 // Raw hundredths. For example, 1234 becomes 12.34.
-                smallCapacity.CompressorCurrent.AddValue(Values[ValueDefinition.COMPRESSOR_CURRENT].ActualValueAsUnsignedInt * 0.01, now, diff);
-                smallCapacity.InputVoltage.AddValue(Values[ValueDefinition.INPUT_VOLATGE].ActualValueAsInt, now, diff);
+                smallCapacity.CompressorCurrent.AddValue(Values[ValueDefinition.CompressorCurrent].ActualValueAsUnsignedInt * 0.01, now, diff);
+                smallCapacity.InputVoltage.AddValue(Values[ValueDefinition.InputVoltage].ActualValueAsInt, now, diff);
 
-                smallCapacity.CompressorRpm.AddValue(Values[ValueDefinition.COMPRESSOR_RPM].ActualValueAsUnsignedInt, now, diff);
+                smallCapacity.CompressorRpm.AddValue(Values[ValueDefinition.CompressorRpm].ActualValueAsUnsignedInt, now, diff);
                 // Any positive raw value counts as an alarm. Zero or a negative value does not.
-                smallCapacity.PressureSwitchAlarm = Values[ValueDefinition.PRESSURE_SW_ALARM].ActualValueAsInt > 0;
-                smallCapacity.TotalCoolingCapacity2.AddValue(Values[ValueDefinition.TOTAL_COOLING_CAP].ActualValueAsInt * 0.001, now, diff);
-                smallCapacity.InnerTemp.AddValue(Values[ValueDefinition.INNER_TEMP].ActualValueAsInt * 0.1, now, diff);
-                smallCapacity.GasTemp.AddValue(Values[ValueDefinition.GAS_TEMP].ActualValueAsInt * 0.1, now, diff);
-                smallCapacity.CondensatorFanSpeed.AddValue(Values[ValueDefinition.CFAN_SPEED].ActualValueAsInt, now, diff);
-                smallCapacity.EvaporatorFanSpeed.AddValue(Values[ValueDefinition.EFAN_SPEED].ActualValueAsInt, now, diff);
-                smallCapacity.ExpansionValvePosition.AddValue(Values[ValueDefinition.EV_POSITION].ActualValueAsInt * 0.1, now, diff);
-                smallCapacity.Utiliziation = Values[ValueDefinition.RR_UTILIZATION].ActualValueAsInt;
+                smallCapacity.PressureSwitchAlarm = Values[ValueDefinition.PressurSwitch].ActualValueAsInt > 0;
+                smallCapacity.TotalCoolingCapacity2.AddValue(Values[ValueDefinition.TotalCoolingCapacity].ActualValueAsInt * 0.001, now, diff);
+                smallCapacity.InnerTemp.AddValue(Values[ValueDefinition.InnerTemp].ActualValueAsInt * 0.1, now, diff);
+                smallCapacity.GasTemp.AddValue(Values[ValueDefinition.GasTemp].ActualValueAsInt * 0.1, now, diff);
+                smallCapacity.CondensatorFanSpeed.AddValue(Values[ValueDefinition.CondensatorFanSpeed].ActualValueAsInt, now, diff);
+                smallCapacity.EvaporatorFanSpeed.AddValue(Values[ValueDefinition.EvaporatorFanSpeed].ActualValueAsInt, now, diff);
+                smallCapacity.ExpansionValvePosition.AddValue(Values[ValueDefinition.ExpansionValvePosition].ActualValueAsInt * 0.1, now, diff);
+                smallCapacity.Utiliziation = Values[ValueDefinition.DeviceUtilization].ActualValueAsInt;
             }
         }
 
@@ -414,27 +414,27 @@ namespace Prilatix.SOLLELIN.SC
             // index or command also differ.
             if (prefix == 0)
             {
-                SC_ReadSectionState = SC_ReadSectionState.ERROR;
+                SC_ReadSectionState = SC_ReadSectionState.busy;
             }
             else if (resultI != i)
             {
-                SC_ReadSectionState = SC_ReadSectionState.INVALID_INDEX;
+                SC_ReadSectionState = SC_ReadSectionState.wrongSection;
             }
             else if (resultHistoricalDataCMD != historicalDataCMD)
             {
-                SC_ReadSectionState = SC_ReadSectionState.INVALID_CMD_RESPONSE;
+                SC_ReadSectionState = SC_ReadSectionState.wrongCMD;
             }
             else if (resultCounter != ExpectedHistoricalUpdateCounter)
             {
                 // A counter mismatch is overwritten with OK straight away, so only the prefix,
                 // index and command checks can make the caller retry.
-                SC_ReadSectionState = SC_ReadSectionState.COUNTER_INVALID;
-                SC_ReadSectionState = SC_ReadSectionState.OK;
+                SC_ReadSectionState = SC_ReadSectionState.wrongCnt;
+                SC_ReadSectionState = SC_ReadSectionState.success;
 
             }
             else
             {
-                SC_ReadSectionState = SC_ReadSectionState.OK;
+                SC_ReadSectionState = SC_ReadSectionState.success;
             }
 
             // The data words are returned whatever the state is. The caller reads
@@ -448,11 +448,11 @@ namespace Prilatix.SOLLELIN.SC
             // Any other command leaves this at 0, so the loop is skipped and an empty list is
             // returned.
             int maxSections = 0;
-            if (historicalDataCMD == SC_LogTypeCMD.B_LOG_GET_93ON)
+            if (historicalDataCMD == SC_LogTypeCMD.DailyHistory)
             {
                 maxSections = 736;
             }
-            if (historicalDataCMD == SC_LogTypeCMD.H_LOG_GET_93ON)
+            if (historicalDataCMD == SC_LogTypeCMD.HourlyHistory)
             {
                 maxSections = 336;
             }
@@ -471,14 +471,14 @@ namespace Prilatix.SOLLELIN.SC
                 if ((i % 120) == 0) { progress.Value += 5; };
                 var values = default(ushort[]);
                 // Reset to NONE so the retry loop always runs at least once and sets values.
-                SC_ReadSectionState = SC_ReadSectionState.NONE;
+                SC_ReadSectionState = SC_ReadSectionState.notYetValidated;
                 // At most three attempts per section. The attempt with retry == 3 is the only one
                 // that sends the request.
-                for (int retry = 3; retry > 0 && SC_ReadSectionState != SC_ReadSectionState.OK; retry--)
+                for (int retry = 3; retry > 0 && SC_ReadSectionState != SC_ReadSectionState.success; retry--)
                 {
                     values = ReadEntireHistorySection(i, historicalDataCMD, retry == 3 ? false : true);
 
-                    if (SC_ReadSectionState == SC_ReadSectionState.OK)
+                    if (SC_ReadSectionState == SC_ReadSectionState.success)
                     {
                         break;
                     }

@@ -1,27 +1,15 @@
 using System;
 using System.IO;
-using System.Text;
 using System.Linq;
 using System.Threading;
 using System.Collections.Generic;
-using System.Net.NetworkInformation;
-using System.Resources;
 
-using Prilatix.RAP.Base;
-using Prilatix.RAP.CommServices;
-using Prilatix.RAP.DevComm.COP;
 
 using Prilatix.NorvoLix.Base;
 using Prilatix.NorvoLix.Base.Firmware;
 using Prilatix.NorvoLix.Base.Diagnostics;
 using Prilatix.NorvoLix.Model.Devices;
 
-using Prilatix.SOLLELIN.SC.Import;
-using Prilatix.NorvoLix.Base.Exception;
-using Prilatix.NorvoLix.Model;
-using System.Resources;
-using Prilatix.SOLLELIN;
-using Prilatix.NorvoLix.Base.Common;
 
 namespace Prilatix.SOLLELIN.SC
 {
@@ -88,26 +76,26 @@ namespace Prilatix.SOLLELIN.SC
 
             if (readListSize == 0)
             {
-                SC_ReadEventlogSectionState = SC_ReadSectionState.SectionListEmpty;
+                SC_ReadEventlogSectionState = SC_ReadSectionState.busy;
             }
             else if (retSectionPos != i)
             {
-                SC_ReadEventlogSectionState = SC_ReadSectionState.SectionIndexMissmatch;
+                SC_ReadEventlogSectionState = SC_ReadSectionState.wrongSection;
             }
             else if (cmdprocessed != cmd)
             {
-                SC_ReadEventlogSectionState = SC_ReadSectionState.SectionNotMatchingCommandFromDisplay;
+                SC_ReadEventlogSectionState = SC_ReadSectionState.wrongCMD;
             }
             else if (eventlogUpdatecounter != ExpectedEventlogUpdateCounter)
             {
                 // A counter mismatch is recorded and then overwritten with SectionRead, so the
                 // section is accepted anyway.
-                SC_ReadEventlogSectionState = SC_ReadSectionState.CounterMissmatch;
-                SC_ReadEventlogSectionState = SC_ReadSectionState.SectionRead;
+                SC_ReadEventlogSectionState = SC_ReadSectionState.wrongCnt;
+                SC_ReadEventlogSectionState = SC_ReadSectionState.success;
             }
             else
             {
-                SC_ReadEventlogSectionState = SC_ReadSectionState.SectionRead;
+                SC_ReadEventlogSectionState = SC_ReadSectionState.success;
             }
 
             return new Tuple<uint[], ushort[]>(timestamps, codes);
@@ -123,7 +111,7 @@ namespace Prilatix.SOLLELIN.SC
             // holds ring-buffer bookkeeping, not an event. The result is ordered newest first and
             // every event is dated. Any exception yields an empty list.
             Logger.GetLogger(this, "LoadEventLog").Debug("Loading events...");
-            SC_LogTypeCMD readCmd = SC_LogTypeCMD.Show_normal_log;
+            SC_LogTypeCMD readCmd = SC_LogTypeCMD.Log1;
             List<Event> Events = new List<Event>();
             DateTime rebootTimestamp = LastRebootTimeStamp;
             uint size;
@@ -138,14 +126,14 @@ namespace Prilatix.SOLLELIN.SC
                 for (int i = 0; i < 32; i++)
                 {
                     Tuple<uint[], ushort[]> ret = null;
-                    SC_ReadEventlogSectionState = SC_ReadSectionState.UnknownSectionReadState;
+                    SC_ReadEventlogSectionState = SC_ReadSectionState.notYetValidated;
                     // Makes up to three attempts per section. Only the first attempt sends select
                     // and command. If none returns SectionRead, the last page read is used anyway.
-                    for (int j = 3; j > 0 && SC_ReadEventlogSectionState != SC_ReadSectionState.SectionRead; j--)
+                    for (int j = 3; j > 0 && SC_ReadEventlogSectionState != SC_ReadSectionState.success; j--)
                     {
                         ret = ReadEntireEventlogSection(i, readCmd, j == 3 ? false : true);
 
-                        if (SC_ReadEventlogSectionState == SC_ReadSectionState.SectionRead)
+                        if (SC_ReadEventlogSectionState == SC_ReadSectionState.success)
                         {
                             break;
                         }
@@ -231,7 +219,7 @@ namespace Prilatix.SOLLELIN.SC
                 // stamps to LastRebootTimeStamp. If no reset is found, the offset is 0.
                 foreach (var e in tempReversedEvents)
                 {
-                    if (e.Code == EventCode.STATUS_Controller_Realtime_reset)
+                    if (e.Code == EventCode.system_reboot)
                     {
                         rebootEventTimeStamp = e.TimeInMin;
                         break;
@@ -270,7 +258,7 @@ namespace Prilatix.SOLLELIN.SC
                         e.TimeSpan = new TimeSpan(0, e.TimeInMin, 0);
                         e.BeforeReboot = true;
                     }
-                    if (e.Code == EventCode.STATUS_Controller_Realtime_reset)
+                    if (e.Code == EventCode.system_reboot)
                     {
                         beforeReboot = true;
                     }
@@ -368,19 +356,19 @@ namespace Prilatix.SOLLELIN.SC
 
                 if (DataInitialized.ActualValueAsBool || DataValid.ActualValueAsBool)
                 {
-                    DeviceState = SollelinDeviceStateEnum.Connected;
+                    DeviceState = SollelinDeviceStateEnum.Initilaze;
                     DeviceInfo.Reload();
 
                     // The serial number is taken only once, when it is still unset (-1).
                     if (SerialNumber == -1)
                         SerialNumber = DeviceInfo.SerialNumber.ActualValueAsInt;
 
-                    DeviceState = SollelinDeviceStateEnum.DeviceReady;
+                    DeviceState = SollelinDeviceStateEnum.Online;
 
                     return true;
                 }
 
-                DeviceState = SollelinDeviceStateEnum.ConnectionLost;
+                DeviceState = SollelinDeviceStateEnum.Offline;
 
                 Thread.Sleep(1000);
             }
@@ -450,16 +438,16 @@ namespace Prilatix.SOLLELIN.SC
             // time in seconds. It must be written before the start command.
             WriteUpdateKeySizeAndTime(device, updateSizeInBytes, (long)(DateTime.Now.Subtract(new DateTime(1970, 1, 1)).TotalSeconds));
 
-            SetUpdateCMD(device, SC_UpdateCMD.Set_FUCMD_start);
+            SetUpdateCMD(device, SC_UpdateCMD.prepareUpdateProcedure);
             Thread.Sleep(100);
 
-            while (GetUpdateState(device) != SC_UpdateState.Success_startINIT)
+            while (GetUpdateState(device) != SC_UpdateState.ready)
             {
                 Thread.Sleep(100);
 
-                if (GetUpdateState(device) == SC_UpdateState.Error_startINIT)
+                if (GetUpdateState(device) == SC_UpdateState.failed)
                 {
-                    return SollelinUpdateState.Failed;
+                    return SollelinUpdateState.aborted;
                 }
             }
 
@@ -488,18 +476,18 @@ namespace Prilatix.SOLLELIN.SC
                 // the chunk command. This keeps a stale success from the previous chunk from being
                 // taken as an ack.
                 j = GetUpdateCounter(device);
-                SetUpdateCMD(device, SC_UpdateCMD.Set_FUCMD_chunk);
+                SetUpdateCMD(device, SC_UpdateCMD.DataChunkToFlash);
 
                 int i = GetUpdateCounter(device);
                 var s = GetUpdateState(device);
-                while (s != SC_UpdateState.Success_chunk || (j==i) || GetUpdateProcessedCMD(device) != SC_UpdateCMD.Set_FUCMD_chunk)
+                while (s != SC_UpdateState.ready || (j==i) || GetUpdateProcessedCMD(device) != SC_UpdateCMD.DataChunkToFlash)
                 {
                     s = GetUpdateState(device); 
                     i = GetUpdateCounter(device);
-                    if (s ==SC_UpdateState.Error_chunk ||
-                        s == SC_UpdateState.Error_internal)
+                    if (s ==SC_UpdateState.failed ||
+                        s == SC_UpdateState.timeout)
                     {
-                        return SollelinUpdateState.Failed;
+                        return SollelinUpdateState.aborted;
                     }
                 }
                 // While uploading, the overall progress spans 40 % times the scale on top of the
@@ -511,19 +499,19 @@ namespace Prilatix.SOLLELIN.SC
 
             RefreshSollelinUpdateState(uploadState, -1, 100, "File upload ok");
 
-            SetUpdateCMD(device, SC_UpdateCMD.Set_FUCMD_final);
+            SetUpdateCMD(device, SC_UpdateCMD.checkUpdateData);
             if (reportToUI)
                 RefreshSollelinUpdateState(flashState, (progressScale == 1 ? 40 : 80) + (2 * progressScale), 50, "check update data");
             Thread.Sleep(100);
 
             var cache = GetUpdateState(device);
 
-            while (cache != SC_UpdateState.Success_final)
+            while (cache != SC_UpdateState.finished)
             {
                 cache = GetUpdateState(device);
-                if (cache == SC_UpdateState.Error_final)
+                if (cache == SC_UpdateState.failed)
                 {
-                    return SollelinUpdateState.Failed;
+                    return SollelinUpdateState.aborted;
                 }
             }
 
@@ -533,7 +521,7 @@ namespace Prilatix.SOLLELIN.SC
                 RefreshSollelinUpdateState(flashState, -1, 100, string.Format("flash {0}", packagename)); // flash %Name
 
             ms.Close();
-            return SollelinUpdateState.Ready;
+            return SollelinUpdateState.idle;
         }
 
         private void RefreshSollelinUpdateState(SollelinUpdateState state, int progress, int subprogress, string message)
@@ -561,7 +549,7 @@ namespace Prilatix.SOLLELIN.SC
             _updateSubProgress = subprogress;
 
             // Only Ready, OnTestmode and AutoLock count as not running.
-            if (state == SollelinUpdateState.Ready || state == SollelinUpdateState.OnTestmode || state == SollelinUpdateState.AutoLock)
+            if (state == SollelinUpdateState.idle || state == SollelinUpdateState.finished || state == SollelinUpdateState.ok)
             {
                 IsUpdateRunning = false;
             }
@@ -593,13 +581,13 @@ namespace Prilatix.SOLLELIN.SC
                 _lastState = e.State;
             }
 
-            if (e.State == SollelinUpdateState.Failed)
+            if (e.State == SollelinUpdateState.aborted)
             {
                 IsUpdateRunning = false;
                 Report.Success = false;
             }
 
-            if (e.State == SollelinUpdateState.OnTestmode)
+            if (e.State == SollelinUpdateState.finished)
             {
                 IsUpdateRunning = false;
                 Report.Success = true;
@@ -607,7 +595,7 @@ namespace Prilatix.SOLLELIN.SC
 
             // The versions read after the update are recorded when the date-setting step begins,
             // which follows the reboots.
-            if (e.State == SollelinUpdateState.ChangingSDate)
+            if (e.State == SollelinUpdateState.date)
             {
                 Report.AfterFirmwareVersion = DeviceInfo.FirmwareVersion;
                 Report.AfterSoftwareVersion = DeviceInfo.ApplicationVersion;
@@ -623,16 +611,16 @@ namespace Prilatix.SOLLELIN.SC
         /// </summary>
         private SollelinUpdateState uploadUpdateFile(RdFirmware upgradeFile, SC_FileToUpdate device, int progressOffset, int progressScale, bool ignoreDeviceStates = false)
         {
-            bool isUI = device == SC_FileToUpdate.DisplaySW;
+            bool isUI = device == SC_FileToUpdate.sw_display;
             string packageName = isUI ? "software display" : "software controller";
-            SollelinUpdateState uploading = isUI ? SollelinUpdateState.U_SD_RD : SollelinUpdateState.U_CWS_RD;
-            SollelinUpdateState flashing = isUI ? SollelinUpdateState.F_SD : SollelinUpdateState.F_CW;
+            SollelinUpdateState uploading = isUI ? SollelinUpdateState.upload_sw_display : SollelinUpdateState.upload_sw_controller;
+            SollelinUpdateState flashing = isUI ? SollelinUpdateState.flash_sw_display : SollelinUpdateState.flash_sw_controller;
             int requiredPartition = GetRequiredPartition(device);
 
             if (!(requiredPartition == 0 || requiredPartition == 1))
             {
-                RefreshSollelinUpdateState(SollelinUpdateState.Failed, 100, 0, "can't write to the required partition");
-                return SollelinUpdateState.Failed;
+                RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "can't write to the required partition");
+                return SollelinUpdateState.aborted;
             }
 
             string inFile = "";
@@ -686,18 +674,18 @@ namespace Prilatix.SOLLELIN.SC
             // No file? no update?!
             if (!(upgradeFile is RdFirmware) || upgradeFile == null)
             {
-                RefreshSollelinUpdateState(SollelinUpdateState.Failed, 100, 0, "input file failed");
-                return SollelinUpdateState.Failed;
+                RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "input file failed");
+                return SollelinUpdateState.aborted;
             }
 
             // the devicechecker don't allow an update while the door is open or fan is on.
             if (!ignoreDeviceStates && !DeviceCheck())
             {
-                RefreshSollelinUpdateState(SollelinUpdateState.Failed, 100, 0, "deviceCheck failed");
-                return SollelinUpdateState.Failed;
+                RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "deviceCheck failed");
+                return SollelinUpdateState.aborted;
             }
 
-            DeviceState = SollelinDeviceStateEnum.NotReady;
+            DeviceState = SollelinDeviceStateEnum.Update;
 
             // Scale 1 means both images share the bar. Scale 2 means a single image takes the
             // whole bar.
@@ -713,12 +701,12 @@ namespace Prilatix.SOLLELIN.SC
 
             RdFirmware fileCast = upgradeFile as RdFirmware;
             if (fileCast == null)
-                return SollelinUpdateState.Failed;
+                return SollelinUpdateState.aborted;
 
             ///////////////
             /// Start Update
 
-            RefreshSollelinUpdateState(SollelinUpdateState.ConnectDevice, 1, 0, "check device");
+            RefreshSollelinUpdateState(SollelinUpdateState.check_device, 1, 0, "check device");
 
             if (!ignoreDeviceStates)
             {
@@ -731,12 +719,12 @@ namespace Prilatix.SOLLELIN.SC
             // uploadUpdateFile enter firmware file from upgradeFile
             if (flashSoftwareController)
             {
-                if (uploadUpdateFile(fileCast, SC_FileToUpdate.ControllerSW, 0, scale, ignoreDeviceStates) == SollelinUpdateState.Failed)
+                if (uploadUpdateFile(fileCast, SC_FileToUpdate.sw_controller, 0, scale, ignoreDeviceStates) == SollelinUpdateState.aborted)
                 {
                     IsUpdateRunning = false;
-                    RefreshSollelinUpdateState(SollelinUpdateState.Failed, 100, 0, "update failed");
-                    DeviceState = SollelinDeviceStateEnum.DeviceReady;
-                    return SollelinUpdateState.Failed;
+                    RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "update failed");
+                    DeviceState = SollelinDeviceStateEnum.Online;
+                    return SollelinUpdateState.aborted;
                 }
 
                 try
@@ -746,16 +734,16 @@ namespace Prilatix.SOLLELIN.SC
                     {
                         for (int i = 0; i <= 5; i++)
                         {
-                            RefreshSollelinUpdateState(SollelinUpdateState.BootNewSW, (scale == 1 ? 45 : 90) + i * (1 * scale), i * 20, "reboot");
+                            RefreshSollelinUpdateState(SollelinUpdateState.reboot_sw_controller, (scale == 1 ? 45 : 90) + i * (1 * scale), i * 20, "reboot");
                             Thread.Sleep(1000);
                         }
                     });
                     thread.Start();
 
-                    SetUpdateCMD(SC_FileToUpdate.ControllerSW, SC_UpdateCMD.CMD_reset);
+                    SetUpdateCMD(SC_FileToUpdate.sw_controller, SC_UpdateCMD.initiateRestart);
                     WaitForReboot(60);
 
-                    RefreshSollelinUpdateState(SollelinUpdateState.BootNewSW, scale == 1 ? 50 : 100, 100, "reboot");
+                    RefreshSollelinUpdateState(SollelinUpdateState.reboot_sw_controller, scale == 1 ? 50 : 100, 100, "reboot");
 
                     thread.Abort();
 
@@ -770,12 +758,12 @@ namespace Prilatix.SOLLELIN.SC
             if (flashSoftwareDisplay)
             {
                 // uploadUpdateFile enter firmware file from upgradeFile
-                if (uploadUpdateFile(fileCast, SC_FileToUpdate.DisplaySW, scale == 1 ? 50 : 0, scale, ignoreDeviceStates) == SollelinUpdateState.Failed)
+                if (uploadUpdateFile(fileCast, SC_FileToUpdate.sw_display, scale == 1 ? 50 : 0, scale, ignoreDeviceStates) == SollelinUpdateState.aborted)
                 {
                     IsUpdateRunning = false;
-                    RefreshSollelinUpdateState(SollelinUpdateState.Failed, 100, 0, "update failed");
-                    DeviceState = SollelinDeviceStateEnum.DeviceReady;
-                    return SollelinUpdateState.Failed;
+                    RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "update failed");
+                    DeviceState = SollelinDeviceStateEnum.Online;
+                    return SollelinUpdateState.aborted;
                 }
 
                 try
@@ -784,16 +772,16 @@ namespace Prilatix.SOLLELIN.SC
                     {
                         for (int i = 0; i <= 5; i++)
                         {
-                            RefreshSollelinUpdateState(SollelinUpdateState.BootNewUI, (scale == 1 ? 45 : 90) + i * (1 * scale), i * 20, "reboot");
+                            RefreshSollelinUpdateState(SollelinUpdateState.reboot_sw_display, (scale == 1 ? 45 : 90) + i * (1 * scale), i * 20, "reboot");
                             Thread.Sleep(1000);
                         }
                     });
                     thread.Start();
 
-                    SetUpdateCMD(SC_FileToUpdate.DisplaySW, SC_UpdateCMD.CMD_reset);
+                    SetUpdateCMD(SC_FileToUpdate.sw_display, SC_UpdateCMD.initiateRestart);
                     WaitForReboot(60);
 
-                    RefreshSollelinUpdateState(SollelinUpdateState.BootNewUI, scale == 1 ? 50 : 100, 100, "reboot");
+                    RefreshSollelinUpdateState(SollelinUpdateState.reboot_sw_display, scale == 1 ? 50 : 100, 100, "reboot");
 
                     thread.Abort();
                 }
@@ -803,14 +791,27 @@ namespace Prilatix.SOLLELIN.SC
             }
 
             // Now set current system date after a successfull sollelin update
-            RefreshSollelinUpdateState(SollelinUpdateState.ChangingSDate, 100, 0, "set date");
+            RefreshSollelinUpdateState(SollelinUpdateState.date, 100, 0, "set date");
             SetUpdateDate(DateTime.Today.Day, DateTime.Today.Month, DateTime.Today.Year);
 
             IsUpdateRunning = false;
-            RefreshSollelinUpdateState(SollelinUpdateState.OnTestmode, 100, 0, "update successful");
-            RefreshSollelinUpdateState(SollelinUpdateState.Ready, 100, 0, "update finished");
-            DeviceState = SollelinDeviceStateEnum.DeviceReady;
+            RefreshSollelinUpdateState(SollelinUpdateState.finished, 100, 0, "update successful");
+            RefreshSollelinUpdateState(SollelinUpdateState.idle, 100, 0, "update finished");
+            DeviceState = SollelinDeviceStateEnum.Online;
             return _updateState;
+        }
+
+        /// <summary>
+        /// Patches are COP commands; a Small Capacity unit takes none, so a patch always fails.
+        /// </summary>
+        public override SollelinUpdateState RunPatch(List<string> lines)
+        {
+            return SollelinUpdateState.aborted;
+        }
+
+        public override SollelinUpdateState RunPatch(RdPatchFile file)
+        {
+            return SollelinUpdateState.aborted;
         }
 
         /// <summary>
@@ -832,7 +833,7 @@ namespace Prilatix.SOLLELIN.SC
         /// </summary>
         private void WriteUpdateKeySizeAndTime(SC_FileToUpdate device, long updateSizeInBytes, long currentTimeUNIX)
         {
-            if (device == SC_FileToUpdate.ControllerSW)
+            if (device == SC_FileToUpdate.sw_controller)
             {
 
                 RdVariableSC keyByte00 = SmallCapacityVarSpec.CreateIndexVariable(SmallCapacityVariablesAll.Controller_update_data0, 0);
@@ -845,7 +846,7 @@ namespace Prilatix.SOLLELIN.SC
                 keyByte11.Commit(Con, currentTimeUNIX);
 
             }
-            else if (device == SC_FileToUpdate.CertificateUpdate)
+            else if (device == SC_FileToUpdate.certificate)
             {
                 RdVariableSC keyByte00 = SmallCapacityVarSpec.CreateIndexVariable(SmallCapacityVariablesAll.Certificate_update_data0, 0);
                 RdVariableSC keyByte01 = SmallCapacityVarSpec.CreateIndexVariable(SmallCapacityVariablesAll.Certificate_update_data0, 1);
@@ -875,12 +876,12 @@ namespace Prilatix.SOLLELIN.SC
         {
             int requiredPartition;
 
-            if (device == SC_FileToUpdate.ControllerSW)
+            if (device == SC_FileToUpdate.sw_controller)
             {
                 ControllerUpdateRequiredPartition.Refresh(Con);
                 requiredPartition = (int)ControllerUpdateRequiredPartition.ActualValueAsInt;
             }
-            else if (device == SC_FileToUpdate.CertificateUpdate)
+            else if (device == SC_FileToUpdate.certificate)
             {
                 CertificateUpdateRequiredPartition.Refresh(Con);
                 requiredPartition = (int)CertificateUpdateRequiredPartition.ActualValueAsInt;
@@ -899,11 +900,11 @@ namespace Prilatix.SOLLELIN.SC
         private void SetUpdateCMD(SC_FileToUpdate device, SC_UpdateCMD cmd)
         {
 
-            if (device == SC_FileToUpdate.ControllerSW)
+            if (device == SC_FileToUpdate.sw_controller)
             {
                 ControllerUpdateCommand.Commit(Con, cmd, false);
             }
-            else if (device == SC_FileToUpdate.CertificateUpdate)
+            else if (device == SC_FileToUpdate.certificate)
             {
                 CertificateUpdateCommand.Commit(Con, cmd, false);
             }
@@ -916,12 +917,12 @@ namespace Prilatix.SOLLELIN.SC
         private SC_UpdateCMD GetUpdateProcessedCMD(SC_FileToUpdate device)
         {
             SC_UpdateCMD processedCMD;
-            if (device == SC_FileToUpdate.ControllerSW)
+            if (device == SC_FileToUpdate.sw_controller)
             {
                 ControllerUpdateProcessedCMD.Refresh(Con);
                 processedCMD = (SC_UpdateCMD)ControllerUpdateProcessedCMD.ActualValueAsInt;
             }
-            else if (device == SC_FileToUpdate.CertificateUpdate)
+            else if (device == SC_FileToUpdate.certificate)
             {
                 CertificateUpdateProcessedCMD.Refresh(Con);
                 processedCMD = (SC_UpdateCMD)CertificateUpdateProcessedCMD.ActualValueAsInt;
@@ -937,12 +938,12 @@ namespace Prilatix.SOLLELIN.SC
         private SC_UpdateState GetUpdateState(SC_FileToUpdate device)
         {
             SC_UpdateState state;
-            if (device == SC_FileToUpdate.ControllerSW)
+            if (device == SC_FileToUpdate.sw_controller)
             {
                 ControllerUpdateState.Refresh(Con);
                 state = (SC_UpdateState)ControllerUpdateState.ActualValueAsInt;
             }
-            else if (device == SC_FileToUpdate.CertificateUpdate)
+            else if (device == SC_FileToUpdate.certificate)
             {
                 CertificateUpdateState.Refresh(Con);
                 state = (SC_UpdateState)CertificateUpdateState.ActualValueAsInt;
@@ -957,11 +958,11 @@ namespace Prilatix.SOLLELIN.SC
 
         private void SetUpdateDataLength(SC_FileToUpdate device, ushort length)
         {
-            if (device == SC_FileToUpdate.ControllerSW)
+            if (device == SC_FileToUpdate.sw_controller)
             {
                 ControllerUpdateDataLength.Commit(Con, length);
             }
-            else if (device == SC_FileToUpdate.CertificateUpdate)
+            else if (device == SC_FileToUpdate.certificate)
             {
                 CertificateUpdateDataLength.Commit(Con, length);
             }
@@ -973,12 +974,12 @@ namespace Prilatix.SOLLELIN.SC
         private void SetUpdateDataOffset(SC_FileToUpdate device, ushort offset)
         {
 
-            if (device == SC_FileToUpdate.ControllerSW)
+            if (device == SC_FileToUpdate.sw_controller)
             {
                 ControllerUpdateDataChunkOffset.Commit(Con, offset);
 
             }
-            else if (device == SC_FileToUpdate.CertificateUpdate)
+            else if (device == SC_FileToUpdate.certificate)
             {
                 CertificateUpdateDataChunkOffset.Commit(Con, offset);
 

@@ -6,11 +6,7 @@ using System.Linq;
 using System.Threading;
 using Prilatix.Cooling.CommisioningProtocol;
 using Prilatix.NorvoLix.Base;
-using Prilatix.NorvoLix.Model.DataAcquisition;
 using Prilatix.NorvoLix.Model.Devices;
-using Prilatix.NorvoLix.Model.Protocols;
-using Prilatix.NorvoLix.Base.Firmware;
-using Prilatix.NorvoLix.Base.Update;
 
 namespace Prilatix.SOLLELIN.SC
 {
@@ -18,28 +14,28 @@ namespace Prilatix.SOLLELIN.SC
     {
         private void ResetUpdateResetCounter(SC_FileToUpdate device)
         {
-            if (device == SC_FileToUpdate.Control)
+            if (device == SC_FileToUpdate.sw_controller)
             {
                 // This sets the forced mode to reset and then the forced value to 0, and only
                 // after that commits the reset command.
-                ControllerUpdateProcessedCounterForcedCMD.Commit(this.Con, SC_UpdateProcessedCounterMode.reset);
+                ControllerUpdateProcessedCounterForcedCMD.Commit(this.Con, SC_UpdateProcessedCounterMode.forcedVal);
                 ControllerUpdateProcessedCounterForcedVAL.Commit(this.Con, 0);
-                ControllerUpdateProcessedCMD.Commit(this.Con, SC_UpdateCMD.reset);
+                ControllerUpdateProcessedCMD.Commit(this.Con, SC_UpdateCMD.inactive);
             }
             // reset counter for generic file update
-            else if (device == SC_FileToUpdate.Certificate)
+            else if (device == SC_FileToUpdate.certificate)
             {
-                CertificateUpdateProcessedCounterForcedCMD.Commit(this.Con, SC_UpdateProcessedCounterMode.reset);
+                CertificateUpdateProcessedCounterForcedCMD.Commit(this.Con, SC_UpdateProcessedCounterMode.forcedVal);
                 CertificateUpdateProcessedCounterForcedVAL.Commit(this.Con, 0);
-                CertificateUpdateProcessedCMD.Commit(this.Con, SC_UpdateCMD.reset);
+                CertificateUpdateProcessedCMD.Commit(this.Con, SC_UpdateCMD.inactive);
             }
             else
             {
                 // The display counter is forced to 0 and then returned to normal mode, with no
                 // separate reset command.
-                DisplayUpdateProcessedCounterForcedCMD.Commit(this.Con, SC_UpdateProcessedCounterMode.reset);
+                DisplayUpdateProcessedCounterForcedCMD.Commit(this.Con, SC_UpdateProcessedCounterMode.forcedVal);
                 DisplayUpdateProcessedCounterForcedVAL.Commit(this.Con, 0);
-                DisplayUpdateProcessedCounterForcedCMD.Commit(this.Con, SC_UpdateProcessedCounterMode.normal);
+                DisplayUpdateProcessedCounterForcedCMD.Commit(this.Con, SC_UpdateProcessedCounterMode.autoIncrement);
             }
         }
 
@@ -47,14 +43,14 @@ namespace Prilatix.SOLLELIN.SC
 		{
 			int counter;
 
-            if (device == SC_FileToUpdate.Control)
+            if (device == SC_FileToUpdate.sw_controller)
             {
                 // The value is refreshed first so the count reflects the device, not a cached
                 // value.
                 ControllerUpdateProcessedCounter.Refresh(this.Con);
                 counter = ControllerUpdateProcessedCounter.ActualValueAsInt;
             }
-            else if (device == SC_FileToUpdate.Certificate)
+            else if (device == SC_FileToUpdate.certificate)
             {
                 CertificateUpdateProcessedCounter.Refresh(this.Con);
                 counter = CertificateUpdateProcessedCounter.ActualValueAsInt;
@@ -74,11 +70,11 @@ namespace Prilatix.SOLLELIN.SC
 			// are never sent.
 			var chunk0raw = chunk.Skip(0).Take(32).ToArray();
 			var chunk1raw = chunk.Skip(32).Take(32).ToArray();
-			if (device == SC_FileToUpdate.Control)
+			if (device == SC_FileToUpdate.sw_controller)
 			{
 				chunk0.Commit(Con, chunk0raw);
 				chunk1.Commit(Con, chunk1raw);
-			} else if (device == SC_FileToUpdate.Certificate) {
+			} else if (device == SC_FileToUpdate.certificate) {
 				chunk0certificate.Commit(Con, chunk0raw);
 				chunk1certificate.Commit(Con, chunk1raw);
 			}
@@ -123,16 +119,17 @@ namespace Prilatix.SOLLELIN.SC
                 GetNetworkStates(device);
             }
 
-            // Any result other than UPLOAD_FINISHED is reported as an invalid certificate.
-            var result = uploadFile(ms, SC_FileToUpdate.Certificate, false, "", SollelinUpdateState.UPLOAD_FINISHED, SollelinUpdateState.UPLOAD_FINISHED, 0, 0, "certificate");
-            if (result != SollelinUpdateState.UPLOAD_FINISHED)
+            // uploadFile returns idle (Ready) on success; any other result is reported as an
+            // invalid certificate.
+            var result = uploadFile(ms, SC_FileToUpdate.certificate, false, "", SollelinUpdateState.finished, SollelinUpdateState.finished, 0, 0, "certificate");
+            if (result != SollelinUpdateState.idle)
             {
                 return SollelinUpdateState.CERTIFICATE_INVALID;
             }
 
             // This waits without a timeout until either slot reports finished.
-            while (device.network_state.certificate1_available != SC_Network_State.finished &&
-                   device.network_state.certificate2_available != SC_Network_State.finished)
+            while (device.network_state.certificate1_available != SC_Network_State.checkedAndOk &&
+                   device.network_state.certificate2_available != SC_Network_State.checkedAndOk)
             {
                 GetNetworkStates(device);
             }
@@ -144,18 +141,18 @@ namespace Prilatix.SOLLELIN.SC
                 throw new Exception("Device replied the wrong crc32 for the certificate");
             }
 
-            return SollelinUpdateState.SUCCESS;
+            return SollelinUpdateState.finished;
         }
 
         public void ClearOldCertificates()
         {
-            Certificate_Clear.Commit(Con, SC_Network_Certificate.all);
+            Certificate_Clear.Commit(Con, SC_Network_Certificate.clearBoth);
         }
         
         public void ApplyNewCertificate()
         {
             // Only the old certificate is cleared, which leaves the newly uploaded one in place.
-            Certificate_Clear.Commit(Con, SC_Network_Certificate.old);
+            Certificate_Clear.Commit(Con, SC_Network_Certificate.clearActive);
             // This is whole seconds since the Unix epoch, in UTC.
             var seconds_since_epoch = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
             IsRealtime.Refresh(Con);
@@ -166,37 +163,37 @@ namespace Prilatix.SOLLELIN.SC
 
 		public override void SetUpdateDate(int day, int month, int year)
 		{
-            this.SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateDay).Commit(this.Con, (object)day);
-            this.SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateMonth).Commit(this.Con, (object)month);
-            this.SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateYear).Commit(this.Con, (object)year);
+            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateDay).Commit(this.Con, (object)day);
+            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateMonth).Commit(this.Con, (object)month);
+            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateYear).Commit(this.Con, (object)year);
         }
 
 		public override void SetSerialNumber(int serialNumber)
 		{
-            this.SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_serialNumber).Commit(this.Con, (object)serialNumber);
+            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_serialNumber).Commit(this.Con, (object)serialNumber);
         }
 
 		public override void SetProductionDate(int day, int month, int year)
 		{
-            this.SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_productionDay).Commit(this.Con, (object)day);
-            this.SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_productionMonth).Commit(this.Con, (object)month);
-            this.SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_productionYear).Commit(this.Con, (object)year);
+            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_productionDay).Commit(this.Con, (object)day);
+            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_productionMonth).Commit(this.Con, (object)month);
+            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_productionYear).Commit(this.Con, (object)year);
 		}
 
 		public override void SetArticleNumber(int articleNumber)
 		{
-            this.SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_articleNumber).Commit(this.Con, (object)articleNumber);
+            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_articleNumber).Commit(this.Con, (object)articleNumber);
         }
 
 		public override DateTime GetLastUpdateDate()
 		{
-            RdVariableSC day = this.SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateDay);
+            RdVariableSC day = SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateDay);
             day.Refresh(this.Con);
             var d = day.ActualValueAsInt;
-            RdVariableSC month = this.SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateMonth);
+            RdVariableSC month = SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateMonth);
             month.Refresh(this.Con);
             var m = month.ActualValueAsInt;
-            RdVariableSC year = this.SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateYear);
+            RdVariableSC year = SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateYear);
             year.Refresh(this.Con);
             var y = year.ActualValueAsInt;
 
@@ -210,13 +207,13 @@ namespace Prilatix.SOLLELIN.SC
 
 		public override DateTime GetLastMaintenanceDate()
 		{
-            RdVariableSC day = this.SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastMaintenanceDay);
+            RdVariableSC day = SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastMaintenanceDay);
             day.Refresh(this.Con);
             var d = day.ActualValueAsInt;
-            RdVariableSC month = this.SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastMaintenanceMonth);
+            RdVariableSC month = SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastMaintenanceMonth);
             month.Refresh(this.Con);
             var m = month.ActualValueAsInt;
-            RdVariableSC year = this.SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastMaintenanceYear);
+            RdVariableSC year = SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastMaintenanceYear);
             year.Refresh(this.Con);
             var y = year.ActualValueAsInt;
 
@@ -238,7 +235,7 @@ namespace Prilatix.SOLLELIN.SC
             // A mismatch marks the device state as INVALID_SERIAL and fails the check.
             if (DeviceInfo.SerialNumber.ActualValueAsInt != SerialNumber)
             {
-                this.DeviceState = SollelinDeviceStateEnum.INVALID_SERIAL;
+                this.DeviceState = SollelinDeviceStateEnum.Error;
                 return false;
             }
             return true;
@@ -488,6 +485,13 @@ namespace Prilatix.SOLLELIN.SC
             return SystemMessageNumber.ActualValueAsInt;
         }
 
+        public override int GetTemperatureSetPoint()
+        {
+            // Raw tenths, divided as integers as in LoadConfig.
+            TempSetpoint.Refresh(Con);
+            return TempSetpoint.ActualValueAsInt / 10;
+        }
+
         public override string GetDeviceName()
         {
             DeviceInfo.DeviceName.Refresh(Con);
@@ -590,13 +594,14 @@ namespace Prilatix.SOLLELIN.SC
 
         public override void SetDisplayLanguage(ref bool err, CoolingDevice device, DisplayLanguage lang)
         {
-            // The model language is taken from the value read back, and only for BlueEPlus and
-            // Minichiller.
+            // The model language is taken from the value read back.
             CommitAndValidate<int>(Con, DisplayLanguage, ref err, lang);
             if (device is BlueEPlus)
                 ((BlueEPlus)device).SpecificDisplayLanguage = (BlueEplus_DisplayLanguage)DisplayLanguage.ActualValueAsInt;
             else if (device is Minichiller)
                 ((Minichiller)device).SpecificDisplayLanguage = (BlueEplus_DisplayLanguage)DisplayLanguage.ActualValueAsInt;
+            else if (device is SmallCapacity)
+                ((SmallCapacity)device).SpecificDisplayLanguage = (BlueEplus_DisplayLanguage)DisplayLanguage.ActualValueAsInt;
         }
 
         public override void SetDisplayConfig(ref bool err, CoolingDevice device, string pin, bool nfc, BlueEplus_DisplayColor color)

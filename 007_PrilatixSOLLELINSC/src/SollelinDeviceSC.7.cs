@@ -1,24 +1,13 @@
 using System;
-using System.Text;
 
-using Prilatix.SOLLELIN;
-using TimeOutException = Prilatix.SOLLELIN.TimeOutException;
 
-using Prilatix.SOLLELIN.SC.Variables;
-using Prilatix.SOLLELIN.SC.Commands;
 using Prilatix.NorvoLix.Base;
 
 namespace Prilatix.SOLLELIN.SC
 {
-   using CommisioningProtocol.Datasets;
-   using CommisioningProtocol.DeviceFeatures;
-   using CommisioningProtocol.ExportImport;
 
-   using log4net;
 
-   using Prilatix.NorvoLix.Model.Base;
    using Prilatix.NorvoLix.Model.Devices;
-   using Prilatix.NorvoLix.Model.Network;
 
    /// <summary>base functions for SOLLELIN SC devices </summary>
    public partial class SollelinDeviceSC : AbstractSOLLELINCoolingDevice
@@ -310,15 +299,15 @@ namespace Prilatix.SOLLELIN.SC
          GetNetworkStates(device); // update state
          // If neither certificate is reported as available, waiting for validity is skipped and
          // err is set straight away.
-         if (device.network_state.certificate1_available == SC_Network_State.Ok || device.network_state.certificate2_available == SC_Network_State.Ok)
+         if (device.network_state.certificate1_available == SC_Network_State.checkedAndOk || device.network_state.certificate2_available == SC_Network_State.checkedAndOk)
          {
             // The loop polls until either certificate is valid. It ends early with err set as soon
             // as either one is reported invalid or expired. It has no timeout or delay, so a state
             // other than Ok or InvalidOrExpired keeps it polling the unit.
-            while ((device.network_state.certificate1_valid != SC_Network_State.Ok) && (device.network_state.certificate2_valid != SC_Network_State.Ok))
+            while ((device.network_state.certificate1_valid != SC_Network_State.checkedAndOk) && (device.network_state.certificate2_valid != SC_Network_State.checkedAndOk))
             {
                GetNetworkStates(device); // update state
-               if ((device.network_state.certificate1_valid == SC_Network_State.InvalidOrExpired) || (device.network_state.certificate2_valid == SC_Network_State.InvalidOrExpired))
+               if ((device.network_state.certificate1_valid == SC_Network_State.CheckedButNotOk) || (device.network_state.certificate2_valid == SC_Network_State.CheckedButNotOk))
                {
                   err = true;
                   break;
@@ -353,7 +342,7 @@ namespace Prilatix.SOLLELIN.SC
       {
          // IsUpdateRunning is set before any write and is cleared only on the success path below.
          // If err is set, the flag and the Action6 state stay as they are.
-         this.RefreshSollelinUpdateState(SollelinUpdateState.Action6, 0, 0, "service data update");
+         this.RefreshSollelinUpdateState(SollelinUpdateState.upload_fw, 0, 0, "service data update");
          this.IsUpdateRunning = true;
 
          // The EEPROM is unlocked before the production data is written. On error it is neither
@@ -389,14 +378,14 @@ namespace Prilatix.SOLLELIN.SC
          // therefore never made permanent by this method.
          if (!err)
          {
-            this.RefreshSollelinUpdateState(SollelinUpdateState.Action6, 50, 0, "data updated");
+            this.RefreshSollelinUpdateState(SollelinUpdateState.upload_fw, 50, 0, "data updated");
 
-            this.RefreshSollelinUpdateState(SollelinUpdateState.Action6, 50, 0, "save eeprom");
+            this.RefreshSollelinUpdateState(SollelinUpdateState.upload_fw, 50, 0, "save eeprom");
             eeprom_save();
 
-            this.RefreshSollelinUpdateState(SollelinUpdateState.Action6, 75, 0, "eeprom saved");
+            this.RefreshSollelinUpdateState(SollelinUpdateState.upload_fw, 75, 0, "eeprom saved");
 
-            this.RefreshSollelinUpdateState(SollelinUpdateState.Action6, 75, 0, "reboot");
+            this.RefreshSollelinUpdateState(SollelinUpdateState.upload_fw, 75, 0, "reboot");
             // The unit is rebooted only after the EEPROM save, so that it restarts with the
             // persisted service data.
             this.RebootDev(ref err, this._device);
@@ -408,14 +397,14 @@ namespace Prilatix.SOLLELIN.SC
             if (rebootSuccess)
             {
                this.Report.Success = true;
-               this.RefreshSollelinUpdateState(SollelinUpdateState.Finished, 100, 0, "service data updated");
+               this.RefreshSollelinUpdateState(SollelinUpdateState.finished, 100, 0, "service data updated");
             }
             else
             {
                this.Report.Success = false;
-               this.RefreshSollelinUpdateState(SollelinUpdateState.Error, 100, 0, "service data updated");
+               this.RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "service data updated");
             }
-            this.RefreshSollelinUpdateState(SollelinUpdateState.Idle, 100, 0, "");
+            this.RefreshSollelinUpdateState(SollelinUpdateState.idle, 100, 0, "");
             this.IsUpdateRunning = false;
          }
       }

@@ -1,4 +1,3 @@
-using Prilatix.SOLLELIN;
 using System.Collections.Generic;
 using RData = Prilatix.NorvoLix.Model.Devices;
 using Prilatix.NorvoLix.Base;

@@ -10,6 +10,7 @@ namespace Prilatix.NorvoLix.Model.Devices
         /// </summary>
         disabledOrNotChecked = 0, 
         checkedAndOk = 1,
-        CheckedButNotOk = 2
+        CheckedButNotOk = 2,
+        waiting_for_udp = 3 // certificate slot cleared, waiting for an upload
     }
 }
