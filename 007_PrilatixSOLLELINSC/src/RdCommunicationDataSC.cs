@@ -116,11 +116,17 @@ namespace Prilatix.SOLLELIN.SC
                 Array.Copy(bytes, array, bytes.Length);
                 new ReqPresetMultipleRegisterSC(array, this.VarAddress).Send<ReqPresetMultipleRegisterSC>(connection, retry);
             }
-            else if (this.RegisterType != MopRegisterType.InputRegister && value.GetType().IsArray && (this.ControllerDataType == MopDataType.float32 || this.ControllerDataType == MopDataType.uint32))
+            else if (this.RegisterType != MopRegisterType.InputRegister && value.GetType().IsArray && this.ControllerDataType == MopDataType.float32)
             {
-                // An array given for a FLOAT_32 or UINT_32 register is sent as the raw bytes of
-                // each uint, in BitConverter byte order.
+                // An array given for a FLOAT_32 register is sent as the raw bytes of each uint, in
+                // BitConverter byte order.
                 new ReqPresetMultipleRegisterSC(((uint[])value).SelectMany((uint i) => { return BitConverter.GetBytes(i); }).ToArray(), this.VarAddress).Send<ReqPresetMultipleRegisterSC>(connection, retry);
+            }
+            else if (this.RegisterType != MopRegisterType.InputRegister && value is uint[] && this.ControllerDataType == MopDataType.uint32)
+            {
+                // A uint array for a UINT_32 register (an upload chunk) goes out as consecutive
+                // big-endian words.
+                new ReqPresetMultipleRegisterSC(((uint[])value).SelectMany(Mop.UInt32ToBytes).ToArray(), this.VarAddress).Send<ReqPresetMultipleRegisterSC>(connection, retry);
             }
             else if (this.RegisterType != MopRegisterType.InputRegister && (this.ControllerDataType == MopDataType.float32 || this.ControllerDataType == MopDataType.int32 || this.ControllerDataType == MopDataType.mac48 || this.ControllerDataType == MopDataType.uint32))
             {

@@ -281,7 +281,7 @@ namespace Prilatix.SOLLELIN.SC
         /// The handler fires only on an actual change. It is raised before the field is updated, so
         /// a handler still reads the old value.
         /// </summary>
-        public SollelinDeviceStateEnum DeviceState
+        public override SollelinDeviceStateEnum DeviceState
         {
             get { return _deviceState; }
             set
@@ -293,7 +293,7 @@ namespace Prilatix.SOLLELIN.SC
                 _deviceState = value;
             }
         }
-        public event EventHandler<SollelinDeviceStateEventArgs> DeviceStateHandler;
+        public override event EventHandler<SollelinDeviceStateEventArgs> DeviceStateHandler;
 
         #region Connection
 

@@ -113,8 +113,8 @@ namespace Prilatix.SOLLELIN.SC
             ClearOldCertificates();
             GetNetworkStates(device);
             // wait until the device is ready to receive a smallest certificate
-            while (device.network_state.certificate1_available != SC_Network_State.waiting_for_udp &&
-                    device.network_state.certificate2_available != SC_Network_State.waiting_for_udp)
+            while (device.network_state.certificate1_available != SC_Network_State.disabledOrNotChecked &&
+                    device.network_state.certificate2_available != SC_Network_State.disabledOrNotChecked)
             {
                 GetNetworkStates(device);
             }
@@ -623,12 +623,12 @@ namespace Prilatix.SOLLELIN.SC
 
             if (debug)
             {
-                // The forced mode applies only in debug. Otherwise the light bar is forced Off.
+                // The forced mode applies only in debug. Otherwise no mode is forced (Auto).
                 CommitAndValidate<int>(Con, LightBar_forceStatus_Test, ref err, mode);
             }
             else
             {
-                CommitAndValidate<int>(Con, LightBar_forceStatus_Test, ref err, SmallCapacity_LED_forceMode.Off);
+                CommitAndValidate<int>(Con, LightBar_forceStatus_Test, ref err, SmallCapacity_LED_forceMode.Auto);
             }
 
             // The light bar colour code is the display colour minus 10, and 10 is added back on
@@ -652,7 +652,7 @@ namespace Prilatix.SOLLELIN.SC
 
             // Supply-temperature regulation writes the outlet setpoint, and every other mode
             // writes the inside setpoint.
-            if (mode == RegulationMode.ControlledParameterIsSupplyTemperature)
+            if (mode == RegulationMode.ExpulsionTemp)
             {
                 CommitAndValidate<int>(Con, TempOutletSetpoint, ref err, setpoint * 10);
                 device.TemperatureSetpoint = TempOutletSetpoint.ActualValueAsInt / 10;
@@ -673,7 +673,7 @@ namespace Prilatix.SOLLELIN.SC
 
             // Only inside-temperature mode writes a setpoint here. Other modes write only the max
             // offset.
-            if (mode == RegulationMode.ControlledParameterIsInsideTemperature)
+            if (mode == RegulationMode.InnerTemp)
             {
                 CommitAndValidate<int>(Con, TempSetpoint, ref err, setpoint * 10);
                 device.TemperatureSetpoint = TempSetpoint.ActualValueAsInt / 10;

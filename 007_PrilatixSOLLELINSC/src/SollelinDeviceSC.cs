@@ -23,7 +23,7 @@ namespace Prilatix.SOLLELIN.SC
             CloseConnection();
         }
         
-        public RdUpdateReport Report
+        public override RdUpdateReport Report
         {
             get
             {

@@ -10,7 +10,6 @@ namespace Prilatix.NorvoLix.Model.Devices
         /// </summary>
         disabledOrNotChecked = 0, 
         checkedAndOk = 1,
-        CheckedButNotOk = 2,
-        waiting_for_udp = 3 // certificate slot cleared, waiting for an upload
+        CheckedButNotOk = 2
     }
 }
