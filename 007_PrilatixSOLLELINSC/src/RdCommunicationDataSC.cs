@@ -1,6 +1,5 @@
 using Prilatix.Cooling.CommisioningProtocol;
 using Prilatix.Cooling.CommisioningProtocol.Requests;
-using Prilatix.Cooling.CommisioningProtocol.Responses;
 using System;
 using System.Linq;
 using System.Text;
@@ -122,6 +121,12 @@ namespace Prilatix.SOLLELIN.SC
                 // An array given for a FLOAT_32 register is sent as the raw bytes of each uint, in
                 // BitConverter byte order.
                 new ReqPresetMultipleRegisterSC(((uint[])value).SelectMany((uint i) => { return BitConverter.GetBytes(i); }).ToArray(), this.VarAddress).Send<ReqPresetMultipleRegisterSC>(connection, retry);
+            }
+            else if (this.RegisterType != MopRegisterType.InputRegister && value is uint[] && this.ControllerDataType == MopDataType.uint32)
+            {
+                // A uint array for a UINT_32 register (an upload chunk) goes out as consecutive
+                // big-endian words.
+                new ReqPresetMultipleRegisterSC(((uint[])value).SelectMany(Mop.UInt32ToBytes).ToArray(), this.VarAddress).Send<ReqPresetMultipleRegisterSC>(connection, retry);
             }
             else if (this.RegisterType != MopRegisterType.InputRegister && (this.ControllerDataType == MopDataType.float32 || this.ControllerDataType == MopDataType.int32 || this.ControllerDataType == MopDataType.mac48 || this.ControllerDataType == MopDataType.uint32))
             {
