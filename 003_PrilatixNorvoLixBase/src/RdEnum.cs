@@ -112,6 +112,10 @@ namespace Prilatix.NorvoLix.Base
         /// An uploaded certificate was refused
         /// </summary>
         CERTIFICATE_INVALID,
+        /// <summary>
+        /// An update is complete and an external part's update follows
+        /// </summary>
+        UPDATE_COMPLETE_WITH_EXTERN,
     }
 
     /// <summary>Definition of RdFile Files</summary>

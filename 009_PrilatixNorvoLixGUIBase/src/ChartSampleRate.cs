@@ -7,6 +7,7 @@ namespace Prilatix.NorvoLix.GUI.Base
   {
     Daily,
     Hourly,
-    Live
+    Live,
+    Monthly
   }
 }

@@ -12,7 +12,8 @@ namespace Prilatix.NorvoLix.Model.Devices
         kW2 = 7,
         kW2_5 = 8,
         kW4 = 11,
-        kW6 = 13
+        kW6 = 13,
+        MINICHILLER
     }
     /// <summary>
     /// Same members as DeviceVariant with different numbers; VariantMapper relies on the member

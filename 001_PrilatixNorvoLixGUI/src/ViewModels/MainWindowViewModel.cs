@@ -316,7 +316,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 Application.Current.Dispatcher.Invoke(() => { CommandManager.InvalidateRequerySuggested(); });
 
                 // Request values from device but not in demo mode
-                if (Mode != CommunicationMode.Demo)
+                if (Mode != CommunicationMode.Offline)
                     NorvoLixCommunicator.Instance.Synchronize(SelectedDevice.Device, DeviceDataType.Default, _progressItem);
             }
 
@@ -357,11 +357,11 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
             CurrentPage = NorvoLixPage.Error;
             // The mode is remembered only the first time. Repeated losses then do not overwrite
-            // the real mode with Demo. When the connection comes back,
+            // the real mode with Offline. When the connection comes back,
             // OnEventHandler(ConnectionMessage) restores it.
             if (ModeBefore == CommunicationMode.None)
                 ModeBefore = Mode;
-            Mode = CommunicationMode.Demo;
+            Mode = CommunicationMode.Offline;
 
 
         }
@@ -516,7 +516,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         Transfer = TransferState.Success;
                     }).Start();
                 },
-                new Func<object, bool>(_ => AppMenuActive && SelectedDevice != null && SelectedDevice.Device != null && Mode != CommunicationMode.Demo));
+                new Func<object, bool>(_ => AppMenuActive && SelectedDevice != null && SelectedDevice.Device != null && Mode != CommunicationMode.Offline));
 
         public ICommand GoToStartCommand => new RelayCommand(
                 _ =>

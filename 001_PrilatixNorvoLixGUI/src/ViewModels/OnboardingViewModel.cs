@@ -728,9 +728,9 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         memory.Seek(0, SeekOrigin.Begin);    //Virtually reset the stream to the beginning
                         // MQTT_Servercertificate
                         var result_ = NorvoLixCommunicator.Instance.uploadFile(memory, SC_FileToUpdate.certificate, dialog.FileName);
-                        // Only an expired certificate counts as failure. Every other update state
+                        // Only a refused certificate counts as failure. Every other update state
                         // returned by the upload is reported as success.
-                        if (result_ == SollelinUpdateState.CERTIFICATE_EXPIRED)
+                        if (result_ == SollelinUpdateState.CERTIFICATE_INVALID)
                         {
                             Transfer = TransferState.Error;
                         }
@@ -976,9 +976,9 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                             // The CA text from the response is sent to the device as UTF-8 bytes.
                             MemoryStream certificateFile = new MemoryStream(Encoding.UTF8.GetBytes(responseFromJson.ca));
                             var result_ = NorvoLixCommunicator.Instance.UpdateCertificate(certificateFile, (SmallCapacity)SelectedDevice.Device);
-                            // The certificate is written before the parameters, so an expired
+                            // The certificate is written before the parameters, so a refused
                             // certificate stops the run before any parameter reaches the device.
-                            if(result_ == SollelinUpdateState.CERTIFICATE_EXPIRED)
+                            if(result_ == SollelinUpdateState.CERTIFICATE_INVALID)
                             {
                                 Transfer = TransferState.Error;
                                 return;
@@ -1085,8 +1085,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             _mqtt_enable = null;
             _mqtt_status = null;
             _mqtt_port = null;
-            // Clearing to null makes the getter load the device value. The initial MQTT_SSL and
-            // USE_HOSTNAME field defaults apply only until the first reset.
+            // Clearing to null makes the getter load the device value. The initial TLS and
+            // hostname field defaults apply only until the first reset.
             _mqtt_protocol = null;
             _mqtt_hostname = null;
             _mqtt_ipv4 = new byte[4];

@@ -54,7 +54,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
     public override void ResetPage()
     {
       Progress = true;
-      CommunicationMode = CommunicationMode.Wifi;
+      CommunicationMode = CommunicationMode.USB;
       StartDeviceDiscovery();
     }
 
@@ -213,9 +213,9 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         //switch to previously used connection mode if only local conenction has been selected
         //workaround to prevent local connection as the user would be stuck as soon local connection has been selected therefore
         //disabling the interface for discovery
-        if (this.CommunicationMode == CommunicationMode.Local)
+        if (this.CommunicationMode == CommunicationMode.Offline)
         {
-          // Restores the last non-Local mode so this pass does not search with Local.
+          // Restores the last non-Offline mode so this pass does not search with Offline.
           this.CommunicationMode = this._oldComMode;
         }
         else
@@ -265,8 +265,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             }
             else if (coolingDeviceItems.Count == 0)
             {
-              // No devices found switches to Local; the next pass swaps back to the previous mode.
-              this.CommunicationMode = CommunicationMode.Local;
+              // No devices found switches to Offline; the next pass swaps back to the previous mode.
+              this.CommunicationMode = CommunicationMode.Offline;
             }
 
             // Devices with no article number are hidden, since the overview loads its static data

@@ -229,71 +229,71 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             else
                 Progress = e.Progress;
 
-            // The state-to-bar mapping is fixed by this switch. For example, UPDATE_TCUSER feeds
-            // ProgressRsw and Restart feeds ProgressRcontroller. States not listed here only
-            // update the overall Progress.
+            // The state-to-bar mapping is fixed by this switch. For example, reboot_sw feeds
+            // ProgressRsw and reboot_sw_controller feeds ProgressRcontroller. States not listed
+            // here only update the overall Progress.
             switch (e.State)
             {
-                case SollelinUpdateState.UPDATE_SSW:
+                case SollelinUpdateState.upload_sw:
                     ProgressUsw = e.SubProgress;
                     break;
 
-                case SollelinUpdateState.UPDATE_STBSW:
+                case SollelinUpdateState.flash_sw:
                     ProgressFsw = e.SubProgress;
                     break;
 
-                case SollelinUpdateState.UPDATE_TCUSER:
+                case SollelinUpdateState.reboot_sw:
                     ProgressRsw = e.SubProgress;
                     break;
 
-                case SollelinUpdateState.UPDATE_SFW:
+                case SollelinUpdateState.upload_fw:
                     ProgressUfw = e.SubProgress;
                     break;
 
-                case SollelinUpdateState.UPDATE_STBFW:
+                case SollelinUpdateState.flash_fw:
                     ProgressFfw = e.SubProgress;
                     break;
 
-                case SollelinUpdateState.UPDATE_TCFW:
+                case SollelinUpdateState.reboot_fw:
                     ProgressRfw = e.SubProgress;
                     break;
 
-                case SollelinUpdateState.UPDATE_CSW:
+                case SollelinUpdateState.upload_sw_controller:
                     ProgressUcontroller = e.SubProgress;
                     break;
 
-                case SollelinUpdateState.UPDATE_DSW:
+                case SollelinUpdateState.upload_sw_display:
                     ProgressUdisplay = e.SubProgress;
                     break;
 
-                case SollelinUpdateState.UPDATE_DSW_TC:
+                case SollelinUpdateState.reboot_sw_display:
                     ProgressRdisplay = e.SubProgress;
                     break;
 
-                case SollelinUpdateState.UPDATE_DSW_TB:
+                case SollelinUpdateState.flash_sw_display:
                     ProgressFdisplay = e.SubProgress;
                     break;
 
-                case SollelinUpdateState.UPDATE_TBUSER:
+                case SollelinUpdateState.flash_sw_controller:
                     ProgressFcontroller = e.SubProgress;
                     break;
 
-                case SollelinUpdateState.Restart:
+                case SollelinUpdateState.reboot_sw_controller:
                     ProgressRcontroller = e.SubProgress;
                     break;
 
                 // Leaves the page locked until the next event. Setting the state here does not
                 // clear _isUpdating; that happens only inside PublishUpdateFinished.
-                case SollelinUpdateState.UPDATE_SUCCESSFUL:
+                case SollelinUpdateState.finished:
                     UpdateState = ErrorStates.UpdateSuccessful;
                     // Runs synchronously on the captured dispatcher, so the IsUpdating message is
                     // published on that thread. The progress thread blocks until it finishes.
                     _dispatcherObject.Invoke(PublishUpdateFinished);
                     break;
 
-                // UPDATE_COMPLETE is shown as a warning rather than a success, but it ends the
+                // aborted is shown as a warning rather than a success, but it ends the
                 // update in the same way.
-                case SollelinUpdateState.UPDATE_COMPLETE:
+                case SollelinUpdateState.aborted:
                     UpdateState = ErrorStates.UpdateWarning;
                     _dispatcherObject.Invoke(PublishUpdateFinished);
                     break;
