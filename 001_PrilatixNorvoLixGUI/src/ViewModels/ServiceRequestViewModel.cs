@@ -214,7 +214,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                                 request.ServiceHubEmail = _settings.ServiceContact.Mail;
                                 request.XmlData = serializedSettings.ToString();
                                 request.BinaryFilePath = filePath;
-                                request.CallWebService("http://203.0.113.10/api/enquiry");
+                                request.CallWebService(System.Configuration.ConfigurationManager.AppSettings["ServiceRequestAddress"] ?? "http://203.0.113.10/api/enquiry");
                             }
                             catch (Exception ex)
                             {
