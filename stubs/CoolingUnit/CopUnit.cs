@@ -50,7 +50,9 @@ namespace CoolingUnit
                 Load(v, seed.Value);
                 vars.Add(v);
                 byName[v.Name] = v;
-                byIndex[v.Index] = v;
+                // A char array takes one index per character.
+                for (uint i = 0; i < Math.Max(1, v.Type == 9 ? v.MaxLength : 1); i++)
+                    byIndex[v.Index + i] = v;
             }
         }
 
@@ -91,14 +93,16 @@ namespace CoolingUnit
                 case 0x0B: // value by index
                     {
                         Var v;
-                        if (d.Length < 4 || !byIndex.TryGetValue((uint)((d[2] << 8) | d[3]), out v)) return Status(NotFound);
-                        return Reply(cmd, Be32(v.Index).Concat(Encode(v)).ToArray());
+                        uint index = (uint)((d[2] << 8) | d[3]);
+                        if (d.Length < 4 || !byIndex.TryGetValue(index, out v)) return Status(NotFound);
+                        return Reply(cmd, Be32(index).Concat(Encode(v, (int)(index - v.Index))).ToArray());
                     }
                 case 0x0A: // set value by index
                     {
                         Var v;
-                        if (d.Length < 5 || !byIndex.TryGetValue((uint)((d[2] << 8) | d[3]), out v)) return Status(NotFound);
-                        return Status(Write(v, d.Skip(4).ToArray()));
+                        uint index = (uint)((d[2] << 8) | d[3]);
+                        if (d.Length < 5 || !byIndex.TryGetValue(index, out v)) return Status(NotFound);
+                        return Status(Write(v, (int)(index - v.Index), d.Skip(4).ToArray()));
                     }
                 case 0x01: // select file
                     selected = Encoding.ASCII.GetString(d);
@@ -163,7 +167,7 @@ namespace CoolingUnit
             return (int)Math.Min(100, (DateTime.Now - start).TotalMilliseconds * 100 / totalMs);
         }
 
-        byte Write(Var v, byte[] value)
+        byte Write(Var v, int element, byte[] value)
         {
             if (v.Name.StartsWith("Prilatix.dut.write.eepromDevice.") && Get("Prilatix.dut.write.pinCode") != PinCode)
                 return AccessError;
@@ -178,8 +182,9 @@ namespace CoolingUnit
                 case 7: v.Int = ReadBe32(value, 0); break;
                 case 8: v.Real = BitConverter.ToSingle(value, 0); break;
                 case 9:
-                    var text = Encoding.UTF8.GetString(value).TrimEnd('\0');
-                    if (v.MaxLength > 0 && value.Length > v.MaxLength) return ParameterInvalid;
+                    // Written from the addressed character on.
+                    var text = v.Text.Substring(0, Math.Min(element, v.Text.Length)) + Encoding.UTF8.GetString(value).TrimEnd('\0');
+                    if (v.MaxLength > 0 && Encoding.UTF8.GetByteCount(text) > v.MaxLength) return ParameterInvalid;
                     v.Text = text;
                     break;
             }
@@ -279,7 +284,7 @@ namespace CoolingUnit
             savedEeprom = null;
         }
 
-        byte[] Encode(Var v)
+        byte[] Encode(Var v, int element)
         {
             switch (v.Type)
             {
@@ -293,11 +298,9 @@ namespace CoolingUnit
                     return BitConverter.GetBytes(v.Real).Concat(new[] { (byte)v.Type }).ToArray();
                 case 9:
                     {
-                        // The text, NUL-padded to at least four bytes; the type byte sits at data[8].
+                        // One character of the array at data[4], 0 past the end of the text.
                         var text = Encoding.UTF8.GetBytes(v.Text);
-                        var padded = new byte[Math.Max(4, v.MaxLength)];
-                        Array.Copy(text, padded, Math.Min(text.Length, padded.Length));
-                        return padded.Take(4).Concat(new byte[] { 9 }).Concat(padded.Skip(4)).ToArray();
+                        return new byte[] { element < text.Length ? text[element] : (byte)0, 0, 0, 0, 9 };
                     }
                 default:
                     return new byte[] { 0, 0, 0, (byte)v.Int, (byte)v.Type };
