@@ -54,8 +54,24 @@ namespace Prilatix.SOLLELIN {
         /// </summary>
         public override object Refresh(IConnection connection) {
             if (!this.FindIndex(connection)) return null;
+            if (this.ControllerDataType == CopDataType.V_CHARARRAY) return this.RefreshText(connection);
             var value = new ReqValue(this.variableIndex).Send<ReqValue>(connection);
             return value.Success ? value.Value : null;
+        }
+
+        /// <summary>
+        /// A char array holds one character at each index from its own on, as ReqValue reads a
+        /// single character; the text ends at a 0 or after MaxDataLength characters.
+        /// </summary>
+        private string RefreshText(IConnection connection) {
+            var text = new System.Text.StringBuilder();
+            for (uint i = 0; i < this.MaxDataLength; i++) {
+                var value = new ReqValue(this.variableIndex + i).Send<ReqValue>(connection);
+                if (!value.Success) return i == 0 ? null : text.ToString();
+                if ((char)value.Value == 0) break;
+                text.Append((char)value.Value);
+            }
+            return text.ToString();
         }
 
         public override void Commit(IConnection connection, object value) {
