@@ -349,6 +349,7 @@ namespace Prilatix.SOLLELIN.SC
     public static Dictionary<SmallCapacityVariablesAll, Tuple<ushort, MopDataType, MopRegisterType>> BlueECDataIndex = new Dictionary<SmallCapacityVariablesAll, Tuple<ushort, MopDataType, MopRegisterType>>
     {
       { SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_systemMessageId,                                               new Tuple<ushort, MopDataType, MopRegisterType>(4093, MopDataType.uint16, MopRegisterType.InputRegister) },
+      { SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_systemMessageResetCmd,                                     new Tuple<ushort, MopDataType, MopRegisterType>(5126, MopDataType.uint16, MopRegisterType.HoldingRegister) },
       { SmallCapacityVariablesAll.Read_Eventlog_Timestamp1,                                                               new Tuple<ushort, MopDataType, MopRegisterType>(473, MopDataType.uint32, MopRegisterType.InputRegister) },
       { SmallCapacityVariablesAll.Read_Eventlog_Code1,                                                                    new Tuple<ushort, MopDataType, MopRegisterType>(489, MopDataType.uint16_t, MopRegisterType.InputRegister) },
       { SmallCapacityVariablesAll.Read_History_Data1,                                                                     new Tuple<ushort, MopDataType, MopRegisterType>(604, MopDataType.uint16_t, MopRegisterType.InputRegister) },

@@ -1,6 +1,3 @@
-using Prilatix.NorvoLix.Base;
-using Prilatix.NorvoLix.Base.Diagnostics;
-using Prilatix.NorvoLix.Base.StaticDeviceData;
 using Prilatix.NorvoLix.Communication;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.NorvoLix.GUI.Base.DataItems;
@@ -8,8 +5,6 @@ using Prilatix.NorvoLix.GUI.Base.Messages;
 using Prilatix.NorvoLix.Model.Devices;
 using Prilatix.SOLRIBEX;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
-using Prilatix.SOLRIBEX.SimpleTile;
-using Prilatix.SOLRIBEX.TrendChart;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -19,7 +14,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
-using System.Windows.Media.Effects;
 using System.Windows.Media.Imaging;
 
 namespace Prilatix.NorvoLix.GUI.ViewModels
@@ -165,7 +159,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             var selDevice = this._deviceList.First(d => d.IsSelected);
             // This runs synchronously in the setter, so typing the second digit waits on the
             // network call.
-            var verified = NorvoLixCommunicator.Instance.VerifyUserPin(selDevice.Serial, pin);
+            var verified = NorvoLixCommunicator.Instance.VerifyUserPin(selDevice.Device.SerialNumber, pin);
             this.PinState = verified ? ErrorStates.Ok : ErrorStates.Failure;
           }
           else
