@@ -101,6 +101,10 @@ namespace Infragistics.Controls.Charts
     public class LineSeries : CategorySeries
     {
     }
+
+    public class PointSeries : CategorySeries
+    {
+    }
 }
 
 namespace Infragistics.Controls
