@@ -74,7 +74,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         }
 
         /// <summary>
-        /// Only Temperature and FanSpeed are offered here. If the device holds another mode,
+        /// Only InnerTemp and FanSpeed are offered here. If the device holds another mode,
         /// neither toggle is selected.
         /// </summary>
         public override List<ToggleItem<RegulationMode>> AvailableRegulationModes
@@ -170,7 +170,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
             }
         }
         /// <summary>
-        /// Raised by any of five setpoint-related event codes, including FilterMatWeekNote.
+        /// Raised by any of five setpoint-related event codes, including dirty_filter_warning.
         /// </summary>
         public ValueItem TemperatureOutletSetpoint
         {
