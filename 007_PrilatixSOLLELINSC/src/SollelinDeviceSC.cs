@@ -1,4 +1,3 @@
-using Prilatix.SOLLELIN;
 using System.Collections.Generic;
 using RData = Prilatix.NorvoLix.Model.Devices;
 using Prilatix.NorvoLix.Base;
@@ -24,7 +23,7 @@ namespace Prilatix.SOLLELIN.SC
             CloseConnection();
         }
         
-        public RdUpdateReport Report
+        public override RdUpdateReport Report
         {
             get
             {

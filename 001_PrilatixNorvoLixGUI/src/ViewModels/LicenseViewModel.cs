@@ -1,4 +1,3 @@
-using Prilatix.NorvoLix.Base.Extensions;
 using Prilatix.NorvoLix.Communication;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.NorvoLix.GUI.Base.Messages;
@@ -8,7 +7,6 @@ using Prilatix.NorvoLix.Model.Devices;
 using Prilatix.SOLRIBEX.ContentMenuPanel;
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Windows.Input;
 
 namespace Prilatix.NorvoLix.GUI.ViewModels
@@ -33,10 +31,18 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             License = NorvoLixCommunicator.Instance.LoadLicense();
             LicenseLevel lvl;
-            // A null licence from loading throws here; unlike the validate command, this check is
-            // not guarded by a try block.
-            KeyOk = LicenseChecker.CheckLicense(License.UserName, License.Key, out lvl);
-            LicenseLevel = lvl;
+            // As in the validate command, a licence that cannot be checked counts as an invalid
+            // key with no level instead of letting the exception escape the constructor.
+            try
+            {
+                KeyOk = LicenseChecker.CheckLicense(License.UserName, License.Key, out lvl);
+                LicenseLevel = lvl;
+            }
+            catch (Exception)
+            {
+                LicenseLevel = LicenseLevel.None;
+                KeyOk = false;
+            }
         }
 
         #endregion
@@ -148,7 +154,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 return new RelayCommand(o =>
                 {
                     LicenseLevel lvl;
-                    // A failing check is treated as an invalid key with level NO instead of
+                    // A failing check is treated as an invalid key with level None instead of
                     // letting the exception reach the UI.
                     try { 
                         KeyOk = LicenseChecker.CheckLicense(License.UserName, License.Key, out lvl);
@@ -156,7 +162,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     }
                     catch (Exception)
                     {
-                        LicenseLevel = LicenseLevel.NO;
+                        LicenseLevel = LicenseLevel.None;
                         KeyOk = false;
                     }
                     if (KeyOk)
