@@ -260,7 +260,7 @@ namespace CoolingUnit
             }
             holding[a + 2] = (ushort)state;
             holding[a + 3] = cmd;
-            holding[a + 5]++;
+            holding[a + 5] = (ushort)(Get(holding, a + 5) + 1);
         }
 
         /// <summary>Certificate slots 1 and 2 are nibbles 6 and 7 of network state word 2 (4162/4163).</summary>
