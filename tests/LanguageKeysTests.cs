@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 using Prilatix.NorvoLix.GUI.Base;
 using Prilatix.NorvoLix.GUI.Base.DataItems;
 using Prilatix.NorvoLix.GUI.Base.DataItems.Helper;
@@ -54,6 +56,15 @@ namespace Prilatix.Tests
             }
             if (type == typeof(NorvoLixPage))
                 Assert.Contains("{0}", Text("NorvoLixPage_About")); // PageHeadline puts the product name there
+        }
+
+        [Fact]
+        public void EveryCountryCodeOfTheContactsHasAText()
+        {
+            // ContactPrilatixViewModel and ServiceRequestViewModel show each contact's CountryCode looked up as a key.
+            string rml = Path.Combine(Path.GetDirectoryName(typeof(LanguageKeysTests).Assembly.Location), "Contacts.rml");
+            foreach (XElement code in XDocument.Load(rml).Descendants("Contact").Elements("CountryCode"))
+                Text(code.Value);
         }
 
         [Theory]
