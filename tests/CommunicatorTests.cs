@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Xml.Serialization;
 using Prilatix.NorvoLix.Base;
 using Prilatix.NorvoLix.Communication;
 using Prilatix.NorvoLix.Model.Devices;
@@ -35,9 +36,11 @@ namespace Prilatix.Tests
         public void SavedDeviceLoadsBackFromBothFilesAndIsDiscoveredOffline()
         {
             var communicator = NorvoLixCommunicator.Instance;
-            Assert.True(communicator.SaveDevice(new Minichiller { SerialNumber = "3312345678", Name = "Lab" }));
+            var device = new Minichiller { SerialNumber = "3312345678", Name = "Lab" };
+            Assert.True(communicator.SaveDevice(device));
+            var xml = new MemoryStream(communicator.GetDeviceAsXmlString(device).ToArray());
 
-            foreach (var copy in new[] { communicator.LoadDevice("3312345678"), communicator.LoadDeviceFromXml("3312345678") })
+            foreach (var copy in new[] { communicator.LoadDevice("3312345678"), communicator.LoadDeviceFromXml("3312345678"), new XmlSerializer(typeof(CoolingDevice)).Deserialize(xml) })
                 Assert.Equal("Lab", Assert.IsType<Minichiller>(copy).Name);
             Assert.Equal("Lab", Assert.Single(communicator.Discover(CommunicationMode.Offline, false), d => d.SerialNumber == "3312345678").Name);
         }

@@ -30,8 +30,8 @@ namespace Prilatix.Cooling.CommisioningProtocol.Requests
             RegisterType = registerType;
             CMD = (registerType == MopRegisterType.HoldingRegister) ? MopCommand.ReadHoldingRegister : MopCommand.ReadInputRegister;
             AmountOfRegistersToRead = Mop.DataTypeToNumberOfRegisters(DataType);
-            // Each variable uses one or two registers depending on its type. For example, three
-            // uint32 values means 6 registers.
+            // Each variable uses one, two or (a MAC address) three registers depending on its
+            // type. For example, three uint32 values means 6 registers.
             TotalAmountOfRegistersToRead = (ushort)(AmountOfRegistersToRead * amountOfVarsToRead);
             // Both the address and the register count are sent big-endian.
             Request = new Mop(CMD, new byte[][] { Mop.UInt16ToBytes(VarAddress), Mop.UInt16ToBytes(TotalAmountOfRegistersToRead) });

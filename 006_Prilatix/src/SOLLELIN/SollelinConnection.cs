@@ -214,7 +214,7 @@ namespace Prilatix.SOLLELIN {
                         return false;
                 }
                 // The state is Timeout only if the probe failed: Send sets Timeout after all its
-                // tries fail, and ReceiveDone ends up as Idle.
+                // tries fail, and Receive ends up as Idle.
                 if (this._connectionState == ConnectionState.Timeout) {
                     this.Close();
                     return false;
@@ -287,7 +287,7 @@ namespace Prilatix.SOLLELIN {
                     pointer = 0;
                     readbuff = new byte[BUFFER_LENGTH];
 
-                    // DataReceivedHandler treats bytes as a reply only once the state is Send.
+                    // DataReceivedHandler treats bytes as a reply only once the state is Expect.
                     // This keeps data that arrives before the write completes from counting as
                     // done.
                     this._connectionState = ConnectionState.Request;
@@ -298,7 +298,7 @@ namespace Prilatix.SOLLELIN {
                     } catch ( Exception ex ) {
                         Logger.GetLogger(this, "Send").Error("Failed to send request.", ex);
                         // A failed write is not retried at once; the loop still waits for a reply
-                        // below, and the state stays InRequest, so this try times out.
+                        // below, and the state stays Request, so this try times out.
                         Thread.Sleep(1000);
                     }
 
@@ -306,7 +306,7 @@ namespace Prilatix.SOLLELIN {
                     mre.Reset();
                     mre.WaitOne(2000);
 
-                    // ReceiveDone is set on the first chunk of data, so a reply may be returned
+                    // Receive is set on the first chunk of data, so a reply may be returned
                     // here before all of it has arrived.
                     if (this._connectionState == ConnectionState.Receive) {
                         byte[] cprot;

@@ -319,7 +319,7 @@ namespace Prilatix.SOLLELIN
         private string _updateMessage = "";
         /// <summary>
         /// Starting value for the state comparison in WriteUpdateLog. The first entry is logged
-        /// once a state other than UpdateSuccessful arrives.
+        /// once a state other than finished arrives.
         /// </summary>
         private SollelinUpdateState _lastState = SollelinUpdateState.finished;
         public bool IsUpdateRunning = false;
@@ -409,7 +409,7 @@ namespace Prilatix.SOLLELIN
                 }
                 else
                 {
-                    // Each failed round sets DeviceNotAvailable and waits 1 s before reopening.
+                    // Each failed round sets Offline and waits 1 s before reopening.
                     this.DeviceState = SollelinDeviceStateEnum.Offline;
                     Thread.Sleep(1000);
                 }
@@ -660,8 +660,8 @@ namespace Prilatix.SOLLELIN
 
             this._updateSubProgress = subprogress;
 
-            // Idle, Unknown and UpdateSuccessful end a run. Every other state, UpdateFailed
-            // included, sets IsUpdateRunning here; WriteUpdateLog clears it again for UpdateFailed
+            // idle, ok and finished end a run. Every other state, aborted
+            // included, sets IsUpdateRunning here; WriteUpdateLog clears it again for aborted
             // when the call changed anything.
             if (state == SollelinUpdateState.idle || state == SollelinUpdateState.ok || state == SollelinUpdateState.finished)
             {
@@ -683,8 +683,8 @@ namespace Prilatix.SOLLELIN
 
         /// <summary>
         /// Appends the message to the report only when the state differs from the last logged
-        /// state, so repeated progress ticks within one state add a single line. UpdateFailed and
-        /// UpdateSuccessful set Report.Success. StateReloadDeviceInfo records the versions
+        /// state, so repeated progress ticks within one state add a single line. aborted and
+        /// finished set Report.Success. date records the versions
         /// DeviceInfo holds at that moment as the after-update versions.
         /// </summary>
         private void WriteUpdateLog(UpdateProgressEventArgs e)
@@ -803,7 +803,7 @@ namespace Prilatix.SOLLELIN
                 }
 
                 // offset and writeChunk advance only for a chunk the device accepted. More than 10
-                // rejected writes end the upload with UpdateFailed.
+                // rejected writes end the upload with aborted.
                 if (cop.Result.RetState == CopReturnCode.Success)
                 {
                     offset += read;
@@ -826,7 +826,7 @@ namespace Prilatix.SOLLELIN
 
             System.Threading.Thread.Sleep(1000);
             // The start request stays in cop and is sent again whenever polling reports
-            // NewUpgradeAvailable.
+            // confirmToExecute.
             cop = new ReqUpgradeStart(upgradeTarget);
             cop.Send(this.Con);
 
@@ -847,7 +847,7 @@ namespace Prilatix.SOLLELIN
                 }
                 else if (upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.complet)
                 {
-                    // Ok means the device has taken the image. The application is restarted and
+                    // complet means the device has taken the image. The application is restarted and
                     // the status confirmed, and from then on each round advances the flash
                     // progress.
                     new ReqApplicationManagement(CopApplicationCmd.start).Send(this.Con);
@@ -893,7 +893,7 @@ namespace Prilatix.SOLLELIN
         /// (scale 1), firmware uses upload 0–20, flash 20–40 and reboot 40–50, and software uses
         /// upload 50–70, flash 70–90 and reboot 90–100. When only one part runs (scale 2), that
         /// part uses upload 0–40, flash 40–80 and reboot 80–100. After success the method returns
-        /// Idle.
+        /// idle.
         /// </summary>
         public override SollelinUpdateState RunUpdate(RdFileBase upgradeFile, bool flashFirmware, bool flashSoftware,
             bool flashSoftwareDisplay, bool ignoreDeviceStates)
@@ -944,8 +944,8 @@ namespace Prilatix.SOLLELIN
 
             var upgradeStatus = new ReqUpgradeStatus();
             var upgradeConfirm = new ReqUpgradeConfirm(true);
-            // A pending NewUpgradeAvailable is acknowledged first. The device must then report
-            // Idle, or the update stops before anything is uploaded.
+            // A pending confirmToExecute is acknowledged first. The device must then report
+            // idle, or the update stops before anything is uploaded.
             upgradeStatus.Send(this.Con);
             if (upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.confirmToExecute)
             {
@@ -1028,7 +1028,7 @@ namespace Prilatix.SOLLELIN
             this.WriteFile(HOURLY_LOG_BAK, hourlyLog, true);
 
             this.IsUpdateRunning = false;
-            // UpdateSuccessful sets Report.Success; Idle then ends the run.
+            // finished sets Report.Success; idle then ends the run.
             this.RefreshSollelinUpdateState(SollelinUpdateState.finished, 100, 0, "update successful");
             this.RefreshSollelinUpdateState(SollelinUpdateState.idle, 100, 0, "update finished");
 
@@ -1047,7 +1047,7 @@ namespace Prilatix.SOLLELIN
         /// Runs a patch script line by line. The first word, upper-cased, is the command; the rest
         /// of the line after the first space, trimmed, is its argument. Commands are EEPROM
         /// unlock|save, LOG on|off|encrypt, REBOOT, and SET name="value". Empty lines and unknown
-        /// commands are skipped. The first exception stops the script with UpdateFailed; lines
+        /// commands are skipped. The first exception stops the script with aborted; lines
         /// already run stay applied.
         /// </summary>
         public override SollelinUpdateState RunPatch(List<string> lines)
@@ -1556,7 +1556,7 @@ namespace Prilatix.SOLLELIN
         }
 
         /// <summary>
-        /// Fails and sets DeviceWrongDevice when the connected device's serial number differs from
+        /// Fails and sets Error when the connected device's serial number differs from
         /// the one latched in WaitForReboot.
         /// </summary>
         public override bool DeviceCheck()
@@ -1918,7 +1918,7 @@ namespace Prilatix.SOLLELIN
                         orderedEventlog.AddRange(firstEvents);
                         orderedEventlog.Reverse();
 
-                        // Events up to and including the first RebootReasonHwReset get an absolute
+                        // Events up to and including the first system_reboot get an absolute
                         // Timestamp, UpTimeStamp plus their minute count. Every later entry in
                         // this newest-first list gets only its minute count as a TimeSpan and is
                         // flagged BeforeReboot.
@@ -2026,7 +2026,7 @@ namespace Prilatix.SOLLELIN
 
         /// <summary>
         /// Setpoints are sent in tenths and read back with integer division, so the model holds the
-        /// device's value truncated to whole degrees. OutletTemperature mode writes the outlet
+        /// device's value truncated to whole degrees. ExpulsionTemp mode writes the outlet
         /// setpoint; every other mode writes the inside setpoint.
         /// </summary>
         public override void SetRegulationMode(ref bool err, CoolingDevice device, TemperatureUnit temperatureUnit, RegulationMode mode, int setpoint, int alarmTempRel) {
@@ -2050,7 +2050,7 @@ namespace Prilatix.SOLLELIN
         }
 
         /// <summary>
-        /// Only AmbientTemperature writes the setpoint, and only ExternalTemperature writes the
+        /// Only InnerTemp writes the setpoint, and only ExternalSensor writes the
         /// external difference and limits; other modes leave these untouched.
         /// </summary>
         public override void SetRegulationMode(ref bool err, CoolingDevice device, TemperatureUnit temperatureUnit, RegulationMode mode, int setpoint, bool subnormalTempActive, int tempInsideSetpointMaxRel, int subnormalSetpoint, int diffExternalTemp, int tempMinExt, int tempMaxExt) {
@@ -2199,8 +2199,8 @@ namespace Prilatix.SOLLELIN
 
         /// <summary>
         /// Writes factory data into the device eeprom: unlock, write every field, then save and
-        /// reboot only when no write set err. Progress is shown under the FlashFirmware state at 0,
-        /// 50 and 75. The run ends with UpdateSuccessful or UpdateFailed depending on whether the
+        /// reboot only when no write set err. Progress is shown under the flash_fw state at 0,
+        /// 50 and 75. The run ends with finished or aborted depending on whether the
         /// device answers within 30 s after the reboot.
         /// </summary>
         public override void UpdateServiceData(ref bool err, CoolingDevice deviceToUpdate, BlueEPlus serviceDataContainer) {
