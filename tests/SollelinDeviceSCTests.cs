@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Prilatix.Base.ExtendedContainer;
+using Prilatix.NorvoLix.Base;
+using Prilatix.NorvoLix.Model.Devices;
+using Prilatix.SOLLELIN;
+using Prilatix.SOLLELIN.SC;
+using Xunit;
+
+namespace Prilatix.Tests
+{
+    /// <summary>
+    /// The Small Capacity jobs through the real device layer (SollelinConnection, SerialPortIo,
+    /// SollelinDeviceSC) against the stand-in unit speaking MOP frames (USB product 0x5302).
+    /// </summary>
+    [Collection("CoolingUnit")]
+    public class SollelinDeviceSCTests : IDisposable
+    {
+        private readonly CoolingUnitFixture _units;
+        private SollelinConnection _con;
+
+        public SollelinDeviceSCTests(CoolingUnitFixture units)
+        {
+            this._units = units;
+        }
+
+        private SollelinDeviceSC Unit()
+        {
+            this._units.StartUnit("small-capacity.txt");
+            this._con = this._units.Connect(CoolingUnitFixture.SmallCapacityProduct);
+            return new SollelinDeviceSC(this._con, false);
+        }
+
+        public void Dispose()
+        {
+            this._con?.Close();
+            this._units.StopUnit();
+            // Dumps the device layer writes into the working directory.
+            foreach (var file in new[] { "hourlyRaw.xml", "dailyRaw.xml", "afterCertUpload.xml", "afterCertCheck.xml" })
+                File.Delete(file);
+        }
+
+        /// <summary>The device's own polling loops have no time limit; a hang fails the test.</summary>
+        private static void Bounded(int seconds, Action job)
+        {
+            Assert.True(Task.Run(job).Wait(TimeSpan.FromSeconds(seconds)), "the job did not end in time");
+        }
+
+        [Fact]
+        public void LoadDeviceInfoReadsTheIdentity()
+        {
+            var device = this.Unit();
+            Bounded(30, device.LoadDeviceInfo);
+
+            var info = device.DeviceInfo;
+            Assert.Equal(23056789, info.SerialNumber.ActualValueAsInt);
+            Assert.Equal("3130800", info.OrderNumber.ActualValueAsString);
+            Assert.Equal("SC unit 1", info.DeviceName.ActualValueAsString);
+            Assert.Equal(new Version(4, 0, 2), info.FirmwareVersion);
+            Assert.Equal(new Version(2, 3, 1), info.ApplicationVersion);
+            Assert.Equal(new Version(1, 0, 5), info.SoftwareDisplayVersion);
+            Assert.Equal("2025DE023056789", info.IdentCode);
+        }
+
+        [Fact]
+        public void LoadConfigAndValuesFillASmallCapacity()
+        {
+            var device = this.Unit();
+            var unit = new SmallCapacity();
+            Bounded(60, () =>
+            {
+                device.LoadConfig(unit);
+                device.LoadValues(unit);
+            });
+
+            Assert.Equal(35, unit.TemperatureSetpoint);
+            Assert.Equal(4321, unit.PIN);
+            Assert.Equal(BlueEplus_DisplayColor.SC_Blue, unit.LED_Color);
+            Assert.Equal("sc-unit-1", unit.network_hostname);
+            Assert.Equal((ushort)8883, unit.MQTT_Port);
+            Assert.Equal(23.5, unit.InnerTemp.Value, 3);
+            Assert.Equal(19.9, unit.ExternalSensorTemp.Value, 3);
+            Assert.Equal(1400, unit.EvaporatorFanSpeed.Value);
+            Assert.Equal(1600, unit.CondensatorFanSpeed.Value);
+            Assert.Equal(4500, unit.CompressorRpm.Value, 3);
+        }
+
+        [Fact]
+        public void MeasureAddsTheLiveDefinitions()
+        {
+            var device = this.Unit();
+            var unit = new SmallCapacity();
+            Bounded(30, () =>
+            {
+                device.StartMeasurement(unit, 3600, new List<ValueDefinition> { ValueDefinition.ExpulsionTemp, ValueDefinition.CompressorRpm, ValueDefinition.Alarms });
+                device.StopMeasurement();
+                device.Measure(null, null);
+            });
+
+            Assert.Equal(16.0, unit.ExpulsionTemp.Value, 3);
+            Assert.Equal(45.0, unit.CompressorRpm.Value, 3);
+            Assert.Equal((AlarmCode)3, unit.Alarms.Single().Code);
+        }
+
+        [Fact]
+        public void SetRegulationModeWritesTheSetpoint()
+        {
+            var device = this.Unit();
+            var unit = new SmallCapacity();
+            bool err = false;
+            int setpoint = 0;
+            Bounded(30, () =>
+            {
+                device.SetRegulationMode(ref err, unit, TemperatureUnit.Celsius, RegulationMode.InnerTemp, 30, 5);
+                setpoint = device.GetTemperatureSetPoint();
+            });
+
+            Assert.False(err);
+            Assert.Equal(30, unit.TemperatureSetpoint);
+            Assert.Equal(30, setpoint);
+        }
+
+        [Fact]
+        public void SetNetworkConfigBecomesTheCurrentNetwork()
+        {
+            var device = this.Unit();
+            var unit = new SmallCapacity();
+            var read = new SmallCapacity();
+            var v6 = new ushort[] { 0x2001, 0x0db8, 0, 0, 0, 0, 0, 0x20 };
+            bool err = false;
+            Bounded(60, () =>
+            {
+                device.SetNetworkConfig(ref err, unit, false, new byte[] { 192, 0, 2, 30 }, new byte[] { 255, 255, 255, 0 }, new byte[] { 192, 0, 2, 1 },
+                    new byte[] { 192, 0, 2, 53 }, new byte[] { 192, 0, 2, 54 }, "sc-unit-2", true, SC_Network_ipv6_Mode.manuel_ip, SC_Network_DNS_Mode.manual,
+                    SC_Network_NTP_Mode.manual_ip, new byte[] { 192, 0, 2, 123 }, new byte[] { 192, 0, 2, 124 }, v6, v6, v6, v6, v6);
+                device.LoadConfig(read);
+            });
+
+            Assert.False(err);
+            Assert.Equal("sc-unit-2", read.network_hostname);
+            Assert.Equal(new byte[] { 192, 0, 2, 30 }, read.network_ipv4Address);
+            // The save command makes the unit take the settings as its current network.
+            Assert.Equal(new byte[] { 192, 0, 2, 30 }, read.network_current_ipv4Address);
+            Assert.Equal(new byte[] { 192, 0, 2, 1 }, read.network_current_ipv4Gateway);
+        }
+
+        [Fact]
+        public void SetMQTTConfigWritesAndSavesTheBrokerSettings()
+        {
+            var device = this.Unit();
+            var unit = new SmallCapacity();
+            var read = new SmallCapacity();
+            bool err = false;
+            Bounded(60, () =>
+            {
+                device.SetMQTTConfig(ref err, unit, true, 1883, MQTT_Protocol.TCP, "broker.test", new byte[] { 192, 0, 2, 40 }, MQTT_HostnameOrIP.hostname,
+                    "tenant-2", "uuid-2", "user2", "secret2", 1, 300, MQTT_TransferMode.sendOnly, MQTT_SoftwareUpdateMode.disabled, 60, 0, new ushort[8], 900);
+                device.LoadConfig(read);
+            });
+
+            // err also reports that no certificate is available after the old one was cleared.
+            Assert.Equal("broker.test", read.MQTT_Hostname);
+            Assert.Equal((ushort)1883, read.MQTT_Port);
+            Assert.Equal("tenant-2", read.MQTT_TeneantID);
+            Assert.Equal(300u, read.MQTT_SendValueIntervalSlow);
+            // The unit reports the saved settings in its status.
+            Assert.True(read.MQTT_Status);
+        }
+
+        [Fact]
+        public void LoadHistoryReadsDailyAndHourlyLogs()
+        {
+            var device = this.Unit();
+            SerializableDictionary<string, SerializableDictionary<DateTime, HistoryPoint>> history = null;
+            Bounded(180, () => history = device.LoadHistory());
+
+            Assert.Equal(3, history[PrilatixLogs.Efficiency24HAvg].Count);
+            Assert.Equal(2, history[PrilatixLogs.EfficiencyLastHAvg].Count);
+            var first = history[PrilatixLogs.Efficiency24HAvg].OrderBy(p => p.Key).First();
+            Assert.Equal(new DateTime(1970, 1, 1).AddMinutes(0x01C81BC0), first.Key);
+            Assert.Equal(20.0, first.Value.Value, 3);
+            Assert.Equal(15.0, history[PrilatixLogs.Efficiency24HMax][first.Key].Value, 3);
+        }
+
+        [Fact]
+        public void LoadEventLogReadsTheRecordsNewestFirst()
+        {
+            var device = this.Unit();
+            List<Event> events = null;
+            Bounded(60, () => events = device.LoadEventLog());
+
+            Assert.Equal(new[] { (EventCode)2, (EventCode)17, (EventCode)5, (EventCode)3 }, events.Select(e => e.Code).ToArray());
+            Assert.Equal(true, events[0].serviceNeeded);
+            Assert.Equal(new DateTime(1970, 1, 1).AddMinutes(0x01C82F34), events[0].Timestamp);
+        }
+
+        [Fact]
+        public void DisplayAndLightBarSettingsReachTheUnit()
+        {
+            var device = this.Unit();
+            var unit = new SmallCapacity();
+            bool err = false;
+            Bounded(30, () =>
+            {
+                device.SetDisplayConfig(ref err, unit, "1111", false, BlueEplus_DisplayColor.Gray);
+                device.SetLightbarConfig(ref err, unit, "1111", BlueEplus_DisplayColor.SC_Green, false, SmallCapacity_LED_forceMode.Alarm);
+                device.SetDisplayLanguage(ref err, unit, DisplayLanguage.Francais);
+            });
+
+            Assert.False(err);
+            Assert.Equal(1111, unit.PIN);
+            Assert.False(unit.NFC);
+            Assert.Equal(BlueEplus_DisplayColor.Gray, unit.Color);
+            Assert.Equal(BlueEplus_DisplayColor.SC_Green, unit.LED_Color);
+            Assert.Equal(BlueEplus_DisplayLanguage.Francais, unit.SpecificDisplayLanguage);
+        }
+
+        [Fact]
+        public void FactoryDefaultsRestoreTheSetpoint()
+        {
+            var device = this.Unit();
+            var unit = new SmallCapacity();
+            bool err = false;
+            int setpoint = 0;
+            Bounded(30, () =>
+            {
+                device.SetRegulationMode(ref err, unit, TemperatureUnit.Celsius, RegulationMode.InnerTemp, 30, 5);
+                device.SetFactoryDefs(ref err, unit);
+                while (device.GetFactoryDefsState(ref err, unit))
+                    Thread.Sleep(100);
+                setpoint = device.GetTemperatureSetPoint();
+            });
+
+            Assert.False(err);
+            Assert.Equal(35, setpoint);
+        }
+    }
+}
