@@ -1,6 +1,5 @@
 namespace Prilatix.NorvoLix.Base
 {
-    using System;
     using System.IO;
 
     /// <summary>
@@ -8,8 +7,7 @@ namespace Prilatix.NorvoLix.Base
     /// </summary>
     public static class FilesAndFolders
     {
-        private static readonly string AppDataPath = Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), AppFileSystemData.AppNameShort);
+        private static readonly string AppDataPath = RdSpecialFolder.AppDataPath;
 
         /// <summary>Holds the name of the selected culture (e.g. "de")</summary>
         public static string LANGUAGE_SELECTION_FILE = Path.Combine(AppDataPath, "Language.txt");

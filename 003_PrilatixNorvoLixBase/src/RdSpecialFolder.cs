@@ -9,7 +9,7 @@ namespace Prilatix.NorvoLix.Base
     /// </summary>
     public static class RdSpecialFolder
     {
-        private static readonly string AppDataPath = Path.Combine(
+        internal static readonly string AppDataPath = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), AppFileSystemData.AppNameShort);
 
         /// <summary>Folder of the firmware packages (*.tar) and their release notes</summary>
