@@ -88,7 +88,11 @@ namespace Prilatix.Tests
         }
     }
 
-    [CollectionDefinition("CoolingUnit")]
+    /// <summary>
+    /// Runs alone, after the collections that run in parallel: the device layer's timing and the
+    /// files it writes do not mix with other tests.
+    /// </summary>
+    [CollectionDefinition("CoolingUnit", DisableParallelization = true)]
     public class CoolingUnitCollection : ICollectionFixture<CoolingUnitFixture>
     {
     }
