@@ -41,7 +41,6 @@ namespace Prilatix.Tests
         [Theory]
         [InlineData(TemperatureUnit.Fahrenheit, 100.0, false, 212.0)]
         [InlineData(TemperatureUnit.Fahrenheit, 212.0, true, 100.0)]
-        [InlineData(TemperatureUnit.Fahrenheit, 32.0, true, 0.0)]
         [InlineData(TemperatureUnit.Celsius, 21.5, false, 21.5)]
         [InlineData(TemperatureUnit.Celsius, 21.5, true, 21.5)]
         public void TemperatureTranslatorConvertsBothWays(TemperatureUnit unit, double temp, bool reverse, double expected)

@@ -1,5 +1,4 @@
 using System;
-using Prilatix.NorvoLix.Base;
 using Prilatix.NorvoLix.GUI.Base.Util;
 using Prilatix.NorvoLix.Model.Devices;
 

@@ -441,7 +441,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 // chart.
                 ChartSampleRate = ChartSampleRateList.Last(csr => csr.Key).Value;
                 ChartAssignment = ChartAssignmentList.First(ca => ca.Key).Value;
-                // LastDay also forces the daily rate when the shown chart is a daily one.
+                // Day also forces the daily rate when the shown chart is a daily one.
                 ChartViewSpan = ChartViewSpan.Day;
             }
             catch (ArgumentNullException ex)

@@ -30,7 +30,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         private double _temperatureSetpoint = -1;
         /// <summary>
         /// The Exp fields hold the outlet-temperature variants. The getters and setters use them
-        /// only when the regulation mode is OutletTemperature.
+        /// only when the regulation mode is ExpulsionTemp.
         /// </summary>
         private double _temperatureSetpointExp = -1;
         private double _temperatureAlarmThresholdAbs = -1;

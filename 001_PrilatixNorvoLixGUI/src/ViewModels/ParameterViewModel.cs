@@ -51,7 +51,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         double _temperatureAlarmThresholdAbs = -1;
         /// <summary>
         /// All four temperature fields hold Celsius and use -1 to mean "not yet read". The "Exp"
-        /// pair is used when the regulation mode is Exhaust, the other pair for every other mode.
+        /// pair is used when the regulation mode is ExpulsionTemp, the other pair for every other mode.
         /// </summary>
         double _temperatureAlarmThresholdAbsExp = -1;
 
@@ -206,7 +206,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             get
             {
                 // The threshold is stored as an absolute value, built from setpoint plus relative
-                // threshold. The Exhaust variant adds 9 more, and StoreCommand subtracts that same
+                // threshold. The ExpulsionTemp variant adds 9 more, and StoreCommand subtracts that same
                 // 9 again, so both places must change together.
                 if (_temperatureAlarmThresholdAbs == -1)
                 {

@@ -1,7 +1,5 @@
 using System.Globalization;
-using System.Windows;
 using System.Windows.Input;
-using Prilatix.NorvoLix.Base;
 using Prilatix.NorvoLix.GUI.Base.Messages;
 using Prilatix.NorvoLix.Language;
 using Prilatix.NorvoLix.Model.Devices;

@@ -8,7 +8,6 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
   using System.Linq;
 
   using Prilatix.Base.ExtendedContainer;
-  using Prilatix.NorvoLix.Base;
   using Prilatix.NorvoLix.GUI.Base.DataItems.Charts;
   using Prilatix.NorvoLix.GUI.Base.DataItems.Helper;
   using Prilatix.NorvoLix.GUI.Base.Util;

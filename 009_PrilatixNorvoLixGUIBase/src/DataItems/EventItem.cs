@@ -1,7 +1,5 @@
-using Prilatix.NorvoLix.Base;
 using Prilatix.NorvoLix.Language;
 using Prilatix.NorvoLix.Model.Devices;
-using System;
 using System.Globalization;
 
 namespace Prilatix.NorvoLix.GUI.Base.DataItems

@@ -585,7 +585,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     // name.
                     ValueDefinition definition = (ValueDefinition)Enum.Parse(typeof(ValueDefinition), ma.Key);
                     LiveMeasurementItems.Add(definition);
-                    // DisplayAlarms has no numeric datapoint, so it gets an AlarmDataSeries fed
+                    // Alarms has no numeric datapoint, so it gets an AlarmDataSeries fed
                     // only by ValueChanged.
                     if (definition.Equals(ValueDefinition.Alarms))
                     {
@@ -1023,7 +1023,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         }
         /// <summary>
         /// Rebuilt on every read, so the second entry follows the current RegulationMode.
-        /// ReturnTemperature gives the ReturnTemp key with ExpulsionTempLive. Any other mode gives
+        /// ExpulsionTemp gives the ExpulsionTemp key with ExpulsionTempLive. Any other mode gives
         /// ExternalTemp with ExternalTempLive.
         /// </summary>
         private Dictionary<string, ChartTranslationItem> LiveChartItemTranslationCustomer => new Dictionary<string, ChartTranslationItem>

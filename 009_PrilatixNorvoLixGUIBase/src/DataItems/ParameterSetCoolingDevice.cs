@@ -1,4 +1,3 @@
-using Prilatix.NorvoLix.GUI.Base.Util;
 using Prilatix.NorvoLix.Model.Devices;
 
 namespace Prilatix.NorvoLix.GUI.Base.DataItems

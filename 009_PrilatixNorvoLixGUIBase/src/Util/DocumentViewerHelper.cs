@@ -1,4 +1,3 @@
-using Prilatix.NorvoLix.Base.Diagnostics;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,5 @@
 namespace Prilatix.NorvoLix.GUI.Base.Util
 {
-  using System.Windows;
 
   /// <summary>
   /// Abstracts the modal dialogs so that view models can be tested without showing a window.

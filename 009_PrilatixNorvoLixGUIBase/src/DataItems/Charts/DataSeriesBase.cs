@@ -51,7 +51,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems.Charts
 
         /// <summary>
         /// Raises ValueChanged when this series' ChartType name starts with the definition's name.
-        /// LiveData also reaches MediumOutletTempLive even though that name does not start with it.
+        /// InnerTemp (the Minichiller's medium outlet datapoint) also reaches MediumOutletTempLive.
         /// </summary>
         public void ValueChangedHandler(ValueDefinition def)
         {
