@@ -287,23 +287,23 @@ namespace Prilatix.SOLLELIN {
                     pointer = 0;
                     readbuff = new byte[BUFFER_LENGTH];
 
-                    // DataReceivedHandler treats bytes as a reply only once the state is Expect.
-                    // This keeps data that arrives before the write completes from counting as
-                    // done.
-                    this._connectionState = ConnectionState.Request;
+                    // DataReceivedHandler treats bytes as a reply only while the state is Expect.
+                    // State and wait handle are set before the write, as a unit may answer before
+                    // the write returns.
+                    this._connectionState = ConnectionState.Expect;
+                    mre.Reset();
 
                     try {
                         portIo.Write(cprotocol.ByteArray, 0, cprotocol.ByteArray.Length);
-                        this._connectionState = ConnectionState.Expect;
                     } catch ( Exception ex ) {
                         Logger.GetLogger(this, "Send").Error("Failed to send request.", ex);
                         // A failed write is not retried at once; the loop still waits for a reply
-                        // below, and the state stays Request, so this try times out.
+                        // below, and the state is Request, so this try times out.
+                        this._connectionState = ConnectionState.Request;
                         Thread.Sleep(1000);
                     }
 
                     //wait up to 2 seconds
-                    mre.Reset();
                     mre.WaitOne(2000);
 
                     // Receive is set on the first chunk of data, so a reply may be returned
