@@ -172,6 +172,21 @@ namespace Prilatix.Tests
         }
 
         [Fact]
+        public void UpdateCertificateUploadsItIntoTheUnit()
+        {
+            var device = this.Unit();
+            var unit = new SmallCapacity();
+            // Not a multiple of the 256-byte chunk, so the last chunk is a short one.
+            var certificate = new byte[600];
+            new Random(7).NextBytes(certificate);
+            var result = SollelinUpdateState.idle;
+            Bounded(60, () => result = device.UpdateCertificate(new MemoryStream(certificate), unit));
+
+            // UpdateCertificate throws when the unit's CRC-32 of what it received differs.
+            Assert.Equal(SollelinUpdateState.finished, result);
+        }
+
+        [Fact]
         public void LoadHistoryReadsDailyAndHourlyLogs()
         {
             var device = this.Unit();
