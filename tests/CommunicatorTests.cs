@@ -78,13 +78,15 @@ namespace Prilatix.Tests
         /// application domain of its own whose configuration points at the stand-in.
         /// </summary>
         [Fact]
-        public void SoftwareUpdatesAndReleaseNotesComeFromTheDownloadPortal()
+        public void SoftwareUpdatesAndReleaseNotesComeFromTheDownloadPortalWhichCountsFirmwareUpdates()
         {
             string portal = Path.Combine(Dir, "portal");
             Directory.CreateDirectory(Path.Combine(portal, "norvolix_update"));
             Directory.CreateDirectory(Path.Combine(portal, "norvolix_releasenotes", "NorvoLix_V2.0.0"));
             File.WriteAllText(Path.Combine(portal, "norvolix_update", "NorvoLix_V2.0.0.zip"), "setup");
             File.WriteAllText(Path.Combine(portal, "norvolix_releasenotes", "NorvoLix_V2.0.0", "ReleaseNotes.txt"), "notes");
+            Directory.CreateDirectory(Path.Combine(portal, "blueeplus_firmware"));
+            File.WriteAllText(Path.Combine(portal, "blueeplus_firmware", "unit_sollelin_upg_3.0.tar"), "package");
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -99,7 +101,8 @@ namespace Prilatix.Tests
                 {
                     domain.SetData("dir", Path.Combine(Dir, "app"));
                     domain.DoCallBack(DownloadSoftware);
-                    Assert.Equal(new object[] { 1, true, 0, new[] { "2.0.0" } }, new[] { "before", "downloaded", "after", "updates" }.Select(domain.GetData));
+                    // The three unit types share one firmware list, so its one package counts three times.
+                    Assert.Equal(new object[] { 1, true, 0, new[] { "2.0.0" }, 3 }, new[] { "before", "downloaded", "after", "updates", "firmware" }.Select(domain.GetData));
                 }
                 finally
                 {
@@ -118,6 +121,7 @@ namespace Prilatix.Tests
             domain.SetData("downloaded", communicator.DownloadSoftwareFiles(false));
             domain.SetData("after", communicator.AvailableSoftwareDownloads());
             domain.SetData("updates", communicator.AvailableSoftwareUpdates.Keys.ToArray());
+            domain.SetData("firmware", communicator.FirmwareUpdateCountWithoutDevice());
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Prilatix.NorvoLix.Base.Diagnostics;
 using Newtonsoft.Json;
 using System;
+using System.Configuration;
 using System.Net;
 using System.IO;
 using System.Linq;
@@ -44,7 +45,9 @@ namespace Prilatix.NorvoLix.Base.Firmware
         {
             try
             {
-                _isPrilatixDotComReachable = Dns.GetHostEntry("www.downloads.example").AddressList.Any();
+                // App.config's DownloadPortalAddress can point the portal at another server, as in NorvoLixCommunicator.
+                string portal = ConfigurationManager.AppSettings["DownloadPortalAddress"];
+                _isPrilatixDotComReachable = Dns.GetHostEntry(portal == null ? "www.downloads.example" : new Uri(portal).Host).AddressList.Any();
             }
             catch (Exception)
             {
