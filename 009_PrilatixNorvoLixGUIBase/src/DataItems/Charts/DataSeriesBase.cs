@@ -51,11 +51,14 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems.Charts
 
         /// <summary>
         /// Raises ValueChanged when this series' ChartType name starts with the definition's name.
-        /// InnerTemp (the Minichiller's medium outlet datapoint) also reaches MediumOutletTempLive.
+        /// InnerTemp (the Minichiller's medium outlet datapoint) also reaches MediumOutletTempLive,
+        /// and Alarms the alarm series DisplayAlarmsLive.
         /// </summary>
         public void ValueChangedHandler(ValueDefinition def)
         {
             if (ValueDefinition.InnerTemp == def && ChartType.MediumOutletTempLive == Type)
+                ValueChanged?.Invoke(Type, def);
+            if (ValueDefinition.Alarms == def && ChartType.DisplayAlarmsLive == Type)
                 ValueChanged?.Invoke(Type, def);
             if (Type.ToString().StartsWith(def.ToString()))
                 if (ValueChanged != null)
