@@ -33,7 +33,10 @@ namespace CoolingUnit
             var cop = new CopUnit(data);
             var mop = new MopUnit(data);
 
-            using (var port = new FileStream(args[0], FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1))
+            // One stream to read and one to write: a FileStream is not meant for a read on one
+            // thread while another writes.
+            using (var input = new FileStream(args[0], FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
+            using (var port = new FileStream(args[0], FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
             {
                 var queue = new BlockingCollection<byte[]>();
                 var reader = new Thread(() =>
@@ -41,7 +44,7 @@ namespace CoolingUnit
                     var buf = new byte[4096];
                     while (true)
                     {
-                        int n = port.Read(buf, 0, buf.Length);
+                        int n = input.Read(buf, 0, buf.Length);
                         if (n <= 0) { Thread.Sleep(10); continue; }
                         var chunk = new byte[n];
                         Array.Copy(buf, chunk, n);

@@ -26,6 +26,9 @@ namespace Prilatix.SOLLELIN {
 
         private readonly SerialPort _port;
         private readonly FileStream _stream;
+        // Writes go through a stream of their own: a FileStream that one thread reads while
+        // another writes can hand the same bytes to the reader twice.
+        private readonly FileStream _output;
         private readonly Thread _readThread;
         private readonly Queue<byte> _received = new Queue<byte>();
         private volatile bool _disposed;
@@ -44,7 +47,8 @@ namespace Prilatix.SOLLELIN {
                 this._port.ErrorReceived += (sender, e) => this.SerialErrorReceived?.Invoke(this, e);
                 this._port.Open();
             } else {
-                this._stream = new FileStream(config.PortName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+                this._stream = new FileStream(config.PortName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
+                this._output = new FileStream(config.PortName, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
             }
 
             this._readThread = new Thread(this.ReadLoop) { IsBackground = true, Name = "SerialPortIo " + config.PortName };
@@ -82,8 +86,8 @@ namespace Prilatix.SOLLELIN {
             if (this._port != null) {
                 this._port.Write(buffer, offset, count);
             } else {
-                this._stream.Write(buffer, offset, count);
-                this._stream.Flush();
+                this._output.Write(buffer, offset, count);
+                this._output.Flush();
             }
         }
 
@@ -171,6 +175,7 @@ namespace Prilatix.SOLLELIN {
                 this._port.Close();
             } else {
                 this._stream.Dispose();
+                this._output.Dispose();
             }
         }
     }
