@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Prilatix.Cooling.CommisioningProtocol;
 using Prilatix.NorvoLix.Model.Devices;
 using Prilatix.SOLLELIN;
@@ -163,7 +164,10 @@ namespace Prilatix.Tests
         public void LoadHistoryMergesDailyHourlyAndBackupLogs()
         {
             var device = this.Unit("blue-e-plus.txt");
-            var history = device.LoadHistory();
+            // LoadHistory waits for the unit's log export without a time limit.
+            var load = Task.Run(() => device.LoadHistory());
+            Assert.True(load.Wait(30000), "LoadHistory did not end");
+            var history = load.Result;
 
             var inside = history["Prilatix.logs.temperatureInside"];
             Assert.Equal(6, inside.Count);
