@@ -93,15 +93,17 @@ namespace CoolingUnit
                 case 0x0B: // value by index
                     {
                         Var v;
+                        if (d.Length < 4) return Status(ParameterInvalid);
                         uint index = (uint)((d[2] << 8) | d[3]);
-                        if (d.Length < 4 || !byIndex.TryGetValue(index, out v)) return Status(NotFound);
+                        if (!byIndex.TryGetValue(index, out v)) return Status(NotFound);
                         return Reply(cmd, Be32(index).Concat(Encode(v, (int)(index - v.Index))).ToArray());
                     }
                 case 0x0A: // set value by index
                     {
                         Var v;
+                        if (d.Length < 5) return Status(ParameterInvalid);
                         uint index = (uint)((d[2] << 8) | d[3]);
-                        if (d.Length < 5 || !byIndex.TryGetValue(index, out v)) return Status(NotFound);
+                        if (!byIndex.TryGetValue(index, out v)) return Status(NotFound);
                         return Status(Write(v, (int)(index - v.Index), d.Skip(4).ToArray()));
                     }
                 case 0x01: // select file
