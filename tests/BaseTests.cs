@@ -84,7 +84,7 @@ namespace Prilatix.Tests
             Assert.Contains(" step 5 done", log);
         }
 
-        private static void WriteTar(string path, params KeyValuePair<string, byte[]>[] entries)
+        internal static void WriteTar(string path, params KeyValuePair<string, byte[]>[] entries)
         {
             using (var tar = new TarOutputStream(File.Create(path), Encoding.ASCII))
             {
