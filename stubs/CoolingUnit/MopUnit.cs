@@ -3,6 +3,7 @@
 // upload (firmware, display, certificate) and network / MQTT settings.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
 
@@ -21,6 +22,7 @@ namespace CoolingUnit
         readonly Dictionary<int, ushort> holdingSeed;
         readonly DateTime started = DateTime.Now;
         readonly Dictionary<int, byte[]> uploads = new Dictionary<int, byte[]>();
+        readonly Dictionary<int, int> received = new Dictionary<int, int>();
         int eventCounter = -1, historyCounter = -1;
         DateTime factoryDoneAt = DateTime.MaxValue, selftestStart = DateTime.MaxValue, saveDoneAt = DateTime.MaxValue;
 
@@ -232,6 +234,7 @@ namespace CoolingUnit
                 if (Get32(holding, a + 6) == 0x3A32F23A && Get32(holding, a + 8) == 0x1FE20470)
                 {
                     uploads[a] = new byte[Get32(holding, a + 10)];
+                    received[a] = 0;
                     state = ok;
                 }
             }
@@ -246,17 +249,29 @@ namespace CoolingUnit
                         ushort w = Get(holding, a + 6 + i / 2);
                         buf[offset + i] = (byte)(i % 2 == 0 ? w >> 8 : w);
                     }
+                    received[a] += length;
                     state = ok;
                 }
             }
             else if (cmd == data.Code("cmd.final", 3) && uploads.ContainsKey(a))
             {
-                state = data.Code("state.final", 3);
+                state = received[a] == uploads[a].Length ? data.Code("state.final", 3) : failed;
                 if (a == 6201)
                 {
                     Set32(holding, 6340, Crc.Words32(uploads[a]));
                     SetCertificateSlots(data.Code("net.finished", 1));
                 }
+            }
+            else if (cmd == data.Code("cmd.restart", 4) && a != 6201 && Get(holding, a + 2) == data.Code("state.final", 3))
+            {
+                // The image goes into the partition the unit asked for (kept in the working directory
+                // as partition-<area>-<partition>.bin); the unit boots from it and asks for the other
+                // partition next time.
+                int partition = Get(holding, a + 1);
+                File.WriteAllBytes(string.Format("partition-{0}-{1}.bin", a, partition), uploads[a]);
+                holding[a + 1] = (ushort)(1 - partition);
+                state = data.Code("state.restarting", 6);
+                Unit.ScheduleReboot();
             }
             holding[a + 2] = (ushort)state;
             holding[a + 3] = cmd;
