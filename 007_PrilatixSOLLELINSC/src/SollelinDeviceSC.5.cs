@@ -399,11 +399,10 @@ namespace Prilatix.SOLLELIN.SC
 
             BinaryReader br = new BinaryReader(ms);
             long updateSizeInBytes = br.BaseStream.Length;
-            // Example: 1000 bytes gives 4 chunks, and the last one holds 1000 % 256 = 232 bytes.
-            // An exact multiple of 256 gives a remainder of 0, so the last chunk is sent with
-            // length 0.
+            // Example: 1000 bytes gives 4 chunks, and the last one holds 1000 - 3 * 256 = 232 bytes.
+            // An exact multiple of 256 ends with a full chunk.
             int chunks = (int)Math.Ceiling(updateSizeInBytes / 256.0f);
-            ushort lastChunkSizeInBytes = (ushort)(updateSizeInBytes % 256);
+            ushort lastChunkSizeInBytes = (ushort)(updateSizeInBytes - (chunks - 1) * 256);
             List<uint[]> chunklist = new List<uint[]>();
             int j = 0;
 
