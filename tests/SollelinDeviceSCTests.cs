@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Prilatix.Base.ExtendedContainer;
 using Prilatix.NorvoLix.Base;
+using Prilatix.NorvoLix.Base.Firmware;
 using Prilatix.NorvoLix.Model.Devices;
 using Prilatix.SOLLELIN;
 using Prilatix.SOLLELIN.SC;
@@ -252,6 +253,70 @@ namespace Prilatix.Tests
 
             Assert.False(err);
             Assert.Equal(35, setpoint);
+        }
+
+        /// <summary>
+        /// A plain package (no signature, so FileState is not OK) named as a Small Capacity one,
+        /// holding the images the unit asks for: partition 1 of the controller and of the display.
+        /// </summary>
+        private static RdFirmware Package(string path, byte[] controller, byte[] display)
+        {
+            BaseTests.WriteTar(path, new KeyValuePair<string, byte[]>("sollelin_v1.bin", controller), new KeyValuePair<string, byte[]>("sollelin-ui_p1.bin", display));
+            var file = new RdFirmware(path);
+            Assert.NotEqual(RdFileState.OK, file.FileState);
+            return file;
+        }
+
+        [Fact]
+        public void RunUpdateFlashesControllerAndDisplay()
+        {
+            var device = this.Unit();
+            // The unit keeps each image it flashes as partition-<area>-<partition>.bin in its working directory.
+            string dir = Path.GetDirectoryName(typeof(CoolingUnitFixture).Assembly.Location);
+            var flashed = new[] { "partition-5301-1.bin", "partition-5501-1.bin" }.Select(n => Path.Combine(dir, n)).ToArray();
+            foreach (var f in flashed) File.Delete(f);
+            // The display image is a whole number of 256-byte chunks, the controller image is not.
+            var controller = new byte[1000];
+            var display = new byte[512];
+            new Random(3).NextBytes(controller);
+            new Random(4).NextBytes(display);
+            string path = Path.Combine(Path.GetTempPath(), "unit_scu_upg_" + Guid.NewGuid().ToString("N") + ".tar");
+            var file = Package(path, controller, display);
+            var states = new List<SollelinUpdateState>();
+            device.UpdateProgressHandler += (s, e) => states.Add(e.State);
+            var result = SollelinUpdateState.aborted;
+            var updated = DateTime.MinValue;
+            Bounded(60, () =>
+            {
+                result = device.RunUpdate(file, false, true, true, true);
+                updated = device.GetLastUpdateDate();
+            });
+            File.Delete(path);
+
+            Assert.Contains(SollelinUpdateState.finished, states);
+            Assert.Equal(SollelinUpdateState.idle, result);
+            Assert.Equal(DateTime.Today, updated);
+            Assert.Equal(controller, File.ReadAllBytes(flashed[0]));
+            Assert.Equal(display, File.ReadAllBytes(flashed[1]));
+            foreach (var f in flashed) File.Delete(f);
+        }
+
+        [Fact]
+        public void RunUpdateRefusesAPartitionOtherThanZeroOrOne()
+        {
+            var device = this.Unit();
+            string path = Path.Combine(Path.GetTempPath(), "unit_scu_upg_" + Guid.NewGuid().ToString("N") + ".tar");
+            var file = Package(path, new byte[300], new byte[300]);
+            var result = SollelinUpdateState.idle;
+            Bounded(30, () =>
+            {
+                SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Controller_update_required_partition).Commit(this._con, 2);
+                result = device.RunUpdate(file, false, true, true, true);
+            });
+            File.Delete(path);
+
+            Assert.Equal(SollelinUpdateState.aborted, result);
+            Assert.Equal(SollelinDeviceStateEnum.Online, device.DeviceState);
         }
     }
 }
