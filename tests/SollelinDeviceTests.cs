@@ -1,9 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Prilatix.Cooling.CommisioningProtocol;
+using Prilatix.Cooling.CommisioningProtocol.Requests;
+using Prilatix.NorvoLix.Base;
+using Prilatix.NorvoLix.Base.Firmware;
 using Prilatix.NorvoLix.Model.Devices;
 using Prilatix.SOLLELIN;
 using Xunit;
@@ -252,6 +257,55 @@ namespace Prilatix.Tests
             this._units.StartUnit("blue-e-plus.txt");
             Assert.True(Within(5000, () => this._con.ConnectionState != ConnectionState.Timeout));
             Assert.Equal(2, device.GetSystemMessageNumber());
+        }
+
+        /// <summary>A plain package, as the signature check would leave it: the fields it fills are set here.</summary>
+        private static RdFirmware Package(byte[] image)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".tar");
+            BaseTests.WriteTar(path, new KeyValuePair<string, byte[]>("firmware.bin", image));
+            return new RdFirmware(path) { InfoDataFirmwareFile = "firmware.bin" };
+        }
+
+        [Fact]
+        public void AFirmwareFlashEndsIdleAndTheUnitHoldsTheImage()
+        {
+            var device = this.Unit("blue-e-plus.txt");
+            var image = Enumerable.Range(0, 5000).Select(i => (byte)(i * 7)).ToArray();
+            var states = new List<SollelinUpdateState>();
+            device.UpdateProgressHandler += (s, e) => states.Add(e.State);
+
+            var run = Task.Run(() => device.RunUpdate(Package(image), true, false, false, true));
+            Assert.True(run.Wait(90000));
+
+            Assert.Equal(SollelinUpdateState.idle, run.Result);
+            Assert.Contains(SollelinUpdateState.flash_fw, states);
+            Assert.Contains(SollelinUpdateState.finished, states);
+            Assert.DoesNotContain(SollelinUpdateState.aborted, states);
+            Assert.Equal(image, device.ReadFile("UPGRADE\\update.ap1"));
+        }
+
+        [Fact]
+        public void AnUpdateStopsWhenTheUnitIsNotIdle()
+        {
+            var device = this.Unit("blue-e-plus.txt");
+            device.WriteFile("UPGRADE\\update.ap1", new byte[] { 1, 2, 3 });
+            new ReqUpgradeStart("UPGRADE\\update.ap1").Send(this._con);
+
+            Assert.Equal(SollelinUpdateState.aborted, device.RunUpdate(Package(new byte[] { 4 }), true, false, false, true));
+        }
+
+        [Fact]
+        public void APatchSetsAVariableOnTheUnit()
+        {
+            var device = this.Unit("blue-e-plus.txt");
+            device.LoadDeviceInfo();
+            var patch = new List<string> { "SET Prilatix.prilatixConfigurationUI.temperatureSetpoint=\"300\"" };
+
+            Assert.Equal(SollelinUpdateState.idle, device.RunPatch(patch));
+            var unit = new BlueEPlus();
+            device.LoadConfig(unit);
+            Assert.Equal(30, unit.TemperatureSetpoint);
         }
     }
 }

@@ -37,7 +37,10 @@ namespace CoolingUnit
         Dictionary<string, long> savedEeprom;
         DateTime factoryDoneAt = DateTime.MaxValue, selftestStart = DateTime.MaxValue, saveDoneAt = DateTime.MaxValue;
         DateTime exportStart = DateTime.MaxValue, upgradeStart = DateTime.MaxValue;
-        bool exportCopied, upgradeConfirmed = true;
+        bool exportCopied;
+        // Upgrade states as the client names them: idle 0, confirmToReboot 3, confirnToRestartApp 4, inProgress 6.
+        const byte UpgradeIdle = 0, UpgradeToReboot = 3, UpgradeToRestartApp = 4, UpgradeInProgress = 6;
+        byte upgradeState, upgradeShown;
 
         public CopUnit(DataFile data)
         {
@@ -133,7 +136,9 @@ namespace CoolingUnit
                     return Status(files.Remove(selected) ? Ack : NotFound);
                 case 0x05: // create directory
                 case 0x06: // remove directory
-                case 0x07: // application command
+                    return Status(Ack);
+                case 0x07: // application command: a start after a taken image asks to reboot
+                    if (d.Length > 0 && d[0] == 0x02 && upgradeState == UpgradeToRestartApp) upgradeState = UpgradeToReboot;
                     return Status(Ack);
                 case 0x0C: // log export: the unit writes its logs out as files
                     exportStart = DateTime.Now;
@@ -144,19 +149,25 @@ namespace CoolingUnit
                         int progress = Progress(exportStart, 1000);
                         return Reply(cmd, new byte[] { (byte)(exportStart == DateTime.MaxValue ? 0 : progress < 100 ? 2 : 4), (byte)progress });
                     }
-                case 0x0F: // upgrade from a file written before
+                case 0x0F: // upgrade from a file written before; the image stays in the file
                     if (!files.ContainsKey(Encoding.ASCII.GetString(d))) return Status(NotFound);
                     upgradeStart = DateTime.Now;
-                    upgradeConfirmed = false;
+                    upgradeState = UpgradeInProgress;
                     return Status(Ack);
-                case 0x10: // upgrade state: idle 0, in progress 6, done 2
+                case 0x10: // upgrade state and progress
                     {
                         int progress = Progress(upgradeStart, 1000);
-                        byte state = (byte)(upgradeConfirmed ? 0 : progress < 100 ? 6 : 2);
-                        return Reply(cmd, new byte[] { state, (byte)progress });
+                        if (upgradeState == UpgradeInProgress && progress >= 100) upgradeState = UpgradeToRestartApp;
+                        upgradeShown = upgradeState;
+                        return Reply(cmd, new byte[] { upgradeState, (byte)progress });
                     }
-                case 0x11: // confirm
-                    if (Progress(upgradeStart, 1000) >= 100) upgradeConfirmed = true;
+                case 0x11: // confirm: only a reboot that was shown is confirmed, and the unit then reboots
+                    if (upgradeState == UpgradeToReboot && upgradeShown == UpgradeToReboot)
+                    {
+                        upgradeState = upgradeShown = UpgradeIdle;
+                        upgradeStart = DateTime.MaxValue;
+                        Unit.ScheduleReboot();
+                    }
                     return Status(Ack);
                 default:
                     return Status(InvalidCommand);

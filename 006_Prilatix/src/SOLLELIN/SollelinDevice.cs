@@ -845,17 +845,18 @@ namespace Prilatix.SOLLELIN
                     upgradeConfirm.Send(this.Con);
                     cop.Send(this.Con);
                 }
-                else if (upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.complet)
+                else if (upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.confirnToRestartApp)
                 {
-                    // complet means the device has taken the image. The application is restarted and
-                    // the status confirmed, and from then on each round advances the flash
-                    // progress.
+                    // The device has taken the image and asks for the application to restart. It is
+                    // restarted and the status confirmed, and from then on each round advances the
+                    // flash progress.
                     new ReqApplicationManagement(CopApplicationCmd.start).Send(this.Con);
                     upgradeConfirm.Send(this.Con);
                     okAppeared = true;
                 }
-                else if (upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.error || upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.FailedWithModulSettingsRestored)
+                else if (upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.confirmToReboot || upgradeStatus.UpgradeState == ReqUpgradeStatus.ReqUpgradeStatusEnum.FailedWithModulSettingsRestored)
                 {
+                    // The device reboots once this is confirmed, so the timeout that follows is accepted.
                     upgradeConfirm.Send(this.Con);
                     this.Con.Close();
 
