@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Prilatix.Base.ExtendedContainer;
@@ -154,21 +155,37 @@ namespace Prilatix.Tests
             var device = this.Unit();
             var unit = new SmallCapacity();
             var read = new SmallCapacity();
-            bool err = false;
-            Bounded(60, () =>
-            {
-                device.SetMQTTConfig(ref err, unit, true, 1883, MQTT_Protocol.TCP, "broker.test", new byte[] { 192, 0, 2, 40 }, MQTT_HostnameOrIP.hostname,
-                    "tenant-2", "uuid-2", "user2", "secret2", 1, 300, MQTT_TransferMode.sendOnly, MQTT_SoftwareUpdateMode.disabled, 60, 0, new ushort[8], 900);
-                device.LoadConfig(read);
-            });
+            string ca = "-----BEGIN CERTIFICATE-----\n" + Convert.ToBase64String(new byte[300], Base64FormattingOptions.InsertLineBreaks) + "\n-----END CERTIFICATE-----\n";
 
-            // err also reports that no certificate is available after the old one was cleared.
+            // The new certificate stays when the old one is cleared, and the unit reports it valid.
+            Assert.False(this.Onboard(device, unit, ca));
+            Bounded(60, () => device.LoadConfig(read));
             Assert.Equal("broker.test", read.MQTT_Hostname);
             Assert.Equal((ushort)1883, read.MQTT_Port);
             Assert.Equal("tenant-2", read.MQTT_TeneantID);
             Assert.Equal(300u, read.MQTT_SendValueIntervalSlow);
             // The unit reports the saved settings in its status.
             Assert.True(read.MQTT_Status);
+        }
+
+        [Fact]
+        public void SetMQTTConfigReportsACertificateTheUnitCannotRead()
+        {
+            var device = this.Unit();
+            Assert.True(this.Onboard(device, new SmallCapacity(), "broker CA, not PEM"));
+        }
+
+        /// <summary>Onboarding: the broker's CA certificate goes into the unit first, then the MQTT settings.</summary>
+        private bool Onboard(SollelinDeviceSC device, SmallCapacity unit, string certificate)
+        {
+            bool err = false;
+            Bounded(60, () =>
+            {
+                device.UpdateCertificate(new MemoryStream(Encoding.UTF8.GetBytes(certificate)), unit);
+                device.SetMQTTConfig(ref err, unit, true, 1883, MQTT_Protocol.TCP, "broker.test", new byte[] { 192, 0, 2, 40 }, MQTT_HostnameOrIP.hostname,
+                    "tenant-2", "uuid-2", "user2", "secret2", 1, 300, MQTT_TransferMode.sendOnly, MQTT_SoftwareUpdateMode.disabled, 60, 0, new ushort[8], 900);
+            });
+            return err;
         }
 
         [Fact]

@@ -22,7 +22,9 @@ namespace CoolingUnit
         readonly DateTime started = DateTime.Now;
         readonly Dictionary<int, byte[]> uploads = new Dictionary<int, byte[]>();
         int eventCounter = -1, historyCounter = -1;
-        DateTime factoryDoneAt = DateTime.MaxValue, selftestStart = DateTime.MaxValue, saveDoneAt = DateTime.MaxValue;
+        readonly byte[][] certificates = new byte[3][]; // slots 1 and 2
+        int certificateInUse = 1;
+        DateTime factoryDoneAt = DateTime.MaxValue, selftestStart = DateTime.MaxValue, saveDoneAt = DateTime.MaxValue, certificateCheckAt = DateTime.MaxValue;
 
         public MopUnit(DataFile data)
         {
@@ -169,8 +171,14 @@ namespace CoolingUnit
                     holding[5802] = Get(holding, 5801);
                     holding[5800] = 0;
                     return;
-                case 6402: // clear certificates: the slots wait for a new upload
-                    if (v != 0) SetCertificateSlots(data.Code("net.waiting", 0));
+                case 6402: // clear certificates: 1 the one in use (the other one takes its place), 2 the other one, 3 both
+                    if ((v & 1) != 0) ClearCertificate(certificateInUse);
+                    if ((v & 2) != 0) ClearCertificate(3 - certificateInUse);
+                    if (v == 1)
+                    {
+                        certificateInUse = 3 - certificateInUse;
+                        certificateCheckAt = DateTime.Now.AddMilliseconds(300);
+                    }
                     return;
             }
             foreach (int area in UploadAreas)
@@ -221,7 +229,8 @@ namespace CoolingUnit
         /// Upload area at base a: a+2 state, a+3 processed command, a+5 processed counter, a+6..
         /// data (64 words of 32 bits), a+134 data length, a+135 chunk number, a+136 command.
         /// Start checks the two key words and takes the size; each chunk is stored at its number
-        /// times 256; final checks the size and, for a certificate, reports its CRC-32.
+        /// times 256; final checks the size and, for a certificate, reports its CRC-32 and puts it
+        /// into the slot not in use.
         /// </summary>
         void UploadCommand(int a, ushort cmd)
         {
@@ -255,7 +264,8 @@ namespace CoolingUnit
                 if (a == 6201)
                 {
                     Set32(holding, 6340, Crc.Words32(uploads[a]));
-                    SetCertificateSlots(data.Code("net.finished", 1));
+                    certificates[3 - certificateInUse] = uploads[a];
+                    SetCertificateSlot(3 - certificateInUse, data.Code("net.finished", 1), data.Code("net.waiting", 0));
                 }
             }
             holding[a + 2] = (ushort)state;
@@ -263,11 +273,31 @@ namespace CoolingUnit
             holding[a + 5] = (ushort)(Get(holding, a + 5) + 1);
         }
 
-        /// <summary>Certificate slots 1 and 2 are nibbles 6 and 7 of network state word 2 (4162/4163).</summary>
-        void SetCertificateSlots(int state)
+        /// <summary>
+        /// Certificate slot 1 or 2: available in nibble 6 or 7 of network state word 2 (4162/4163),
+        /// valid in nibble 2 or 3 of word 3 (4164/4165).
+        /// </summary>
+        void SetCertificateSlot(int slot, int available, int valid)
         {
-            uint s = Get32(input, 4162) & 0x00FFFFFF;
-            Set32(input, 4162, s | (uint)(state << 24) | (uint)(state << 28));
+            int a = 20 + 4 * slot, b = 4 + 4 * slot;
+            Set32(input, 4162, (Get32(input, 4162) & ~(0xFu << a)) | ((uint)available << a));
+            Set32(input, 4164, (Get32(input, 4164) & ~(0xFu << b)) | ((uint)valid << b));
+        }
+
+        void ClearCertificate(int slot)
+        {
+            certificates[slot] = null;
+            SetCertificateSlot(slot, data.Code("net.waiting", 0), data.Code("net.waiting", 0));
+        }
+
+        /// <summary>The unit can read a certificate in PEM form: base64 between the BEGIN and END lines.</summary>
+        static bool IsPem(byte[] b)
+        {
+            string t = Encoding.ASCII.GetString(b);
+            int begin = t.IndexOf("-----BEGIN CERTIFICATE-----"), end = t.IndexOf("-----END CERTIFICATE-----");
+            if (begin < 0 || end < begin) return false;
+            try { return Convert.FromBase64String(t.Substring(begin + 27, end - begin - 27)).Length > 0; }
+            catch (FormatException) { return false; }
         }
 
         public void Tick()
@@ -293,6 +323,13 @@ namespace CoolingUnit
                         holding[a] = holdingSeed.TryGetValue(a, out seed) ? seed : (ushort)0;
                     }
                 holding[5090] = 0;
+            }
+            if (now >= certificateCheckAt)
+            {
+                // The certificate now in use is checked: valid if the unit can read it.
+                certificateCheckAt = DateTime.MaxValue;
+                var c = certificates[certificateInUse];
+                if (c != null) SetCertificateSlot(certificateInUse, data.Code("net.finished", 1), IsPem(c) ? data.Code("net.finished", 1) : data.Code("net.invalid", 2));
             }
             if (selftestStart != DateTime.MaxValue)
             {
