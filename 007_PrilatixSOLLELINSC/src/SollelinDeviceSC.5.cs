@@ -547,7 +547,7 @@ namespace Prilatix.SOLLELIN.SC
 
             _updateSubProgress = subprogress;
 
-            // Only Ready, OnTestmode and AutoLock count as not running.
+            // Only idle, finished and ok count as not running.
             if (state == SollelinUpdateState.idle || state == SollelinUpdateState.finished || state == SollelinUpdateState.ok)
             {
                 IsUpdateRunning = false;
@@ -665,8 +665,8 @@ namespace Prilatix.SOLLELIN.SC
         /// <summary>
         /// Flashes the controller and then the display. After each upload the unit is reset and the
         /// method waits up to 60 s for it to come back. Finally it sets the date, passes through
-        /// OnTestmode and reports Ready. A failed upload returns Failed with the device marked
-        /// ready again.
+        /// finished and reports idle. A failed upload returns aborted with the device online
+        /// again.
         /// </summary>
         public override SollelinUpdateState RunUpdate(RdFileBase upgradeFile, bool flashFirmware, bool flashSoftwareController, bool flashSoftwareDisplay, bool ignoreDeviceStates)
         {
