@@ -176,14 +176,34 @@ namespace Prilatix.Tests
             Assert.True(this.Onboard(device, new SmallCapacity(), "broker CA, not PEM"));
         }
 
-        /// <summary>Onboarding: the broker's CA certificate goes into the unit first, then the MQTT settings.</summary>
-        private bool Onboard(SollelinDeviceSC device, SmallCapacity unit, string certificate)
+        [Fact]
+        public void StoringMQTTSettingsAloneKeepsTheCertificateInUse()
+        {
+            var device = this.Unit();
+            var read = new SmallCapacity();
+            string ca = "-----BEGIN CERTIFICATE-----\n" + Convert.ToBase64String(new byte[300]) + "\n-----END CERTIFICATE-----\n";
+
+            // A unit that holds no certificate reports none available.
+            Assert.True(this.Onboard(device, new SmallCapacity(), null));
+            Assert.False(this.Onboard(device, new SmallCapacity(), ca));
+            // The onboarding page's store: the settings alone, no certificate upload before them.
+            Assert.False(this.Onboard(device, new SmallCapacity(), null, "broker2.test"));
+            Bounded(60, () => device.LoadConfig(read));
+            Assert.Equal("broker2.test", read.MQTT_Hostname);
+        }
+
+        /// <summary>
+        /// Onboarding: the broker's CA certificate goes into the unit first, then the MQTT settings.
+        /// Without a certificate only the settings are stored, as the onboarding page's store does.
+        /// </summary>
+        private bool Onboard(SollelinDeviceSC device, SmallCapacity unit, string certificate, string hostname = "broker.test")
         {
             bool err = false;
             Bounded(60, () =>
             {
-                device.UpdateCertificate(new MemoryStream(Encoding.UTF8.GetBytes(certificate)), unit);
-                device.SetMQTTConfig(ref err, unit, true, 1883, MQTT_Protocol.TCP, "broker.test", new byte[] { 192, 0, 2, 40 }, MQTT_HostnameOrIP.hostname,
+                if (certificate != null)
+                    device.UpdateCertificate(new MemoryStream(Encoding.UTF8.GetBytes(certificate)), unit);
+                device.SetMQTTConfig(ref err, unit, true, 1883, MQTT_Protocol.TCP, hostname, new byte[] { 192, 0, 2, 40 }, MQTT_HostnameOrIP.hostname,
                     "tenant-2", "uuid-2", "user2", "secret2", 1, 300, MQTT_TransferMode.sendOnly, MQTT_SoftwareUpdateMode.disabled, 60, 0, new ushort[8], 900);
             });
             return err;

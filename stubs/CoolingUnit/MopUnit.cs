@@ -173,14 +173,19 @@ namespace CoolingUnit
                     holding[5802] = Get(holding, 5801);
                     holding[5800] = 0;
                     return;
-                case 6402: // clear certificates: 1 the one in use (the other one takes its place), 2 the other one, 3 both
-                    if ((v & 1) != 0) ClearCertificate(certificateInUse);
-                    if ((v & 2) != 0) ClearCertificate(3 - certificateInUse);
+                case 6402: // clear certificates: 1 the one in use (one uploaded since takes its place; without one it stays and is checked again), 2 the other one, 3 both
                     if (v == 1)
                     {
-                        certificateInUse = 3 - certificateInUse;
+                        if (certificates[3 - certificateInUse] != null)
+                        {
+                            ClearCertificate(certificateInUse);
+                            certificateInUse = 3 - certificateInUse;
+                        }
                         certificateCheckAt = DateTime.Now.AddMilliseconds(300);
+                        return;
                     }
+                    if ((v & 1) != 0) ClearCertificate(certificateInUse);
+                    if ((v & 2) != 0) ClearCertificate(3 - certificateInUse);
                     return;
             }
             foreach (int area in UploadAreas)
