@@ -156,10 +156,9 @@ namespace Prilatix.Tests
             var device = this.Unit();
             var unit = new SmallCapacity();
             var read = new SmallCapacity();
-            string ca = "-----BEGIN CERTIFICATE-----\n" + Convert.ToBase64String(new byte[300], Base64FormattingOptions.InsertLineBreaks) + "\n-----END CERTIFICATE-----\n";
 
             // The new certificate stays when the old one is cleared, and the unit reports it valid.
-            Assert.False(this.Onboard(device, unit, ca));
+            Assert.False(this.Onboard(device, unit, PemCertificate));
             Bounded(60, () => device.LoadConfig(read));
             Assert.Equal("broker.test", read.MQTT_Hostname);
             Assert.Equal((ushort)1883, read.MQTT_Port);
@@ -181,16 +180,18 @@ namespace Prilatix.Tests
         {
             var device = this.Unit();
             var read = new SmallCapacity();
-            string ca = "-----BEGIN CERTIFICATE-----\n" + Convert.ToBase64String(new byte[300]) + "\n-----END CERTIFICATE-----\n";
 
             // A unit that holds no certificate reports none available.
             Assert.True(this.Onboard(device, new SmallCapacity(), null));
-            Assert.False(this.Onboard(device, new SmallCapacity(), ca));
+            Assert.False(this.Onboard(device, new SmallCapacity(), PemCertificate));
             // The onboarding page's store: the settings alone, no certificate upload before them.
             Assert.False(this.Onboard(device, new SmallCapacity(), null, "broker2.test"));
             Bounded(60, () => device.LoadConfig(read));
             Assert.Equal("broker2.test", read.MQTT_Hostname);
         }
+
+        /// <summary>A broker CA certificate the unit can read (PEM).</summary>
+        private static readonly string PemCertificate = "-----BEGIN CERTIFICATE-----\n" + Convert.ToBase64String(new byte[300], Base64FormattingOptions.InsertLineBreaks) + "\n-----END CERTIFICATE-----\n";
 
         /// <summary>
         /// Onboarding: the broker's CA certificate goes into the unit first, then the MQTT settings.
