@@ -221,9 +221,9 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     Thread transferMessageConfigThread = new Thread(new ThreadStart(() =>
                     {
                         bool success = false;
-                        // _msgConfigTmp is only filled by the MsgConfigs getter, so the page must
-                        // have read it before storing.
-                        bool[] messageConfigBools = new bool[_msgConfigTmp.Length];
+                        // _msgConfigTmp is only filled by the MsgConfigs getter, so it is read
+                        // through that getter here.
+                        bool[] messageConfigBools = new bool[MsgConfigs.Length];
                         int nr = 0;
                         foreach (var conf in _msgConfigTmp)
                         {
@@ -232,7 +232,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         NorvoLixCommunicator.Instance.SetMessageConfig(ref success, SelectedDevice.Device, messageConfigBools);
                         // All three calls share the success flag, and it holds only the result of
                         // the last one that wrote to it.
-                        NorvoLixCommunicator.Instance.SetDisplayConfig(ref success, SelectedDevice.Device, PIN, NFC, Color, (DisplayLanguage)_selectedLanguage);
+                        NorvoLixCommunicator.Instance.SetDisplayConfig(ref success, SelectedDevice.Device, PIN, NFC, Color, SelectedLanguage);
                         NorvoLixCommunicator.Instance.SetLightbarConfig(ref success, SelectedDevice.Device, PIN, LED_Color);
                         // Clears the local edits so the page shows device values again after
                         // sending.
