@@ -238,14 +238,14 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         Thread t = new Thread(() =>
                         {
                             bool error = false;
-                            bool[] activeMessages = new bool[_msgConfigTmp.Length];
+                            bool[] activeMessages = new bool[MsgConfigs.Length];
                             int i = 0;
                             foreach (MsgConfig msg in _msgConfigTmp)
                             {
                                 activeMessages[i++] = msg.IsActive;
                             }
                             NorvoLixCommunicator.Instance.SetMessageConfig(ref error, SelectedDevice.Device, activeMessages);
-                            NorvoLixCommunicator.Instance.SetDisplayConfig(ref error, SelectedDevice.Device, PIN, NFC, Color, (DisplayLanguage)_selectedLanguage);
+                            NorvoLixCommunicator.Instance.SetDisplayConfig(ref error, SelectedDevice.Device, PIN, NFC, Color, SelectedLanguage);
 
                             ResetPage();
                             OnPropertyChanged(null);
