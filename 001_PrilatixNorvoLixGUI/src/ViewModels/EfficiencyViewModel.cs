@@ -115,9 +115,11 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 foreach (var csr in Enum.GetValues(typeof(ChartSampleRate))
                     .Cast<ChartSampleRate>().Where(csr => Charts.Any(csi => csi.Key.ChartSampleRate == csr)))
                 {
-                    foreach (var localChartSelection in localListSelection.Where(Charts.ContainsKey))
+                    foreach (var localChartSelection in localListSelection)
                     {
                         localChartSelection.ChartSampleRate = csr;
+                        if (!Charts.ContainsKey(localChartSelection))
+                            continue;
                         // Only the first series of each chart is checked for values.
                         intermediatResult.Add(new KeyValuePair<bool, ChartSampleRate>(Charts[localChartSelection].First().Values.Any(), csr));
                     }
@@ -181,9 +183,10 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 foreach (var ctr in Enum.GetValues(typeof(ChartTimeReference)).Cast<ChartTimeReference>())
                 {
                     intermediateChartSelection.ChartTimeReference = ctr;
-                    // The indexer throws KeyNotFoundException when a time reference has no chart
-                    // for the current assignment and sample rate.
+                    // A time reference with no chart for the current assignment and sample rate
+                    // is marked as having no data.
                     result.Add(new KeyValuePair<bool, ChartTimeReference>(
+                        Charts.ContainsKey(intermediateChartSelection) &&
                         Charts[intermediateChartSelection].First().Values.Any(), ctr));
                 }
 
@@ -210,10 +213,18 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 if (Charts == null || !Charts.Any())
                     return null;
-                // A selection with no matching chart falls back to the first chart key, which
-                // replaces the whole selection.
+                // A selection with no matching chart falls back to a copy of the first chart key,
+                // which replaces the whole selection.
                 if (!Charts.ContainsKey(ChartSelection))
-                    ChartSelection = Charts.First().Key;
+                {
+                    var firstKey = Charts.First().Key;
+                    ChartSelection = new ChartSelectionItem
+                    {
+                        ChartAssignment = firstKey.ChartAssignment,
+                        ChartSampleRate = firstKey.ChartSampleRate,
+                        ChartTimeReference = firstKey.ChartTimeReference
+                    };
+                }
 
                 // Scaling and view span are recomputed only when the selected chart changes, so
                 // paging and axis limits persist while the same chart stays selected.
