@@ -126,10 +126,11 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 {
                     return;
                 }
-                // Each series' ValueChanged is subscribed on every device change; handlers
-                // attached earlier are not removed here.
+                // Each series' ValueChanged is subscribed on every device change; a handler
+                // attached earlier is removed first, so it runs once.
                 foreach(var s in this.CurrentChart)
                 {
+                    s.ValueChanged -= ValueChanged;
                     s.ValueChanged += ValueChanged;
                 }
             }
