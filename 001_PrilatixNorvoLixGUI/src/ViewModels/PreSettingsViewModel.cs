@@ -106,7 +106,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         /// </summary>
         public override void ResetPage()
         {
-            _settings = SettingsManager.Instance.LoadSettings();
+            Settings = SettingsManager.Instance.LoadSettings();
         }
 
         #endregion /Override from NorvoLixViewModelBase
