@@ -121,7 +121,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         /// </summary>
         public override void ResetPage()
         {
-            _settings = SettingsManager.Instance.LoadSettings();
+            Settings = SettingsManager.Instance.LoadSettings();
 
             _spareParts = null;
         }
