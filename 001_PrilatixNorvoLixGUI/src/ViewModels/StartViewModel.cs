@@ -67,6 +67,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
       if (_discoveryThread == null || !_discoveryThread.IsAlive)
       {
         _discoveryThread = new Thread(() => { this.Discover(); });
+        _discoveryThread.IsBackground = true;
         _discoveryThread.Start();
       }
     }
