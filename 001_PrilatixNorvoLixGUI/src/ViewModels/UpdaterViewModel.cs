@@ -276,11 +276,14 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             if (!_communicator.DownloadFirmwareFile(SelectedDevice?.Device))
                 return;
 
-            Refresh();
+            System.Windows.Application.Current.Dispatcher.Invoke(() =>
+            {
+                Refresh();
 
-            OnPropertyChanged("LastUpdateMsg");
+                OnPropertyChanged("LastUpdateMsg");
 
-            _downloadItem.Content = $"Download ({AvailableUpdates})";
+                _downloadItem.Content = $"Download ({AvailableUpdates})";
+            });
         }
 
         private void DownloadSoftware()
