@@ -62,7 +62,7 @@ namespace Prilatix.Cooling.CommisioningProtocol
 
             uint crc = 0;
             Crc32SwInit_p(ref crc); // always 0xFFFFFFFF
-            for (int i = 0; i < data.Length; i += 4)
+            for (int i = 0; i < data.Length && i < len; i += 4)
             {
                 Crc32SwAdd_p(data[i] | (uint)data[i + 1] << 8 | (uint)data[i + 2] << 16 | (uint)data[i + 3] << 24, ref crc);
             }
@@ -109,15 +109,10 @@ namespace Prilatix.Cooling.CommisioningProtocol
 
             /* Accumulate crc32 for buffer. */
             int tmp = 0;
-            // If the first byte is zero, no bytes are processed and the start value is returned
-            // unchanged.
-            if (input_str[tmp] != 0)
+            for (int idx = 0; idx < len; idx++)
             {
-                for (int idx = 0; idx < len; idx++)
-                {
-                    crc32 = (uint)((crc32 >> 8) ^ crc_tab32[(crc32 ^ input_str[tmp]) & 0xFF]);
-                    tmp++;
-                }
+                crc32 = (uint)((crc32 >> 8) ^ crc_tab32[(crc32 ^ input_str[tmp]) & 0xFF]);
+                tmp++;
             }
             return crc32;
         }
