@@ -84,7 +84,7 @@ namespace Prilatix.NorvoLix.Base.Firmware
                 }
             }
 
-            return this.SoftwareState == RdUpdateNeedEnum.equal || this.SoftwareState == RdUpdateNeedEnum.necessary ||
+            return this.SoftwareState == RdUpdateNeedEnum.necessary ||
                  this.FirmwareState == RdUpdateNeedEnum.necessary;
         }
 
