@@ -71,9 +71,11 @@ namespace Prilatix.NorvoLix.Base.Firmware
         {
             // Deserialize an object. 
             XmlSerializer s = new XmlSerializer(typeof(RdFirmwarePersistenceEnrty));
-            TextReader reader = new StreamReader(Path.Combine(RdSpecialFolder.FirmwareArchivePath, this.fileName));
-            RdFirmwarePersistenceEnrty obj = (RdFirmwarePersistenceEnrty)s.Deserialize(reader);
-            reader.Close();
+            RdFirmwarePersistenceEnrty obj;
+            using (TextReader reader = new StreamReader(Path.Combine(RdSpecialFolder.FirmwareArchivePath, this.fileName)))
+            {
+                obj = (RdFirmwarePersistenceEnrty)s.Deserialize(reader);
+            }
 
             this.IsVisible = obj.IsVisible;
             this.IsLocal = obj.IsLocal;
