@@ -132,12 +132,25 @@ namespace Prilatix.SOLLELIN.SC
             {
                 // 32-bit and MAC types span several registers, so they are written with one
                 // multiple-register request.
-                new ReqPresetMultipleRegisterSC(Mop.UInt32ToBytes(Convert.ToUInt32(value)), this.VarAddress).Send<ReqPresetMultipleRegisterSC>(connection, retry);
+                new ReqPresetMultipleRegisterSC(Mop.UInt32ToBytes(this.ToRegisterBits(value)), this.VarAddress).Send<ReqPresetMultipleRegisterSC>(connection, retry);
             }
             else
             {
                 new ReqPresetSingleRegisterSC(this.VarAddress, value, this.ControllerDataType).Send<ReqPresetSingleRegisterSC>(connection, retry);
             }
+        }
+
+        private uint ToRegisterBits(object value)
+        {
+            if (this.ControllerDataType == MopDataType.float32)
+            {
+                return BitConverter.ToUInt32(BitConverter.GetBytes(Convert.ToSingle(value)), 0);
+            }
+            if (this.ControllerDataType == MopDataType.int32)
+            {
+                return unchecked((uint)Convert.ToInt32(value));
+            }
+            return Convert.ToUInt32(value);
         }
 
         public override string ToString()
