@@ -228,7 +228,7 @@ namespace  Prilatix.SOLLELIN.SC
                 try
                 {
                     result = new DateTime(
-                        this.ProductionYear.ActualValueAsInt,
+                        this.ProductionYear.ActualValueAsInt < 100 ? this.ProductionYear.ActualValueAsInt + 2000 : this.ProductionYear.ActualValueAsInt,
                         this.ProductionMonth.ActualValueAsInt,
                         this.ProductionDay.ActualValueAsInt
                     );
