@@ -146,14 +146,7 @@ namespace Prilatix.SOLLELIN.SC
                 smallCapacity.MQTT_SoftwareUpdateMode = (MQTT_SoftwareUpdateMode)MQTT_SoftwareUpdateMode.ActualValueAsInt;
                 smallCapacity.MQTT_LastWillTimeout = MQTT_LastWillTimeout.ActualValueAsUnsignedInt;
                 smallCapacity.MQTT_SecurityFlags = MQTT_SecurityFlags.ActualValueAsUnsignedInt;
-                // BlockCopy offsets are in bytes. Each of the four values gives only its low 16
-                // bits, in elements 0 to 3, and elements 4 to 7 stay zero.
-                ushort[] v6Addr = new ushort[8];
-                Buffer.BlockCopy(BitConverter.GetBytes(MQTT_IPv6Addr1.ActualValueAsInt), 0, v6Addr, 0, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(MQTT_IPv6Addr2.ActualValueAsInt), 0, v6Addr, 2, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(MQTT_IPv6Addr3.ActualValueAsInt), 0, v6Addr, 4, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(MQTT_IPv6Addr4.ActualValueAsInt), 0, v6Addr, 6, 2);
-                smallCapacity.MQTT_IPv6Addr = v6Addr;
+                smallCapacity.MQTT_IPv6Addr = ToIPv6Groups(MQTT_IPv6Addr1.ActualValueAsInt, MQTT_IPv6Addr2.ActualValueAsInt, MQTT_IPv6Addr3.ActualValueAsInt, MQTT_IPv6Addr4.ActualValueAsInt);
                 smallCapacity.MQTT_SendValueIntervalAll = MQTT_SendValueIntervalAll.ActualValueAsUnsignedInt;
 
                 smallCapacity.network_ipv4DHCP_En = Network_IPv4DHCP_En.ActualValueAsBool;
@@ -169,38 +162,11 @@ namespace Prilatix.SOLLELIN.SC
                 smallCapacity.network_ntpMode = (SC_Network_NTP_Mode)Network_NtpMode.ActualValueAsInt;
                 smallCapacity.network_ipv4Ntp1 = BitConverter.GetBytes(Network_IPv4Ntp1.ActualValueAsUnsignedInt);
                 smallCapacity.network_ipv4Ntp2 = BitConverter.GetBytes(Network_IPv4Ntp2.ActualValueAsUnsignedInt);
-                ushort[] v6 = new ushort[8];
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Address0.ActualValueAsInt), 0, v6, 0, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Address1.ActualValueAsInt), 0, v6, 2, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Address2.ActualValueAsInt), 0, v6, 4, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Address3.ActualValueAsInt), 0, v6, 6, 2);
-                smallCapacity.network_ipv6Address = v6;
-                // A new array is made for every field. Reusing one array would leave several model
-                // fields pointing at the same buffer.
-                v6 = new ushort[8];
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns10.ActualValueAsInt), 0, v6, 0, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns11.ActualValueAsInt), 0, v6, 2, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns12.ActualValueAsInt), 0, v6, 4, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns13.ActualValueAsInt), 0, v6, 6, 2);
-                smallCapacity.network_ipv6Dns1 = v6;
-                v6 = new ushort[8];
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns20.ActualValueAsInt), 0, v6, 0, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns21.ActualValueAsInt), 0, v6, 2, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns22.ActualValueAsInt), 0, v6, 4, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns23.ActualValueAsInt), 0, v6, 6, 2);
-                smallCapacity.network_ipv6Dns2 = v6;
-                v6 = new ushort[8];
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp10.ActualValueAsInt), 0, v6, 0, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp11.ActualValueAsInt), 0, v6, 2, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp12.ActualValueAsInt), 0, v6, 4, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp13.ActualValueAsInt), 0, v6, 6, 2);
-                smallCapacity.network_ipv6Ntp1 = v6;
-                v6 = new ushort[8];
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp20.ActualValueAsInt), 0, v6, 0, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp21.ActualValueAsInt), 0, v6, 2, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp22.ActualValueAsInt), 0, v6, 4, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp23.ActualValueAsInt), 0, v6, 6, 2);
-                smallCapacity.network_ipv6Ntp2 = v6;
+                smallCapacity.network_ipv6Address = ToIPv6Groups(Network_IPv6Address0.ActualValueAsInt, Network_IPv6Address1.ActualValueAsInt, Network_IPv6Address2.ActualValueAsInt, Network_IPv6Address3.ActualValueAsInt);
+                smallCapacity.network_ipv6Dns1 = ToIPv6Groups(Network_IPv6Dns10.ActualValueAsInt, Network_IPv6Dns11.ActualValueAsInt, Network_IPv6Dns12.ActualValueAsInt, Network_IPv6Dns13.ActualValueAsInt);
+                smallCapacity.network_ipv6Dns2 = ToIPv6Groups(Network_IPv6Dns20.ActualValueAsInt, Network_IPv6Dns21.ActualValueAsInt, Network_IPv6Dns22.ActualValueAsInt, Network_IPv6Dns23.ActualValueAsInt);
+                smallCapacity.network_ipv6Ntp1 = ToIPv6Groups(Network_IPv6Ntp10.ActualValueAsInt, Network_IPv6Ntp11.ActualValueAsInt, Network_IPv6Ntp12.ActualValueAsInt, Network_IPv6Ntp13.ActualValueAsInt);
+                smallCapacity.network_ipv6Ntp2 = ToIPv6Groups(Network_IPv6Ntp20.ActualValueAsInt, Network_IPv6Ntp21.ActualValueAsInt, Network_IPv6Ntp22.ActualValueAsInt, Network_IPv6Ntp23.ActualValueAsInt);
                 smallCapacity.network_DHCP_Status = (SC_Network_DHCP_Bound)Network_DHCP_Status.ActualValueAsInt;
                 smallCapacity.network_current_ipv4Address = BitConverter.GetBytes(Network_Current_IPv4Address.ActualValueAsUnsignedInt);
                 smallCapacity.network_current_ipv4Netmask = BitConverter.GetBytes(Network_Current_IPv4Netmask.ActualValueAsUnsignedInt);
@@ -209,37 +175,28 @@ namespace Prilatix.SOLLELIN.SC
                 smallCapacity.network_current_ipv4Dns2 = BitConverter.GetBytes(Network_Current_IPv4Dns2.ActualValueAsUnsignedInt);
                 smallCapacity.network_current_ipv4Ntp1 = BitConverter.GetBytes(Network_Current_IPv4Ntp1.ActualValueAsUnsignedInt);
                 smallCapacity.network_current_ipv4Ntp2 = BitConverter.GetBytes(Network_Current_IPv4Ntp2.ActualValueAsUnsignedInt);
-                v6 = new ushort[8];
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Address0.ActualValueAsInt), 0, v6, 0, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Address1.ActualValueAsInt), 0, v6, 2, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Address2.ActualValueAsInt), 0, v6, 4, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Address3.ActualValueAsInt), 0, v6, 6, 2);
-                smallCapacity.network_current_ipv6Address = v6;
-                v6 = new ushort[8];
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Dns10.ActualValueAsInt), 0, v6, 0, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Dns11.ActualValueAsInt), 0, v6, 2, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Dns12.ActualValueAsInt), 0, v6, 4, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Dns13.ActualValueAsInt), 0, v6, 6, 2);
-                smallCapacity.network_current_ipv6Dns1 = v6;
-                v6 = new ushort[8];
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Dns20.ActualValueAsInt), 0, v6, 0, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Dns21.ActualValueAsInt), 0, v6, 2, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Dns22.ActualValueAsInt), 0, v6, 4, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Dns23.ActualValueAsInt), 0, v6, 6, 2);
-                smallCapacity.network_current_ipv6Dns2 = v6;
-                v6 = new ushort[8];
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Ntp10.ActualValueAsInt), 0, v6, 0, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Ntp11.ActualValueAsInt), 0, v6, 2, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Ntp12.ActualValueAsInt), 0, v6, 4, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Ntp13.ActualValueAsInt), 0, v6, 6, 2);
-                smallCapacity.network_current_ipv6Ntp1 = v6;
-                v6 = new ushort[8];
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Ntp20.ActualValueAsInt), 0, v6, 0, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Ntp21.ActualValueAsInt), 0, v6, 2, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Ntp22.ActualValueAsInt), 0, v6, 4, 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(Network_Current_IPv6Ntp23.ActualValueAsInt), 0, v6, 6, 2);
-                smallCapacity.network_current_ipv6Ntp2 = v6;
+                smallCapacity.network_current_ipv6Address = ToIPv6Groups(Network_Current_IPv6Address0.ActualValueAsInt, Network_Current_IPv6Address1.ActualValueAsInt, Network_Current_IPv6Address2.ActualValueAsInt, Network_Current_IPv6Address3.ActualValueAsInt);
+                smallCapacity.network_current_ipv6Dns1 = ToIPv6Groups(Network_Current_IPv6Dns10.ActualValueAsInt, Network_Current_IPv6Dns11.ActualValueAsInt, Network_Current_IPv6Dns12.ActualValueAsInt, Network_Current_IPv6Dns13.ActualValueAsInt);
+                smallCapacity.network_current_ipv6Dns2 = ToIPv6Groups(Network_Current_IPv6Dns20.ActualValueAsInt, Network_Current_IPv6Dns21.ActualValueAsInt, Network_Current_IPv6Dns22.ActualValueAsInt, Network_Current_IPv6Dns23.ActualValueAsInt);
+                smallCapacity.network_current_ipv6Ntp1 = ToIPv6Groups(Network_Current_IPv6Ntp10.ActualValueAsInt, Network_Current_IPv6Ntp11.ActualValueAsInt, Network_Current_IPv6Ntp12.ActualValueAsInt, Network_Current_IPv6Ntp13.ActualValueAsInt);
+                smallCapacity.network_current_ipv6Ntp2 = ToIPv6Groups(Network_Current_IPv6Ntp20.ActualValueAsInt, Network_Current_IPv6Ntp21.ActualValueAsInt, Network_Current_IPv6Ntp22.ActualValueAsInt, Network_Current_IPv6Ntp23.ActualValueAsInt);
             }
+        }
+
+        /// <summary>
+        /// Splits four IPv6 registers into the eight 16-bit groups, the high half of each register
+        /// first, as SetNetworkConfig and SetMQTTConfig pack them. For example, 0x20010DB8 gives
+        /// the groups 0x2001 and 0x0DB8.
+        /// </summary>
+        private static ushort[] ToIPv6Groups(params int[] registers)
+        {
+            ushort[] groups = new ushort[8];
+            for (int i = 0; i < registers.Length; i++)
+            {
+                groups[2 * i] = (ushort)(registers[i] >> 16);
+                groups[2 * i + 1] = (ushort)registers[i];
+            }
+            return groups;
         }
 
         /// <summary>
