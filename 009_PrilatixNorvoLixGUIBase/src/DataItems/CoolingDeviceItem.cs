@@ -65,6 +65,25 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
 
     public abstract List<ValueDefinition> LiveMeasurementItems { get; set; }
 
+    private readonly List<Action> _liveSeriesReleases = new List<Action>();
+
+    /// <summary>
+    /// Subscribes a live series to the device and keeps the way back, so that the next build of
+    /// the live charts releases the series it replaces.
+    /// </summary>
+    protected void SubscribeLiveSeries(Action<ValueDefinition> handler)
+    {
+      var subscribedDevice = _device;
+      subscribedDevice.ValueChanged += handler;
+      _liveSeriesReleases.Add(() => { subscribedDevice.ValueChanged -= handler; });
+    }
+
+    protected void ReleaseLiveSeries()
+    {
+      foreach (Action release in _liveSeriesReleases) { release(); }
+      _liveSeriesReleases.Clear();
+    }
+
     public Version NorvoLixVersion => _device.NorvoLixVersion;
 
     public DateTime? FileTimeStamp

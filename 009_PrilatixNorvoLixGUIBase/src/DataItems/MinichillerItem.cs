@@ -574,6 +574,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 };
                 // Replaced on every read, in the same order as the series.
                 this.LiveMeasurementItems = new List<ValueDefinition>();
+                ReleaseLiveSeries();
                 Dictionary<ChartSelectionItem, GraphSeries> theSeries = new Dictionary<ChartSelectionItem, GraphSeries>()
                 {
                     { counterItem, new GraphSeries(true) },
@@ -590,9 +591,9 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     if (definition.Equals(ValueDefinition.Alarms))
                     {
                         AlarmDataSeries alarmSeries = new AlarmDataSeries(ma.Value.ChartType, ma.Value.ValueUnit, ma.Value.IsSelected, index++);
-                        // Every read subscribes the new series to the device. No earlier
-                        // subscriptions are removed here.
-                        _device.ValueChanged += alarmSeries.ValueChangedHandler;
+                        // Every read subscribes the new series to the device. Subscriptions
+                        // from the previous read were released above.
+                        SubscribeLiveSeries(alarmSeries.ValueChangedHandler);
                         theSeries[counterItem].Add(alarmSeries);
                     }
                     else
@@ -600,7 +601,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                         // GetDatapoint throws NotImplementedException for a definition without a
                         // case.
                         NumericDataSeries numSeries = new NumericDataSeries(ma.Value.ChartType, this.GetDatapoint(definition).HistoricalValues, ma.Value.ValueUnit, ma.Value.IsSelected, index++);
-                        _device.ValueChanged += numSeries.ValueChangedHandler;
+                        SubscribeLiveSeries(numSeries.ValueChangedHandler);
                         theSeries[counterItem].Add(numSeries);
                     }
                 }
@@ -623,6 +624,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     ChartTimeReference = ChartTimeReference.Absolute
                 };
                 this.LiveMeasurementItems = new List<ValueDefinition>();
+                ReleaseLiveSeries();
                 Dictionary<ChartSelectionItem, GraphSeries> theSeries = new Dictionary<ChartSelectionItem, GraphSeries>()
                 {
                     { counterItem, new GraphSeries(true) },
@@ -638,13 +640,13 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     if (definition.Equals(ValueDefinition.Alarms))
                     {
                         AlarmDataSeries alarmSeries = new AlarmDataSeries(ma.Value.ChartType, ma.Value.ValueUnit, ma.Value.IsSelected, index++);
-                        _device.ValueChanged += alarmSeries.ValueChangedHandler;
+                        SubscribeLiveSeries(alarmSeries.ValueChangedHandler);
                         theSeries[counterItem].Add(alarmSeries);
                     }
                     else
                     {
                         NumericDataSeries numSeries = new NumericDataSeries(ma.Value.ChartType, this.GetDatapoint(definition).HistoricalValues, ma.Value.ValueUnit, ma.Value.IsSelected, index++);
-                        _device.ValueChanged += numSeries.ValueChangedHandler;
+                        SubscribeLiveSeries(numSeries.ValueChangedHandler);
                         theSeries[counterItem].Add(numSeries);
                     }
                 }
@@ -784,11 +786,11 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     {
                         Definition = def,
                         Displayname = this.BlueEPlusMiniChiller.ExternalTemp2.Displayname,
-                        HistoricalValues = this.BlueEPlusMiniChiller.FanCondensationRpm.HistoricalValues,
-                        Name = this.BlueEPlusMiniChiller.FanCondensationRpm.Name,
-                        Timestamp = this.BlueEPlusMiniChiller.FanCondensationRpm.Timestamp,
-                        Unit = this.BlueEPlusMiniChiller.FanCondensationRpm.Unit,
-                        Value = (double)this.BlueEPlusMiniChiller.FanCondensationRpm.Value
+                        HistoricalValues = this.BlueEPlusMiniChiller.ExternalTemp2.HistoricalValues,
+                        Name = this.BlueEPlusMiniChiller.ExternalTemp2.Name,
+                        Timestamp = this.BlueEPlusMiniChiller.ExternalTemp2.Timestamp,
+                        Unit = this.BlueEPlusMiniChiller.ExternalTemp2.Unit,
+                        Value = (double)this.BlueEPlusMiniChiller.ExternalTemp2.Value
                     };
                 case ValueDefinition.InputVoltage:
                     return new Datapoint<double>()
