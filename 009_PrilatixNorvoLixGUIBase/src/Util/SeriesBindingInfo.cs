@@ -88,6 +88,8 @@ namespace Prilatix.NorvoLix.GUI.Base.Util
         /// </summary>
         private void CleanChartAxis()
         {
+            if (Owner == null)
+                return;
             for (int i = Owner.Axes.Count - 1; i > 2; i--)
             {
                 Owner.Axes.RemoveAt(i);
@@ -139,11 +141,12 @@ namespace Prilatix.NorvoLix.GUI.Base.Util
             {
                 Owner.Series.Remove(series);
             }
+            CleanChartAxis();
         }
 
         private void UpdateFromCollection(IEnumerable collection)
         {
-            if (collection == null)
+            if (collection == null || Owner == null)
                 return;
             foreach (var item in collection)
             {
