@@ -341,7 +341,8 @@ namespace Prilatix.SOLRIBEX
                 // code dereferences m_content and the arc parts without checking.
                 m_content = Template.FindName("contentPresenter", this) as System.Windows.Controls.ContentPresenter; 
                 m_gridContainer = Template.FindName("Container", this) as System.Windows.Controls.Grid;
-                // Subscribing here adds one more handler every time a template is applied.
+                // A handler from an earlier template is removed first, so it runs once.
+                SizeChanged -= onSizeChanged;
                 SizeChanged += onSizeChanged;
 
                 m_arcSegmentFg = Template.FindName("arcSegmentFg", this) as ArcSegment;
@@ -560,7 +561,7 @@ namespace Prilatix.SOLRIBEX
         // if there is an <see cref="ErrorStates"/>, the icon is visible so we resize it.
         private void applyIconSize()
         {
-            if( Template != null)
+            if( Template != null && m_content != null)
                 //if there is an <see cref="ErrorStates"/>, the icon is visible so we resize it.
             {
                 // In Normal status the text may use the whole square; otherwise the icon is
