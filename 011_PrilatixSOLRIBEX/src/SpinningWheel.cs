@@ -182,7 +182,12 @@ namespace Prilatix.SOLRIBEX
                 m_dRotAngle =  0;        
 
                 m_gridContainer = Template.FindName("Container", this) as Grid;
+                this.SizeChanged -= onSizeChanged;
                 this.SizeChanged += onSizeChanged;
+                this.Unloaded -= onUnloaded;
+                this.Unloaded += onUnloaded;
+                this.Loaded -= onLoaded;
+                this.Loaded += onLoaded;
 
                 m_arcSegmentFg = Template.FindName("arcSegmentFg", this) as ArcSegment;
                 m_pathFigureFg = Template.FindName("pathFigureFg", this) as PathFigure;
@@ -196,6 +201,11 @@ namespace Prilatix.SOLRIBEX
                 m_size = new Size(Width, Height);
                 alignContent();
 
+                if (m_animationTimer != null)
+                {
+                    m_animationTimer.Stop();
+                    m_animationTimer.Tick -= onAnimationTimer;
+                }
                 m_animationTimer = new DispatcherTimer();
                 m_animationTimer.Interval = TimeSpan.FromMilliseconds(10);
                 m_animationTimer.Tick += onAnimationTimer;
@@ -221,6 +231,19 @@ namespace Prilatix.SOLRIBEX
             return (new Size(m_size.Width, m_size.Height));
         }
 
+
+        private void onUnloaded(object sender, RoutedEventArgs e)
+        {
+            if (m_animationTimer != null)
+                m_animationTimer.Stop();
+        }
+
+        private void onLoaded(object sender, RoutedEventArgs e)
+        {
+            // As in OnApplyTemplate, a Ready status stops the timer on the first tick.
+            if (m_animationTimer != null)
+                m_animationTimer.Start();
+        }
 
         private void onSizeChanged(object sender, SizeChangedEventArgs e)
         {
@@ -249,7 +272,7 @@ namespace Prilatix.SOLRIBEX
 
         private void updateCirularProgress()
         {
-            if (null == Template)
+            if (null == Template || null == m_arcSegmentFg)
                 return;
 
             alignContent();
