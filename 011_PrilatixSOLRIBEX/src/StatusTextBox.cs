@@ -308,7 +308,9 @@ namespace Prilatix.SOLRIBEX
         /// </summary>
         public override void OnApplyTemplate()
         {
+            SizeChanged -= onSizeChanged;
             SizeChanged += onSizeChanged;
+            TextChanged -= onTextChanged;
             TextChanged += onTextChanged;
             if (Text != null)
             {
