@@ -71,8 +71,13 @@ namespace Prilatix.SuspendDelay
 		}
 		public static void EnableSuspend()
 		{
-			// Only the replaced request is released here; the request created by the latest
-			// SuppressSuspend stays in currentPowerRequest and keeps its hold.
+			// The request created by the latest SuppressSuspend is moved to suppressedPowerRequest
+			// and released here.
+			if (currentPowerRequest != IntPtr.Zero)
+			{
+				suppressedPowerRequest = currentPowerRequest;
+				currentPowerRequest = IntPtr.Zero;
+			}
 			if (suppressedPowerRequest != IntPtr.Zero)
 			{
 				if (!PowerClearRequest(suppressedPowerRequest, PowerRequestType.PowerRequestSystemRequired))
