@@ -145,6 +145,9 @@ namespace Prilatix.Tests
             Assert.False(err);
             Assert.Equal("sc-unit-2", read.network_hostname);
             Assert.Equal(new byte[] { 192, 0, 2, 30 }, read.network_ipv4Address);
+            // Each register holds two IPv6 groups, the even one in its high half.
+            Assert.Equal(v6, unit.network_ipv6Address);
+            Assert.Equal(v6, read.network_ipv6Address);
             // The save command makes the unit take the settings as its current network.
             Assert.Equal(new byte[] { 192, 0, 2, 30 }, read.network_current_ipv4Address);
             Assert.Equal(new byte[] { 192, 0, 2, 1 }, read.network_current_ipv4Gateway);

@@ -90,60 +90,31 @@ namespace Prilatix.SOLLELIN.SC
          CommitAndValidate<uint>(Con, Network_IPv6Address1, ref err, (uint)((network_ipv6Address[2] << 16) | network_ipv6Address[3]));
          CommitAndValidate<uint>(Con, Network_IPv6Address2, ref err, (uint)((network_ipv6Address[4] << 16) | network_ipv6Address[5]));
          CommitAndValidate<uint>(Con, Network_IPv6Address3, ref err, (uint)((network_ipv6Address[6] << 16) | network_ipv6Address[7]));
-         ushort[] ipv6Buffer = new ushort[8];
-         // Only the low two bytes of each register read-back are copied here. On a little-endian
-         // host that is the odd-index group, and it lands in element 0, 1, 2 or 3. Elements 4 to 7
-         // stay zero, so the address stored on the device object differs in layout from the
-         // eight-group array that was committed.
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Address0.ActualValueAsInt), 0, ipv6Buffer, 0, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Address1.ActualValueAsInt), 0, ipv6Buffer, 2, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Address2.ActualValueAsInt), 0, ipv6Buffer, 4, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Address3.ActualValueAsInt), 0, ipv6Buffer, 6, 2);
-         device.network_ipv6Address = ipv6Buffer;
+         device.network_ipv6Address = ToIPv6Groups(Network_IPv6Address0.ActualValueAsInt, Network_IPv6Address1.ActualValueAsInt, Network_IPv6Address2.ActualValueAsInt, Network_IPv6Address3.ActualValueAsInt);
 
          CommitAndValidate<uint>(Con, Network_IPv6Dns10, ref err, (uint)((network_ipv6Dns1[0] << 16) | network_ipv6Dns1[1]));
          CommitAndValidate<uint>(Con, Network_IPv6Dns11, ref err, (uint)((network_ipv6Dns1[2] << 16) | network_ipv6Dns1[3]));
          CommitAndValidate<uint>(Con, Network_IPv6Dns12, ref err, (uint)((network_ipv6Dns1[4] << 16) | network_ipv6Dns1[5]));
          CommitAndValidate<uint>(Con, Network_IPv6Dns13, ref err, (uint)((network_ipv6Dns1[6] << 16) | network_ipv6Dns1[7]));
-         ipv6Buffer = new ushort[8];
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns10.ActualValueAsInt), 0, ipv6Buffer, 0, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns11.ActualValueAsInt), 0, ipv6Buffer, 2, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns12.ActualValueAsInt), 0, ipv6Buffer, 4, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns13.ActualValueAsInt), 0, ipv6Buffer, 6, 2);
-         device.network_ipv6Dns1 = ipv6Buffer;
+         device.network_ipv6Dns1 = ToIPv6Groups(Network_IPv6Dns10.ActualValueAsInt, Network_IPv6Dns11.ActualValueAsInt, Network_IPv6Dns12.ActualValueAsInt, Network_IPv6Dns13.ActualValueAsInt);
 
          CommitAndValidate<uint>(Con, Network_IPv6Dns20, ref err, (uint)((network_ipv6Dns2[0] << 16) | network_ipv6Dns2[1]));
          CommitAndValidate<uint>(Con, Network_IPv6Dns21, ref err, (uint)((network_ipv6Dns2[2] << 16) | network_ipv6Dns2[3]));
          CommitAndValidate<uint>(Con, Network_IPv6Dns22, ref err, (uint)((network_ipv6Dns2[4] << 16) | network_ipv6Dns2[5]));
          CommitAndValidate<uint>(Con, Network_IPv6Dns23, ref err, (uint)((network_ipv6Dns2[6] << 16) | network_ipv6Dns2[7]));
-         ipv6Buffer = new ushort[8];
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns20.ActualValueAsInt), 0, ipv6Buffer, 0, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns21.ActualValueAsInt), 0, ipv6Buffer, 2, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns22.ActualValueAsInt), 0, ipv6Buffer, 4, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Dns23.ActualValueAsInt), 0, ipv6Buffer, 6, 2);
-         device.network_ipv6Dns2 = ipv6Buffer;
+         device.network_ipv6Dns2 = ToIPv6Groups(Network_IPv6Dns20.ActualValueAsInt, Network_IPv6Dns21.ActualValueAsInt, Network_IPv6Dns22.ActualValueAsInt, Network_IPv6Dns23.ActualValueAsInt);
 
          CommitAndValidate<uint>(Con, Network_IPv6Ntp10, ref err, (uint)((network_ipv6Ntp1[0] << 16) | network_ipv6Ntp1[1]));
          CommitAndValidate<uint>(Con, Network_IPv6Ntp11, ref err, (uint)((network_ipv6Ntp1[2] << 16) | network_ipv6Ntp1[3]));
          CommitAndValidate<uint>(Con, Network_IPv6Ntp12, ref err, (uint)((network_ipv6Ntp1[4] << 16) | network_ipv6Ntp1[5]));
          CommitAndValidate<uint>(Con, Network_IPv6Ntp13, ref err, (uint)((network_ipv6Ntp1[6] << 16) | network_ipv6Ntp1[7]));
-         ipv6Buffer = new ushort[8];
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp10.ActualValueAsInt), 0, ipv6Buffer, 0, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp11.ActualValueAsInt), 0, ipv6Buffer, 2, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp12.ActualValueAsInt), 0, ipv6Buffer, 4, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp13.ActualValueAsInt), 0, ipv6Buffer, 6, 2);
-         device.network_ipv6Ntp1 = ipv6Buffer;
+         device.network_ipv6Ntp1 = ToIPv6Groups(Network_IPv6Ntp10.ActualValueAsInt, Network_IPv6Ntp11.ActualValueAsInt, Network_IPv6Ntp12.ActualValueAsInt, Network_IPv6Ntp13.ActualValueAsInt);
 
          CommitAndValidate<uint>(Con, Network_IPv6Ntp20, ref err, (uint)((network_ipv6Ntp2[0] << 16) | network_ipv6Ntp2[1]));
          CommitAndValidate<uint>(Con, Network_IPv6Ntp21, ref err, (uint)((network_ipv6Ntp2[2] << 16) | network_ipv6Ntp2[3]));
          CommitAndValidate<uint>(Con, Network_IPv6Ntp22, ref err, (uint)((network_ipv6Ntp2[4] << 16) | network_ipv6Ntp2[5]));
          CommitAndValidate<uint>(Con, Network_IPv6Ntp23, ref err, (uint)((network_ipv6Ntp2[6] << 16) | network_ipv6Ntp2[7]));
-         ipv6Buffer = new ushort[8];
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp20.ActualValueAsInt), 0, ipv6Buffer, 0, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp21.ActualValueAsInt), 0, ipv6Buffer, 2, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp22.ActualValueAsInt), 0, ipv6Buffer, 4, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(Network_IPv6Ntp23.ActualValueAsInt), 0, ipv6Buffer, 6, 2);
-         device.network_ipv6Ntp2 = ipv6Buffer;
+         device.network_ipv6Ntp2 = ToIPv6Groups(Network_IPv6Ntp20.ActualValueAsInt, Network_IPv6Ntp21.ActualValueAsInt, Network_IPv6Ntp22.ActualValueAsInt, Network_IPv6Ntp23.ActualValueAsInt);
 
          // The settings are persisted by a single save command after all registers have been
          // written. Writing after this point would leave those values unsaved.
@@ -273,18 +244,13 @@ namespace Prilatix.SOLLELIN.SC
          CommitAndValidate<uint>(Con, MQTT_SecurityFlags, ref err, mqttSecurityFlags);
          device.MQTT_SecurityFlags = MQTT_SecurityFlags.ActualValueAsUnsignedInt;
 
-         // The broker IPv6 address is packed two groups per register and read back into the first
-         // four elements, the same way as the network IPv6 fields.
+         // The broker IPv6 address is packed two groups per register and read back into the eight
+         // groups, the same way as the network IPv6 fields.
          CommitAndValidate<uint>(Con, MQTT_IPv6Addr1, ref err, (uint)((mqttIPv6[0] << 16) | mqttIPv6[1]));
          CommitAndValidate<uint>(Con, MQTT_IPv6Addr2, ref err, (uint)((mqttIPv6[2] << 16) | mqttIPv6[3]));
          CommitAndValidate<uint>(Con, MQTT_IPv6Addr3, ref err, (uint)((mqttIPv6[4] << 16) | mqttIPv6[5]));
          CommitAndValidate<uint>(Con, MQTT_IPv6Addr4, ref err, (uint)((mqttIPv6[6] << 16) | mqttIPv6[7]));
-         ushort[] ipv6Buffer = new ushort[8];
-         Buffer.BlockCopy(BitConverter.GetBytes(MQTT_IPv6Addr1.ActualValueAsInt), 0, ipv6Buffer, 0, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(MQTT_IPv6Addr2.ActualValueAsInt), 0, ipv6Buffer, 2, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(MQTT_IPv6Addr3.ActualValueAsInt), 0, ipv6Buffer, 4, 2);
-         Buffer.BlockCopy(BitConverter.GetBytes(MQTT_IPv6Addr4.ActualValueAsInt), 0, ipv6Buffer, 6, 2);
-         device.MQTT_IPv6Addr = ipv6Buffer;
+         device.MQTT_IPv6Addr = ToIPv6Groups(MQTT_IPv6Addr1.ActualValueAsInt, MQTT_IPv6Addr2.ActualValueAsInt, MQTT_IPv6Addr3.ActualValueAsInt, MQTT_IPv6Addr4.ActualValueAsInt);
 
          CommitAndValidate<uint>(Con, MQTT_SendValueIntervalAll, ref err, mqttSendValueIntervalAll);
          device.MQTT_SendValueIntervalAll = MQTT_SendValueIntervalAll.ActualValueAsUnsignedInt;
