@@ -677,6 +677,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 // The list is rebuilt on every read so that its order matches the series just
                 // created.
                 LiveMeasurementItems = new List<ValueDefinition>();
+                ReleaseLiveSeries();
 
                 var newDictionary = new Dictionary<ChartSelectionItem, GraphSeries> { { val_chartSelectionItem_abs, new GraphSeries(true) } };
                 // Live series indices start at 1.
@@ -693,7 +694,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     if (ed.Equals(ValueDefinition.Alarms))
                     {
                         var val2 = new AlarmDataSeries(val.Value.ChartType, val.Value.ValueUnit, val.Value.IsSelected, seriesIndex++);
-                        _device.ValueChanged += val2.ValueChangedHandler;
+                        SubscribeLiveSeries(val2.ValueChangedHandler);
                         newDictionary[val_chartSelectionItem_abs].Add(val2);
                     }
                     else
@@ -701,7 +702,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                         // Each live series subscribes to ValueChanged, so it keeps receiving
                         // device updates after the dictionary is returned.
                         var val2 = new NumericDataSeries(val.Value.ChartType, this.GetDatapoint(ed).HistoricalValues, val.Value.ValueUnit, val.Value.IsSelected, seriesIndex++);
-                        _device.ValueChanged += val2.ValueChangedHandler;
+                        SubscribeLiveSeries(val2.ValueChangedHandler);
                         newDictionary[val_chartSelectionItem_abs].Add(val2);
                     }
                 }
@@ -722,6 +723,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 };
 
                 LiveMeasurementItems = new List<ValueDefinition>();
+                ReleaseLiveSeries();
 
                 var newDictionary = new Dictionary<ChartSelectionItem, GraphSeries> { { val_chartSelectionItem_abs, new GraphSeries(true) } };
 
@@ -738,13 +740,13 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     if (ed.Equals(ValueDefinition.Alarms))
                     {
                         var val2 = new AlarmDataSeries(val.Value.ChartType, val.Value.ValueUnit, val.Value.IsSelected, seriesIndex++);
-                        _device.ValueChanged += val2.ValueChangedHandler;
+                        SubscribeLiveSeries(val2.ValueChangedHandler);
                         newDictionary[val_chartSelectionItem_abs].Add(val2);
                     }
                     else
                     {
                         var val2 = new NumericDataSeries(val.Value.ChartType, this.GetDatapoint(ed).HistoricalValues, val.Value.ValueUnit, val.Value.IsSelected, seriesIndex++);
-                        _device.ValueChanged += val2.ValueChangedHandler;
+                        SubscribeLiveSeries(val2.ValueChangedHandler);
                         newDictionary[val_chartSelectionItem_abs].Add(val2);
                     }
                 }
