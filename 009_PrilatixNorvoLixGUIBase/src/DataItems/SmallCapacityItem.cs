@@ -417,8 +417,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         public override List<ValueDefinition> LiveMeasurementItems { get; set; }
         /// <summary>
         /// Each read rebuilds LiveMeasurementItems and all series, and subscribes every new series
-        /// to the device's ValueChanged without unsubscribing earlier ones, so repeated reads add
-        /// more handlers.
+        /// to the device's ValueChanged after releasing the series of the previous read.
         /// </summary>
         public override IDictionary<ChartSelectionItem, GraphSeries> LiveMeasurementChartsCustomer
         {
@@ -426,6 +425,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
             {
                 var chartItem = new ChartSelectionItem { ChartAssignment = DefaultChartAssignment.Live, ChartSampleRate = ChartSampleRate.Live, ChartTimeReference = ChartTimeReference.Absolute };
                 LiveMeasurementItems = new List<ValueDefinition>();
+                ReleaseLiveSeries();
                 var chartSeries = new Dictionary<ChartSelectionItem, GraphSeries> { { chartItem, new GraphSeries(isLive: true) } };
                 // Series indexes start at 1 and increase once per entry, in dictionary order.
                 int index = 1;
@@ -439,7 +439,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     if (val.Equals(ValueDefinition.Alarms))
                     {
                         var datapointSeries = new AlarmDataSeries(e.Value.ChartType, e.Value.ValueUnit, e.Value.IsSelected, index++);
-                        _device.ValueChanged += datapointSeries.ValueChangedHandler;
+                        SubscribeLiveSeries(datapointSeries.ValueChangedHandler);
                         chartSeries[chartItem].Add(datapointSeries);
                     }
                     else
@@ -447,7 +447,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                         // Only the definitions handled in GetDatapoint may appear as keys in the
                         // live tables; any other key throws.
                         var datapointSeries = new NumericDataSeries(e.Value.ChartType, GetDatapoint(val).HistoricalValues, e.Value.ValueUnit, e.Value.IsSelected, index++);
-                        _device.ValueChanged += datapointSeries.ValueChangedHandler;
+                        SubscribeLiveSeries(datapointSeries.ValueChangedHandler);
                         chartSeries[chartItem].Add(datapointSeries);
                     }
                 }
@@ -463,6 +463,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 // This overwrites the list filled by LiveMeasurementChartsCustomer. The list
                 // reflects whichever property was read last.
                 LiveMeasurementItems = new List<ValueDefinition>();
+                ReleaseLiveSeries();
                 var chartSeries = new Dictionary<ChartSelectionItem, GraphSeries> { { chartItem, new GraphSeries(isLive: true) } };
                 // The customer entries come first and the service entries follow, so the
                 // service-only series take the highest indexes. Pairs are compared by key and
@@ -477,13 +478,13 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     if (val.Equals(ValueDefinition.Alarms))
                     {
                         var datapointSeries = new AlarmDataSeries(e.Value.ChartType, e.Value.ValueUnit, e.Value.IsSelected, index++);
-                        _device.ValueChanged += datapointSeries.ValueChangedHandler;
+                        SubscribeLiveSeries(datapointSeries.ValueChangedHandler);
                         chartSeries[chartItem].Add(datapointSeries);
                     }
                     else
                     {
                         var datapointSeries = new NumericDataSeries(e.Value.ChartType, GetDatapoint(val).HistoricalValues, e.Value.ValueUnit, e.Value.IsSelected, index++);
-                        _device.ValueChanged += datapointSeries.ValueChangedHandler;
+                        SubscribeLiveSeries(datapointSeries.ValueChangedHandler);
                         chartSeries[chartItem].Add(datapointSeries);
                     }
                 }
