@@ -56,9 +56,11 @@ namespace Prilatix.NorvoLix.Base.Firmware
                 {
                     // Deserialize an object. 
                     XmlSerializer s = new XmlSerializer(typeof(RdFirmwarePersistence));
-                    TextReader reader = new StreamReader(Path.Combine(RdSpecialFolder.FirmwareArchivePath, "FirmwareCache.xml"));
-                    RdFirmwarePersistence obj = (RdFirmwarePersistence)s.Deserialize(reader);
-                    reader.Close();
+                    RdFirmwarePersistence obj;
+                    using (TextReader reader = new StreamReader(Path.Combine(RdSpecialFolder.FirmwareArchivePath, "FirmwareCache.xml")))
+                    {
+                        obj = (RdFirmwarePersistence)s.Deserialize(reader);
+                    }
 
                     this.LastUpdate = obj.LastUpdate;
                     this.List = obj.List;
