@@ -121,6 +121,33 @@ namespace Prilatix.Tests
         }
 
         [Fact]
+        public void FirmwareCacheFilesThatFailToLoadAreWrittenAgain()
+        {
+            Directory.CreateDirectory(RdSpecialFolder.FirmwareArchivePath);
+            File.WriteAllText(Path.Combine(RdSpecialFolder.FirmwareArchivePath, "FirmwareCache.xml"), "not xml");
+            File.WriteAllText(Path.Combine(RdSpecialFolder.FirmwareArchivePath, "unit_upg_1.0.xml"), "not xml");
+
+            Assert.False(new RdFirmwarePersistence().Load());
+            new RdFirmwarePersistence().Save();
+            Assert.True(new RdFirmwarePersistence().Load());
+            // The entry's constructor saves itself over a file that does not load.
+            new RdFirmwarePersistenceEnrty("unit_upg_1.0.tar");
+            new RdFirmwarePersistenceEnrty("unit_upg_1.0.tar").Load();
+        }
+
+        [Fact]
+        public void AnUpdateIsNecessaryOnlyWhereItIsNewerThanTheUnit()
+        {
+            var compatibility = new RdFirmwareCompatibility { SoftwareVersion = new Version(2, 0, 0), FirmwareVersion = new Version(1, 0, 0) };
+
+            compatibility.CheckCompatibility(false, 1, 1, 1, 0, new Version(1, 0, 0), "id", new Version(2, 0, 0), new Version(1, 0, 0));
+            Assert.True(compatibility.IsCompatible);
+            Assert.False(compatibility.IsNecessary);
+            compatibility.CheckCompatibility(false, 1, 1, 1, 0, new Version(1, 0, 0), "id", new Version(1, 9, 0), new Version(1, 0, 0));
+            Assert.True(compatibility.IsNecessary);
+        }
+
+        [Fact]
         public void SoftwareArchiveListsNorvoLixUpdatesWithTheirReleaseNotes()
         {
             string path = RdSpecialFolder.SoftwareArchivePath;
