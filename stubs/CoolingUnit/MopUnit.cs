@@ -1,6 +1,6 @@
 // STAND-IN cooling unit, MOP side (Small Capacity): Modbus RTU, slave 01, holding and input
-// registers (register map as in 007 SmallCapacityVarSpec.cs), event log and history pages, file
-// upload (firmware, display, certificate) and network / MQTT settings.
+// registers (register map as in Prilatix.SOLLELIN.SC SmallCapacityVarSpec.cs), event log and
+// history pages, file upload (firmware, display, certificate) and network / MQTT settings.
 using System;
 using System.Collections.Generic;
 using System.IO;

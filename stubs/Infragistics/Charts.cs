@@ -1,6 +1,7 @@
 // Stand-in for the commercial Infragistics WPF chart controls (XamDataChart and friends), which
-// cannot be had here. It holds only the types and members that 001 and 009 use, under the same
-// names and XAML namespace, so the program compiles. It draws nothing: no charting is written.
+// cannot be had here. It holds only the types and members that Prilatix.NorvoLix.GUI and
+// Prilatix.NorvoLix.GUI.Base use, under the same names and XAML namespace, so the program
+// compiles. It draws nothing: no charting is written.
 using System.Collections;
 using System.Linq;
 using System.Collections.ObjectModel;
