@@ -155,7 +155,7 @@ namespace Prilatix.Cooling.CommisioningProtocol
             ByteArray[ByteArray.Length - 2] = data[1]; //checksum low beyte
             ByteArray[ByteArray.Length - 1] = data[0]; //checksum high beyte
 
-            DataLength = (ushort)(ByteArray.Length - 4);
+            DataLength = (ushort)(ByteArray.Length - MessageFrame);
 
             createState();
         }
@@ -191,7 +191,7 @@ namespace Prilatix.Cooling.CommisioningProtocol
                 return;
             }
 
-            if (DataLength != (ByteArray.Length - 4))
+            if (DataLength != (ByteArray.Length - MessageFrame))
             {
                 State = MopPState.protocolError;
                 return;

@@ -63,7 +63,7 @@ namespace Prilatix.SOLLELIN.SC
 
                 if (_measuringDefs.Contains(ValueDefinition.Superheat)) device.Superheat.AddValue(base.Values[ValueDefinition.Superheat].ActualValueAsLong * 0.1, now, diff);
                 // Raw hundredths. For example, 1500 becomes 15.00.
-                if (_measuringDefs.Contains((ValueDefinition)34)) device.CompressorRpm.AddValue(base.Values[(ValueDefinition)34].ActualValueAsUnsignedInt * 0.01, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.CompressorRpm)) device.CompressorRpm.AddValue(base.Values[ValueDefinition.CompressorRpm].ActualValueAsUnsignedInt * 0.01, now, diff);
 
                 if (_measuringDefs.Contains(ValueDefinition.InputVoltage)) device.InputVoltage.AddValue(base.Values[ValueDefinition.InputVoltage].ActualValueAsInt, now, diff);
 
@@ -71,14 +71,14 @@ namespace Prilatix.SOLLELIN.SC
                 if (_measuringDefs.Contains(ValueDefinition.ExternalTemp)) device.ExternalSensorTemp.AddValue(base.Values[ValueDefinition.ExternalTemp].ActualValueAsInt * 0.1, now, diff);
                 // Raw thousandths. For example, 1250 becomes 1.25.
                 if (_measuringDefs.Contains(ValueDefinition.TotalCoolingCapacity)) device.TotalCoolingCapacity2.AddValue(base.Values[ValueDefinition.TotalCoolingCapacity].ActualValueAsInt * 0.001, now, diff);
-                // This feeds the same series as CFAN_SPEED, so with both in the set each tick adds
+                // This feeds the same series as CondensatorFanSpeed, so with both in the set each tick adds
                 // two points to it.
-                if (_measuringDefs.Contains((ValueDefinition)46)) device.CondensatorFanSpeed.AddValue(base.Values[(ValueDefinition)46].ActualValueAsInt, now, diff);
-                if (_measuringDefs.Contains((ValueDefinition)13)) device.ExpulsionTemp.AddValue(base.Values[(ValueDefinition)13].ActualValueAsInt * 0.1, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.FanCondensationRpm)) device.CondensatorFanSpeed.AddValue(base.Values[ValueDefinition.FanCondensationRpm].ActualValueAsInt, now, diff);
+                if (_measuringDefs.Contains(ValueDefinition.ExpulsionTemp)) device.ExpulsionTemp.AddValue(base.Values[ValueDefinition.ExpulsionTemp].ActualValueAsInt * 0.1, now, diff);
             }
             // This sits outside the SmallCapacity check, so alarms are loaded for any device type
-            // when (ValueDefinition)12 is in the set.
-            if (_measuringDefs.Contains((ValueDefinition)12)) { _device.Alarms = LoadAlarms(); }
+            // when ValueDefinition.Alarms is in the set.
+            if (_measuringDefs.Contains(ValueDefinition.Alarms)) { _device.Alarms = LoadAlarms(); }
         }
 
         /// <summary>

@@ -117,7 +117,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 // 83, while code 44 stays unchanged.
                 if (CanIncrementAlarmCode())
                 {
-                    _alarm.Code += 40;
+                    _alarm.Code += MinichillerItem.MinichillerAlarmCodeOffset;
                 }
             }
         }
@@ -125,7 +125,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         private bool CanIncrementAlarmCode()
         {
             // Compares the integer value of the code plus 40 against 83 as the upper bound.
-            return ((int)_alarm.Code + 40) <= 83;
+            return ((int)_alarm.Code + MinichillerItem.MinichillerAlarmCodeOffset) <= (int)AlarmCode.mc_medium_pressure_low;
         }
     }
 }

@@ -22,38 +22,38 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         /// </summary>
         private MsgConfig[] _msgConfiguration = new MsgConfig[]
             {
-                new MsgConfig((AlarmCode)1, true, true, true),
-                new MsgConfig((AlarmCode)2, true, true, true),
-                new MsgConfig((AlarmCode)3, true, false, false),
-                new MsgConfig((AlarmCode)4, true, false, false),
-                new MsgConfig((AlarmCode)5, true, false, false),
-                new MsgConfig((AlarmCode)6, true, false, true),
-                new MsgConfig((AlarmCode)7, true, false, false),
-                new MsgConfig((AlarmCode)8, true, false, false),
-                new MsgConfig((AlarmCode)9, true, false, false),
-                new MsgConfig((AlarmCode)10, true, false, false),
-                new MsgConfig((AlarmCode)11, true, false, false),
-                new MsgConfig((AlarmCode)12, true, false, false),
-                new MsgConfig((AlarmCode)13, true, false, false),
-                new MsgConfig((AlarmCode)14, true, false, false),
-                new MsgConfig((AlarmCode)15, true, false, false),
-                new MsgConfig((AlarmCode)16, true, false, false),
-                new MsgConfig((AlarmCode)17, true, false, false),
-                new MsgConfig((AlarmCode)18, true, false, false),
-                new MsgConfig((AlarmCode)19, true, false, false),
-                new MsgConfig((AlarmCode)20, true, false, false),
-                new MsgConfig((AlarmCode)21, true, false, false),
-                new MsgConfig((AlarmCode)22, true, false, false),
-                new MsgConfig((AlarmCode)23, true, false, false),
-                new MsgConfig((AlarmCode)24, true, false, false),
-                new MsgConfig((AlarmCode)25, true, false, false),
-                new MsgConfig((AlarmCode)26, true, false, false),
-                new MsgConfig((AlarmCode)27, true, false, false),
-                new MsgConfig((AlarmCode)28, true, false, false),
-                new MsgConfig((AlarmCode)29, true, false, false),
-                new MsgConfig((AlarmCode)30, true, false, false),
-                new MsgConfig((AlarmCode)31, true, false, false),
-                new MsgConfig((AlarmCode)32, true, false, false),
+                new MsgConfig(AlarmCode.open_door, true, true, true),
+                new MsgConfig(AlarmCode.temp_in_too_high, true, true, true),
+                new MsgConfig(AlarmCode.change_filter, true, false, false),
+                new MsgConfig(AlarmCode.clean_condenser, true, false, false),
+                new MsgConfig(AlarmCode.air_ak, true, false, false),
+                new MsgConfig(AlarmCode.air_ik, true, false, true),
+                new MsgConfig(AlarmCode.eev_defect, true, false, false),
+                new MsgConfig(AlarmCode.external_temp_tooHigh, true, false, false),
+                new MsgConfig(AlarmCode.missing_refrigerant, true, false, false),
+                new MsgConfig(AlarmCode.condensate_warning, true, false, false),
+                new MsgConfig(AlarmCode.infan_alarm1, true, false, false),
+                new MsgConfig(AlarmCode.infan_alarm2, true, false, false),
+                new MsgConfig(AlarmCode.exfan_alarm1, true, false, false),
+                new MsgConfig(AlarmCode.exfan_alarm2, true, false, false),
+                new MsgConfig(AlarmCode.inverter_cooling, true, false, false),
+                new MsgConfig(AlarmCode.compressor_defect, true, false, false),
+                new MsgConfig(AlarmCode.sensor_b1_error, true, false, false),
+                new MsgConfig(AlarmCode.sensor_b2_error, true, false, false),
+                new MsgConfig(AlarmCode.sensor_b3_error, true, false, false),
+                new MsgConfig(AlarmCode.sensor_b4_error, true, false, false),
+                new MsgConfig(AlarmCode.sensor_b5_error, true, false, false),
+                new MsgConfig(AlarmCode.sensor_b6_error, true, false, false),
+                new MsgConfig(AlarmCode.check_voltage, true, false, false),
+                new MsgConfig(AlarmCode.electronic_error, true, false, false),
+                new MsgConfig(AlarmCode.check_params, true, false, false),
+                new MsgConfig(AlarmCode.inverter_error, true, false, false),
+                new MsgConfig(AlarmCode.emergency_operation, true, false, false),
+                new MsgConfig(AlarmCode.compressor_phase, true, false, false),
+                new MsgConfig(AlarmCode.overload, true, false, false),
+                new MsgConfig(AlarmCode.alarm_active_cooling, true, false, false),
+                new MsgConfig(AlarmCode.master_error, true, false, false),
+                new MsgConfig(AlarmCode.slave_error, true, false, false),
             };
 
         /// <summary>
@@ -63,36 +63,36 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         /// </summary>
         private AlarmRelayConfig[] _relaisConfiguration = new AlarmRelayConfig[]
         {
-            new AlarmRelayConfig((AlarmCode)1, 0, new int[]{ 1 }),
-            new AlarmRelayConfig((AlarmCode)2, 1, new int[]{ 2 }),
-            new AlarmRelayConfig((AlarmCode)3, 2, new int[]{ 3 }),
-            new AlarmRelayConfig((AlarmCode)4, 3, new int[]{ 74 }),
-            new AlarmRelayConfig((AlarmCode)5, 4, new int[]{ 6, 37 }),
-            new AlarmRelayConfig((AlarmCode)6, 5, new int[]{ 5 }),
-            new AlarmRelayConfig((AlarmCode)7, 6, new int[]{ 45 }),
-            new AlarmRelayConfig((AlarmCode)8, 7, new int[]{ 4 }),
-            new AlarmRelayConfig((AlarmCode)9, 8, new int[]{ 7 }),
-            new AlarmRelayConfig((AlarmCode)10, 9, new int[]{ }),
-            new AlarmRelayConfig((AlarmCode)11, 10, new int[]{ 40 }),
-            new AlarmRelayConfig((AlarmCode)12, 11, new int[]{ 10, 42 }),
-            new AlarmRelayConfig((AlarmCode)13, 12, new int[]{ 39 }),
-            new AlarmRelayConfig((AlarmCode)14, 13, new int[]{ 9, 41 }),
-            new AlarmRelayConfig((AlarmCode)15, 14, new int[]{ 68 }),
-            new AlarmRelayConfig((AlarmCode)16, 15, new int[]{ 48, 49, 62, 63, 64, 67 }),
-            new AlarmRelayConfig((AlarmCode)17, 16, new int[]{ 16 }),
-            new AlarmRelayConfig((AlarmCode)18, 17, new int[]{ 14 }),
-            new AlarmRelayConfig((AlarmCode)19, 18, new int[]{ 12 }),
-            new AlarmRelayConfig((AlarmCode)20, 19, new int[]{ 13 }),
-            new AlarmRelayConfig((AlarmCode)21, 20, new int[]{ 30 }),
-            new AlarmRelayConfig((AlarmCode)22, 21, new int[]{ 31 }),
-            new AlarmRelayConfig((AlarmCode)23, 22, new int[]{ 17, 60 }),
-            new AlarmRelayConfig((AlarmCode)24, 23, new int[]{ 32, 33, 54, 66, 73 }),
-            new AlarmRelayConfig((AlarmCode)25, 24, new int[]{ 18 }),
-            new AlarmRelayConfig((AlarmCode)26, 25, new int[]{ 58 }),
-            new AlarmRelayConfig((AlarmCode)27, 26, new int[]{ }),
-            new AlarmRelayConfig((AlarmCode)28, 27, new int[]{ 47 }),
-            new AlarmRelayConfig((AlarmCode)29, 28, new int[]{ 11, 51, 61 }),
-            new AlarmRelayConfig((AlarmCode)30, 29, new int[]{ 69 }),
+            new AlarmRelayConfig(AlarmCode.open_door, 0, new int[]{ 1 }),
+            new AlarmRelayConfig(AlarmCode.temp_in_too_high, 1, new int[]{ 2 }),
+            new AlarmRelayConfig(AlarmCode.change_filter, 2, new int[]{ 3 }),
+            new AlarmRelayConfig(AlarmCode.clean_condenser, 3, new int[]{ 74 }),
+            new AlarmRelayConfig(AlarmCode.air_ak, 4, new int[]{ 6, 37 }),
+            new AlarmRelayConfig(AlarmCode.air_ik, 5, new int[]{ 5 }),
+            new AlarmRelayConfig(AlarmCode.eev_defect, 6, new int[]{ 45 }),
+            new AlarmRelayConfig(AlarmCode.external_temp_tooHigh, 7, new int[]{ 4 }),
+            new AlarmRelayConfig(AlarmCode.missing_refrigerant, 8, new int[]{ 7 }),
+            new AlarmRelayConfig(AlarmCode.condensate_warning, 9, new int[]{ }),
+            new AlarmRelayConfig(AlarmCode.infan_alarm1, 10, new int[]{ 40 }),
+            new AlarmRelayConfig(AlarmCode.infan_alarm2, 11, new int[]{ 10, 42 }),
+            new AlarmRelayConfig(AlarmCode.exfan_alarm1, 12, new int[]{ 39 }),
+            new AlarmRelayConfig(AlarmCode.exfan_alarm2, 13, new int[]{ 9, 41 }),
+            new AlarmRelayConfig(AlarmCode.inverter_cooling, 14, new int[]{ 68 }),
+            new AlarmRelayConfig(AlarmCode.compressor_defect, 15, new int[]{ 48, 49, 62, 63, 64, 67 }),
+            new AlarmRelayConfig(AlarmCode.sensor_b1_error, 16, new int[]{ 16 }),
+            new AlarmRelayConfig(AlarmCode.sensor_b2_error, 17, new int[]{ 14 }),
+            new AlarmRelayConfig(AlarmCode.sensor_b3_error, 18, new int[]{ 12 }),
+            new AlarmRelayConfig(AlarmCode.sensor_b4_error, 19, new int[]{ 13 }),
+            new AlarmRelayConfig(AlarmCode.sensor_b5_error, 20, new int[]{ 30 }),
+            new AlarmRelayConfig(AlarmCode.sensor_b6_error, 21, new int[]{ 31 }),
+            new AlarmRelayConfig(AlarmCode.check_voltage, 22, new int[]{ 17, 60 }),
+            new AlarmRelayConfig(AlarmCode.electronic_error, 23, new int[]{ 32, 33, 54, 66, 73 }),
+            new AlarmRelayConfig(AlarmCode.check_params, 24, new int[]{ 18 }),
+            new AlarmRelayConfig(AlarmCode.inverter_error, 25, new int[]{ 58 }),
+            new AlarmRelayConfig(AlarmCode.emergency_operation, 26, new int[]{ }),
+            new AlarmRelayConfig(AlarmCode.compressor_phase, 27, new int[]{ 47 }),
+            new AlarmRelayConfig(AlarmCode.overload, 28, new int[]{ 11, 51, 61 }),
+            new AlarmRelayConfig(AlarmCode.alarm_active_cooling, 29, new int[]{ 69 }),
         };
 
         public override CoolingDevice Device
@@ -195,16 +195,16 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
             {
                 // True if any one of the listed device events is active.
                 return
-                    BlueEPlus.HasAlarm((EventCode)11) ||
-                    BlueEPlus.HasAlarm((EventCode)46) ||
-                    BlueEPlus.HasAlarm((EventCode)47) ||
-                    BlueEPlus.HasAlarm((EventCode)48) ||
-                    BlueEPlus.HasAlarm((EventCode)49) ||
-                    BlueEPlus.HasAlarm((EventCode)50) ||
-                    BlueEPlus.HasAlarm((EventCode)62) ||
-                    BlueEPlus.HasAlarm((EventCode)63) ||
-                    BlueEPlus.HasAlarm((EventCode)64) ||
-                    BlueEPlus.HasAlarm((EventCode)67);
+                    BlueEPlus.HasAlarm(EventCode.compressor_overload_alarm) ||
+                    BlueEPlus.HasAlarm(EventCode.overtemperature_deactivation_compressor_warning) ||
+                    BlueEPlus.HasAlarm(EventCode.compressor_engine_error) ||
+                    BlueEPlus.HasAlarm(EventCode.compressor_speed_error) ||
+                    BlueEPlus.HasAlarm(EventCode.compressor_blocked_error) ||
+                    BlueEPlus.HasAlarm(EventCode.lifespan_compressor_warning) ||
+                    BlueEPlus.HasAlarm(EventCode.compressor_short_circuit) ||
+                    BlueEPlus.HasAlarm(EventCode.starting_compressor_alarm) ||
+                    BlueEPlus.HasAlarm(EventCode.unexpected_compressor_stop) ||
+                    BlueEPlus.HasAlarm(EventCode.compressor_power_tooLow);
             }
         }
 
@@ -221,7 +221,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)45) || BlueEPlus.HasAlarm((EventCode)59);
+                return BlueEPlus.HasAlarm(EventCode.expansion_valve_error) || BlueEPlus.HasAlarm(EventCode.running_compressor_exp_valve_closed);
             }
         }
 
@@ -229,7 +229,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)5) || BlueEPlus.HasAlarm((EventCode)35);
+                return BlueEPlus.HasAlarm(EventCode.evaporation_tooLow) || BlueEPlus.HasAlarm(EventCode.evaporation_temp_tooHigh);
             }
         }
 
@@ -247,7 +247,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)7) || BlueEPlus.HasAlarm((EventCode)14) || BlueEPlus.HasAlarm((EventCode)30);
+                return BlueEPlus.HasAlarm(EventCode.missing_refrigerant) || BlueEPlus.HasAlarm(EventCode.sensor_b2_error) || BlueEPlus.HasAlarm(EventCode.sensor_b5_error);
             }
         }
 
@@ -255,7 +255,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)2) || BlueEPlus.HasAlarm((EventCode)16) || BlueEPlus.HasAlarm((EventCode)70);
+                return BlueEPlus.HasAlarm(EventCode.temp_in_too_high) || BlueEPlus.HasAlarm(EventCode.sensor_b1_error) || BlueEPlus.HasAlarm(EventCode.temp_to_low);
             }
         }
 
@@ -263,7 +263,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)13) || BlueEPlus.HasAlarm((EventCode)4);
+                return BlueEPlus.HasAlarm(EventCode.sensor_b4_error) || BlueEPlus.HasAlarm(EventCode.environment_temp_tooHighLow);
             }
         }
 
@@ -281,7 +281,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)10) || BlueEPlus.HasAlarm((EventCode)40) || BlueEPlus.HasAlarm((EventCode)42) || BlueEPlus.HasAlarm((EventCode)44);
+                return BlueEPlus.HasAlarm(EventCode.evaporation_fan_error) || BlueEPlus.HasAlarm(EventCode.evaporation_fan_speed_tooLow) || BlueEPlus.HasAlarm(EventCode.evaporation_fan_speed_tooHigh) || BlueEPlus.HasAlarm(EventCode.lifespan_evaporation_warning);
             }
         }
 
@@ -289,7 +289,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)9) || BlueEPlus.HasAlarm((EventCode)39) || BlueEPlus.HasAlarm((EventCode)41) || BlueEPlus.HasAlarm((EventCode)43);
+                return BlueEPlus.HasAlarm(EventCode.condenser_fan_error) || BlueEPlus.HasAlarm(EventCode.condensation_fan_speed_tooLow) || BlueEPlus.HasAlarm(EventCode.condensation_fan_speed_tooHigh) || BlueEPlus.HasAlarm(EventCode.lifespan_condensation_warning);
             }
         }
 
@@ -297,7 +297,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)6);
+                return BlueEPlus.HasAlarm(EventCode.highpressureswitch_alarm);
             }
         }
         /// <summary>
@@ -312,7 +312,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = (Device.TempUnit == TemperatureUnit.Celsius ? val : TemperatureTranslator.TranslateTemperature(Device.TempUnit, val, false)).ToString(System.Globalization.CultureInfo.CurrentUICulture),
-                    Alarm = BlueEPlus.HasAlarm((EventCode)2) || BlueEPlus.HasAlarm((EventCode)70)
+                    Alarm = BlueEPlus.HasAlarm(EventCode.temp_in_too_high) || BlueEPlus.HasAlarm(EventCode.temp_to_low)
                 };
             }
         }
@@ -325,7 +325,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = (Device.TempUnit == TemperatureUnit.Celsius ? val : TemperatureTranslator.TranslateTemperature(Device.TempUnit, val, false)).ToString(System.Globalization.CultureInfo.CurrentUICulture),
-                    Alarm = BlueEPlus.HasAlarm((EventCode)31) || (BlueEPlus.HasAlarm((EventCode)2) && (BlueEPlus.RegulationMode == RegulationMode.ExpulsionTemp || BlueEPlus.RegulationMode == RegulationMode.ExternalSensor))
+                    Alarm = BlueEPlus.HasAlarm(EventCode.sensor_b6_error) || (BlueEPlus.HasAlarm(EventCode.temp_in_too_high) && (BlueEPlus.RegulationMode == RegulationMode.ExpulsionTemp || BlueEPlus.RegulationMode == RegulationMode.ExternalSensor))
                 };
             }
         }
@@ -338,7 +338,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = (Device.TempUnit == TemperatureUnit.Celsius ? val : TemperatureTranslator.TranslateTemperature(Device.TempUnit, val, false)).ToString(System.Globalization.CultureInfo.CurrentUICulture),
-                    Alarm = BlueEPlus.HasAlarm((EventCode)3) || BlueEPlus.HasAlarm((EventCode)4) || BlueEPlus.HasAlarm((EventCode)13)
+                    Alarm = BlueEPlus.HasAlarm(EventCode.dirty_filter_warning) || BlueEPlus.HasAlarm(EventCode.environment_temp_tooHighLow) || BlueEPlus.HasAlarm(EventCode.sensor_b4_error)
                 };
             }
         }
@@ -351,7 +351,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = (Device.TempUnit == TemperatureUnit.Celsius ? val : TemperatureTranslator.TranslateTemperature(Device.TempUnit, val, false)).ToString(System.Globalization.CultureInfo.CurrentUICulture),
-                    Alarm = BlueEPlus.HasAlarm((EventCode)35) || BlueEPlus.HasAlarm((EventCode)5) || BlueEPlus.HasAlarm((EventCode)14)
+                    Alarm = BlueEPlus.HasAlarm(EventCode.evaporation_temp_tooHigh) || BlueEPlus.HasAlarm(EventCode.evaporation_tooLow) || BlueEPlus.HasAlarm(EventCode.sensor_b2_error)
                 };
             }
         }
@@ -364,7 +364,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = (Device.TempUnit == TemperatureUnit.Celsius ? val : TemperatureTranslator.TranslateTemperature(Device.TempUnit, val, false)).ToString(System.Globalization.CultureInfo.CurrentUICulture),
-                    Alarm = BlueEPlus.HasAlarm((EventCode)12) || BlueEPlus.HasAlarm((EventCode)37)
+                    Alarm = BlueEPlus.HasAlarm(EventCode.sensor_b3_error) || BlueEPlus.HasAlarm(EventCode.condensation_temp_tooHigh)
                 };
             }
         }
@@ -377,7 +377,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = (Device.TempUnit == TemperatureUnit.Celsius ? val : TemperatureTranslator.TranslateTemperature(Device.TempUnit, val, false)).ToString(System.Globalization.CultureInfo.CurrentUICulture),
-                    Alarm = BlueEPlus.HasAlarm((EventCode)30)
+                    Alarm = BlueEPlus.HasAlarm(EventCode.sensor_b5_error)
                 };
             }
         }
@@ -390,7 +390,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = val.ToString(),
-                    Alarm = BlueEPlus.HasAlarm((EventCode)46) || BlueEPlus.HasAlarm((EventCode)49) || BlueEPlus.HasAlarm((EventCode)47) || BlueEPlus.HasAlarm((EventCode)48) || BlueEPlus.HasAlarm((EventCode)64)
+                    Alarm = BlueEPlus.HasAlarm(EventCode.overtemperature_deactivation_compressor_warning) || BlueEPlus.HasAlarm(EventCode.compressor_blocked_error) || BlueEPlus.HasAlarm(EventCode.compressor_engine_error) || BlueEPlus.HasAlarm(EventCode.compressor_speed_error) || BlueEPlus.HasAlarm(EventCode.unexpected_compressor_stop)
                 };
             }
         }
@@ -403,7 +403,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = val.ToString(),
-                    Alarm = BlueEPlus.HasAlarm((EventCode)40) || BlueEPlus.HasAlarm((EventCode)42) || BlueEPlus.HasAlarm((EventCode)10)
+                    Alarm = BlueEPlus.HasAlarm(EventCode.evaporation_fan_speed_tooLow) || BlueEPlus.HasAlarm(EventCode.evaporation_fan_speed_tooHigh) || BlueEPlus.HasAlarm(EventCode.evaporation_fan_error)
                 };
             }
         }
@@ -416,7 +416,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = val.ToString(),
-                    Alarm = BlueEPlus.HasAlarm((EventCode)41) || BlueEPlus.HasAlarm((EventCode)39) || BlueEPlus.HasAlarm((EventCode)9)
+                    Alarm = BlueEPlus.HasAlarm(EventCode.condensation_fan_speed_tooHigh) || BlueEPlus.HasAlarm(EventCode.condensation_fan_speed_tooLow) || BlueEPlus.HasAlarm(EventCode.condenser_fan_error)
                 };
             }
         }
@@ -429,7 +429,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = val.ToString(),
-                    Alarm = BlueEPlus.HasAlarm((EventCode)45) || BlueEPlus.HasAlarm((EventCode)59)
+                    Alarm = BlueEPlus.HasAlarm(EventCode.expansion_valve_error) || BlueEPlus.HasAlarm(EventCode.running_compressor_exp_valve_closed)
                 };
             }
         }
@@ -441,7 +441,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 return new ValueItem()
                 {
                     Value = BlueEPlus.PressureSwitchAlarm ? Resources.flowChart_Alarm : Resources.flowChart_Ok,
-                    Alarm = BlueEPlus.HasAlarm((EventCode)6)
+                    Alarm = BlueEPlus.HasAlarm(EventCode.highpressureswitch_alarm)
                 };
             }
         }
@@ -452,7 +452,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)16);
+                return BlueEPlus.HasAlarm(EventCode.sensor_b1_error);
             }
         }
 
@@ -460,7 +460,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)14);
+                return BlueEPlus.HasAlarm(EventCode.sensor_b2_error);
             }
         }
 
@@ -468,7 +468,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)12);
+                return BlueEPlus.HasAlarm(EventCode.sensor_b3_error);
             }
         }
 
@@ -476,7 +476,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)13);
+                return BlueEPlus.HasAlarm(EventCode.sensor_b4_error);
             }
         }
 
@@ -484,7 +484,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)30);
+                return BlueEPlus.HasAlarm(EventCode.sensor_b5_error);
             }
         }
 
@@ -492,7 +492,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)31);
+                return BlueEPlus.HasAlarm(EventCode.sensor_b6_error);
             }
         }
 
@@ -500,7 +500,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)17);
+                return BlueEPlus.HasAlarm(EventCode.input_voltage_error);
             }
         }
 
@@ -508,7 +508,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)47) || BlueEPlus.HasAlarm((EventCode)48) || BlueEPlus.HasAlarm((EventCode)49) || BlueEPlus.HasAlarm((EventCode)62) || BlueEPlus.HasAlarm((EventCode)63) || BlueEPlus.HasAlarm((EventCode)64) || BlueEPlus.HasAlarm((EventCode)67);
+                return BlueEPlus.HasAlarm(EventCode.compressor_engine_error) || BlueEPlus.HasAlarm(EventCode.compressor_speed_error) || BlueEPlus.HasAlarm(EventCode.compressor_blocked_error) || BlueEPlus.HasAlarm(EventCode.compressor_short_circuit) || BlueEPlus.HasAlarm(EventCode.starting_compressor_alarm) || BlueEPlus.HasAlarm(EventCode.unexpected_compressor_stop) || BlueEPlus.HasAlarm(EventCode.compressor_power_tooLow);
             }
         }
 
@@ -516,7 +516,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)9) || BlueEPlus.HasAlarm((EventCode)39) || BlueEPlus.HasAlarm((EventCode)41);
+                return BlueEPlus.HasAlarm(EventCode.condenser_fan_error) || BlueEPlus.HasAlarm(EventCode.condensation_fan_speed_tooLow) || BlueEPlus.HasAlarm(EventCode.condensation_fan_speed_tooHigh);
             }
         }
 
@@ -524,7 +524,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)10) || BlueEPlus.HasAlarm((EventCode)40) || BlueEPlus.HasAlarm((EventCode)42);
+                return BlueEPlus.HasAlarm(EventCode.evaporation_fan_error) || BlueEPlus.HasAlarm(EventCode.evaporation_fan_speed_tooLow) || BlueEPlus.HasAlarm(EventCode.evaporation_fan_speed_tooHigh);
             }
         }
 
@@ -532,7 +532,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)1);
+                return BlueEPlus.HasAlarm(EventCode.open_door);
             }
         }
 
@@ -540,7 +540,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)6) || BlueEPlus.HasAlarm((EventCode)37);
+                return BlueEPlus.HasAlarm(EventCode.highpressureswitch_alarm) || BlueEPlus.HasAlarm(EventCode.condensation_temp_tooHigh);
             }
         }
 
@@ -548,7 +548,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                return BlueEPlus.HasAlarm((EventCode)45);
+                return BlueEPlus.HasAlarm(EventCode.expansion_valve_error);
             }
         }
 
@@ -558,7 +558,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
             {
                 // Event 58 is the only one here not shared with the IO board/display indicator,
                 // which lists the other four events too.
-                return BlueEPlus.HasAlarm((EventCode)58) || BlueEPlus.HasAlarm((EventCode)32) || BlueEPlus.HasAlarm((EventCode)33) || BlueEPlus.HasAlarm((EventCode)54) || BlueEPlus.HasAlarm((EventCode)66);
+                return BlueEPlus.HasAlarm(EventCode.inverter_error) || BlueEPlus.HasAlarm(EventCode.io_board_communication_error) || BlueEPlus.HasAlarm(EventCode.inverter_communication_error) || BlueEPlus.HasAlarm(EventCode.operating_parameter_error) || BlueEPlus.HasAlarm(EventCode.components_not_compatible);
             }
         }
 
@@ -568,7 +568,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
             {
                 // Same events as the inverter indicator except 58, so these events light both
                 // indicators at once.
-                return BlueEPlus.HasAlarm((EventCode)32) || BlueEPlus.HasAlarm((EventCode)33) || BlueEPlus.HasAlarm((EventCode)54) || BlueEPlus.HasAlarm((EventCode)66);
+                return BlueEPlus.HasAlarm(EventCode.io_board_communication_error) || BlueEPlus.HasAlarm(EventCode.inverter_communication_error) || BlueEPlus.HasAlarm(EventCode.operating_parameter_error) || BlueEPlus.HasAlarm(EventCode.components_not_compatible);
             }
         }
 
@@ -904,11 +904,11 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
             {
                 // A missing flag array, or one with fewer than 32 entries, yields an empty list
                 // rather than a partial one. Flags past index 31 are ignored.
-                if (this._device.MessageConfig== null || this._device.MessageConfig.Length< 32)
+                if (this._device.MessageConfig== null || this._device.MessageConfig.Length< MaxDeviceMessageConfigLength)
                 {
                     return new MsgConfig[] { };
                 }
-                for (int i = 0; i < 32; ++i)
+                for (int i = 0; i < MaxDeviceMessageConfigLength; ++i)
                 {
                     // Flag i goes to table entry i, so the order of _msgConfiguration must follow
                     // the device's flag order.

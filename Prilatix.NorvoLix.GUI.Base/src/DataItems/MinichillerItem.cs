@@ -827,7 +827,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         public override List<AlarmItem> GetDisplayAlarms()
         {
             return (_device.Alarms.Select(a => new AlarmItem(new Prilatix.NorvoLix.Model.Devices.Alarm()
-            { Code = a.Code == 0 ? 0 : a.Code + MinichillerAlarmCodeOffset, Index = a.Index, ManualReset = a.ManualReset }))).ToList();
+            { Code = a.Code == AlarmCode.NULL ? AlarmCode.NULL : a.Code + MinichillerAlarmCodeOffset, Index = a.Index, ManualReset = a.ManualReset }))).ToList();
         }
         public override int FirmwareUpdateCount
         {
@@ -898,12 +898,12 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
             {
                 // A missing flag array, or one with fewer than 32 flags, yields an empty array
                 // instead of partly set entries.
-                if ((_device.MessageConfig == null) || (_device.MessageConfig.Length < 32))
+                if ((_device.MessageConfig == null) || (_device.MessageConfig.Length < MaxDeviceMessageConfigLength))
                 {
                     return new MsgConfig[0];
                 }
                 // Writes IsActive into the shared entries, so every caller holds the same objects.
-                for (int i = 0; i < 32; i++)
+                for (int i = 0; i < MaxDeviceMessageConfigLength; i++)
                 {
                     _msgConfiguration[i].IsActive = _device.MessageConfig[i];
                 }
@@ -1020,7 +1020,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 }
                 // Only alarms whose code is 83 or lower are returned, including those whose lookup
                 // failed.
-                return retVal.Where(ai => (int)ai.AlarmCode <= 83).ToList();
+                return retVal.Where(ai => ai.AlarmCode <= AlarmCode.mc_medium_pressure_low).ToList();
             }
         }
         /// <summary>

@@ -68,7 +68,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 // Fewer than 32 flags, or none, gives an empty array instead of a partial one.
                 // Flag i is written to entry i, so the order of _msgConfiguration must follow the
                 // device's flag order.
-                if (this._device.MessageConfig == null || this._device.MessageConfig.Length < 32)
+                if (this._device.MessageConfig == null || this._device.MessageConfig.Length < MaxDeviceMessageConfigLength)
                 {
                     return new MsgConfig[0];
                 }
@@ -76,7 +76,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 {
                     // This writes into the shared instance array and returns that same array, so
                     // every caller sees the flags from the latest read.
-                    for (int i = 0; i < 32; i++)
+                    for (int i = 0; i < MaxDeviceMessageConfigLength; i++)
                     {
                         this._msgConfiguration[i].IsActive = this._device.MessageConfig[i];
                     }

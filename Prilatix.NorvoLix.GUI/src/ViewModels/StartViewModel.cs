@@ -81,7 +81,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
     private void StopDeviceDiscovery()
     {
       // Zeroing the interval ends the loop even if the thread gets past the Abort.
-      _continuousDiscoveryIntervalInSeconds = 0;
+      _continuousDiscoveryIntervalInSeconds = DiscoveryIntervalOff;
       // Assumes ResetPage ran first; before that _discoveryThread is null.
       _discoveryThread.Abort();
       // Cleared here because an aborted thread may skip its own reset of Progress.

@@ -203,11 +203,11 @@ namespace Prilatix.SOLLELIN {
             get {
                 // Sends a short probe suited to the device type, without retry. Unknown device ids
                 // always count as offline.
-                switch ((int)Device.UsbDeviceId) {
-                    case 0x5202:
+                switch (Device.UsbDeviceId) {
+                    case PrilatixDeviceID.BlueEPlus_Minichiller:
                         new ReqVarCount().Send<ReqVarCount>(this, false);
                         break;
-                    case 0x5302:
+                    case PrilatixDeviceID.SmallCapacity:
                         new ReqReadRegisterSC(4010, MopRegisterType.InputRegister, MopDataType.uint8, 1).Send<ReqReadRegisterSC>(this, false);
                         break;
                     default:
@@ -446,9 +446,9 @@ namespace Prilatix.SOLLELIN {
 
                 // For device 0x5202, the wait ends once the last byte is 0x09 and the length field
                 // at offset 2 equals the byte count so far. For 0x5302 it ends on any data.
-                if (readbuff[pointer - 1] == 0x09 && Cop.ParseInt(readbuff, 2) == pointer && (int)this.Device.UsbDeviceId == 0x5202) {
+                if (readbuff[pointer - 1] == Cop.ETX && Cop.ParseInt(readbuff, 2) == pointer && this.Device.UsbDeviceId == PrilatixDeviceID.BlueEPlus_Minichiller) {
                     mre.Set();
-                } else if ((int)this.Device.UsbDeviceId == 0x5302) {
+                } else if (this.Device.UsbDeviceId == PrilatixDeviceID.SmallCapacity) {
                     mre.Set();
                 }
             } catch (System.IndexOutOfRangeException ex) {
