@@ -798,15 +798,15 @@ namespace Prilatix.NorvoLix.Communication
                 if (this._usbDevices.ContainsKey(serial))
                 {
                     var device = this._usbDevices[serial];
-                    bool isConnectedB4 = false;
+                    bool openedHere = false;
                     if (!device.TestConnection())
                     {
-                        isConnectedB4 = true;
+                        openedHere = true;
                         device.OpenConnection();
                     }
 
                     var res = device.VerifyUserPin(Convert.ToInt32(pin));
-                    if (isConnectedB4)
+                    if (openedHere)
                     {
                         device.CloseConnection();
                     }

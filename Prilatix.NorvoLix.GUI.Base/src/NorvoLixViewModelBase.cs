@@ -592,11 +592,11 @@ namespace Prilatix.NorvoLix.GUI.Base
         }
         protected string GetIPv4AsString(byte[] _ipv4)
         {
-            var hex = new StringBuilder(_ipv4.Length * 2);
+            var text = new StringBuilder(_ipv4.Length * 2);
             foreach (byte b in _ipv4)
-                hex.AppendFormat("{0}.", b);
-            hex.Length--;
-            return hex.ToString();
+                text.AppendFormat("{0}.", b);
+            text.Length--;
+            return text.ToString();
         }
         protected byte[] GetIPv4AsByteArray(string _ipv4)
         {
@@ -624,14 +624,14 @@ namespace Prilatix.NorvoLix.GUI.Base
 
         protected string GetIPv6AsString(ushort[] _ipv6)
         {
-            var hex = new StringBuilder(_ipv6.Length * (2 * 2) + (_ipv6.Length - 1));
+            var text = new StringBuilder(_ipv6.Length * (2 * 2) + (_ipv6.Length - 1));
             // Words are written in decimal, not hex, so the output only parses back through
             // GetIPv6AsUshortArray. For example, {65152,0,0,0,0,0,0,1} gives
             // "65152:0:0:0:0:0:0:1".
             foreach (ushort word in _ipv6)
-                hex.AppendFormat("{0}:", word);
-            hex.Length--;
-            return hex.ToString();
+                text.AppendFormat("{0}:", word);
+            text.Length--;
+            return text.ToString();
         }
 
         protected ushort[] GetIPv6AsUshortArray(string _ipv6)

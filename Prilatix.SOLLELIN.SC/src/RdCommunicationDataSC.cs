@@ -53,30 +53,30 @@ namespace Prilatix.SOLLELIN.SC
                 // + i/2. For example, a maxlength of 8 reads four registers, one request each.
                 for (uint i = 0; i < this.MaxDataLength; i += 2)
                 {
-                    var hori = (char[])new ReqReadRegisterSC((ushort)(this.VarAddress + i / 2), this.RegisterType, this.ControllerDataType, 1)
+                    var registerChars = (char[])new ReqReadRegisterSC((ushort)(this.VarAddress + i / 2), this.RegisterType, this.ControllerDataType, 1)
                         .Send<ReqReadRegisterSC>(connection)
                         .Value;
 
                     // A null reply is skipped and the loop goes on with the next register.
-                    if (hori != null)
+                    if (registerChars != null)
                     {
                         // A NUL ends the string early, and later registers are not requested.
-                        if (hori[0] == 0)
+                        if (registerChars[0] == 0)
                         {
                             break;
                         }
                         else
                         {
-                            retVal.Append(hori[0]);
+                            retVal.Append(registerChars[0]);
                         }
 
-                        if (hori[1] == 0)
+                        if (registerChars[1] == 0)
                         {
                             break;
                         }
                         else
                         {
-                            retVal.Append(hori[1]);
+                            retVal.Append(registerChars[1]);
                         }
                     }
                 }

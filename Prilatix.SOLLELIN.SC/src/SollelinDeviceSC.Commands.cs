@@ -428,24 +428,24 @@ namespace Prilatix.SOLLELIN.SC
         public override bool[] GetOutRelayConfig(int relayNo)
         {
             // read relay configuration
-            var configed = new byte[8];
+            var relayBytes = new byte[8];
             // A relayNo of 0 selects relay 1. Any other value selects relay 2.
             for (var r = 0; r < 2 ; r++)
             {
                 var relay = relayNo == 0 ? this.AlarmOutRelay1[r] : this.AlarmOutRelay2[r];
                 relay.Refresh(this.Con);
-                var con = relay.ActualValueAsUnsignedInt;
+                var relayWord = relay.ActualValueAsUnsignedInt;
 
                 // Each 32-bit word is stored little-endian at bytes r*4..r*4+3, so bit k of word r
                 // ends up at index r*32+k. For example, word 1 = 0x5 sets indexes 32 and 34.
-                configed[(r*4)] = (byte)(con & 0xFF);
-                configed[(r*4) + 1] = (byte)((con >> 8) & 0xFF);
-                configed[(r*4) +2] = (byte)((con >> 16) & 0xFF);
-                configed[(r*4) +3] = (byte)((con >> 24) & 0xFF);
+                relayBytes[(r*4)] = (byte)(relayWord & 0xFF);
+                relayBytes[(r*4) + 1] = (byte)((relayWord >> 8) & 0xFF);
+                relayBytes[(r*4) +2] = (byte)((relayWord >> 16) & 0xFF);
+                relayBytes[(r*4) +3] = (byte)((relayWord >> 24) & 0xFF);
             }
 
             var i = 0;
-            var bits = new BitArray(configed);
+            var bits = new BitArray(relayBytes);
             var relayConfig = new bool[bits.Length];
             
             foreach (var bit in bits)
@@ -709,25 +709,25 @@ namespace Prilatix.SOLLELIN.SC
 
         public override void SetOutRelayConfig(ref bool err, CoolingDevice device, bool[] relay1config, bool[] relay2config)
         {
-            var configed = new byte[8];
-            var conger = new byte[8];
+            var relay1Bytes = new byte[8];
+            var relay2Bytes = new byte[8];
             // Each relay array may hold up to 64 entries. More than that overflows the 8-byte
             // buffer, and Array.Copy throws.
-            Array.Copy(BitArrayToByteArray(new BitArray(relay1config)), configed, BitArrayToByteArray(new BitArray(relay1config)).Length);
-            Array.Copy(BitArrayToByteArray(new BitArray(relay2config)), conger, BitArrayToByteArray(new BitArray(relay2config)).Length);
+            Array.Copy(BitArrayToByteArray(new BitArray(relay1config)), relay1Bytes, BitArrayToByteArray(new BitArray(relay1config)).Length);
+            Array.Copy(BitArrayToByteArray(new BitArray(relay2config)), relay2Bytes, BitArrayToByteArray(new BitArray(relay2config)).Length);
 
             {
-                uint con = 0;
-                uint cog = 0;
+                uint relay1Word = 0;
+                uint relay2Word = 0;
                 for (var r = 0; r < 2 ; r++)
                 {
-                    con = cog = 0;
+                    relay1Word = relay2Word = 0;
                     // This reassembles each little-endian 4-byte group, the inverse of
                     // GetOutRelayConfig. Bytes r*4..r*4+3 form word r.
-                    con = ((uint)configed[3 + (r*4)]) << 24 | ((uint)configed[2 + (r*4)]) << 16 | ((uint)configed[1 + (r*4)]) << 8 | ((uint)configed[0 + (r*4)]);
-                    cog = ((uint)conger[3 + (r*4)]) << 24 | ((uint)conger[2 + (r*4)]) << 16 | ((uint)conger[1 + (r*4)]) << 8 | ((uint)conger[0 + (r*4)]);
-                    CommitAndValidate<uint>(Con, AlarmOutRelay1[r], ref err, con);
-                    CommitAndValidate<uint>(Con, AlarmOutRelay2[r], ref err, cog);
+                    relay1Word = ((uint)relay1Bytes[3 + (r*4)]) << 24 | ((uint)relay1Bytes[2 + (r*4)]) << 16 | ((uint)relay1Bytes[1 + (r*4)]) << 8 | ((uint)relay1Bytes[0 + (r*4)]);
+                    relay2Word = ((uint)relay2Bytes[3 + (r*4)]) << 24 | ((uint)relay2Bytes[2 + (r*4)]) << 16 | ((uint)relay2Bytes[1 + (r*4)]) << 8 | ((uint)relay2Bytes[0 + (r*4)]);
+                    CommitAndValidate<uint>(Con, AlarmOutRelay1[r], ref err, relay1Word);
+                    CommitAndValidate<uint>(Con, AlarmOutRelay2[r], ref err, relay2Word);
                 }    
             }
 

@@ -23,10 +23,6 @@ namespace Prilatix.SOLLELIN.SC
             this.SetThreadCulture();
             try
             {
-                DateTime lastScanTime = DateTime.Now.Subtract(new TimeSpan(0, 0, 1));
-                double Now = TimeSpan.FromTicks(lastScanTime.Ticks).TotalMinutes;
-                double Last = TimeSpan.FromTicks(DateTime.Now.Ticks).TotalMinutes;
-
                 // read history data
                 Thread.Sleep(2000);
                 progress.Msg = Resources.ConnectReadingHistoryData;

@@ -174,12 +174,12 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 var result = new List<ToggleItem<FiltermatAlarmTolerance>>();
                 // One toggle per tolerance value. The device's current FiltermatAlarmLevel is the
                 // one marked selected.
-                foreach (FiltermatAlarmTolerance language in Enum.GetValues(typeof(FiltermatAlarmTolerance)))
+                foreach (FiltermatAlarmTolerance level in Enum.GetValues(typeof(FiltermatAlarmTolerance)))
                 {
                     result.Add(new ToggleItem<FiltermatAlarmTolerance>()
                     {
-                        Key = language,
-                        IsSelected = BlueEPlus.FiltermatAlarmLevel.Equals(language)
+                        Key = level,
+                        IsSelected = BlueEPlus.FiltermatAlarmLevel.Equals(level)
                     });
                 }
                 return result;

@@ -148,7 +148,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     OnPropertyChanged(null);
                     Thread transferEventConfigurationThread = new Thread(new ThreadStart(() =>
                     {
-                        bool success = false;
+                        bool hasErrors = false;
 
 
                         // One flag per shown configuration entry, in the same order as
@@ -179,10 +179,10 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                             arrayForSavedData2 = AlarmRelayConfig.createEventGroup(_alarmRelayConfig, tmpArr2);
                         }
 
-                        NorvoLixCommunicator.Instance.SetAlarmRelayConfig(ref success, SelectedDevice.Device, arrayForSavedData, arrayForSavedData2);
+                        NorvoLixCommunicator.Instance.SetAlarmRelayConfig(ref hasErrors, SelectedDevice.Device, arrayForSavedData, arrayForSavedData2);
                         // The cast requires _selectedRelayLogic to be non-null, so the getter must
                         // have run before this command is used.
-                        NorvoLixCommunicator.Instance.SetAlarmRelayLogic(ref success, SelectedDevice.Device, (Prilatix.NorvoLix.Model.Devices.RelayLogic)_selectedRelayLogic);
+                        NorvoLixCommunicator.Instance.SetAlarmRelayLogic(ref hasErrors, SelectedDevice.Device, (Prilatix.NorvoLix.Model.Devices.RelayLogic)_selectedRelayLogic);
 
                         // Rereads the configuration from the device so the page shows what was
                         // actually stored, not the local edits.
@@ -195,7 +195,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         SelectedDevice.OnPropertyChanged(null);
 
 
-                        if (success)
+                        if (hasErrors)
                         {
                             Transfer = TransferState.Error;
                         }

@@ -220,7 +220,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     OnPropertyChanged(null);
                     Thread transferMessageConfigThread = new Thread(new ThreadStart(() =>
                     {
-                        bool success = false;
+                        bool hasErrors = false;
                         // _msgConfigTmp is only filled by the MsgConfigs getter, so it is read
                         // through that getter here.
                         bool[] messageConfigBools = new bool[MsgConfigs.Length];
@@ -229,16 +229,16 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                         {
                             messageConfigBools[nr++] = conf.IsActive;
                         }
-                        NorvoLixCommunicator.Instance.SetMessageConfig(ref success, SelectedDevice.Device, messageConfigBools);
-                        // All three calls share the success flag, and it holds only the result of
+                        NorvoLixCommunicator.Instance.SetMessageConfig(ref hasErrors, SelectedDevice.Device, messageConfigBools);
+                        // All three calls share the hasErrors flag, and it holds only the result of
                         // the last one that wrote to it.
-                        NorvoLixCommunicator.Instance.SetDisplayConfig(ref success, SelectedDevice.Device, PIN, NFC, Color, SelectedLanguage);
-                        NorvoLixCommunicator.Instance.SetLightbarConfig(ref success, SelectedDevice.Device, PIN, LED_Color);
+                        NorvoLixCommunicator.Instance.SetDisplayConfig(ref hasErrors, SelectedDevice.Device, PIN, NFC, Color, SelectedLanguage);
+                        NorvoLixCommunicator.Instance.SetLightbarConfig(ref hasErrors, SelectedDevice.Device, PIN, LED_Color);
                         // Clears the local edits so the page shows device values again after
                         // sending.
                         ResetPage();
                         OnPropertyChanged(null);
-                        if (success)
+                        if (hasErrors)
                         {
                             Transfer = TransferState.Error;
                         }

@@ -436,7 +436,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
                         new Thread(() =>
                         {
-                            var configSuccessfullyReceived = false;
+                            var hasErrors = false;
                             // Both values are sent as whole numbers. The casts truncate any
                             // fraction.
                             int tempTol, tempSet;
@@ -459,8 +459,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                             // The .Value reads throw InvalidOperationException if the
                             // corresponding getter was never read since the last reset, because
                             // the field is then still null.
-                            NorvoLixCommunicator.Instance.SetParameterConfig(ref configSuccessfullyReceived, SelectedDevice.Device, _selectedTemperatureUnit.Value, _selectedRegulationMode.Value, tempSet, tempTol, _deviceName);
-                            NorvoLixCommunicator.Instance.SetFiltermatConfig(ref configSuccessfullyReceived, SelectedDevice.Device, _selectedFiltermatAlarmTolerance.Value, _selectedNewFiltermatState.Value);
+                            NorvoLixCommunicator.Instance.SetParameterConfig(ref hasErrors, SelectedDevice.Device, _selectedTemperatureUnit.Value, _selectedRegulationMode.Value, tempSet, tempTol, _deviceName);
+                            NorvoLixCommunicator.Instance.SetFiltermatConfig(ref hasErrors, SelectedDevice.Device, _selectedFiltermatAlarmTolerance.Value, _selectedNewFiltermatState.Value);
 
                             // After upload the caches are cleared so the page shows what the
                             // device now reports.
@@ -468,7 +468,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                             OnPropertyChanged(null);
                             SelectedDevice.OnPropertyChanged(null);
 
-                            Transfer = configSuccessfullyReceived ? TransferState.Error : TransferState.Success;
+                            Transfer = hasErrors ? TransferState.Error : TransferState.Success;
                         }).Start();
                     },
                     p => (SelectedDevice != null) && (SelectedDevice.Device != null) && Connected);

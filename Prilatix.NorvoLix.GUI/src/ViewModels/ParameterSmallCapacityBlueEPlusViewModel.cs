@@ -835,31 +835,31 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             OnPropertyChanged(null);
             (new Thread(() =>
             {
-                bool success = false;
+                bool hasErrors = false;
                 int alarmThresholdOffset;
-                int maxTemp;
+                int setpoint;
 
                 if (_selectedRegulationMode == RegulationMode.ExpulsionTemp) {
                     // This reverses the +9 applied when the cache was filled, so an unchanged
                     // value writes back the device's own offset. Example: outlet setpoint 20 and
                     // relative threshold 5 give a cached 34, and 34 - (20 + 9) = 5.
                     alarmThresholdOffset = (int)(_temperatureAlarmThresholdAbsExp - (_temperatureSetpointExp + 9));
-                    maxTemp = _temperatureSetpointExp;
+                    setpoint = _temperatureSetpointExp;
                 }
                 else
                 {
                     alarmThresholdOffset = (int)(_temperatureAlarmThresholdAbs - _temperatureSetpoint);
-                    maxTemp = _temperatureSetpoint;
+                    setpoint = _temperatureSetpoint;
                 }
 
 
-                // The same success flag is passed by ref to both device calls, so the final state
+                // The same hasErrors flag is passed by ref to both device calls, so the final state
                 // reflects whatever the second call leaves in it.
-                NorvoLixCommunicator.Instance.SetParameterConfig(ref success, //result indicator
+                NorvoLixCommunicator.Instance.SetParameterConfig(ref hasErrors, //result indicator
                                                                SelectedDevice.Device,
                                                                (TemperatureUnit)_selectedTemperatureUnit,
                                                                (RegulationMode)_selectedRegulationMode,
-                                                               maxTemp,
+                                                               setpoint,
                                                                alarmThresholdOffset,
                                                                _deviceName);
 
@@ -867,7 +867,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 // reads the fields directly, so the matching properties must have been read first,
                 // as the bound view does.
                 FiltermatAlarmTolerance selectedFiltermatAlarmTolerance = (FiltermatAlarmTolerance)_selectedFiltermatAlarmTolerance;
-                NorvoLixCommunicator.Instance.SetFiltermatConfig(ref success, //result indicator
+                NorvoLixCommunicator.Instance.SetFiltermatConfig(ref hasErrors, //result indicator
                                                                SelectedDevice.Device,
                                                                selectedFiltermatAlarmTolerance,
                                                                (bool)_selectedNewFiltermatState);
@@ -876,7 +876,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 ResetPage(); // read back from device
                 OnPropertyChanged(null);
                 SelectedDevice.OnPropertyChanged(null);
-                Transfer = success ? TransferState.Error : TransferState.Success;
+                Transfer = hasErrors ? TransferState.Error : TransferState.Success;
             })).Start();
 
         }

@@ -640,7 +640,7 @@ namespace Prilatix.SOLLELIN
         /// </summary>
         private void RefreshSollelinUpdateState(SollelinUpdateState state, int progress, int subprogress, string message) {
             // Computed before any field is overwritten, so it compares against the previous call.
-            var oldValue = this._updateState != state || this._updateProgress != progress || this._updateSubProgress != subprogress || !this._updateMessage.Equals(message);
+            var changed = this._updateState != state || this._updateProgress != progress || this._updateSubProgress != subprogress || !this._updateMessage.Equals(message);
 
             if (this._updateState != state)
             {
@@ -672,7 +672,7 @@ namespace Prilatix.SOLLELIN
                 this.IsUpdateRunning = true;
             }
 
-            if (oldValue)
+            if (changed)
             {
                 var args = new UpdateProgressEventArgs() { State = this._updateState, Progress = this._updateProgress, SubProgress = this._updateSubProgress, Message = message };
                 this.ReportUpdate(args);
@@ -1606,12 +1606,12 @@ namespace Prilatix.SOLLELIN
             byte[] bytes0 = BitConverter.GetBytes(this.ActiveEvents0.ActualValueAsUnsignedInt);
             byte[] bytes1 = BitConverter.GetBytes(this.ActiveEvents1.ActualValueAsUnsignedInt);
             byte[] bytes2 = BitConverter.GetBytes(this.ActiveEvents2.ActualValueAsUnsignedInt);
-            byte[] blueE3 = BitConverter.GetBytes(this.ActiveEvents3.ActualValueAsUnsignedInt);
+            byte[] bytes3 = BitConverter.GetBytes(this.ActiveEvents3.ActualValueAsUnsignedInt);
 
             var activeEvent0 = new System.Collections.BitArray(bytes0);
             var activeEvent1 = new System.Collections.BitArray(bytes1);
             var activeEvent2 = new System.Collections.BitArray(bytes2);
-            var activeEvent3 = new System.Collections.BitArray(blueE3);
+            var activeEvent3 = new System.Collections.BitArray(bytes3);
 
             int index = 0;
             var activeEvents = new List<Event>();
@@ -1997,8 +1997,8 @@ namespace Prilatix.SOLLELIN
         {
             byte[] localValues = SollelinDevice.BitArrayToByteArray(new BitArray(config));
             Array.Resize(ref localValues, 4);
-            var fourByteArry = BitConverter.ToUInt32(localValues, 0);
-            this.CommitAndValidate<uint>(this.Con, this.MessageConfig, ref err, fourByteArry);
+            var messageConfigWord = BitConverter.ToUInt32(localValues, 0);
+            this.CommitAndValidate<uint>(this.Con, this.MessageConfig, ref err, messageConfigWord);
         }
 
         public override void SetDisplayLanguage(ref bool err, CoolingDevice device, DisplayLanguage lang) {
