@@ -234,12 +234,11 @@ namespace Prilatix.Cooling.CommisioningProtocol
         /// </summary>
         internal static byte[] USIntToBytes(byte value)
         {
-            int val = value;
             Byte[] arr = new Byte[4];
             arr[0] = 0x00;
             arr[1] = 0x00;
             arr[2] = 0x00;
-            arr[3] = (Byte)val;
+            arr[3] = value;
             return arr;
         }
 

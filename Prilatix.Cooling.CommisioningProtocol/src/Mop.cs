@@ -82,7 +82,7 @@ namespace Prilatix.Cooling.CommisioningProtocol
             if (cmd == MopCommand.PresetSingleRegister)
             {
                 ByteArray = new byte[MinRequestLength];
-                ByteArray[0] = (byte)0x01; // SlaveID
+                ByteArray[0] = 0x01; // SlaveID
                 ByteArray[1] = (byte)cmd;  // function code
 
                 ByteArray[2] = bytes[0][0]; // load registerOffset
@@ -92,7 +92,7 @@ namespace Prilatix.Cooling.CommisioningProtocol
                 // Values longer than two bytes are cut to their first two bytes.
                 if (bytes[1].Length == 1)
                 {
-                    ByteArray[4] = (byte)0x00; // load value
+                    ByteArray[4] = 0x00; // load value
                     ByteArray[5] = bytes[1][0];
                 }
                 else
@@ -115,7 +115,7 @@ namespace Prilatix.Cooling.CommisioningProtocol
                 // Eight fixed bytes plus the data plus one more byte. The CRC is written into the
                 // last two, so one zero byte always sits between the data and the CRC.
                 ByteArray = new byte[MinRequestLength + datalength + 1];
-                ByteArray[0] = (byte)0x01; // SlaveID
+                ByteArray[0] = 0x01; // SlaveID
                 ByteArray[1] = (byte)cmd;  // function code
 
                 ByteArray[2] = bytes[0][0]; // load registerOffset
@@ -137,14 +137,14 @@ namespace Prilatix.Cooling.CommisioningProtocol
             } else // cmd == ReadHoldingRegister or ReadInputRegister
             {
                 ByteArray = new byte[MinRequestLength];
-                ByteArray[0] = (byte)0x01; // SlaveID
+                ByteArray[0] = 0x01; // SlaveID
                 ByteArray[1] = (byte)cmd;  // function code
 
                 ByteArray[2] = bytes[0][0]; // load registerOffset
                 ByteArray[3] = bytes[0][1];
 
-                ByteArray[4] = (byte)(bytes[1][0]); // load registerLength
-                ByteArray[5] = (byte)(bytes[1][1]);
+                ByteArray[4] = bytes[1][0]; // load registerLength
+                ByteArray[5] = bytes[1][1];
             }
 
             // The CRC covers everything except its own two trailing bytes. MopCRC returns it

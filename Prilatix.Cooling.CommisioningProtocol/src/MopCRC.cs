@@ -111,7 +111,7 @@ namespace Prilatix.Cooling.CommisioningProtocol
             int tmp = 0;
             for (int idx = 0; idx < len; idx++)
             {
-                crc32 = (uint)((crc32 >> 8) ^ crc_tab32[(crc32 ^ input_str[tmp]) & 0xFF]);
+                crc32 = (crc32 >> 8) ^ crc_tab32[(crc32 ^ input_str[tmp]) & 0xFF];
                 tmp++;
             }
             return crc32;

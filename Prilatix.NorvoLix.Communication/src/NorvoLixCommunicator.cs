@@ -805,7 +805,7 @@ namespace Prilatix.NorvoLix.Communication
                         device.OpenConnection();
                     }
 
-                    var res = device.VerifyUserPin(Convert.ToInt32(pin));
+                    var res = device.VerifyUserPin(pin);
                     if (openedHere)
                     {
                         device.CloseConnection();

@@ -382,14 +382,14 @@ namespace Prilatix.NorvoLix.GUI.Base
                 DiffToExternalTemp = ((Minichiller)SelectedDevice.Device).DiffToExternalTemp,
                 FlowSensorForceManual = ((Minichiller)SelectedDevice.Device).FlowSensorForceManual,
                 FlowSensorNumberRestarts = ((Minichiller)SelectedDevice.Device).FlowSensorNumberRestarts,
-                SelectedRegulationMode = ((CoolingDevice)(Minichiller)SelectedDevice.Device).RegulationMode,
-                SelectedTemperatureUnit = ((CoolingDevice)(Minichiller)SelectedDevice.Device).TempUnit,
+                SelectedRegulationMode = ((Minichiller)SelectedDevice.Device).RegulationMode,
+                SelectedTemperatureUnit = ((Minichiller)SelectedDevice.Device).TempUnit,
                 SubnormalActive = ((Minichiller)SelectedDevice.Device).SubnormalActive,
-                SubnormalSetpointMinRel = ((CoolingDevice)(Minichiller)SelectedDevice.Device).SubnormalSetpointMinRel,
-                TemperatureSetpoint = ((CoolingDevice)(Minichiller)SelectedDevice.Device).TemperatureSetpoint,
-                TempInsideSetpointMaxRel = ((CoolingDevice)(Minichiller)SelectedDevice.Device).TempInsideSetpointMaxRel,
-                TempMaxExt = ((CoolingDevice)(Minichiller)SelectedDevice.Device).TempMaxExt,
-                TempMinExt = ((CoolingDevice)(Minichiller)SelectedDevice.Device).TempMinExt,
+                SubnormalSetpointMinRel = ((Minichiller)SelectedDevice.Device).SubnormalSetpointMinRel,
+                TemperatureSetpoint = ((Minichiller)SelectedDevice.Device).TemperatureSetpoint,
+                TempInsideSetpointMaxRel = ((Minichiller)SelectedDevice.Device).TempInsideSetpointMaxRel,
+                TempMaxExt = ((Minichiller)SelectedDevice.Device).TempMaxExt,
+                TempMinExt = ((Minichiller)SelectedDevice.Device).TempMinExt,
                 WaterflowAlarmThreshold = ((Minichiller)SelectedDevice.Device).WaterflowAlarmThreshold,
                 RemoteControlMode = ((Minichiller)SelectedDevice.Device).RemoteControlMode
             };     
@@ -464,23 +464,23 @@ namespace Prilatix.NorvoLix.GUI.Base
             // The device must be a SmallCapacity, otherwise the casts throw InvalidCastException.
             // The setpoint and threshold are computed the same way as in
             // SaveCoolingDeviceParametersToParFile.
-            var regulationMode = ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).RegulationMode;
-            var temperatureUnit = ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TempUnit;
+            var regulationMode = ((SmallCapacity)SelectedDevice.Device).RegulationMode;
+            var temperatureUnit = ((SmallCapacity)SelectedDevice.Device).TempUnit;
             var setPoint = Math.Round(
                 TemperatureTranslator.TranslateTemperature(temperatureUnit,
                     regulationMode == RegulationMode.ExpulsionTemp
-                        ? ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TemperatureOutletSetpoint
-                        : ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TemperatureSetpoint, true), 0,
+                        ? ((SmallCapacity)SelectedDevice.Device).TemperatureOutletSetpoint
+                        : ((SmallCapacity)SelectedDevice.Device).TemperatureSetpoint, true), 0,
                 MidpointRounding.AwayFromZero);
             var setPointInDeviceUnit =
                 (int)Math.Round(TemperatureTranslator.TranslateTemperature(temperatureUnit, setPoint, false), 0,
                     MidpointRounding.AwayFromZero);
             var alarmThreshold = Math.Round(TemperatureTranslator.TranslateTemperature(temperatureUnit,
                     regulationMode == RegulationMode.ExpulsionTemp
-                        ? ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TemperatureOutletSetpoint +
-                          ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TemperatureAlarmThresholdRel + 9
-                        : ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TemperatureSetpoint +
-                          ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TemperatureAlarmThresholdRel, true), 0,
+                        ? ((SmallCapacity)SelectedDevice.Device).TemperatureOutletSetpoint +
+                          ((SmallCapacity)SelectedDevice.Device).TemperatureAlarmThresholdRel + 9
+                        : ((SmallCapacity)SelectedDevice.Device).TemperatureSetpoint +
+                          ((SmallCapacity)SelectedDevice.Device).TemperatureAlarmThresholdRel, true), 0,
                 MidpointRounding.AwayFromZero);
             var alarmThresholdInDeviceUnit = (int)Math.Round(
                 TemperatureTranslator.TranslateTemperature(temperatureUnit, alarmThreshold, false), 0,
@@ -491,18 +491,18 @@ namespace Prilatix.NorvoLix.GUI.Base
             var parameterSetSmallCapacity = new ParameterSetSmallCapacity
             {
                 DiffToExternalTemp = ((SmallCapacity)SelectedDevice.Device).DiffToExternalTemp,
-                SelectedRegulationMode = ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).RegulationMode,
-                SelectedTemperatureUnit = ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TempUnit,
+                SelectedRegulationMode = ((SmallCapacity)SelectedDevice.Device).RegulationMode,
+                SelectedTemperatureUnit = ((SmallCapacity)SelectedDevice.Device).TempUnit,
                 SubnormalActive = ((SmallCapacity)SelectedDevice.Device).SubnormalActive,
                 SubnormalSetpointMinRel =
-                    ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).SubnormalSetpointMinRel,
+                    ((SmallCapacity)SelectedDevice.Device).SubnormalSetpointMinRel,
                 TempInsideSetpointMaxRel =
-                    ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TempInsideSetpointMaxRel,
-                TempMaxExt = ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TempMaxExt,
-                TempMinExt = ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TempMinExt,
+                    ((SmallCapacity)SelectedDevice.Device).TempInsideSetpointMaxRel,
+                TempMaxExt = ((SmallCapacity)SelectedDevice.Device).TempMaxExt,
+                TempMinExt = ((SmallCapacity)SelectedDevice.Device).TempMinExt,
 
-                FiltermatAlarmTolerance = ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).FiltermatAlarmLevel,
-                NewFiltermatState = ((CoolingDevice)(SmallCapacity)SelectedDevice.Device).TriggerNewFiltermat,
+                FiltermatAlarmTolerance = ((SmallCapacity)SelectedDevice.Device).FiltermatAlarmLevel,
+                NewFiltermatState = ((SmallCapacity)SelectedDevice.Device).TriggerNewFiltermat,
                 TemperatureAlarmThresholdAbs = alarmThresholdInDeviceUnit,
                 TemperatureSetpoint = setPointInDeviceUnit,
             };

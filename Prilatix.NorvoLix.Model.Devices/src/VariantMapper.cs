@@ -21,9 +21,7 @@ namespace Prilatix.NorvoLix.Model.Devices
         /// </summary>
         public static DeviceVariant DeviceVariantFrom(string articleNumberVariant)
         {
-            DeviceVariant deviceVariant = VariantMapper.DeviceVariantFrom((ArticleNumberVariant)Enum.Parse(typeof(ArticleNumberVariant), articleNumberVariant));
-            string stringFromVariants = deviceVariant.ToString("G");
-            return (DeviceVariant)Enum.Parse(typeof(DeviceVariant), stringFromVariants);
+            return VariantMapper.DeviceVariantFrom((ArticleNumberVariant)Enum.Parse(typeof(ArticleNumberVariant), articleNumberVariant));
         }
 
         public static ArticleNumberVariant ArticleNumberVariantFrom(DeviceVariant deviceVariant)
@@ -37,9 +35,7 @@ namespace Prilatix.NorvoLix.Model.Devices
         /// </summary>
         public static ArticleNumberVariant ArticleNumberVariantFrom(string deviceVariant)
         {
-            ArticleNumberVariant variant = VariantMapper.ArticleNumberVariantFrom((DeviceVariant)Enum.Parse(typeof(DeviceVariant), deviceVariant));
-            string stringFromVariants = variant.ToString("G");
-            return (ArticleNumberVariant)Enum.Parse(typeof(ArticleNumberVariant), stringFromVariants);
+            return VariantMapper.ArticleNumberVariantFrom((DeviceVariant)Enum.Parse(typeof(DeviceVariant), deviceVariant));
         }
     }
 }

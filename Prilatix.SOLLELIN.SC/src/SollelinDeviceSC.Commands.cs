@@ -163,26 +163,26 @@ namespace Prilatix.SOLLELIN.SC
 
 		public override void SetUpdateDate(int day, int month, int year)
 		{
-            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateDay).Commit(this.Con, (object)day);
-            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateMonth).Commit(this.Con, (object)month);
-            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateYear).Commit(this.Con, (object)year);
+            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateDay).Commit(this.Con, day);
+            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateMonth).Commit(this.Con, month);
+            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixConfigurationUI_lastUpdateYear).Commit(this.Con, year);
         }
 
 		public override void SetSerialNumber(int serialNumber)
 		{
-            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_serialNumber).Commit(this.Con, (object)serialNumber);
+            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_serialNumber).Commit(this.Con, serialNumber);
         }
 
 		public override void SetProductionDate(int day, int month, int year)
 		{
-            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_productionDay).Commit(this.Con, (object)day);
-            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_productionMonth).Commit(this.Con, (object)month);
-            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_productionYear).Commit(this.Con, (object)year);
+            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_productionDay).Commit(this.Con, day);
+            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_productionMonth).Commit(this.Con, month);
+            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_productionYear).Commit(this.Con, year);
 		}
 
 		public override void SetArticleNumber(int articleNumber)
 		{
-            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_articleNumber).Commit(this.Con, (object)articleNumber);
+            SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_prilatixVariablesUI_articleNumber).Commit(this.Con, articleNumber);
         }
 
 		public override DateTime GetLastUpdateDate()

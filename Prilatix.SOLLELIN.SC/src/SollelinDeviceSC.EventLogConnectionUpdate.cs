@@ -878,17 +878,17 @@ namespace Prilatix.SOLLELIN.SC
             if (device == SC_FileToUpdate.sw_controller)
             {
                 ControllerUpdateRequiredPartition.Refresh(Con);
-                requiredPartition = (int)ControllerUpdateRequiredPartition.ActualValueAsInt;
+                requiredPartition = ControllerUpdateRequiredPartition.ActualValueAsInt;
             }
             else if (device == SC_FileToUpdate.certificate)
             {
                 CertificateUpdateRequiredPartition.Refresh(Con);
-                requiredPartition = (int)CertificateUpdateRequiredPartition.ActualValueAsInt;
+                requiredPartition = CertificateUpdateRequiredPartition.ActualValueAsInt;
             }
             else
             {
                 DisplayUpdateRequiredPartition.Refresh(Con);
-                requiredPartition = (int)DisplayUpdateRequiredPartition.ActualValueAsInt;
+                requiredPartition = DisplayUpdateRequiredPartition.ActualValueAsInt;
             }
             return requiredPartition;
         }

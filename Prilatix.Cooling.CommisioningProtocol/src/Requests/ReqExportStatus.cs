@@ -29,7 +29,7 @@ namespace Prilatix.Cooling.CommisioningProtocol.Requests
         {
             // Status is the first reply byte and progress the second, so progress is 0 to 255.
             Status = (ExportStatus)Result.DataArray[0];
-            Progress = (Int32)Result.DataArray[1];
+            Progress = Result.DataArray[1];
         }
     }
 }

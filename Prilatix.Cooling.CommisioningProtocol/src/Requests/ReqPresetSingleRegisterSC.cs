@@ -18,7 +18,7 @@ namespace Prilatix.Cooling.CommisioningProtocol.Requests
         /// <summary>
         /// Writes a boolean as register value 1 or 0.
         /// </summary>
-        public ReqPresetSingleRegisterSC(ushort varAddress, bool value) : this(varAddress, value as object, MopDataType.uint8_bool)
+        public ReqPresetSingleRegisterSC(ushort varAddress, bool value) : this(varAddress, value, MopDataType.uint8_bool)
         {
 
         }

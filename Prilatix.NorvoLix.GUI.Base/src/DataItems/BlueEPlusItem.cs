@@ -879,8 +879,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         public override List<AlarmItem> GetDisplayAlarms()
         {
             // Unlike Alarms, these items get no AlarmSource text.
-            var activeAlarms = BlueEPlus.Alarms.Select(a => new AlarmItem(a)).ToList();
-            return activeAlarms;
+            return BlueEPlus.Alarms.Select(a => new AlarmItem(a)).ToList();
         }
 
         public override int FirmwareUpdateCount

@@ -133,7 +133,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                double value = (double)BlueEPlusMiniChiller.CondensatorTemp.Value;
+                double value = BlueEPlusMiniChiller.CondensatorTemp.Value;
                 return new ValueItem
                 {
                     Value = (Device.TempUnit.Equals(TemperatureUnit.Celsius)
@@ -260,7 +260,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                double value = (double)BlueEPlusMiniChiller.EvaporatorTemp.Value;
+                double value = BlueEPlusMiniChiller.EvaporatorTemp.Value;
                 return new ValueItem
                 {
                     Value = (Device.TempUnit.Equals(TemperatureUnit.Celsius)
@@ -280,7 +280,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                double value = (double)BlueEPlusMiniChiller.GasTemp.Value;
+                double value = BlueEPlusMiniChiller.GasTemp.Value;
                 return new ValueItem
                 {
                     Value = (Device.TempUnit.Equals(TemperatureUnit.Celsius) ? value : TemperatureTranslator.TranslateTemperature(Device.TempUnit, value)).ToString(CultureInfo.CurrentUICulture),
@@ -353,7 +353,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                double value = (double)BlueEPlusMiniChiller.AmbientTemp.Value;
+                double value = BlueEPlusMiniChiller.AmbientTemp.Value;
                 return new ValueItem
                 {
                     Value = (Device.TempUnit.Equals(TemperatureUnit.Celsius)
@@ -790,7 +790,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                         Name = this.BlueEPlusMiniChiller.ExternalTemp2.Name,
                         Timestamp = this.BlueEPlusMiniChiller.ExternalTemp2.Timestamp,
                         Unit = this.BlueEPlusMiniChiller.ExternalTemp2.Unit,
-                        Value = (double)this.BlueEPlusMiniChiller.ExternalTemp2.Value
+                        Value = this.BlueEPlusMiniChiller.ExternalTemp2.Value
                     };
                 case ValueDefinition.InputVoltage:
                     return new Datapoint<double>()

@@ -498,7 +498,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 // Values arrive in Celsius. They are translated only for another device unit and
                 // formatted with the current UI culture, so the decimal separator follows the UI
                 // language.
-                var result = (double)SmallCapacity.InnerTemp.Value;
+                var result = SmallCapacity.InnerTemp.Value;
                 return new ValueItem()
                 {
                     Value = (this.Device.TempUnit.Equals(TemperatureUnit.Celsius)
@@ -512,7 +512,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                var result = (double)SmallCapacity.ExternalSensorTemp.Value;
+                var result = SmallCapacity.ExternalSensorTemp.Value;
                 return new ValueItem()
                 {
                     Value = (this.Device.TempUnit.Equals(TemperatureUnit.Celsius)
@@ -527,7 +527,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                var result = (double)SmallCapacity.AmbientTemp.Value;
+                var result = SmallCapacity.AmbientTemp.Value;
                 return new ValueItem()
                 {
                     Value = (this.Device.TempUnit.Equals(TemperatureUnit.Celsius) ? result : TemperatureTranslator.TranslateTemperature(this.Device.TempUnit, result, false)).ToString(CultureInfo.CurrentUICulture),
@@ -539,7 +539,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                var result = (double)SmallCapacity.EvaporatorTemp.Value;
+                var result = SmallCapacity.EvaporatorTemp.Value;
                 return new ValueItem()
                 {
                     Value = (this.Device.TempUnit.Equals(TemperatureUnit.Celsius)
@@ -553,7 +553,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                var result = (double)SmallCapacity.CondensatorTemp.Value;
+                var result = SmallCapacity.CondensatorTemp.Value;
                 return new ValueItem()
                 {
                     Value = (this.Device.TempUnit.Equals(TemperatureUnit.Celsius)
@@ -567,7 +567,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         {
             get
             {
-                var result = (double)SmallCapacity.GasTemp.Value;
+                var result = SmallCapacity.GasTemp.Value;
                 return new ValueItem()
                 {
                     Value = (this.Device.TempUnit.Equals(TemperatureUnit.Celsius)

@@ -61,7 +61,7 @@ namespace Prilatix.NorvoLix.GUI.View
 
         public object NonChartContent
         {
-            get { return (object)this.GetValue(NonChartContentProperty); }
+            get { return this.GetValue(NonChartContentProperty); }
             set { this.SetValue(NonChartContentProperty, value); }
         }
     }

@@ -543,7 +543,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     CurrentPage = NorvoLixPage.Events;
                     OpenMenuItem?.Invoke(this, new OpenMenuItemEventArgs(Language.Resources.menu_messages));
                 },
-                new Func<object, bool>(_ => AppMenuActive && (int)LicenseLevel >= (int)LicenseLevel.Customer && SelectedDevice != null));
+                new Func<object, bool>(_ => AppMenuActive && LicenseLevel >= LicenseLevel.Customer && SelectedDevice != null));
 
         public ICommand GoToFWUpatesCommand => new RelayCommand(
             _ =>

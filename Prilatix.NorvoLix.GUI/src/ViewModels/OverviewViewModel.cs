@@ -134,7 +134,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
           using (System.IO.StreamReader streamReader = new System.IO.StreamReader(path1))
           {
-            this._staticDeviceInformation = (StaticDeviceInformation) new XmlSerializer(typeof (StaticDeviceInformation)).Deserialize((System.IO.TextReader) streamReader);
+            this._staticDeviceInformation = (StaticDeviceInformation) new XmlSerializer(typeof (StaticDeviceInformation)).Deserialize(streamReader);
           }
         }
         else
@@ -145,7 +145,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
       catch (Exception ex)
       {
         // A failure is logged and not rethrown, so the page still opens, with empty static data.
-        Logger.GetLogger((object) this, "DeviceInformations").Error((object) "Could not load static device informations", ex);
+        Logger.GetLogger(this, "DeviceInformations").Error("Could not load static device informations", ex);
         this._staticDeviceInformation = new StaticDeviceInformation();
       }
     }

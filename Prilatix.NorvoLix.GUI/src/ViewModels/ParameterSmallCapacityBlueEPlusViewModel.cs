@@ -409,7 +409,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                if (_tempMinExt == null) _tempMinExt = ((CoolingDevice)((SmallCapacity)SelectedDevice.Device)).TempMinExt;
+                if (_tempMinExt == null) _tempMinExt = ((SmallCapacity)SelectedDevice.Device).TempMinExt;
                 // The cached value stays in Celsius. Convert.ToInt32 on a double rounds halves to
                 // even, unlike the away-from-zero rounding used by the absolute alarm values.
                 return Convert.ToInt32(TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, _tempMinExt.Value, false));
@@ -446,7 +446,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                if (_tempMaxExt == null) _tempMaxExt = ((CoolingDevice)((SmallCapacity)SelectedDevice.Device)).TempMaxExt;
+                if (_tempMaxExt == null) _tempMaxExt = ((SmallCapacity)SelectedDevice.Device).TempMaxExt;
                 return Convert.ToInt32(TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, _tempMaxExt.Value, false));
             }
             set
@@ -479,7 +479,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                if (_tempInsideSetpointMaxRel == null) _tempInsideSetpointMaxRel = ((CoolingDevice)((SmallCapacity)SelectedDevice.Device)).TempInsideSetpointMaxRel;
+                if (_tempInsideSetpointMaxRel == null) _tempInsideSetpointMaxRel = ((SmallCapacity)SelectedDevice.Device).TempInsideSetpointMaxRel;
                 return Convert.ToInt32(TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, _tempInsideSetpointMaxRel.Value, false));
             }
             set
@@ -546,7 +546,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                if (_subnormalSetpointMinRel == null) _subnormalSetpointMinRel = ((CoolingDevice)((SmallCapacity)SelectedDevice.Device)).SubnormalSetpointMinRel;
+                if (_subnormalSetpointMinRel == null) _subnormalSetpointMinRel = ((SmallCapacity)SelectedDevice.Device).SubnormalSetpointMinRel;
                 return Convert.ToInt32(TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, _subnormalSetpointMinRel.Value, false));
             }
             set
@@ -704,7 +704,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                if (_selectedFiltermatAlarmTolerance == null) _selectedFiltermatAlarmTolerance = ((CoolingDevice)((SmallCapacity)SelectedDevice.Device)).FiltermatAlarmLevel;
+                if (_selectedFiltermatAlarmTolerance == null) _selectedFiltermatAlarmTolerance = ((SmallCapacity)SelectedDevice.Device).FiltermatAlarmLevel;
                 // If the device gives no level, FilterAlarmToleranceMiddle is shown and will be written back.
                 return _selectedFiltermatAlarmTolerance ?? FiltermatAlarmTolerance.FilterAlarmToleranceMiddle;
             }
@@ -718,7 +718,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         {
             get
             {
-                if (_selectedNewFiltermatState == null) _selectedNewFiltermatState = ((CoolingDevice)((SmallCapacity)SelectedDevice.Device)).TriggerNewFiltermat;
+                if (_selectedNewFiltermatState == null) _selectedNewFiltermatState = ((SmallCapacity)SelectedDevice.Device).TriggerNewFiltermat;
                 // A missing device value is treated as false.
                 return _selectedNewFiltermatState ?? false;
             }

@@ -93,8 +93,7 @@ namespace Prilatix.SOLLELIN
         public object Refresh(IConnection con)
         {
             // Assigns the field directly so SetValue is not seeded from the refreshed value.
-            var dacResult = ComData.Refresh(con);
-            _actualValue = dacResult;
+            _actualValue = ComData.Refresh(con);
             return ActualValue;
         }
 

@@ -1405,11 +1405,11 @@ namespace Prilatix.SOLLELIN
                 // Hourly points fill in only timestamps the daily series lacks; an existing daily
                 // point wins. Hourly series missing from the daily log are added whole.
                 if (dailyDictionary != null && hourlyDictionary != null) {
-                    foreach (var hourTableKeyValuePair in (Dictionary<string, SerializableDictionary<DateTime, HistoryPoint>>)hourlyDictionary) {
+                    foreach (var hourTableKeyValuePair in hourlyDictionary) {
                         if (dailyDictionary.ContainsKey(hourTableKeyValuePair.Key)) {
-                            foreach (var hourRowKeyValuePair in (Dictionary<DateTime, HistoryPoint>)hourlyDictionary[hourTableKeyValuePair.Key]) {
-                                if (!(dailyDictionary[hourTableKeyValuePair.Key] as Dictionary<DateTime, HistoryPoint>).ContainsKey(hourRowKeyValuePair.Key)) {
-                                    (dailyDictionary[hourTableKeyValuePair.Key] as Dictionary<DateTime, HistoryPoint>)[hourRowKeyValuePair.Key] = hourRowKeyValuePair.Value;
+                            foreach (var hourRowKeyValuePair in hourlyDictionary[hourTableKeyValuePair.Key]) {
+                                if (!dailyDictionary[hourTableKeyValuePair.Key].ContainsKey(hourRowKeyValuePair.Key)) {
+                                    dailyDictionary[hourTableKeyValuePair.Key][hourRowKeyValuePair.Key] = hourRowKeyValuePair.Value;
                                 }
                             }
                         }
