@@ -307,7 +307,7 @@ namespace Prilatix.SOLLELIN.SC
       public override void UpdateServiceData(ref bool err, CoolingDevice deviceToUpdate, BlueEPlus serviceDataContainer)
       {
          // IsUpdateRunning is set before any write and is cleared only on the success path below.
-         // If err is set, the flag and the Action6 state stay as they are.
+         // If err is set, the flag and the upload_fw state stay as they are.
          this.RefreshSollelinUpdateState(SollelinUpdateState.upload_fw, 0, 0, "service data update");
          this.IsUpdateRunning = true;
 
