@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Prilatix.NorvoLix.GUI.Base.DataItems;
@@ -65,6 +66,17 @@ namespace Prilatix.Tests
             bool[] written = AlarmRelayConfig.createEventGroup(table, table.Select(c => c.EnableRelay1).ToArray());
             Assert.Equal(128, written.Length);
             Assert.Equal(new[] { 9, 41, 48, 49, 62, 63, 64, 67 }, Enumerable.Range(0, 128).Where(n => written[n]));
+        }
+
+        [Fact]
+        public void MinichillerExternalTemperature2DatapointCarriesItsOwnValues()
+        {
+            var device = new Minichiller();
+            var item = new MinichillerItem { Device = device };
+            device.ExternalTemp2.AddValue(21.5, DateTime.Now, TimeSpan.Zero);
+            device.FanCondensationRpm.AddValue(1200, DateTime.Now, TimeSpan.Zero);
+
+            Assert.Equal(21.5, item.GetDatapoint(ValueDefinition.ExternalTemp2).Value);
         }
 
         [Fact]
