@@ -209,8 +209,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     var thread = new Thread(() =>
                     {
                         // Passes the chosen file to RunUpdate on a background thread. The second
-                        // argument is true only when FirmwareState is necessary and the file is not meant
-                        // for small-capacity units.
+                        // argument is true only when FirmwareState is necessary and the file is not
+                        // meant for small-capacity units.
                         SelectedDevice.Device.RunUpdate(SelectedFile.File, SelectedFile.File.Compatibility.FirmwareState == RdUpdateNeedEnum.necessary && !SelectedFile.File.updateIsForSmallCapacity,true, SelectedFile.File.updateIsForSmallCapacity);
                     });
                     thread.Start();
