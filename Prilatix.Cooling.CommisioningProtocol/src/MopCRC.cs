@@ -157,15 +157,10 @@ namespace Prilatix.Cooling.CommisioningProtocol
 
             /* Accumulate crc for buffer. */
             int tmp = 0;
-            // A buffer whose first byte is zero is not processed, so the start value is returned.
-            // Mop frames begin with slave ID 0x01, so built requests are not affected.
-            if (input_str[tmp] != 0)
+            for (int idx = 0; idx < len; idx++)
             {
-                for (int idx = 0; idx < len; idx++)
-                {
-                    crc = (ushort)(((crc >> 8) ^ crc_tab16[(crc ^ input_str[tmp]) & 0xFF]));
-                    tmp++;
-                }
+                crc = (ushort)(((crc >> 8) ^ crc_tab16[(crc ^ input_str[tmp]) & 0xFF]));
+                tmp++;
             }
 
             // Swaps the two bytes so the caller can write the result high byte first and still
