@@ -132,25 +132,31 @@ namespace Prilatix.Tests
             var device = this.Unit();
             var unit = new SmallCapacity();
             var read = new SmallCapacity();
-            var v6 = new ushort[] { 0x2001, 0x0db8, 0, 0, 0, 0, 0, 0x20 };
+            var v6 = new ushort[] { 0xfe80, 0, 0, 0, 0, 0, 0, 1 };
             bool err = false;
             Bounded(60, () =>
             {
-                device.SetNetworkConfig(ref err, unit, false, new byte[] { 192, 0, 2, 30 }, new byte[] { 255, 255, 255, 0 }, new byte[] { 192, 0, 2, 1 },
+                device.SetNetworkConfig(ref err, unit, false, new byte[] { 192, 0, 2, 30 }, new byte[] { 255, 255, 255, 128 }, new byte[] { 192, 168, 1, 254 },
                     new byte[] { 192, 0, 2, 53 }, new byte[] { 192, 0, 2, 54 }, "sc-unit-2", true, SC_Network_ipv6_Mode.manuel_ip, SC_Network_DNS_Mode.manual,
-                    SC_Network_NTP_Mode.manual_ip, new byte[] { 192, 0, 2, 123 }, new byte[] { 192, 0, 2, 124 }, v6, v6, v6, v6, v6);
+                    SC_Network_NTP_Mode.manual_ip, new byte[] { 192, 168, 1, 200 }, new byte[] { 192, 0, 2, 124 }, v6, v6, v6, v6, v6);
                 device.LoadConfig(read);
             });
 
             Assert.False(err);
             Assert.Equal("sc-unit-2", read.network_hostname);
             Assert.Equal(new byte[] { 192, 0, 2, 30 }, read.network_ipv4Address);
-            // Each register holds two IPv6 groups, the even one in its high half.
-            Assert.Equal(v6, unit.network_ipv6Address);
-            Assert.Equal(v6, read.network_ipv6Address);
+            // Registers above int.MaxValue: a last IPv4 byte from 128, a first IPv6 group from 0x8000.
+            foreach (var model in new[] { unit, read })
+            {
+                Assert.Equal(new byte[] { 255, 255, 255, 128 }, model.network_ipv4Netmask);
+                Assert.Equal(new byte[] { 192, 168, 1, 254 }, model.network_ipv4Gateway);
+                Assert.Equal(new byte[] { 192, 168, 1, 200 }, model.network_ipv4Ntp1);
+                // Each register holds two IPv6 groups, the even one in its high half.
+                Assert.Equal(v6, model.network_ipv6Address);
+            }
             // The save command makes the unit take the settings as its current network.
             Assert.Equal(new byte[] { 192, 0, 2, 30 }, read.network_current_ipv4Address);
-            Assert.Equal(new byte[] { 192, 0, 2, 1 }, read.network_current_ipv4Gateway);
+            Assert.Equal(new byte[] { 192, 168, 1, 254 }, read.network_current_ipv4Gateway);
         }
 
         [Fact]
@@ -167,6 +173,12 @@ namespace Prilatix.Tests
             Assert.Equal((ushort)1883, read.MQTT_Port);
             Assert.Equal("tenant-2", read.MQTT_TeneantID);
             Assert.Equal(300u, read.MQTT_SendValueIntervalSlow);
+            Assert.Equal(MQTT_HostnameOrIP.ip, read.MQTT_UseIpOrHostname);
+            foreach (var model in new[] { unit, read })
+            {
+                Assert.Equal(new byte[] { 10, 0, 0, 200 }, model.MQTT_IPv4_Adress);
+                Assert.Equal(BrokerIPv6, model.MQTT_IPv6Addr);
+            }
             // The unit reports the saved settings in its status.
             Assert.True(read.MQTT_Status);
         }
@@ -193,6 +205,9 @@ namespace Prilatix.Tests
             Assert.Equal("broker2.test", read.MQTT_Hostname);
         }
 
+        /// <summary>fe80::1</summary>
+        private static readonly ushort[] BrokerIPv6 = { 0xfe80, 0, 0, 0, 0, 0, 0, 1 };
+
         /// <summary>A broker CA certificate the unit can read (PEM).</summary>
         private static readonly string PemCertificate = "-----BEGIN CERTIFICATE-----\n" + Convert.ToBase64String(new byte[300], Base64FormattingOptions.InsertLineBreaks) + "\n-----END CERTIFICATE-----\n";
 
@@ -207,8 +222,8 @@ namespace Prilatix.Tests
             {
                 if (certificate != null)
                     device.UpdateCertificate(new MemoryStream(Encoding.UTF8.GetBytes(certificate)), unit);
-                device.SetMQTTConfig(ref err, unit, true, 1883, MQTT_Protocol.TCP, hostname, new byte[] { 192, 0, 2, 40 }, MQTT_HostnameOrIP.hostname,
-                    "tenant-2", "uuid-2", "user2", "secret2", 1, 300, MQTT_TransferMode.sendOnly, MQTT_SoftwareUpdateMode.disabled, 60, 0, new ushort[8], 900);
+                device.SetMQTTConfig(ref err, unit, true, 1883, MQTT_Protocol.TCP, hostname, new byte[] { 10, 0, 0, 200 }, MQTT_HostnameOrIP.ip,
+                    "tenant-2", "uuid-2", "user2", "secret2", 1, 300, MQTT_TransferMode.sendOnly, MQTT_SoftwareUpdateMode.disabled, 60, 0, BrokerIPv6, 900);
             });
             return err;
         }
@@ -241,6 +256,8 @@ namespace Prilatix.Tests
             Assert.Equal(new DateTime(1970, 1, 1).AddMinutes(0x01C81BC0), first.Key);
             Assert.Equal(20.0, first.Value.Value, 3);
             Assert.Equal(15.0, history[PrilatixLogs.Efficiency24HMax][first.Key].Value, 3);
+            // Byte 2 of the word, 0x50, scaled by 0.1 like maximum and average.
+            Assert.Equal(8.0, history[PrilatixLogs.Efficiency24HMin][first.Key].Value, 3);
         }
 
         [Fact]

@@ -201,8 +201,8 @@ namespace Prilatix.SOLLELIN.SC
 
                             // Temperatur T2
                             variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.EfficiencyMin][(int)historyKind];
-                            // Byte 2 is scaled by 0.01. For example, 0x64 = 100 gives 1.00.
-                            value = (UInt16)((iTmp & 0x00FF0000) >> 0x10) * 0.01;
+                            // Byte 2 is scaled by 0.1. For example, 0x64 = 100 gives 10.0.
+                            value = (UInt16)((iTmp & 0x00FF0000) >> 0x10) * 0.1;
                             logsDevice[variableName].Add(timeStamp, new HistoryPoint(value, timeStamp, dateDifference, defaultStartDateForLog));
 
                             variableName = PrilatixLogs.SC_VarTranslation[SC_Vars.EfficiencyMax][(int)historyKind];

@@ -135,7 +135,8 @@ namespace Prilatix.SOLLELIN.SC
                 smallCapacity.MQTT_Hostname = MQTT_Hostname.ActualValueAsString;
                 // GetBytes returns four bytes in machine byte order, which on little-endian hosts
                 // puts the lowest byte first. For example, 0x0A000001 gives 01 00 00 0A.
-                smallCapacity.MQTT_IPv4_Adress = BitConverter.GetBytes(MQTT_IPv4_Adress.ActualValueAsInt);
+                smallCapacity.MQTT_IPv4_Adress = BitConverter.GetBytes(MQTT_IPv4_Adress.ActualValueAsUnsignedInt);
+                smallCapacity.MQTT_UseIpOrHostname = (MQTT_HostnameOrIP)MQTT_UseIpOrHostname.ActualValueAsUnsignedInt;
                 smallCapacity.MQTT_TeneantID = MQTT_TeneantID.ActualValueAsString;
                 smallCapacity.MQTT_UUID = MQTT_UUID.ActualValueAsString;
                 smallCapacity.MQTT_Username = MQTT_Username.ActualValueAsString;
@@ -146,7 +147,7 @@ namespace Prilatix.SOLLELIN.SC
                 smallCapacity.MQTT_SoftwareUpdateMode = (MQTT_SoftwareUpdateMode)MQTT_SoftwareUpdateMode.ActualValueAsInt;
                 smallCapacity.MQTT_LastWillTimeout = MQTT_LastWillTimeout.ActualValueAsUnsignedInt;
                 smallCapacity.MQTT_SecurityFlags = MQTT_SecurityFlags.ActualValueAsUnsignedInt;
-                smallCapacity.MQTT_IPv6Addr = ToIPv6Groups(MQTT_IPv6Addr1.ActualValueAsInt, MQTT_IPv6Addr2.ActualValueAsInt, MQTT_IPv6Addr3.ActualValueAsInt, MQTT_IPv6Addr4.ActualValueAsInt);
+                smallCapacity.MQTT_IPv6Addr = ToIPv6Groups(MQTT_IPv6Addr1.ActualValueAsUnsignedInt, MQTT_IPv6Addr2.ActualValueAsUnsignedInt, MQTT_IPv6Addr3.ActualValueAsUnsignedInt, MQTT_IPv6Addr4.ActualValueAsUnsignedInt);
                 smallCapacity.MQTT_SendValueIntervalAll = MQTT_SendValueIntervalAll.ActualValueAsUnsignedInt;
 
                 smallCapacity.network_ipv4DHCP_En = Network_IPv4DHCP_En.ActualValueAsBool;
@@ -162,11 +163,11 @@ namespace Prilatix.SOLLELIN.SC
                 smallCapacity.network_ntpMode = (SC_Network_NTP_Mode)Network_NtpMode.ActualValueAsInt;
                 smallCapacity.network_ipv4Ntp1 = BitConverter.GetBytes(Network_IPv4Ntp1.ActualValueAsUnsignedInt);
                 smallCapacity.network_ipv4Ntp2 = BitConverter.GetBytes(Network_IPv4Ntp2.ActualValueAsUnsignedInt);
-                smallCapacity.network_ipv6Address = ToIPv6Groups(Network_IPv6Address0.ActualValueAsInt, Network_IPv6Address1.ActualValueAsInt, Network_IPv6Address2.ActualValueAsInt, Network_IPv6Address3.ActualValueAsInt);
-                smallCapacity.network_ipv6Dns1 = ToIPv6Groups(Network_IPv6Dns10.ActualValueAsInt, Network_IPv6Dns11.ActualValueAsInt, Network_IPv6Dns12.ActualValueAsInt, Network_IPv6Dns13.ActualValueAsInt);
-                smallCapacity.network_ipv6Dns2 = ToIPv6Groups(Network_IPv6Dns20.ActualValueAsInt, Network_IPv6Dns21.ActualValueAsInt, Network_IPv6Dns22.ActualValueAsInt, Network_IPv6Dns23.ActualValueAsInt);
-                smallCapacity.network_ipv6Ntp1 = ToIPv6Groups(Network_IPv6Ntp10.ActualValueAsInt, Network_IPv6Ntp11.ActualValueAsInt, Network_IPv6Ntp12.ActualValueAsInt, Network_IPv6Ntp13.ActualValueAsInt);
-                smallCapacity.network_ipv6Ntp2 = ToIPv6Groups(Network_IPv6Ntp20.ActualValueAsInt, Network_IPv6Ntp21.ActualValueAsInt, Network_IPv6Ntp22.ActualValueAsInt, Network_IPv6Ntp23.ActualValueAsInt);
+                smallCapacity.network_ipv6Address = ToIPv6Groups(Network_IPv6Address0.ActualValueAsUnsignedInt, Network_IPv6Address1.ActualValueAsUnsignedInt, Network_IPv6Address2.ActualValueAsUnsignedInt, Network_IPv6Address3.ActualValueAsUnsignedInt);
+                smallCapacity.network_ipv6Dns1 = ToIPv6Groups(Network_IPv6Dns10.ActualValueAsUnsignedInt, Network_IPv6Dns11.ActualValueAsUnsignedInt, Network_IPv6Dns12.ActualValueAsUnsignedInt, Network_IPv6Dns13.ActualValueAsUnsignedInt);
+                smallCapacity.network_ipv6Dns2 = ToIPv6Groups(Network_IPv6Dns20.ActualValueAsUnsignedInt, Network_IPv6Dns21.ActualValueAsUnsignedInt, Network_IPv6Dns22.ActualValueAsUnsignedInt, Network_IPv6Dns23.ActualValueAsUnsignedInt);
+                smallCapacity.network_ipv6Ntp1 = ToIPv6Groups(Network_IPv6Ntp10.ActualValueAsUnsignedInt, Network_IPv6Ntp11.ActualValueAsUnsignedInt, Network_IPv6Ntp12.ActualValueAsUnsignedInt, Network_IPv6Ntp13.ActualValueAsUnsignedInt);
+                smallCapacity.network_ipv6Ntp2 = ToIPv6Groups(Network_IPv6Ntp20.ActualValueAsUnsignedInt, Network_IPv6Ntp21.ActualValueAsUnsignedInt, Network_IPv6Ntp22.ActualValueAsUnsignedInt, Network_IPv6Ntp23.ActualValueAsUnsignedInt);
                 smallCapacity.network_DHCP_Status = (SC_Network_DHCP_Bound)Network_DHCP_Status.ActualValueAsInt;
                 smallCapacity.network_current_ipv4Address = BitConverter.GetBytes(Network_Current_IPv4Address.ActualValueAsUnsignedInt);
                 smallCapacity.network_current_ipv4Netmask = BitConverter.GetBytes(Network_Current_IPv4Netmask.ActualValueAsUnsignedInt);
@@ -175,11 +176,11 @@ namespace Prilatix.SOLLELIN.SC
                 smallCapacity.network_current_ipv4Dns2 = BitConverter.GetBytes(Network_Current_IPv4Dns2.ActualValueAsUnsignedInt);
                 smallCapacity.network_current_ipv4Ntp1 = BitConverter.GetBytes(Network_Current_IPv4Ntp1.ActualValueAsUnsignedInt);
                 smallCapacity.network_current_ipv4Ntp2 = BitConverter.GetBytes(Network_Current_IPv4Ntp2.ActualValueAsUnsignedInt);
-                smallCapacity.network_current_ipv6Address = ToIPv6Groups(Network_Current_IPv6Address0.ActualValueAsInt, Network_Current_IPv6Address1.ActualValueAsInt, Network_Current_IPv6Address2.ActualValueAsInt, Network_Current_IPv6Address3.ActualValueAsInt);
-                smallCapacity.network_current_ipv6Dns1 = ToIPv6Groups(Network_Current_IPv6Dns10.ActualValueAsInt, Network_Current_IPv6Dns11.ActualValueAsInt, Network_Current_IPv6Dns12.ActualValueAsInt, Network_Current_IPv6Dns13.ActualValueAsInt);
-                smallCapacity.network_current_ipv6Dns2 = ToIPv6Groups(Network_Current_IPv6Dns20.ActualValueAsInt, Network_Current_IPv6Dns21.ActualValueAsInt, Network_Current_IPv6Dns22.ActualValueAsInt, Network_Current_IPv6Dns23.ActualValueAsInt);
-                smallCapacity.network_current_ipv6Ntp1 = ToIPv6Groups(Network_Current_IPv6Ntp10.ActualValueAsInt, Network_Current_IPv6Ntp11.ActualValueAsInt, Network_Current_IPv6Ntp12.ActualValueAsInt, Network_Current_IPv6Ntp13.ActualValueAsInt);
-                smallCapacity.network_current_ipv6Ntp2 = ToIPv6Groups(Network_Current_IPv6Ntp20.ActualValueAsInt, Network_Current_IPv6Ntp21.ActualValueAsInt, Network_Current_IPv6Ntp22.ActualValueAsInt, Network_Current_IPv6Ntp23.ActualValueAsInt);
+                smallCapacity.network_current_ipv6Address = ToIPv6Groups(Network_Current_IPv6Address0.ActualValueAsUnsignedInt, Network_Current_IPv6Address1.ActualValueAsUnsignedInt, Network_Current_IPv6Address2.ActualValueAsUnsignedInt, Network_Current_IPv6Address3.ActualValueAsUnsignedInt);
+                smallCapacity.network_current_ipv6Dns1 = ToIPv6Groups(Network_Current_IPv6Dns10.ActualValueAsUnsignedInt, Network_Current_IPv6Dns11.ActualValueAsUnsignedInt, Network_Current_IPv6Dns12.ActualValueAsUnsignedInt, Network_Current_IPv6Dns13.ActualValueAsUnsignedInt);
+                smallCapacity.network_current_ipv6Dns2 = ToIPv6Groups(Network_Current_IPv6Dns20.ActualValueAsUnsignedInt, Network_Current_IPv6Dns21.ActualValueAsUnsignedInt, Network_Current_IPv6Dns22.ActualValueAsUnsignedInt, Network_Current_IPv6Dns23.ActualValueAsUnsignedInt);
+                smallCapacity.network_current_ipv6Ntp1 = ToIPv6Groups(Network_Current_IPv6Ntp10.ActualValueAsUnsignedInt, Network_Current_IPv6Ntp11.ActualValueAsUnsignedInt, Network_Current_IPv6Ntp12.ActualValueAsUnsignedInt, Network_Current_IPv6Ntp13.ActualValueAsUnsignedInt);
+                smallCapacity.network_current_ipv6Ntp2 = ToIPv6Groups(Network_Current_IPv6Ntp20.ActualValueAsUnsignedInt, Network_Current_IPv6Ntp21.ActualValueAsUnsignedInt, Network_Current_IPv6Ntp22.ActualValueAsUnsignedInt, Network_Current_IPv6Ntp23.ActualValueAsUnsignedInt);
             }
         }
 
@@ -188,7 +189,7 @@ namespace Prilatix.SOLLELIN.SC
         /// first, as SetNetworkConfig and SetMQTTConfig pack them. For example, 0x20010DB8 gives
         /// the groups 0x2001 and 0x0DB8.
         /// </summary>
-        private static ushort[] ToIPv6Groups(params int[] registers)
+        private static ushort[] ToIPv6Groups(params uint[] registers)
         {
             ushort[] groups = new ushort[8];
             for (int i = 0; i < registers.Length; i++)

@@ -48,19 +48,19 @@ namespace Prilatix.SOLLELIN.SC
          // same order on the same host. The array must hold at least four bytes or ToUInt32
          // throws.
          CommitAndValidate<uint>(Con, Network_IPv4Address, ref err, BitConverter.ToUInt32(network_ipv4Address, 0));
-         device.network_ipv4Address = BitConverter.GetBytes((uint)Network_IPv4Address.ActualValueAsInt);
+         device.network_ipv4Address = BitConverter.GetBytes(Network_IPv4Address.ActualValueAsUnsignedInt);
 
          CommitAndValidate<uint>(Con, Network_IPv4Netmask, ref err, BitConverter.ToUInt32(network_ipv4Netmask, 0));
-         device.network_ipv4Netmask = BitConverter.GetBytes((uint)Network_IPv4Netmask.ActualValueAsInt);
+         device.network_ipv4Netmask = BitConverter.GetBytes(Network_IPv4Netmask.ActualValueAsUnsignedInt);
 
          CommitAndValidate<uint>(Con, Network_IPv4Gateway, ref err, BitConverter.ToUInt32(network_ipv4Gateway, 0));
-         device.network_ipv4Gateway = BitConverter.GetBytes((uint)Network_IPv4Gateway.ActualValueAsInt);
+         device.network_ipv4Gateway = BitConverter.GetBytes(Network_IPv4Gateway.ActualValueAsUnsignedInt);
 
          CommitAndValidate<uint>(Con, Network_IPv4Dns1, ref err, BitConverter.ToUInt32(network_ipv4Dns1, 0));
-         device.network_ipv4Dns1 = BitConverter.GetBytes((uint)Network_IPv4Dns1.ActualValueAsInt);
+         device.network_ipv4Dns1 = BitConverter.GetBytes(Network_IPv4Dns1.ActualValueAsUnsignedInt);
 
          CommitAndValidate<uint>(Con, Network_IPv4Dns2, ref err, BitConverter.ToUInt32(network_ipv4Dns2, 0));
-         device.network_ipv4Dns2 = BitConverter.GetBytes((uint)Network_IPv4Dns2.ActualValueAsInt);
+         device.network_ipv4Dns2 = BitConverter.GetBytes(Network_IPv4Dns2.ActualValueAsUnsignedInt);
 
          CommitAndValidate<string>(Con, Network_Hostname, ref err, network_hostname);
          device.network_hostname = Network_Hostname.ActualValueAsString;
@@ -78,10 +78,10 @@ namespace Prilatix.SOLLELIN.SC
          device.network_ntpMode = (SC_Network_NTP_Mode)Network_NtpMode.ActualValueAsInt;
 
          CommitAndValidate<uint>(Con, Network_IPv4Ntp1, ref err, BitConverter.ToUInt32(network_ipv4Ntp1, 0));
-         device.network_ipv4Ntp1 = BitConverter.GetBytes((uint)Network_IPv4Ntp1.ActualValueAsInt);
+         device.network_ipv4Ntp1 = BitConverter.GetBytes(Network_IPv4Ntp1.ActualValueAsUnsignedInt);
 
          CommitAndValidate<uint>(Con, Network_IPv4Ntp2, ref err, BitConverter.ToUInt32(network_ipv4Ntp2, 0));
-         device.network_ipv4Ntp2 = BitConverter.GetBytes((uint)Network_IPv4Ntp2.ActualValueAsInt);
+         device.network_ipv4Ntp2 = BitConverter.GetBytes(Network_IPv4Ntp2.ActualValueAsUnsignedInt);
 
          // Each IPv6 register carries two 16-bit groups, with the even-index group in the high
          // half. For example, groups {0x2001, 0x0db8} are committed as 0x20010DB8. The four
@@ -90,31 +90,31 @@ namespace Prilatix.SOLLELIN.SC
          CommitAndValidate<uint>(Con, Network_IPv6Address1, ref err, (uint)((network_ipv6Address[2] << 16) | network_ipv6Address[3]));
          CommitAndValidate<uint>(Con, Network_IPv6Address2, ref err, (uint)((network_ipv6Address[4] << 16) | network_ipv6Address[5]));
          CommitAndValidate<uint>(Con, Network_IPv6Address3, ref err, (uint)((network_ipv6Address[6] << 16) | network_ipv6Address[7]));
-         device.network_ipv6Address = ToIPv6Groups(Network_IPv6Address0.ActualValueAsInt, Network_IPv6Address1.ActualValueAsInt, Network_IPv6Address2.ActualValueAsInt, Network_IPv6Address3.ActualValueAsInt);
+         device.network_ipv6Address = ToIPv6Groups(Network_IPv6Address0.ActualValueAsUnsignedInt, Network_IPv6Address1.ActualValueAsUnsignedInt, Network_IPv6Address2.ActualValueAsUnsignedInt, Network_IPv6Address3.ActualValueAsUnsignedInt);
 
          CommitAndValidate<uint>(Con, Network_IPv6Dns10, ref err, (uint)((network_ipv6Dns1[0] << 16) | network_ipv6Dns1[1]));
          CommitAndValidate<uint>(Con, Network_IPv6Dns11, ref err, (uint)((network_ipv6Dns1[2] << 16) | network_ipv6Dns1[3]));
          CommitAndValidate<uint>(Con, Network_IPv6Dns12, ref err, (uint)((network_ipv6Dns1[4] << 16) | network_ipv6Dns1[5]));
          CommitAndValidate<uint>(Con, Network_IPv6Dns13, ref err, (uint)((network_ipv6Dns1[6] << 16) | network_ipv6Dns1[7]));
-         device.network_ipv6Dns1 = ToIPv6Groups(Network_IPv6Dns10.ActualValueAsInt, Network_IPv6Dns11.ActualValueAsInt, Network_IPv6Dns12.ActualValueAsInt, Network_IPv6Dns13.ActualValueAsInt);
+         device.network_ipv6Dns1 = ToIPv6Groups(Network_IPv6Dns10.ActualValueAsUnsignedInt, Network_IPv6Dns11.ActualValueAsUnsignedInt, Network_IPv6Dns12.ActualValueAsUnsignedInt, Network_IPv6Dns13.ActualValueAsUnsignedInt);
 
          CommitAndValidate<uint>(Con, Network_IPv6Dns20, ref err, (uint)((network_ipv6Dns2[0] << 16) | network_ipv6Dns2[1]));
          CommitAndValidate<uint>(Con, Network_IPv6Dns21, ref err, (uint)((network_ipv6Dns2[2] << 16) | network_ipv6Dns2[3]));
          CommitAndValidate<uint>(Con, Network_IPv6Dns22, ref err, (uint)((network_ipv6Dns2[4] << 16) | network_ipv6Dns2[5]));
          CommitAndValidate<uint>(Con, Network_IPv6Dns23, ref err, (uint)((network_ipv6Dns2[6] << 16) | network_ipv6Dns2[7]));
-         device.network_ipv6Dns2 = ToIPv6Groups(Network_IPv6Dns20.ActualValueAsInt, Network_IPv6Dns21.ActualValueAsInt, Network_IPv6Dns22.ActualValueAsInt, Network_IPv6Dns23.ActualValueAsInt);
+         device.network_ipv6Dns2 = ToIPv6Groups(Network_IPv6Dns20.ActualValueAsUnsignedInt, Network_IPv6Dns21.ActualValueAsUnsignedInt, Network_IPv6Dns22.ActualValueAsUnsignedInt, Network_IPv6Dns23.ActualValueAsUnsignedInt);
 
          CommitAndValidate<uint>(Con, Network_IPv6Ntp10, ref err, (uint)((network_ipv6Ntp1[0] << 16) | network_ipv6Ntp1[1]));
          CommitAndValidate<uint>(Con, Network_IPv6Ntp11, ref err, (uint)((network_ipv6Ntp1[2] << 16) | network_ipv6Ntp1[3]));
          CommitAndValidate<uint>(Con, Network_IPv6Ntp12, ref err, (uint)((network_ipv6Ntp1[4] << 16) | network_ipv6Ntp1[5]));
          CommitAndValidate<uint>(Con, Network_IPv6Ntp13, ref err, (uint)((network_ipv6Ntp1[6] << 16) | network_ipv6Ntp1[7]));
-         device.network_ipv6Ntp1 = ToIPv6Groups(Network_IPv6Ntp10.ActualValueAsInt, Network_IPv6Ntp11.ActualValueAsInt, Network_IPv6Ntp12.ActualValueAsInt, Network_IPv6Ntp13.ActualValueAsInt);
+         device.network_ipv6Ntp1 = ToIPv6Groups(Network_IPv6Ntp10.ActualValueAsUnsignedInt, Network_IPv6Ntp11.ActualValueAsUnsignedInt, Network_IPv6Ntp12.ActualValueAsUnsignedInt, Network_IPv6Ntp13.ActualValueAsUnsignedInt);
 
          CommitAndValidate<uint>(Con, Network_IPv6Ntp20, ref err, (uint)((network_ipv6Ntp2[0] << 16) | network_ipv6Ntp2[1]));
          CommitAndValidate<uint>(Con, Network_IPv6Ntp21, ref err, (uint)((network_ipv6Ntp2[2] << 16) | network_ipv6Ntp2[3]));
          CommitAndValidate<uint>(Con, Network_IPv6Ntp22, ref err, (uint)((network_ipv6Ntp2[4] << 16) | network_ipv6Ntp2[5]));
          CommitAndValidate<uint>(Con, Network_IPv6Ntp23, ref err, (uint)((network_ipv6Ntp2[6] << 16) | network_ipv6Ntp2[7]));
-         device.network_ipv6Ntp2 = ToIPv6Groups(Network_IPv6Ntp20.ActualValueAsInt, Network_IPv6Ntp21.ActualValueAsInt, Network_IPv6Ntp22.ActualValueAsInt, Network_IPv6Ntp23.ActualValueAsInt);
+         device.network_ipv6Ntp2 = ToIPv6Groups(Network_IPv6Ntp20.ActualValueAsUnsignedInt, Network_IPv6Ntp21.ActualValueAsUnsignedInt, Network_IPv6Ntp22.ActualValueAsUnsignedInt, Network_IPv6Ntp23.ActualValueAsUnsignedInt);
 
          // The settings are persisted by a single save command after all registers have been
          // written. Writing after this point would leave those values unsaved.
@@ -207,7 +207,7 @@ namespace Prilatix.SOLLELIN.SC
          // The MQTT broker IPv4 address uses the same host-order byte packing as the network
          // addresses. The array must hold at least four bytes.
          CommitAndValidate<uint>(Con, MQTT_IPv4_Adress, ref err, BitConverter.ToUInt32(mqttIPv4, 0));
-         device.MQTT_IPv4_Adress = BitConverter.GetBytes((uint)MQTT_IPv4_Adress.ActualValueAsInt);
+         device.MQTT_IPv4_Adress = BitConverter.GetBytes(MQTT_IPv4_Adress.ActualValueAsUnsignedInt);
 
          CommitAndValidate<uint>(Con, MQTT_UseIpOrHostname, ref err, (uint)useIpOrHostname);
          // This read-back uses the unsigned value while most enum fields here use the signed one.
@@ -250,7 +250,7 @@ namespace Prilatix.SOLLELIN.SC
          CommitAndValidate<uint>(Con, MQTT_IPv6Addr2, ref err, (uint)((mqttIPv6[2] << 16) | mqttIPv6[3]));
          CommitAndValidate<uint>(Con, MQTT_IPv6Addr3, ref err, (uint)((mqttIPv6[4] << 16) | mqttIPv6[5]));
          CommitAndValidate<uint>(Con, MQTT_IPv6Addr4, ref err, (uint)((mqttIPv6[6] << 16) | mqttIPv6[7]));
-         device.MQTT_IPv6Addr = ToIPv6Groups(MQTT_IPv6Addr1.ActualValueAsInt, MQTT_IPv6Addr2.ActualValueAsInt, MQTT_IPv6Addr3.ActualValueAsInt, MQTT_IPv6Addr4.ActualValueAsInt);
+         device.MQTT_IPv6Addr = ToIPv6Groups(MQTT_IPv6Addr1.ActualValueAsUnsignedInt, MQTT_IPv6Addr2.ActualValueAsUnsignedInt, MQTT_IPv6Addr3.ActualValueAsUnsignedInt, MQTT_IPv6Addr4.ActualValueAsUnsignedInt);
 
          CommitAndValidate<uint>(Con, MQTT_SendValueIntervalAll, ref err, mqttSendValueIntervalAll);
          device.MQTT_SendValueIntervalAll = MQTT_SendValueIntervalAll.ActualValueAsUnsignedInt;
