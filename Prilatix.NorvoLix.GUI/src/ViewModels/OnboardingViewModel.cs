@@ -1089,7 +1089,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             // hostname field defaults apply only until the first reset.
             _mqtt_protocol = null;
             _mqtt_hostname = null;
-            _mqtt_ipv4 = new byte[4];
+            _mqtt_ipv4 = null;
             _mqtt_UUID = null;
             _mqtt_username = null;
             _mqtt_password = null;
@@ -1098,13 +1098,9 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             _mqtt_sendValueIntervalSlow = null;
             _mqtt_transferMode = null;
             _mqtt_softwareUpdateMode = null;
-            // 0 gives HasValue true, so the getters for last-will timeout and security flags do
-            // not reload the device values after a reset.
-            _mqtt_lastWillTimeout = 0;
-            _mqtt_securityFlags = 0;
-            // As with IPv4, eight zero words stop the getter from reloading the IPv6 address from
-            // the device.
-            _mqtt_ipv6 = new ushort[8];
+            _mqtt_lastWillTimeout = null;
+            _mqtt_securityFlags = null;
+            _mqtt_ipv6 = null;
             _mqtt_sendValueIntervalAll = null;
             _fastSend_Predefine = null;
             _slowSend_Predefine = null;

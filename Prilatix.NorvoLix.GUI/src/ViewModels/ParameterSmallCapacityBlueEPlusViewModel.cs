@@ -990,8 +990,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         /// </summary>
         public override void ResetPage()
         {
-            // Clearing a cache makes the next getter read from the device again. Filter mat and
-            // alarm threshold caches are not cleared here.
+            // Clearing a cache makes the next getter read from the device again.
+            _availableFiltermatAlarmTolerance = null;
             _availableRegulationModes = null;
             _deviceName = null;
             _selectedTemperatureUnit = null;
@@ -1003,6 +1003,10 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             _tempMaxExt = null;
             _subnormalActive = null;
             _subnormalSetpointMinRel = null;
+            _temperatureAlarmThresholdAbs = -1;
+            _temperatureAlarmThresholdAbsExp = -1;
+            _selectedFiltermatAlarmTolerance = null;
+            _selectedNewFiltermatState = null;
             // The filter mat state is read from the device again as part of every reset.
             NorvoLixCommunicator.Instance.Synchronize(SelectedDevice.Device, DeviceDataType.NewFiltermat);
         }

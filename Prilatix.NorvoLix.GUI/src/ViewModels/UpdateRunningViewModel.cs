@@ -21,7 +21,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
         /// <summary>
         /// Starts as true so that both navigation commands stay disabled until a finishing state
-        /// arrives. The handler and ClearProgress set it back to true.
+        /// arrives. ClearProgress sets it back to true.
         /// </summary>
         private bool _isUpdating = true;
         private int _progress;
@@ -221,7 +221,6 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
         /// </summary>
         public void UpdateProgressChangedHandler(object sender, UpdateProgressEventArgs e)
         {
-            _isUpdating = true;
             // When the state is UPDATE_COMPLETE_WITH_EXTERN and progress is 100, the overall bar
             // is forced to 1 instead of full. Any other state copies e.Progress unchanged.
             if (e.State == SollelinUpdateState.UPDATE_COMPLETE_WITH_EXTERN && e.Progress == 100)
@@ -282,8 +281,8 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     ProgressRcontroller = e.SubProgress;
                     break;
 
-                // Leaves the page locked until the next event. Setting the state here does not
-                // clear _isUpdating; that happens only inside PublishUpdateFinished.
+                // Setting the state here does not clear _isUpdating; PublishUpdateFinished does, and
+                // the events after it (such as the closing idle) leave the page unlocked.
                 case SollelinUpdateState.finished:
                     UpdateState = ErrorStates.UpdateSuccessful;
                     // Runs synchronously on the captured dispatcher, so the IsUpdating message is
