@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
+using Prilatix.NorvoLix.GUI.Base;
+using Prilatix.NorvoLix.GUI.Base.DataItems;
+using Prilatix.NorvoLix.GUI.Base.DataItems.Charts;
 using Prilatix.NorvoLix.Model.Devices;
 using Xunit;
 
@@ -32,6 +36,22 @@ namespace Prilatix.Tests
             HistoryPoint first = device.AmbientTemp.HistoricalValues[Time];
             Assert.Equal(21.5, first.Value);
             Assert.Equal(TimeSpan.FromHours(3), first.OperatingTime);
+        }
+
+        [Fact]
+        public void SmallCapacityExternalTemperatureReachesItsLiveSeries()
+        {
+            var device = new SmallCapacity();
+            var item = new SmallCapacityItem { Device = device };
+            // The series of the live chart, subscribed as SmallCapacityItem's live charts do.
+            var series = new NumericDataSeries(ChartType.ExternalTempLive, item.GetDatapoint(ValueDefinition.ExternalTemp).HistoricalValues, "C", true, 1);
+            device.ValueChanged += series.ValueChangedHandler;
+            var heard = new List<ChartType>();
+            series.ValueChanged = (type, def) => heard.Add(type);
+
+            device.ExternalSensorTemp.AddValue(19.5, Time, TimeSpan.Zero);
+
+            Assert.Equal(ChartType.ExternalTempLive, Assert.Single(heard));
         }
 
         [Theory]

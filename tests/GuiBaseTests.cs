@@ -80,6 +80,23 @@ namespace Prilatix.Tests
         }
 
         [Fact]
+        public void AlarmListsNameEveryAlarmAndLeaveTheUnitsCodes()
+        {
+            // master_error has no relay row: it is listed with an empty source.
+            var blueEPlus = new BlueEPlusItem { Device = new BlueEPlus { Alarms = new List<Alarm> { new Alarm { Code = AlarmCode.master_error } }, ActiveEvents = new List<Event>() } };
+            AlarmItem listed = blueEPlus.Alarms.Single();
+            Assert.Equal(AlarmCode.master_error, listed.AlarmCode);
+            Assert.Equal("()", listed.AlarmSource);
+
+            // Every read shifts a copy into the Minichiller codes, never the unit's own alarm.
+            var device = new Minichiller { Alarms = new List<Alarm> { new Alarm { Code = AlarmCode.open_door } }, ActiveEvents = new List<Event>() };
+            var minichiller = new MinichillerItem { Device = device };
+            Assert.Equal(AlarmCode.mc_medium_temp_too_high, minichiller.Alarms.Single().AlarmCode);
+            Assert.Equal(AlarmCode.mc_medium_temp_too_high, minichiller.Alarms.Single().AlarmCode);
+            Assert.Equal(AlarmCode.open_door, device.Alarms.Single().Code);
+        }
+
+        [Fact]
         public void RegulationModeOptionsMarkOnlyTheDevicesMode()
         {
             var item = new SmallCapacityItem { Device = new SmallCapacity { RegulationMode = RegulationMode.ExternalSensor } };

@@ -38,7 +38,7 @@ namespace Prilatix.NorvoLix.Model.Devices
             this.ExternalSensorTemp = new Datapoint<double>()
                                     {
                                         Unit = Unit.Temperature,
-                                        Definition = ValueDefinition.ExternalSensorTemp
+                                        Definition = ValueDefinition.ExternalTemp
                                     };
             this.ExternalSensorTemp.ValueChanged += FireValueChanged;
 

@@ -108,8 +108,8 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
         /// </summary>
         public void SetMinichillerAlarm()
         {
-            // The flag makes the shift run at most once per item, so calling this again never
-            // moves the code a second time.
+            // The flag makes the shift run at most once per item. The shift changes the wrapped
+            // Alarm itself, so the item must wrap a copy of the device's alarm.
             if (!_isMinichillerAlarm)
             {
                 _isMinichillerAlarm = true;

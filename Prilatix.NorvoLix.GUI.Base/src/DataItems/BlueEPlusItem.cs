@@ -954,10 +954,9 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                     ret = (this._device.Alarms.Select(e => new AlarmItem(e))).ToList();
                     foreach (AlarmItem e in ret)
                     {
-                        // First throws when no relay entry has this alarm code, so every alarm
-                        // code the device reports must appear in _relaisConfiguration. The table
-                        // covers alarm codes 1 to 30.
-                        AlarmRelayConfig alarmRelayConfig = (from a in this._relaisConfiguration where a.Code == e.AlarmCode select a).First<AlarmRelayConfig>();
+                        // The table covers alarm codes 1 to 30. A code without a relay entry (such
+                        // as master_error or slave_error) gets null here and the empty source "()".
+                        AlarmRelayConfig alarmRelayConfig = (from a in this._relaisConfiguration where a.Code == e.AlarmCode select a).FirstOrDefault<AlarmRelayConfig>();
 
                         // Only events active right now are matched, so an alarm whose causing
                         // event has cleared shows an empty source list.
@@ -966,7 +965,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                         // Intersect keeps each event code once, in the order of ActiveEvents. For
                         // example, alarm 5 with active events 37 and 6 gives "(37,6)". With no
                         // matching active event the source reads "()".
-                        var alarmSourceIDs = relevantEventCodes.Intersect(alarmRelayConfig.MsgNoDevice);
+                        var alarmSourceIDs = relevantEventCodes.Intersect(alarmRelayConfig?.MsgNoDevice ?? new int[] { });
 
                         e.AlarmSource = "(" + string.Join(",", alarmSourceIDs) + ")";
                     }

@@ -994,7 +994,8 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                 if (_device.Alarms == null) { return retVal; }
                 retVal = _device.Alarms.Select(a =>
                 {
-                    return new AlarmItem(a);
+                    // A copy, so that SetMinichillerAlarm shifts the item's code, not the device's.
+                    return new AlarmItem(new Prilatix.NorvoLix.Model.Devices.Alarm() { Code = a.Code, Index = a.Index, ManualReset = a.ManualReset });
                 }).ToList();
                 foreach (var item in retVal)
                 {
