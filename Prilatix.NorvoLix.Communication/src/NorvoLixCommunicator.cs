@@ -605,6 +605,7 @@ namespace Prilatix.NorvoLix.Communication
                         }
 
                         this._selectedSollelinDevice = null;
+                        this._stopGetFirmwareUpdateCountThread = true;
 
                         foreach (KeyValuePair<string, AbstractSOLLELINCoolingDevice> pair in this._usbDevices)
                         {

@@ -195,6 +195,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
               Discover();
             });
+            t.IsBackground = true;
             t.Start();
           }
         }, null);

@@ -104,8 +104,8 @@ namespace Prilatix.SOLLELIN {
         #region Constructor
 
         /// <summary>
-        /// Every instance subscribes to PowerModeChanged and is never unsubscribed, so each one
-        /// closes and reopens the shared port on suspend and resume.
+        /// Only the newest instance (_sInstance) handles PowerModeChanged: the handler of the one
+        /// before is taken off, so the shared port is closed and reopened once on suspend and resume.
         /// </summary>
         private SollelinConnection(UsbDevice usbDevice) {
             this.AcceptTimeout = false;
@@ -113,6 +113,10 @@ namespace Prilatix.SOLLELIN {
             this.Device = usbDevice;
             this._checkTimeoutTimer.Elapsed += CheckIsTimeoutOver;
             _portOpenCloseLock = new object();
+            if (_sInstance != null) {
+                SystemEvents.PowerModeChanged -= _sInstance.SystemEvents_PowerModeChanged;
+            }
+            _sInstance = this;
             SystemEvents.PowerModeChanged += SystemEvents_PowerModeChanged;
         }
         #endregion
