@@ -376,5 +376,20 @@ namespace Prilatix.Tests
             Assert.Equal(SollelinUpdateState.aborted, result);
             Assert.Equal(SollelinDeviceStateEnum.Online, device.DeviceState);
         }
+
+        [Fact]
+        public void RunUpdateFailsWhenTheControllerDoesNotComeBack()
+        {
+            var device = this.Unit();
+            string path = Path.Combine(Path.GetTempPath(), "unit_scu_upg_" + Guid.NewGuid().ToString("N") + ".tar");
+            var file = Package(path, new byte[300], new byte[300]);
+            // The unit goes silent a second into the controller's reset.
+            device.UpdateProgressHandler += (s, e) => { if (e.State == SollelinUpdateState.reboot_sw_controller && e.SubProgress > 0) this._units.StopUnit(); };
+            var result = SollelinUpdateState.idle;
+            Bounded(120, () => result = device.RunUpdate(file, false, true, false, true));
+            File.Delete(path);
+
+            Assert.Equal(SollelinUpdateState.aborted, result);
+        }
     }
 }

@@ -127,10 +127,14 @@ namespace Prilatix.SOLLELIN.SC
                 return SollelinUpdateState.CERTIFICATE_INVALID;
             }
 
-            // This waits without a timeout until either slot reports finished.
+            // This waits until either slot reports finished; a certificate that no slot finishes
+            // within 60 seconds is reported as invalid.
+            DateTime checkTimeout = DateTime.Now.AddSeconds(60);
             while (device.network_state.certificate1_available != SC_Network_State.checkedAndOk &&
                    device.network_state.certificate2_available != SC_Network_State.checkedAndOk)
             {
+                if (DateTime.Now > checkTimeout)
+                    return SollelinUpdateState.CERTIFICATE_INVALID;
                 GetNetworkStates(device);
             }
 

@@ -664,9 +664,9 @@ namespace Prilatix.SOLLELIN.SC
 
         /// <summary>
         /// Flashes the controller and then the display. After each upload the unit is reset and the
-        /// method waits up to 60 s for it to come back. Finally it sets the date, passes through
-        /// finished and reports idle. A failed upload returns aborted with the device online
-        /// again.
+        /// method waits up to 60 s for it to come back, else it returns aborted. Finally it sets the
+        /// date, passes through finished and reports idle. A failed upload returns aborted with the
+        /// device online again.
         /// </summary>
         public override SollelinUpdateState RunUpdate(RdFileBase upgradeFile, bool flashFirmware, bool flashSoftwareController, bool flashSoftwareDisplay, bool ignoreDeviceStates)
         {
@@ -740,7 +740,12 @@ namespace Prilatix.SOLLELIN.SC
                     thread.Start();
 
                     SetUpdateCMD(SC_FileToUpdate.sw_controller, SC_UpdateCMD.initiateRestart);
-                    WaitForReboot(60);
+                    if (!WaitForReboot(60))
+                    {
+                        IsUpdateRunning = false;
+                        RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "update failed");
+                        return SollelinUpdateState.aborted;
+                    }
 
                     RefreshSollelinUpdateState(SollelinUpdateState.reboot_sw_controller, scale == 1 ? 50 : 100, 100, "reboot");
 
@@ -778,7 +783,12 @@ namespace Prilatix.SOLLELIN.SC
                     thread.Start();
 
                     SetUpdateCMD(SC_FileToUpdate.sw_display, SC_UpdateCMD.initiateRestart);
-                    WaitForReboot(60);
+                    if (!WaitForReboot(60))
+                    {
+                        IsUpdateRunning = false;
+                        RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "update failed");
+                        return SollelinUpdateState.aborted;
+                    }
 
                     RefreshSollelinUpdateState(SollelinUpdateState.reboot_sw_display, scale == 1 ? 50 : 100, 100, "reboot");
 

@@ -32,8 +32,7 @@ namespace Prilatix.NorvoLix.Base.Diagnostics
                     System.Security.AccessControl.FileSystemRights.WriteData |
                     System.Security.AccessControl.FileSystemRights.AppendData |
                     System.Security.AccessControl.FileSystemRights.WriteExtendedAttributes |
-                    System.Security.AccessControl.FileSystemRights.WriteAttributes |
-                    System.Security.AccessControl.FileSystemRights.ChangePermissions,
+                    System.Security.AccessControl.FileSystemRights.WriteAttributes,
                     System.Security.AccessControl.AccessControlType.Allow));
                 System.IO.File.SetAccessControl(name, fs);
             }

@@ -179,7 +179,7 @@ namespace Prilatix.NorvoLix.Base.Firmware
                 var fs = File.GetAccessControl(FirmwareFileName);
                 fs.AddAccessRule(new FileSystemAccessRule(
                    new SecurityIdentifier(WellKnownSidType.WorldSid, null),
-                   FileSystemRights.Write | FileSystemRights.ChangePermissions,
+                   FileSystemRights.Write,
                    AccessControlType.Allow));
                 File.SetAccessControl(FirmwareFileName, fs);
             }
@@ -219,7 +219,7 @@ namespace Prilatix.NorvoLix.Base.Firmware
                 FileSecurity fs = File.GetAccessControl(FirmwareFileName);
                 fs.AddAccessRule(new FileSystemAccessRule(
                     new SecurityIdentifier(WellKnownSidType.WorldSid, null),
-                    FileSystemRights.Write | FileSystemRights.ChangePermissions,
+                    FileSystemRights.Write,
                     AccessControlType.Allow));
                 File.SetAccessControl(FirmwareFileName, fs);
             }

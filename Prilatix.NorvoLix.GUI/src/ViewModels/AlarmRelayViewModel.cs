@@ -207,7 +207,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     transferEventConfigurationThread.Start();
                 }, (p) =>
                 {
-                    return SelectedDevice?.Device != null && Connected;
+                    return SelectedDevice?.Device != null && Connected && !IsSynchronizing;
                 });
             }
         }

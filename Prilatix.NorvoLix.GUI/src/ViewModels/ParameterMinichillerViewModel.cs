@@ -480,7 +480,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 // Only the relative offset is stored; the absolute value is always derived from it
                 // and the setpoint.
-                this.TempInsideSetpointMaxRel = this.ToCelcius(value) - this.ToCelcius(this.TemperatureSetpoint);
+                this._tempInsideSetpointMaxRel = this.ToCelcius(value) - this.ToCelcius(this.TemperatureSetpoint);
                 this.OnPropertyChanged("AlarmMediumOverAbsolute");
                 this.OnPropertyChanged("TempInsideSetpointMaxRel");
             }
@@ -496,7 +496,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 // The offset is positive below the base. For example, setpoint 20 with an absolute
                 // limit of 15 stores 5.
-                this.SubnormalSetpointMinRel = this.ToCelcius(this.TemperatureSetpoint) - this.ToCelcius(value);
+                this._subnormalSetpointMinRel = this.ToCelcius(this.TemperatureSetpoint) - this.ToCelcius(value);
                 this.OnPropertyChanged("AlarmMediumSubnormalAbsolute");
                 this.OnPropertyChanged("SubnormalSetpointMinRel");
             }
@@ -512,7 +512,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 // In external-sensor mode the over-temperature offset is measured from TempMaxExt
                 // instead of the setpoint, and it shares the same field with the medium alarm.
-                this.TempInsideSetpointMaxRel = this.ToCelcius(value) - this.ToCelcius(this.TempMaxExt);
+                this._tempInsideSetpointMaxRel = this.ToCelcius(value) - this.ToCelcius(this.TempMaxExt);
                 this.OnPropertyChanged("AlarmExtOverAbsolute");
                 this.OnPropertyChanged("TempInsideSetpointMaxRel");
             }
@@ -527,7 +527,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             set
             {
                 // The subnormal offset is measured from TempMinExt in external-sensor mode.
-                this.SubnormalSetpointMinRel = this.ToCelcius(this.TempMinExt) - this.ToCelcius(value);
+                this._subnormalSetpointMinRel = this.ToCelcius(this.TempMinExt) - this.ToCelcius(value);
                 this.OnPropertyChanged("AlarmExtSubnormalAbsolute");
                 this.OnPropertyChanged("SubnormalSetpointMinRel");
             }
@@ -719,7 +719,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     this._temperatureSetpoint,
                     this._subnormalActive.Value,
                     this._tempInsideSetpointMaxRel.Value + (this.SelectedRegulationMode == RegulationMode.InnerTemp ? this._temperatureSetpoint : this._tempMaxExt.Value),
-                    this._subnormalSetpointMinRel.Value + (this.SelectedRegulationMode == RegulationMode.InnerTemp ? this._temperatureSetpoint : this._tempMinExt.Value),
+                    (this.SelectedRegulationMode == RegulationMode.InnerTemp ? this._temperatureSetpoint : this._tempMinExt.Value) - this._subnormalSetpointMinRel.Value,
                     this._diffToExternalTemp.Value,
                     this._tempMinExt.Value,
                     this._tempMaxExt.Value,
@@ -819,11 +819,11 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     parameterSet = (ParameterSetMinichiller)serializer.Deserialize(stream);
                 }
 
-                // Regulation mode and unit are applied before the temperature setters, because
-                // those setters convert through ToCelcius with whatever unit is selected at that
-                // moment.
+                // The file holds Celsius, and the temperature setters convert through ToCelcius
+                // with whatever unit is selected at that moment, so Celsius is selected while they
+                // run and the file's unit after them.
                 this.SelectedRegulationMode = parameterSet.SelectedRegulationMode;
-                this.SelectedTemperaturUnit = parameterSet.SelectedTemperatureUnit;
+                this.SelectedTemperaturUnit = TemperatureUnit.Celsius;
                 this.SubnormalActive = parameterSet.SubnormalActive;
                 this.SubnormalSetpointMinRel = parameterSet.SubnormalSetpointMinRel;
                 this.TemperatureSetpoint = parameterSet.TemperatureSetpoint;
@@ -831,6 +831,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 this.DiffToExternalTemp = parameterSet.DiffToExternalTemp;
                 this.TempMaxExt = parameterSet.TempMaxExt;
                 this.TempMinExt = parameterSet.TempMinExt;
+                this.SelectedTemperaturUnit = parameterSet.SelectedTemperatureUnit;
                 this.WaterflowAlarmThreshold = parameterSet.WaterflowAlarmThreshold;
                 this.FlowSensorForceManual = parameterSet.FlowSensorForceManual;
                 this.FlowSensorNumberRestarts = parameterSet.FlowSensorNumberRestarts;

@@ -153,11 +153,11 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     _temperatureSetpoint = _selectedDevice.Device.TemperatureSetpoint;
                 }
 
-                // This reads the nullable field, not the property. While _selectedRegulationMode
-                // is still null, the comparison is false and the non-outlet value is shown.
+                // The property loads the mode from the device while _selectedRegulationMode is
+                // still null.
                 return (int)
                     Math.Round(
-                        _selectedRegulationMode == RegulationMode.ExpulsionTemp
+                        SelectedRegulationMode == RegulationMode.ExpulsionTemp
                             ? TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit,
                                 _temperatureSetpointExp)
                             : TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit,
@@ -212,7 +212,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
 
                 return (int)
                     Math.Round(
-                        _selectedRegulationMode == RegulationMode.ExpulsionTemp
+                        SelectedRegulationMode == RegulationMode.ExpulsionTemp
                             ? TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit,
                                 _temperatureAlarmThresholdAbsExp)
                             : TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit,

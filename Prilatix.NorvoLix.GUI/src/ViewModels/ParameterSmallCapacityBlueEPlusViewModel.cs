@@ -338,9 +338,9 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     _temperatureSetpointExp = _selectedDevice.Device.TemperatureOutletSetpoint; // celsius value
                     _temperatureSetpoint = _selectedDevice.Device.TemperatureSetpoint;
                 }
-                // This reads the field, not SelectedRegulationMode. If the mode has not been
-                // loaded yet, the comparison is false and the internal setpoint is used.
-                if (_selectedRegulationMode == RegulationMode.ExpulsionTemp)
+                // SelectedRegulationMode loads the mode from the device if it has not been loaded
+                // yet.
+                if (SelectedRegulationMode == RegulationMode.ExpulsionTemp)
                 {
                     return (int)Math.Round(TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, _temperatureSetpointExp), 0, MidpointRounding.AwayFromZero);
                 }
@@ -568,7 +568,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 // Only the relative limit is stored. Example: absolute 35 with setpoint 30 stores
                 // 5.
-                TempInsideSetpointMaxRel = ToCelcius(value) - ToCelcius(TemperatureSetpoint);
+                _tempInsideSetpointMaxRel = ToCelcius(value) - ToCelcius(TemperatureSetpoint);
                 OnPropertyChanged("AlarmMediumOverAbsolute");
                 OnPropertyChanged("TempInsideSetpointMaxRel");
             }
@@ -584,7 +584,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 // The relative limit is stored as a positive distance below the setpoint. Example:
                 // setpoint 30 and absolute 25 give 5.
-                SubnormalSetpointMinRel = ToCelcius(TemperatureSetpoint) - ToCelcius(value);
+                _subnormalSetpointMinRel = ToCelcius(TemperatureSetpoint) - ToCelcius(value);
                 OnPropertyChanged("AlarmMediumSubnormalAbsolute");
                 OnPropertyChanged("SubnormalSetpointMinRel");
             }
@@ -600,7 +600,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             }
             set
             {
-                TempInsideSetpointMaxRel = ToCelcius(value) - ToCelcius(TempMaxExt);
+                _tempInsideSetpointMaxRel = ToCelcius(value) - ToCelcius(TempMaxExt);
                 OnPropertyChanged("AlarmExtOverAbsolute");
                 OnPropertyChanged("TempInsideSetpointMaxRel");
             }
@@ -616,7 +616,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
             {
                 // The subnormal offset is shared with the inside mode and is measured below
                 // TempMinExt.
-                SubnormalSetpointMinRel = ToCelcius(TempMinExt) - ToCelcius(value);
+                _subnormalSetpointMinRel = ToCelcius(TempMinExt) - ToCelcius(value);
                 OnPropertyChanged("AlarmExtSubnormalAbsolute");
                 OnPropertyChanged("SubnormalSetpointMinRel");
             }
@@ -668,7 +668,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     _temperatureAlarmThresholdAbs = _selectedDevice.Device.TemperatureSetpoint + _selectedDevice.Device.TemperatureAlarmThresholdRel;
                 }
                 // in GUI always show the value, so convert from cache
-                if (_selectedRegulationMode == RegulationMode.ExpulsionTemp)
+                if (SelectedRegulationMode == RegulationMode.ExpulsionTemp)
                 {
                     return (int)Math.Round(TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, _temperatureAlarmThresholdAbsExp), 0, MidpointRounding.AwayFromZero);
 
@@ -958,9 +958,9 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 }
                 // Unit and mode are set first because the following setters convert with the
                 // selected unit, and the setpoint and threshold setters choose their field by
-                // mode. Setting them in a different order would store values in the wrong unit or
-                // the wrong field.
-                SelectedTemperaturUnit = deserializedParameterSetSmallCapacity.SelectedTemperatureUnit;
+                // mode. The file holds Celsius up to TempMaxExt and the threshold in its own unit,
+                // so Celsius is selected until the file's unit is set before the threshold.
+                SelectedTemperaturUnit = TemperatureUnit.Celsius;
                 SelectedRegulationMode = deserializedParameterSetSmallCapacity.SelectedRegulationMode;
                 TemperatureSetpoint = deserializedParameterSetSmallCapacity.TemperatureSetpoint;
                 // SubnormalActive is set before the relative limits so the visibility flags match
@@ -971,6 +971,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 DiffToExternalTemp = deserializedParameterSetSmallCapacity.DiffToExternalTemp;
                 TempMinExt = deserializedParameterSetSmallCapacity.TempMinExt;
                 TempMaxExt = deserializedParameterSetSmallCapacity.TempMaxExt;
+                SelectedTemperaturUnit = deserializedParameterSetSmallCapacity.SelectedTemperatureUnit;
                 // The threshold is written after the mode, so it lands in the outlet or the
                 // internal cache to match the file.
                 TemperaturAlarmThresholdAbs = deserializedParameterSetSmallCapacity.TemperatureAlarmThresholdAbs;

@@ -175,7 +175,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     _temperatureSetpoint = _selectedDevice.Device.TemperatureSetpoint;
                 }
                 // alwyas convert on read to the desired unit
-                return (int)Math.Round(this._selectedRegulationMode == RegulationMode.ExpulsionTemp ? 
+                return (int)Math.Round(this.SelectedRegulationMode == RegulationMode.ExpulsionTemp ? 
                     TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, _temperatureSetpointExp, false) :
                     TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, _temperatureSetpoint, false), MidpointRounding.AwayFromZero);
             }
@@ -214,7 +214,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     _temperatureAlarmThresholdAbs = (_selectedDevice.Device.TemperatureSetpoint + _selectedDevice.Device.TemperatureAlarmThresholdRel);
                 }
                 // always convert on read to the desired unit
-                return (int)Math.Round(this._selectedRegulationMode == RegulationMode.ExpulsionTemp ?
+                return (int)Math.Round(this.SelectedRegulationMode == RegulationMode.ExpulsionTemp ?
                     TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, _temperatureAlarmThresholdAbsExp, false):
                     TemperatureTranslator.TranslateTemperature(SelectedTemperaturUnit, _temperatureAlarmThresholdAbs, false), MidpointRounding.AwayFromZero);
             }

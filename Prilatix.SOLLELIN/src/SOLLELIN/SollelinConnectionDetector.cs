@@ -15,9 +15,8 @@ namespace Prilatix.SOLLELIN
 
     private static bool IsDetectionRunning = false;
     /// <summary>
-    /// Shared by all detection runs and reset to false only by StopDetection. Once RunDetection
-    /// finds a device it stays true, so later RunDetection, RunSingleDetection and Discover calls
-    /// return without searching until StopDetection is called.
+    /// Shared by all detection runs and reset to false only by StopDetection, so RunDetection
+    /// leaves its loop without setting it when it finds a device.
     /// </summary>
     private static bool DoThreadCancel = false;
     private System.Threading.Thread detectorThread;
@@ -137,7 +136,7 @@ namespace Prilatix.SOLLELIN
 					eventArgs.Connection = Connections[0];
                     OnSollelinConnected(eventArgs);
 					//stop detecting
-					DoThreadCancel = true;
+					break;
 				}
 				else
 				{

@@ -802,8 +802,9 @@ namespace Prilatix.SOLLELIN
                     cop.Send(this.Con);
                 }
 
-                // offset and writeChunk advance only for a chunk the device accepted. More than 10
-                // rejected writes end the upload with aborted.
+                // offset and writeChunk advance only for a chunk the device accepted; a rejected
+                // chunk is read again and resent. More than 10 rejected writes end the upload with
+                // aborted.
                 if (cop.Result.RetState == CopReturnCode.Success)
                 {
                     offset += read;
@@ -811,6 +812,7 @@ namespace Prilatix.SOLLELIN
                 }
                 else
                 {
+                    mem.Seek(-read, SeekOrigin.Current);
                     failureCount++;
                     this.RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "File upload failed");
                     if (failureCount > 10)
@@ -982,7 +984,11 @@ namespace Prilatix.SOLLELIN
                         }
                     });
                     thread.Start();
-                    WaitForReboot(60);
+                    if (!WaitForReboot(60))
+                    {
+                        this.RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "reboot failed");
+                        return SollelinUpdateState.aborted;
+                    }
                     // Because overall progress never falls, this raises the value only if the
                     // ticker had not already reached it.
                     this.RefreshSollelinUpdateState(SollelinUpdateState.reboot_fw, (scale == 1) ? 50 : 100, 100, "reboot");
@@ -1009,7 +1015,11 @@ namespace Prilatix.SOLLELIN
                         }
                     });
                     thread.Start();
-                    WaitForReboot(60);
+                    if (!WaitForReboot(60))
+                    {
+                        this.RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "reboot failed");
+                        return SollelinUpdateState.aborted;
+                    }
                     // As with firmware, this value may be below what the ticker already reported;
                     // the displayed progress does not go back.
                     this.RefreshSollelinUpdateState(SollelinUpdateState.reboot_sw, (scale == 1) ? 90 : 80, 100, "reboot");
