@@ -69,14 +69,15 @@ namespace Prilatix.Tests
         }
 
         [Fact]
-        public void MinichillerExternalTemperature2DatapointCarriesItsOwnValues()
+        public void MinichillerDatapointsCarryTheirOwnValues()
         {
-            var device = new Minichiller();
+            var device = new Minichiller { OperatingHours = 83 };
             var item = new MinichillerItem { Device = device };
             device.ExternalTemp2.AddValue(21.5, DateTime.Now, TimeSpan.Zero);
             device.FanCondensationRpm.AddValue(1200, DateTime.Now, TimeSpan.Zero);
 
             Assert.Equal(21.5, item.GetDatapoint(ValueDefinition.ExternalTemp2).Value);
+            Assert.Equal(83, item.GetDatapoint(ValueDefinition.UpTime).Value);
         }
 
         [Fact]

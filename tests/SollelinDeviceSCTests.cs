@@ -69,6 +69,20 @@ namespace Prilatix.Tests
         }
 
         [Fact]
+        public void UpdateServiceDataWritesTheEnteredArticleNumber()
+        {
+            var device = this.Unit();
+            var unit = new SmallCapacity { ArticleNo = "3130800", WaNumber = "" };
+            var data = new BlueEPlus { DatasetVersion = 2, DeviceFamily = 5, DeviceVariant = 1, ProductionPlant = 1, ProductionDate = new DateTime(2025, 2, 3), ArticleNo = "3130801", SerialNumberDeviceId = 23056789, WaNumber = "77" };
+            bool err = false;
+            Bounded(60, () => device.UpdateServiceData(ref err, unit, data));
+            Assert.False(err);
+            var article = SmallCapacityVarSpec.CreateVariable(SmallCapacityVariablesAll.Prilatix_dut_write_eepromDevice_OrderNumber);
+            article.Refresh(this._con);
+            Assert.Equal(3130801, article.ActualValueAsInt);
+        }
+
+        [Fact]
         public void LoadConfigAndValuesFillASmallCapacity()
         {
             var device = this.Unit();

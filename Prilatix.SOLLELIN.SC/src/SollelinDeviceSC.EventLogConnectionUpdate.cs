@@ -299,8 +299,8 @@ namespace Prilatix.SOLLELIN.SC
 
         /// <summary>
         /// When the connection is already online, it is reused without waiting for the device. A
-        /// fresh open waits up to 30 s for valid data. The result of that wait is ignored, and true
-        /// is returned unless an exception is thrown.
+        /// fresh open waits up to 30 s for valid data and returns whether it came. An exception
+        /// gives false.
         /// </summary>
         public override bool OpenConnection()
         {
@@ -311,8 +311,7 @@ namespace Prilatix.SOLLELIN.SC
                     return true;
                 }
                 Con.Open();
-                WaitForReboot(30);
-                return true;
+                return WaitForReboot(30);
             }
             catch (Exception)
             {
@@ -473,18 +472,19 @@ namespace Prilatix.SOLLELIN.SC
                 // The counter is sampled before the chunk command. The wait below ends only after
                 // the counter moves, the state reads Success_chunk, and the processed command is
                 // the chunk command. This keeps a stale success from the previous chunk from being
-                // taken as an ack.
+                // taken as an ack. A chunk that is not acked within 30 s aborts the upload.
                 j = GetUpdateCounter(device);
                 SetUpdateCMD(device, SC_UpdateCMD.DataChunkToFlash);
 
                 int i = GetUpdateCounter(device);
                 var s = GetUpdateState(device);
+                DateTime chunkTimeout = DateTime.Now.AddSeconds(30);
                 while (s != SC_UpdateState.ready || (j==i) || GetUpdateProcessedCMD(device) != SC_UpdateCMD.DataChunkToFlash)
                 {
                     s = GetUpdateState(device); 
                     i = GetUpdateCounter(device);
                     if (s ==SC_UpdateState.failed ||
-                        s == SC_UpdateState.timeout)
+                        s == SC_UpdateState.timeout || DateTime.Now > chunkTimeout)
                     {
                         return SollelinUpdateState.aborted;
                     }
@@ -756,6 +756,9 @@ namespace Prilatix.SOLLELIN.SC
                 }
                 catch
                 {
+                    IsUpdateRunning = false;
+                    RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "update failed");
+                    return SollelinUpdateState.aborted;
                 }
             }
 
@@ -796,6 +799,9 @@ namespace Prilatix.SOLLELIN.SC
                 }
                 catch
                 {
+                    IsUpdateRunning = false;
+                    RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "update failed");
+                    return SollelinUpdateState.aborted;
                 }
             }
 

@@ -268,12 +268,12 @@ namespace Prilatix.SOLLELIN.SC
          if (device.network_state.certificate1_available == SC_Network_State.checkedAndOk || device.network_state.certificate2_available == SC_Network_State.checkedAndOk)
          {
             // The loop polls until either certificate is valid. It ends early with err set as soon
-            // as either one is reported invalid or expired. It has no timeout or delay, so a state
-            // other than Ok or InvalidOrExpired keeps it polling the unit.
+            // as either one is reported invalid or expired, or when neither is valid within 60 s.
+            DateTime validTimeout = DateTime.Now.AddSeconds(60);
             while ((device.network_state.certificate1_valid != SC_Network_State.checkedAndOk) && (device.network_state.certificate2_valid != SC_Network_State.checkedAndOk))
             {
                GetNetworkStates(device); // update state
-               if ((device.network_state.certificate1_valid == SC_Network_State.CheckedButNotOk) || (device.network_state.certificate2_valid == SC_Network_State.CheckedButNotOk))
+               if ((device.network_state.certificate1_valid == SC_Network_State.CheckedButNotOk) || (device.network_state.certificate2_valid == SC_Network_State.CheckedButNotOk) || DateTime.Now > validTimeout)
                {
                   err = true;
                   break;
@@ -306,8 +306,8 @@ namespace Prilatix.SOLLELIN.SC
       /// <param name="serviceDataContainer">new data set</param>
       public override void UpdateServiceData(ref bool err, CoolingDevice deviceToUpdate, BlueEPlus serviceDataContainer)
       {
-         // IsUpdateRunning is set before any write and is cleared only on the success path below.
-         // If err is set, the flag and the upload_fw state stay as they are.
+         // IsUpdateRunning is set before any write and is cleared when the run ends. If err is
+         // set, the run ends as aborted.
          this.RefreshSollelinUpdateState(SollelinUpdateState.upload_fw, 0, 0, "service data update");
          this.IsUpdateRunning = true;
 
@@ -327,14 +327,14 @@ namespace Prilatix.SOLLELIN.SC
          CommitAndValidate<byte>(Con, ProductionDay, ref err, (byte)serviceDataContainer.ProductionDate.Day);
          // ArticleNo must be numeric text that fits in Int32, or Convert throws before any later
          // value is written. A null value converts to 0.
-         CommitAndValidate<int>(Con, OrderNumber, ref err, Convert.ToInt32(deviceToUpdate.ArticleNo));
+         CommitAndValidate<int>(Con, OrderNumber, ref err, Convert.ToInt32(serviceDataContainer.ArticleNo));
 
          CommitAndValidate<int>(Con, SerialNumberDeviceId, ref err, serviceDataContainer.SerialNumberDeviceId);
          // A blank or whitespace WaNumber is written as 0 rather than passed to Convert, which
          // would throw on it.
-         if (!string.IsNullOrWhiteSpace(deviceToUpdate.WaNumber))
+         if (!string.IsNullOrWhiteSpace(serviceDataContainer.WaNumber))
          {
-            CommitAndValidate<int>(Con, WaNumber, ref err, Convert.ToInt32(deviceToUpdate.WaNumber));
+            CommitAndValidate<int>(Con, WaNumber, ref err, Convert.ToInt32(serviceDataContainer.WaNumber));
          }
          else
          {
@@ -372,6 +372,11 @@ namespace Prilatix.SOLLELIN.SC
             }
             this.RefreshSollelinUpdateState(SollelinUpdateState.idle, 100, 0, "");
             this.IsUpdateRunning = false;
+         }
+         else
+         {
+            this.RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "service data update failed");
+            this.RefreshSollelinUpdateState(SollelinUpdateState.idle, 100, 0, "");
          }
       }
    }

@@ -804,7 +804,7 @@ namespace Prilatix.NorvoLix.GUI.Base.DataItems
                         Value = (double)this.BlueEPlusMiniChiller.InputVoltage.Value
                     };
                 case ValueDefinition.UpTime:
-                    return this.BlueEPlusMiniChiller.ExternalTemp2;
+                    return new Datapoint<double>() { Definition = def, Value = this.BlueEPlusMiniChiller.OperatingHours };
                 case ValueDefinition.TotalCoolingCapacity:
                     return new Datapoint<double>()
                     {

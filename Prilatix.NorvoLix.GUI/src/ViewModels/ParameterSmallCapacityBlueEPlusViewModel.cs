@@ -245,6 +245,12 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                 OnPropertyChanged("SubnormalSetpointMinRel");
                 OnPropertyChanged("OvertempAlarmLimits");
                 OnPropertyChanged("SubnormalAlarmLimits");
+                OnPropertyChanged("ShowMediumOvertemp");
+                OnPropertyChanged("ShowMediumSubnormal");
+                OnPropertyChanged("ShowExternalOvertemp");
+                OnPropertyChanged("ShowExternalSubnormal");
+                OnPropertyChanged("TemperatureSetpoint");
+                OnPropertyChanged("TemperaturAlarmThresholdAbs");
             }
         }
         /// <summary>
@@ -907,7 +913,7 @@ namespace Prilatix.NorvoLix.GUI.ViewModels
                     SelectedTemperatureUnit = (TemperatureUnit)_selectedTemperatureUnit,
                     SubnormalActive = (bool)_subnormalActive,
                     SubnormalSetpointMinRel = (int)_subnormalSetpointMinRel,
-                    TemperatureSetpoint = _temperatureSetpoint,
+                    TemperatureSetpoint = _selectedRegulationMode == RegulationMode.ExpulsionTemp ? _temperatureSetpointExp : _temperatureSetpoint,
                     TempInsideSetpointMaxRel = (int)_tempInsideSetpointMaxRel,
                     TempMaxExt = (int)_tempMaxExt,
                     TempMinExt = (int)_tempMinExt,

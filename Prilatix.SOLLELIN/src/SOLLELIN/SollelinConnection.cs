@@ -432,9 +432,11 @@ namespace Prilatix.SOLLELIN {
                 this._connectionState = ConnectionState.Receive;
             }
 
+            // A Close on another thread may null the shared port meanwhile; the sender stays usable.
+            SerialPortIo io = (SerialPortIo)sender;
             try {
-                if (!portIo.IsOpen) return;
-                int toRead = portIo.BytesToRead;
+                if (!io.IsOpen) return;
+                int toRead = io.BytesToRead;
                 // The buffer grows by one BUFFER_LENGTH step only. A chunk larger than that step
                 // overflows, and the IndexOutOfRangeException catch below logs it.
                 if (readbuff.Length < pointer + toRead) {
@@ -443,7 +445,7 @@ namespace Prilatix.SOLLELIN {
                     readbuff = tmp;
                 }
 
-                toRead = portIo.Read(readbuff, pointer, toRead);
+                toRead = io.Read(readbuff, pointer, toRead);
                 pointer += toRead;
 
                 if (pointer <= 0) return;
@@ -458,11 +460,11 @@ namespace Prilatix.SOLLELIN {
             } catch (System.IndexOutOfRangeException ex) {
                 Logger.GetLogger(this, "DataReceive").DebugFormat("Error in DataReceivedHandler. There were {0} Bytes to read from buffer." +
                     "Readbuffer length was {1}.Connection buffer length was {2}.Connection state was {3}Error: {4}",
-                    portIo.BytesToRead, readbuff.Length, BUFFER_LENGTH, this._connectionState, ex.Message);
+                    io.BytesToRead, readbuff.Length, BUFFER_LENGTH, this._connectionState, ex.Message);
             } catch (System.InvalidOperationException ex) {
                 Logger.GetLogger(this, "DataReceive").DebugFormat("Error in DataReceivedHandler. There were {0} Bytes to read from buffer." +
                     "Readbuffer length was {1}.Connection buffer length was {2}.Connection state was {3}Error: {4}",
-                    portIo.BytesToRead, readbuff.Length, BUFFER_LENGTH, this._connectionState, ex.Message);
+                    io.BytesToRead, readbuff.Length, BUFFER_LENGTH, this._connectionState, ex.Message);
             }
         }
 

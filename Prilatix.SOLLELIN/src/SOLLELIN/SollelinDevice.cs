@@ -331,7 +331,8 @@ namespace Prilatix.SOLLELIN
         #region connection
         /// <summary>
         /// Returns true at once when already online. Otherwise it opens the link and waits up to 30
-        /// s for the device; any exception from either step gives false.
+        /// s for the device; a device that does not answer, or any exception from either step,
+        /// gives false.
         /// </summary>
         public override bool OpenConnection()
         {
@@ -343,9 +344,7 @@ namespace Prilatix.SOLLELIN
                 }
 
                 this.Con.Open();
-                this.WaitForReboot(30);
-
-                return true;
+                return this.WaitForReboot(30);
             }
             catch (Exception)
             {
@@ -973,8 +972,8 @@ namespace Prilatix.SOLLELIN
                     // This thread only advances the displayed reboot progress, in 11 steps 4 s
                     // apart (about 44 s). Meanwhile WaitForReboot blocks the calling thread for up
                     // to 60 s. With scale 1 the ticker moves 40 to 50, with scale 2 80 to 100.
-                    // Abort stops it once the device answers, and the surrounding catch swallows
-                    // anything thrown in this block.
+                    // Abort stops it once the device answers, and anything thrown in this block
+                    // ends the update as aborted.
                     Thread thread = new Thread(() =>
                     {
                         for (int step = 0; step <= 10; step++) //Wait 4 seconds for each retry
@@ -994,7 +993,11 @@ namespace Prilatix.SOLLELIN
                     this.RefreshSollelinUpdateState(SollelinUpdateState.reboot_fw, (scale == 1) ? 50 : 100, 100, "reboot");
                     thread.Abort();
                 }
-                catch { }
+                catch
+                {
+                    this.RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "reboot failed");
+                    return SollelinUpdateState.aborted;
+                }
             }
             if (flashSoftware)
             {
@@ -1025,7 +1028,11 @@ namespace Prilatix.SOLLELIN
                     this.RefreshSollelinUpdateState(SollelinUpdateState.reboot_sw, (scale == 1) ? 90 : 80, 100, "reboot");
                     thread.Abort();
                 }
-                catch { }
+                catch
+                {
+                    this.RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "reboot failed");
+                    return SollelinUpdateState.aborted;
+                }
             }
 
             #region set version / counter / date
@@ -1352,7 +1359,7 @@ namespace Prilatix.SOLLELIN
         /// <summary>
         /// Lets the device export fresh daily and hourly CSV logs, reads them together with the
         /// .bak copies from the last update, and merges everything into one dictionary keyed by
-        /// series name. Returns null when any step throws.
+        /// series name. Returns null when any step throws or the device reports the export failed.
         /// </summary>
         public override Prilatix.Base.ExtendedContainer.SerializableDictionary<string, Prilatix.Base.ExtendedContainer.SerializableDictionary<System.DateTime, Prilatix.NorvoLix.Model.Devices.HistoryPoint>> LoadHistory(Prilatix.NorvoLix.Base.ProgressStatus progress) {
 
@@ -1395,6 +1402,7 @@ namespace Prilatix.SOLLELIN
                 // Blocks until the device reports the export no longer in progress and at 100 %;
                 // there is no time limit.
                 while (status.Status == Prilatix.Cooling.CommisioningProtocol.Requests.ExportStatus.Running || status.Progress < 100) {
+                    if (status.Status == Prilatix.Cooling.CommisioningProtocol.Requests.ExportStatus.Error) return null;
                     Thread.Sleep(1000);
                     status.Send(this.Con);
                 }
@@ -2211,8 +2219,8 @@ namespace Prilatix.SOLLELIN
         /// <summary>
         /// Writes factory data into the device eeprom: unlock, write every field, then save and
         /// reboot only when no write set err. Progress is shown under the flash_fw state at 0,
-        /// 50 and 75. The run ends with finished or aborted depending on whether the
-        /// device answers within 30 s after the reboot.
+        /// 50 and 75. The run ends with aborted when a write set err, else with finished or
+        /// aborted depending on whether the device answers within 30 s after the reboot.
         /// </summary>
         public override void UpdateServiceData(ref bool err, CoolingDevice deviceToUpdate, BlueEPlus serviceDataContainer) {
             RefreshSollelinUpdateState(SollelinUpdateState.flash_fw, 0, 0, "service data update");
@@ -2264,6 +2272,11 @@ namespace Prilatix.SOLLELIN
                 }
                 this.RefreshSollelinUpdateState(SollelinUpdateState.idle, 100, 0, "");
                 this.IsUpdateRunning = false;
+            }
+            else
+            {
+                this.RefreshSollelinUpdateState(SollelinUpdateState.aborted, 100, 0, "service data update failed");
+                this.RefreshSollelinUpdateState(SollelinUpdateState.idle, 100, 0, "");
             }
         }
         #endregion
